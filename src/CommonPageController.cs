@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class CommonPageController : PageController
+{
+    public CommonPageController() : base()
+    {
+
+    }
+
+}

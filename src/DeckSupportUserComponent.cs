@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// This component adds nothing to ContentsBehaviour.
+/// </summary>
+public class DeckSupportUserComponent : ContentsBehaviour
+{
+}

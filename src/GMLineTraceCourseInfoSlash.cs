@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class GMLineTraceCourseInfoSlash: GMLineTraceCourseInfo
+{
+	public GMLineTraceCourseInfoSlash(GMLineTraceContext context, Vector2 pos, Vector2 scale, float rot)
+		: base(context, pos, scale, rot, (int)eLineTrace.Slash){
+
+		// Bounding corners in the segment's local units, top-left then bottom-right.
+		SetBounding( new Vector2(0f, 0f), new Vector2(160f, -160f) );
+	}
+
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Has no members.
+/// </summary>
+public class GMPzTouchScore : MonoBehaviour {
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// ヘッダーのシンプルタイプを使うコンポーネント
+/// </summary>
+public class HeaderSimpleComponent : HeaderComponent
+{
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// This class adds nothing to ItemInfoView.
+/// </summary>
+public class ItemDataView : ItemInfoView
+{
+}

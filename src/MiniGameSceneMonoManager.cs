@@ -1,0 +1,7 @@
+/// <summary>
+/// Sceneが持つMonoBehaviorを持つ
+/// </summary>
+public class MiniGameSceneMonoManager : SceneMonoManager
+{
+	
+}

@@ -1,0 +1,27 @@
+using UnityEngine;
+
+public class MoveCircle : GameAnimationBaseComponent
+{
+	[SerializeField]
+	[Header("アニメーションするオブジェクトの中心ポジション")]
+	protected Transform basePos;
+
+	[SerializeField]
+	[Header("半径(最大170)")]
+	protected float radius = 170f;
+
+	private void LateUpdate()
+	{
+		MoveObj();
+	}
+
+	private void MoveObj()
+	{
+		float d = 0f;
+		// Sin gives x and Cos gives y, so angle 0 puts the object straight above the origin at (0,
+		// radius). z is always 1.
+		float x = Mathf.Sin(d) * radius;
+		float y = Mathf.Cos(d) * radius;
+		base.gameObject.transform.localPosition = new Vector3(x, y, 1f);
+	}
+}

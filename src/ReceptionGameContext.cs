@@ -1,0 +1,148 @@
+using System.Collections.Generic;
+using DEFINE_APP.RECEPTION;
+using DEFINE_APP.RECEPTION_GAME;
+using UnityEngine;
+
+public class ReceptionGameContext : GameCommonContext
+{
+	public int attributeBonus;
+
+	public int score;
+
+	public int beforeScore;
+
+	public int missCount;
+
+	public const int MAX_SCORE = 10000;
+
+	public int countPerfect;
+
+	public JUDGE judge;
+
+	public int currentTurn;
+
+	/// <summary>
+	/// Turns per game. successArray holds one flag per turn and should stay the same length.
+	/// </summary>
+	public int maxTurn = 6;
+
+	public int staminaRate = 1;
+
+	public bool[] successArray = new bool[6];
+
+	public float scaleRate;
+
+	public float defaultspriteGoodRangeBoundsX;
+
+	public List<UserCardData> cardDataList;
+
+	public UserCardGameData targetCardGameData;
+
+	public UserCardData targetCardData;
+
+	public float targetRadiusScaleX;
+
+	public float boundsXdiff;
+
+	public bool isEnableSelectDouble;
+
+	public bool isGiveUp;
+
+	public float mstTurnTime
+	{
+		get;
+		private set;
+	}
+
+	public float mstBasePoint
+	{
+		get;
+		private set;
+	}
+
+	public int mstAllSuccessBonus
+	{
+		get;
+		private set;
+	}
+
+	public float turnTime
+	{
+		get;
+		private set;
+	}
+
+	public ReceptionGameContext(ReceptionContext rcontext, int difficultyId, ReceptionGameBasePanelController controller)
+	{
+		base.receptionContext = rcontext;
+		// Balance rows are indexed directly by difficultyId, while the pattern arrays below use
+		// difficultyId - 1.
+		MstMiniGameBalanceTapGame mstMiniGameBalanceTapGame = Cache.mst.miniGameBalanceTapGame[(int)base.receptionContext.selectedCustomer.difficultyId];
+		mstTurnTime = mstMiniGameBalanceTapGame.turnTime;
+		mstBasePoint = mstMiniGameBalanceTapGame.basePoint;
+		mstAllSuccessBonus = mstMiniGameBalanceTapGame.allSuccessBonus;
+		// turnTime starts equal to mstTurnTime, which stays as the reference value.
+		turnTime = mstMiniGameBalanceTapGame.turnTime;
+		this.controller = controller;
+	}
+
+	public ReceptionGameContext(ReceptionGameBasePanelController controller)
+	{
+		this.controller = controller;
+	}
+
+	public ReceptionGameContext()
+	{
+	}
+
+	public void UpdateScore(int value)
+	{
+		score += value;
+	}
+
+	public List<ReceptionGamePattern> GetPlayPatternList(ReceptionGamePattern[][] allPatternArrayList)
+	{
+		List<ReceptionGamePattern> list = new List<ReceptionGamePattern>();
+		ReceptionGamePattern[] array = allPatternArrayList[(int)base.receptionContext.selectedCustomer.difficultyId - 1];
+		List<int> list2 = new List<int>();
+		// Draws one pattern index per turn and redraws whenever a draw equals an earlier one.
+		for (int i = 0; i < maxTurn; i++)
+		{
+			int num = Random.Range(0, array.Length - 1);
+			for (int j = 0; j < list2.Count; j++)
+			{
+				if (num == list2[j])
+				{
+					num = Random.Range(0, array.Length - 1);
+					j--;
+				}
+			}
+			list2.Add(num);
+			list.Add(array[num]);
+		}
+		return list;
+	}
+
+	/// <summary>
+	/// Returns false when restoring throws AppException, leaving the balance values as they were.
+	/// Other exceptions pass through.
+	/// </summary>
+	public bool RestoreGame(AppData loadData)
+	{
+		try
+		{
+			RestoreReceptionContextData(loadData, DEFINE_APP.RECEPTION.CUSTOMER.COMMON);
+			MstMiniGameBalanceTapGame mstMiniGameBalanceTapGame = Cache.mst.miniGameBalanceTapGame[(int)base.receptionContext.selectedCustomer.difficultyId];
+			mstTurnTime = mstMiniGameBalanceTapGame.turnTime;
+			mstBasePoint = mstMiniGameBalanceTapGame.basePoint;
+			mstAllSuccessBonus = mstMiniGameBalanceTapGame.allSuccessBonus;
+			turnTime = mstMiniGameBalanceTapGame.turnTime;
+			return true;
+		}
+		catch (AppException ex)
+		{
+			AppDebug.LogError(ex, "Develop");
+			return false;
+		}
+	}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+//リセプションのミニゲームのページコントローラ
+public class ReceptionGamePageController : PageController
+{
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+using DG.Tweening;
+
+/// <summary>
+/// Has no members of its own; everything comes from RoomFurnitureComponentBase.
+/// </summary>
+public class RoomFurnitureLevelUpComponent : RoomFurnitureComponentBase {
+
+
+
+}

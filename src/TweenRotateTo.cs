@@ -1,0 +1,68 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+public class TweenRotateTo : Tweener
+{
+
+    [SerializeField]
+    private Vector3 from = Vector3.zero;
+    [SerializeField]
+    private Vector3 to = Vector3.one;
+
+    public bool isLocal;
+
+    public override void Play()
+    {
+        base.Play();
+
+        // Snaps to the start angles before the tween. isLocal picks local or world euler angles
+        // here and in iTween.
+        if (isLocal)
+        {
+            this.tweenObject.transform.localEulerAngles = this.from;
+        }
+        else
+        {
+            this.tweenObject.transform.eulerAngles = this.from;
+        }
+
+        var hushArray = new List<object>();
+        hushArray.Add("to");
+        hushArray.Add(to);
+        hushArray.Add("islocal");
+        hushArray.Add(isLocal);
+        hushArray.Add("time");
+        hushArray.Add(time);
+        hushArray.Add("delay");
+        hushArray.Add(delay);
+        hushArray.Add("easetype");
+        hushArray.Add(easeType);
+        hushArray.Add("looptype");
+        hushArray.Add(loopType);
+        if (callbackTargetObject != null)
+        {
+            hushArray.Add("oncomplete");
+            hushArray.Add(onFinishedCallback);
+            hushArray.Add("oncompletetarget");
+            hushArray.Add(callbackTargetObject);
+        }
+        hushArray.Add("ignoretimescale");
+        hushArray.Add(isIgnoreTimeScale);
+
+        iTween.RotateTo(tweenObject, iTween.Hash(hushArray.ToArray()));
+
+    }
+
+    public void SetValue(Vector3 from, Vector3 to)
+    {
+        this.from = from;
+        this.to = to;
+    }
+
+    public DebugTweenerInfo GetDebugTweenerInfo()
+    {
+        var info = new DebugTweenerInfo(this.isLocal, this.from, this.to, this.time, this.easeType, this.loopType, this.onFinishedCallback, this.callbackTargetObject, DebugTweenerInfo.TweenType.ROTATE_TO);
+        return info;
+    }
+
+}
