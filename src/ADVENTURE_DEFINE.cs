@@ -120,6 +120,14 @@ public class ADVENTURE_DEFINE {
 		END,
 	}
 
+	/// <summary>ネームプレート種別 (numbered as DEFINE_APP.EPISODE.PLATE_TYPE)</summary>
+	public enum PLATE_TYPE {
+		NONE = 0,
+		HEROINE = 1,
+		CHARA = 2,
+		MOB = 3,
+	}
+
 	/// <summary>吹き出しタイプ</summary>
 	public enum BALLOON_TYPE{
 		/// <summary>
@@ -181,7 +189,7 @@ public class ADVENTURE_DEFINE {
 	/// <summary>INPUT待機中モード</summary>
 	public enum INPUT_WAIT_STATE {
 		/// <summary>デフォルト</summary>
-		DEFAULT,
+		NON,
 		/// <summary>エフェクトが読み込まれた状態</summary>
 		EFFECT,
 		/// <summary>並列状態</summary>

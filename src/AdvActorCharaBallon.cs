@@ -1,4 +1,5 @@
 using UnityEngine;
+using Lanbeno;
 using UnityEngine.UI;
 using DG.Tweening;
 

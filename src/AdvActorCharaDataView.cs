@@ -2,7 +2,9 @@ using DG.Tweening;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using Lanbeno;
 using UnityEngine.UI;
+using Lanbeno.Component;
 
 /// <summary>
 /// Story portrait: loads a pose texture plus a face-diff atlas, and drives eye and mouth overlays
@@ -144,7 +146,7 @@ public class AdvActorCharaDataView : BaseDataView
     /// </summary>
     public void Init(MstEpisodeSceneData mScene, Action viewEndCallback = null, float speed = 0.5f)
     {
-        charaSprite.SetGraphicAlpha(0f);
+        UtilComponent.SetGraphicAlpha(charaSprite, 0f);
         positionType = mScene.positionType;
         charaFaceType = mScene.faceType;
         Init(mScene.charaActorId, mScene.charaActorPoseId, viewEndCallback, speed);
@@ -191,7 +193,7 @@ public class AdvActorCharaDataView : BaseDataView
     /// </summary>
     private void Init(int charaActorId, int charaActorPoseId = 1, Action cb = null, float speed = 0.5f)
     {
-        parentBallon.SetActive(false);
+        UtilComponent.SetActive(parentBallon, false);
         this.charaActorId = charaActorId;
         this.charaActorPoseId = charaActorPoseId;
         SetUpActorImage(cb, speed);
@@ -205,7 +207,7 @@ public class AdvActorCharaDataView : BaseDataView
     {
         string assetDir = string.Format(DEFINE_APP.FILE.FORMAT_ASSET_ACTOR, charaActorId);
         ResetFaceAnimationPart(true, true);
-        charaSprite.SetActive(false);
+        UtilComponent.SetActive(charaSprite, false);
         FaceSetActive(false);
         AppMgrs.assetBundle.Load<UnityEngine.Object>(assetDir, new string[1]
         {
@@ -232,7 +234,7 @@ public class AdvActorCharaDataView : BaseDataView
                     }
                     InitFaceAnimation();
                     charaSprite.material = actorMaterial;
-                    charaSprite.SetActive(true);
+                    UtilComponent.SetActive(charaSprite, true);
                     ActorShow(null, speed);
                 }
                 cb?.Invoke();
@@ -266,7 +268,7 @@ public class AdvActorCharaDataView : BaseDataView
             // shader has the old frame to cross-fade from while ActorShow fades back in.
             if (actorTexture != null)
             {
-                charaSprite.SetGraphicAlpha(0f);
+                UtilComponent.SetGraphicAlpha(charaSprite, 0f);
                 SetPrevTexture();
             }
             if (isFaceReset)
@@ -411,7 +413,7 @@ public class AdvActorCharaDataView : BaseDataView
         if (this.isShadow != isShadow)
         {
             this.isShadow = isShadow;
-            charaShadowSprite.SetActive(this.isShadow);
+            UtilComponent.SetActive(charaShadowSprite, this.isShadow);
             if (this.isShadow)
             {
                 // The shadow reuses the current body texture. It is copied only when shadow is
@@ -452,7 +454,7 @@ public class AdvActorCharaDataView : BaseDataView
 
     private void SetCharaImageColor(Color color)
     {
-        charaSprite.SetGraphicColor(color);
+        UtilComponent.SetGraphicColor(charaSprite, color);
     }
 
     /// <summary>
@@ -634,7 +636,7 @@ public class AdvActorCharaDataView : BaseDataView
         parentBallon.localPosition = localPosition;
         parentBallon.localScale = Vector3.one * scale;
         float speed = mstScene.GetSpeed(0.1f);
-        parentBallon.SetActive(true);
+        UtilComponent.SetActive(parentBallon, true);
         // A new balloon prefab is loaded on every call and replaces the reference to the previous
         // one.
         ballon = PrefabBehaviour.Load<BallonMotion>("Prefabs/Parts/Story/AdvActorCharaBalloon", parentBallon);

@@ -1,5 +1,6 @@
 using DG.Tweening;
 using UnityEngine;
+using Lanbeno;
 using UnityEngine.UI;
 using System.Collections;
 using System.Collections.Generic;
@@ -603,7 +604,7 @@ public class AdvCommand : ContentsBehaviour {
 		advInfoMgr.actorCharaDic.Remove (fromPos);
 		//移動先に存在していた場合削除する
 		if (advInfoMgr.actorCharaDic.ContainsKey (toPos)) {
-			advInfoMgr.actorCharaDic [toPos].gameObject.DestroyObj ();
+			UtilComponent.DestroyObj (advInfoMgr.actorCharaDic [toPos].gameObject);
 			advInfoMgr.actorCharaDic.Remove (toPos);
 		}
 		

@@ -1,7 +1,8 @@
 using UnityEngine;
+using Lanbeno;
 using UnityEngine.UI;
 using DG.Tweening;
-using ADVENTURE_DEFINE;
+using static ADVENTURE_DEFINE;
 
 /// <summary>
 /// Message box: types out the line, shows the name plate and voice icons, and in log mode shows the
@@ -87,7 +88,7 @@ public class AdvMessageDataView : BaseDataView
 				{
 					waitTween.Kill();
 					waitTween = null;
-					objInputWait.SetGraphicAlpha(0f);
+					UtilComponent.SetGraphicAlpha(objInputWait, 0f);
 				}
 			}
 		}
@@ -154,8 +155,8 @@ public class AdvMessageDataView : BaseDataView
 		btnVoice.BtnInit(OnVoicePlayBack);
 		if (isLog)
 		{
-			objActhor.SetActive(mScene.isPlate);
-			objActhorNone.SetActive(!mScene.isPlate);
+			UtilComponent.SetActive(objActhor, mScene.isPlate);
+			UtilComponent.SetActive(objActhorNone, !mScene.isPlate);
 			if (mScene.isPlate)
 			{
 				objIconHeroine.SetActive(mScene.plateType.Equals(DEFINE_APP.EPISODE.PLATE_TYPE.HEROINE));
@@ -193,11 +194,11 @@ public class AdvMessageDataView : BaseDataView
 		// This charaActorName marker shows the player's story name in place of a fixed name.
 		if (mScene.charaActorName.Equals("主人公"))
 		{
-			lblName.SetLabel(UserDataPack.instance.param.storyName);
+			UtilComponent.SetLabel(lblName, UserDataPack.instance.param.storyName);
 		}
 		else
 		{
-			lblName.SetLabel(mScene.charaActorName);
+			UtilComponent.SetLabel(lblName, mScene.charaActorName);
 		}
 		imageNamePlate.color = DEFINE_APP.EPISODE.PLATE_COLOR[mScene.plateType];
 	}

@@ -212,11 +212,11 @@ public class AdvOptionModalController : ModalController {
 		AppMgrs.audio.sourceBgm.volumeBase = sliderBgmVolume.value;
 		
 		if (sliderBgmVolume.value == 0f) {
-			iconBGM.SetActive (false);
-			iconMuteBGM.SetActive (true);
+			UtilComponent.SetActive(iconBGM, false);
+			UtilComponent.SetActive(iconMuteBGM, true);
 		} else {
-			iconBGM.SetActive (true);
-			iconMuteBGM.SetActive (false);
+			UtilComponent.SetActive(iconBGM, true);
+			UtilComponent.SetActive(iconMuteBGM, false);
 		}
 	}
 
@@ -226,11 +226,11 @@ public class AdvOptionModalController : ModalController {
 	public void OnValueChangedSliderVOICE () {
 		
 		if (sliderVoiceVolume.value == 0f) {
-			iconVOICE.SetActive (false);
-			iconMuteVOICE.SetActive (true);
+			UtilComponent.SetActive(iconVOICE, false);
+			UtilComponent.SetActive(iconMuteVOICE, true);
 		} else {
-			iconVOICE.SetActive (true);
-			iconMuteVOICE.SetActive (false);
+			UtilComponent.SetActive(iconVOICE, true);
+			UtilComponent.SetActive(iconMuteVOICE, false);
 		}
 	}
 

@@ -2,6 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
 using System.Collections.Generic;
+using Lanbeno;
 /// <summary>
 /// Builds the story stage: characters by position, message, background and full-screen images.
 /// </summary>

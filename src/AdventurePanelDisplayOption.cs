@@ -1,4 +1,4 @@
-using DEFINE_APP;
+using static DEFINE_APP;
 
 /// <summary>
 /// Options for opening the story adventure panel: which episode to play and which page and panels

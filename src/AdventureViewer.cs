@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using DEFINE_APP;
+using static DEFINE_APP;
 using UnityEngine;
 using UnityEngine.UI;
 

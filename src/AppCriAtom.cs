@@ -67,7 +67,7 @@ public class AppCriAtom : ContentsBehaviour
 			return;
 		bindList [bindType].Add (fileName);
 		// アプリ内にあるデータでなければ読込
-		if (AppMgrs.file.IsNeedAcb (DEFINE_APP.FILE.GetFilePath (DEFINE_APP.FILE.RESOURCE_TYPE.CRI_ACB, fileName))) {
+		if (AppMgrs.file.IsNeedAcb (DEFINE_APP.FILE.GetFilePath (DEFINE_APP.FILE.RESOURCE_TYPE.CRI_ACB, fileName, false))) {
 			CriAtom.AddCueSheet (fileName, DEFINE_APP.FILE.GetTempPathCriAcb (fileName), string.Empty, audioBinder);
 		}
 	}

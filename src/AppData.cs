@@ -54,6 +54,40 @@ public abstract class AppData : CollectionBase
     public abstract AppData this[int idx] { set; get; }
 
     /// <summary>
+    /// Index accessor by a key as keys lists it (a string key of a map, an int index of a list).
+    /// </summary>
+    public AppData this[object key] { get { return (key is int) ? this[(int)key] : this[key.ToString()]; } }
+
+    /// <summary>
+    /// The keys of a map, or the indexes of a list; null for a single value.
+    /// </summary>
+    public List<object> keys {
+        get {
+            if (isNull || !(isMap || isArray)) return null;
+            List<object> result = new List<object>();
+            int i = 0;
+            foreach (object item in this) {
+                if (item is KeyValuePair<object, object>) result.Add(((KeyValuePair<object, object>)item).Key);
+                else result.Add(i++);
+            }
+            return result;
+        }
+    }
+
+    /// <summary>
+    /// How many levels of maps and lists this data holds (0 for a single value).
+    /// </summary>
+    public int Depth {
+        get {
+            List<object> childKeys = keys;
+            if (childKeys == null) return 0;
+            int depth = 0;
+            foreach (object key in childKeys) depth = Math.Max(depth, this[key].Depth);
+            return depth + 1;
+        }
+    }
+
+    /// <summary>
     /// To convert int accessor.
     /// </summary>
     protected abstract int Int { get; }
@@ -148,7 +182,7 @@ public abstract class AppData : CollectionBase
     /// <summary>
     /// int Cast Accessor
     /// </summary>
-    public static explicit operator int(AppData value)
+    public static implicit operator int(AppData value)
     {
         // A null wrapper reads as -1 for every numeric cast. A stored -1 reads the same, so -1
         // alone cannot signal absence.
@@ -158,7 +192,7 @@ public abstract class AppData : CollectionBase
     /// <summary>
     /// long Cast Accessor
     /// </summary>
-    public static explicit operator long(AppData value)
+    public static implicit operator long(AppData value)
     {
         return (value == null) ? -1L : value.Long;
     }
@@ -166,7 +200,7 @@ public abstract class AppData : CollectionBase
     /// <summary>
     /// float Cast Accessor
     /// </summary>
-    public static explicit operator float(AppData value)
+    public static implicit operator float(AppData value)
     {
         return (value == null) ? -1f : value.Float;
     }
@@ -174,7 +208,7 @@ public abstract class AppData : CollectionBase
     /// <summary>
     /// double Cast Accessor
     /// </summary>
-    public static explicit operator double(AppData value)
+    public static implicit operator double(AppData value)
     {
         return (value == null) ? -1d : value.Double;
     }
@@ -182,7 +216,7 @@ public abstract class AppData : CollectionBase
     /// <summary>
     /// string Cast Accessor
     /// </summary>
-    public static explicit operator string(AppData value)
+    public static implicit operator string(AppData value)
     {
         // A null wrapper reads as a null string rather than throwing.
         return (value == null) ? null : value.String;
@@ -191,7 +225,7 @@ public abstract class AppData : CollectionBase
     /// <summary>
     /// Boolean Cast Accessor
     /// </summary>
-    public static explicit operator bool(AppData value)
+    public static implicit operator bool(AppData value)
     {
         return value.Bool;
     }
@@ -199,7 +233,7 @@ public abstract class AppData : CollectionBase
     /// <summary>
     /// DateTime Cast Accessor
     /// </summary>
-    public static explicit operator DateTime(AppData value)
+    public static implicit operator DateTime(AppData value)
     {
         DateTime value_date = new DateTime();
         // Unparsable or empty text yields DateTime.MinValue rather than an exception.
@@ -209,4 +243,12 @@ public abstract class AppData : CollectionBase
         }
         return value_date;
     }
+    // ---- Values set into data (a scalar leaf) ----
+    public static implicit operator AppData(int value) { return new TreeData(value); }
+    public static implicit operator AppData(long value) { return new TreeData(value); }
+    public static implicit operator AppData(float value) { return new TreeData(value); }
+    public static implicit operator AppData(double value) { return new TreeData(value); }
+    public static implicit operator AppData(string value) { return new TreeData(value); }
+    public static implicit operator AppData(bool value) { return new TreeData(value); }
+
 }

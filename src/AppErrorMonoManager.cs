@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using BTN_TYPE = DEFINE_APP.MODAL.BTN_TYPE;
 
 public class AppErrorMonoManager : ContentsBehaviour
 {

@@ -66,7 +66,7 @@ public sealed class AppKvsBreak
 	//ミニゲームの中断データがあるかどうか
 	public bool IsMiniGameTemporarySaveData(){
 		string query = $"SELECT * FROM l_kvs WHERE key = '{sqliteKeyName}'";
-		AppData result = sqlite.GetListBySQL(query , "key","tag");
+		AppData result = sqlite.GetListBySQL(query , new string[] {"key","tag"});
 		if(result.ContainsKey(sqliteKeyName) == false) return false;
 		return result[sqliteKeyName].Count > 0;
 	}
@@ -78,7 +78,7 @@ public sealed class AppKvsBreak
 		if (!IsMiniGameTemporarySaveData()) return DEFINE_APP.PANEL_ID.NONE;
 
 		string query = $"SELECT tag FROM l_kvs WHERE key = '{sqliteKeyName}'";
-		AppData result = sqlite.GetDataBySQL(query , "key","tag");
+		AppData result = sqlite.GetDataBySQL(query , new string[] {"key","tag"});
 		AppDataDump.DumpData(result , "GetMiniGameTemporarySaveDataTag", "Develop");
 		if(result.ContainsKey("tag")){
 			int id = (int)result["tag"];
@@ -90,7 +90,7 @@ public sealed class AppKvsBreak
 	//指定したパネルの中断データがあるかどうか
 	public bool IsMiniGameTemporarySaveData(DEFINE_APP.PANEL_ID panelId){
 		string query = $"SELECT * FROM l_kvs WHERE key = '{sqliteKeyName}' AND tag = '{(int)panelId}'";
-		AppData queryResult = sqlite.GetDataBySQL(query, "key", "tag");
+		AppData queryResult = sqlite.GetDataBySQL(query, new string[] {"key", "tag"});
 		// Count above 0 means a row exists for this panel.
 		return queryResult.Count > 0;
 	}

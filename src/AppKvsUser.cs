@@ -1,4 +1,4 @@
-using DEFINE_APP;
+using static DEFINE_APP;
 
 
 /// <summary>

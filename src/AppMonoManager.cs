@@ -91,7 +91,7 @@ public class AppMonoManager : ContentsBehaviour {
 		currentSceneDispOpt = sceneDispOpt;
 		// ViewWillAppear runs before Init, so the scene sees its display option only after its
 		// appear hook.
-		SceneMonoManager sceneMM = PrefabBehaviour.Load<SceneMonoManager>(currentSceneDispOpt); 
+		SceneMonoManager sceneMM = PrefabBehaviour.Load<SceneMonoManager>(currentSceneDispOpt, null); 
 		sceneMM.ViewWillAppear();
 		sceneMM.Init(currentSceneDispOpt);
 	}

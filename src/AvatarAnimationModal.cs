@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using System;
 using UnityEngine.UI;
-using DEFINE_APP.AVATAR;
+using static DEFINE_APP.AVATAR;
 
 
 public class AvatarAnimationModal : ModalController

@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using DEFINE_APP;
+using static DEFINE_APP;
 
 /// <summary>
 /// Developer modal that previews the main room avatar: emotion and reaction buttons, four facing
@@ -126,7 +126,7 @@ public class AvatarEmotionAndReactionModal : ModalController {
 	{
 		if ( this.avatarModel != null )
 		{
-			this.avatarModel.gameObject.DestroyObj();
+			UtilComponent.DestroyObj(this.avatarModel.gameObject);
 		}
 
 		this.avatarModel = AvatarSimpleGenerator.Get(
@@ -155,8 +155,8 @@ public class AvatarEmotionAndReactionModal : ModalController {
 		}
 
 		var image = button.gameObject.GetComponentInChildren<Image>();
-		Color color = isOn ? new Color32( 0x87, 0xCE, 0xFA, 0xFF ) : Color.white;
-		image.SetImageColor( color );
+		Color color = isOn ? (Color)new Color32( 0x87, 0xCE, 0xFA, 0xFF ) : Color.white;
+		UtilComponent.SetImageColor( image, color );
 	}
 	private void ChangeAvatarDirectionButtonColor ( AVATAR.DIRECTION direction )
 	{
@@ -175,12 +175,12 @@ public class AvatarEmotionAndReactionModal : ModalController {
 	/// </summary>
 	private void ChangeEmotion ( string emotionName )
 	{
-		AVATAR.EMOTION emotion = emotionName.ToEnum<AVATAR.EMOTION>();
+		AVATAR.EMOTION emotion = UtilSystem.ToEnum<AVATAR.EMOTION>(emotionName);
 		this.avatarModel.SetEmotion( emotion );
 	}
 	private void PlayReaction ( string reactionName )
 	{
-		AVATAR.REACTION reaction = reactionName.ToEnum<AVATAR.REACTION>();
+		AVATAR.REACTION reaction = UtilSystem.ToEnum<AVATAR.REACTION>(reactionName);
 		this.avatarModel.PlayReaction( reaction, this.reactionEmitOffset );
 	}
 

@@ -79,7 +79,7 @@ public class AvatarLayerImageAnimation
 
 	public Sprite GetLayerImage(int imageId, AvatarAnimationUnit animationUnit)
 	{
-		if (animationUnit == null || targetLayer == LAYER.NULL)
+		if (animationUnit == null || targetLayer == LAYER.NONE)
 		{
 			return null;
 		}

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Lanbeno.Component;
 
 [ExecuteInEditMode]
 public class AvatarModelParts : ContentsBehaviour

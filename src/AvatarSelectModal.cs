@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using DEFINE_APP;
+using static DEFINE_APP;
 
 /// <summary>
 /// Lists every costume in the master data as a selectable unit.

@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using DEFINE_APP;
+using static DEFINE_APP;
 
 /// <summary>
 /// One row in the costume picker: thumbnail, id label and select button.
@@ -34,6 +34,6 @@ public class AvatarSelectUnit : ContentsBehaviour {
 			mstCostume.charaId,
 			mstCostume.costumeNo
 		);
-		this.txtCostumeId.SetLabel( mstCostume.charaCostumeId );
+		UtilComponent.SetLabel( this.txtCostumeId, mstCostume.charaCostumeId );
 	}
 }

@@ -202,7 +202,7 @@ public class CardDataView : BaseDataView
 			this.mstCardData.maxLevel.ToString()
 		};
 		UtilComponent.SetLabel(txtCardLevel, string.Format(FORMAT_CARD_LEVEL, obj));
-		UtilComponent.SetActive(objCardLevelMax, is_active: false);
+		UtilComponent.SetActive(objCardLevelMax, isActive: false);
 		UtilComponent.SetLabel(txtSweetValue, $"{sweetValue:#,0}");
 		UtilComponent.SetLabel(txtBitterValue, $"{bitterValue:#,0}");
 		UtilComponent.SetLabel(txtFreshValue, $"{freshValue:#,0}");
@@ -277,14 +277,14 @@ public class CardDataView : BaseDataView
 			int num = context.idxDisplay % arrayDisplayObj.Length;
 			if (isForce || num != currentIndex)
 			{
-				UtilComponent.SetActive(arrayDisplayObj, is_active: false);
+				UtilComponent.SetActive(arrayDisplayObj, isActive: false);
 				if (0 <= currentIndex && currentIndex < arrayDisplayObj.Length)
 				{
-					UtilComponent.SetActive(arrayDisplayObj[currentIndex], is_active: false);
+					UtilComponent.SetActive(arrayDisplayObj[currentIndex], isActive: false);
 				}
 				if (0 <= num && num < arrayDisplayObj.Length)
 				{
-					UtilComponent.SetActive(arrayDisplayObj[num], is_active: true);
+					UtilComponent.SetActive(arrayDisplayObj[num], isActive: true);
 				}
 				currentIndex = num;
 			}
@@ -314,9 +314,9 @@ public class CardDataView : BaseDataView
 		};
 		if (flag && objCardLevelMax != null)
 		{
-			UtilComponent.SetActive(txtCardLevel, is_active: false);
-			UtilComponent.SetActive(txtCardLevelLimit, is_active: false);
-			UtilComponent.SetActive(objCardLevelMax, is_active: true);
+			UtilComponent.SetActive(txtCardLevel, isActive: false);
+			UtilComponent.SetActive(txtCardLevelLimit, isActive: false);
+			UtilComponent.SetActive(objCardLevelMax, isActive: true);
 		}
 		else
 		{
@@ -324,13 +324,13 @@ public class CardDataView : BaseDataView
 			UtilComponent.SetLabel(txtCardLevelLimit, string.Format(FORMAT_CARD_LEVEL_LIMIT, obj));
 			if (txtCardLevel != null)
 			{
-				UtilComponent.SetActive(txtCardLevel.gameObject, is_active: true);
+				UtilComponent.SetActive(txtCardLevel.gameObject, isActive: true);
 			}
 			if (txtCardLevelLimit != null)
 			{
-				UtilComponent.SetActive(txtCardLevelLimit.gameObject, is_active: true);
+				UtilComponent.SetActive(txtCardLevelLimit.gameObject, isActive: true);
 			}
-			UtilComponent.SetActive(objCardLevelMax, is_active: false);
+			UtilComponent.SetActive(objCardLevelMax, isActive: false);
 		}
 		UtilComponent.SetLabel(txtCardLevelLimit, string.Format(FORMAT_CARD_LEVEL_MAX, userCardData.maxLevel.ToString()));
 		UtilComponent.SetLabel(txtTotalValue, $"{userCardData.totalValue:#,0}");

@@ -19,13 +19,13 @@ public class CardListDataView : CardDataView
 	[SerializeField]
 	private GameObject objSelected;
 
-	public override void Init(MstCardData mstCardData, Action<BaseDataView> callbackOnTap, Action<BaseDataView> callbackOnLongTap)
+	public override void Init(MstCardData mstCardData, Action<BaseDataView> callbackOnTap = null, Action<BaseDataView> callbackOnLongTap = null)
 	{
 		UtilComponent.SetActive(shadow, isActive: false);
 		base.Init(mstCardData, callbackOnTap, callbackOnLongTap);
 	}
 
-	public override void Init(UserCardData userCardData, Action<BaseDataView> callbackOnTap, Action<BaseDataView> callbackOnLongTap)
+	public override void Init(UserCardData userCardData, Action<BaseDataView> callbackOnTap = null, Action<BaseDataView> callbackOnLongTap = null)
 	{
 		// Reset overlays first, since tiles may be reused for a different card and would otherwise
 		// keep the previous card's state.

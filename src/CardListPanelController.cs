@@ -262,14 +262,14 @@ public class CardListPanelController : PanelController
 
 	void SetDynamicData()
 	{
-		txtMainSort.SetLabel(CardSortLogic.sortNameDic[currentMainSort]);
+		UtilComponent.SetLabel(txtMainSort, CardSortLogic.sortNameDic[currentMainSort]);
 
 		if (outlineFilter != null)
 		{
 			outlineFilter.enabled = currentFilter != CARD_FILTER_TYPE.ALL;
 		}
 
-		txtSubSort.SetLabel(CardSortLogic.orderNameDic[currentOrder]);
+		UtilComponent.SetLabel(txtSubSort, CardSortLogic.orderNameDic[currentOrder]);
 	}
 
 	void OnMainSortAndFilterButton()
@@ -328,7 +328,7 @@ public class CardListPanelController : PanelController
 		// 4 selects entry 1.
 		int idx = context.idxDisplay % DEFINE_APP.CARD.CARD_LIST_DISPLAY_NAMES.Count;
 		DEFINE_APP.CARD.CARD_LIST_DISPLAY e = (DEFINE_APP.CARD.CARD_LIST_DISPLAY)idx;
-		txtDataViewTextChange.SetLabel((DEFINE_APP.CARD.CARD_LIST_DISPLAY_NAMES[e]));
+		UtilComponent.SetLabel(txtDataViewTextChange, (DEFINE_APP.CARD.CARD_LIST_DISPLAY_NAMES[e]));
 	}
 
 	void OnCardDataView(BaseDataView baseDataView)

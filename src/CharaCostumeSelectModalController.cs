@@ -116,7 +116,7 @@ public class CharaCostumeSelectModalController : ModalController
 		this.avatarModelRoot.Show();
 		this.avatarModelRoot.Prepare(this.mdo.userCharaData.costumeId);
 		// schildの影響を受けるためLayerを変更
-		this.avatarModelRoot.gameObject.SetLayer(DEFINE_APP.LAYERS.UI);
+		UtilComponent.SetLayer(this.avatarModelRoot.gameObject, DEFINE_APP.LAYERS.UI);
 		// 表示順補正（card-list）
 		this.avatarModelRoot.SetSortingLayer(DEFINE_APP.SORTING_LAYERS.Modal.ToString());
 		// ChildSortingOrderをModal以下の04-01 & Backgraundの上に持ってくる、

@@ -3,6 +3,7 @@ using UnityEngine.UI;
 using System.Collections;
 using System.Collections.Generic;
 using System;
+using Lanbeno.Component;
 
 /// <summary>
 /// Swaps eye-blink or mouth-sync parts over a base face through the setSprite callback.

@@ -70,7 +70,7 @@ public class CharaMotionPanelController : PanelController
         // loaded.
         RoomResourcesPreload.instance.SetAvatar(userAvatarData.costumeId
             , CreateAvatar
-            , immediate: true);
+            , true);
 
         var listUserCharaMotion = Cache.user.GetUserCharaMotionList(userCharaData.charaId);
         for (int i = 0; i < listUserCharaMotion.Count; i++)

@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using Lanbeno;
 using System.Collections.Generic;
 
 public class CharaPanelComponent : PrefabBehaviour

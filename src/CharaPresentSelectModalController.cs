@@ -78,11 +78,11 @@ public class CharaPresentSelectModalController : ModalController
 	{
 		gauge.Init(userCharaData);
 
-		nowRankTxt.SetLabel(userCharaData.trustRank);// 信頼度ランク
-		afterRankTxt.SetLabel(userCharaData.trustRank);// 信頼度ランク
+		UtilComponent.SetLabel(nowRankTxt, userCharaData.trustRank);// 信頼度ランク
+		UtilComponent.SetLabel(afterRankTxt, userCharaData.trustRank);// 信頼度ランク
 
 		useCount = 0;
-		numTxt.SetLabel(useCount);
+		UtilComponent.SetLabel(numTxt, useCount);
 
 		// Plus starts disabled; selecting the first item below re-enables it if any are owned.
 		isPlusBtnOff = true;
@@ -92,7 +92,7 @@ public class CharaPresentSelectModalController : ModalController
 
 		// 一覧生成
 		var i = 0;
-		trParent.gameObject.DestroyChildren();
+		UtilComponent.DestroyChildren(trParent.gameObject);
 		// Category 2 holds the trust items, and at most the first five are listed.
 		var itemDatas = Cache.mst.itemCategory[2];
 		// 信頼度をあげるアイテム一覧
@@ -240,7 +240,7 @@ public class CharaPresentSelectModalController : ModalController
 
 			// カウント初期化
 			useCount = 0;
-			numTxt.SetLabel(useCount);
+			UtilComponent.SetLabel(numTxt, useCount);
 
 			// 持ってる個数が0個だったら強制的にプラスボタンをオフ
 			if (selectIntimacyItem.haveCount == 0)
@@ -252,15 +252,15 @@ public class CharaPresentSelectModalController : ModalController
 				isPlusBtnOff = false;
 			}
 
-			itemNameTxt.SetLabel(string.Empty);
-			itemDescriptionTxt.SetLabel(string.Empty);
+			UtilComponent.SetLabel(itemNameTxt, string.Empty);
+			UtilComponent.SetLabel(itemDescriptionTxt, string.Empty);
 			var itemDatas = Cache.mst.itemCategory[2];
 			foreach (var data in itemDatas)
 			{
 				if (data.Value.itemId == selectIntimacyItem.itemId)
 				{
-					itemNameTxt.SetLabel(data.Value.itemName);
-					itemDescriptionTxt.SetLabel(data.Value.description);
+					UtilComponent.SetLabel(itemNameTxt, data.Value.itemName);
+					UtilComponent.SetLabel(itemDescriptionTxt, data.Value.description);
 				}
 			}
 
@@ -291,7 +291,7 @@ public class CharaPresentSelectModalController : ModalController
 		this.SetActivePlusBtn(!isMaxGauge);
 		// Reaching the gauge maximum latches plus off until minus is pressed.
 		isPlusBtnOff |= isMaxGauge;
-		afterRankTxt.SetLabel(gauge.afterGaugeInfo.afterTrustRank);
+		UtilComponent.SetLabel(afterRankTxt, gauge.afterGaugeInfo.afterTrustRank);
 	}
 
 	/// <summary>
@@ -319,7 +319,7 @@ public class CharaPresentSelectModalController : ModalController
 			this.SetActiveMinusButton(true);
 		}
 
-		numTxt.SetLabel(useCount);
+		UtilComponent.SetLabel(numTxt, useCount);
 
 		// 増減表示処理
 		this.OnValueChanged();
@@ -353,7 +353,7 @@ public class CharaPresentSelectModalController : ModalController
 		this.SetActivePlusButton(!isPlusBtnOff);
 
 
-		numTxt.SetLabel(useCount);
+		UtilComponent.SetLabel(numTxt, useCount);
 
 		// 増減表示処理
 		this.OnValueChanged();

@@ -23,7 +23,7 @@ public class CocktailRoadItemConfirmModalController : ModalController
             itemId = DEFINE_APP.COCKTAILROAD.ITEM_ID_ARRAY[i];
             CocktailRoadItemDataView itemDataView = PrefabBehaviour.Load<CocktailRoadItemDataView>
             ("Prefabs/Parts/CocktailRoad/CocktailRoadItemDataView", objItemsParent.transform, true);
-            string sprName = DEFINE_APP.FILE.GetItemAtlasSpriteName((int)DEFINE_APP.FILE.ATLAS_TYPE.ITEM_MATERIAL, itemId);
+            string sprName = DEFINE_APP.FILE.GetItemAtlasSpriteName((int)DEFINE_APP.ITEM_TYPE.ITEM, itemId);
             // Items the user doesn't own are shown with a count of 0.
             ItemInfo itemInfo = new ItemInfo(DEFINE_APP.ITEM_TYPE.ITEM, itemId, 0);
             if (Cache.user.userItemDic.ContainsKey(itemId))

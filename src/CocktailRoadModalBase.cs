@@ -85,12 +85,12 @@ public abstract class CocktailRoadModalBase : ModalController
         int effectType = panelData.panelEffectData.panelEffectType;
         switch (effectType)
         {
-            case (int)DEFINE_APP.COMMON.ATTRIBUTE.POWER:
-            case (int)DEFINE_APP.COMMON.ATTRIBUTE.SPEED:
-            case (int)DEFINE_APP.COMMON.ATTRIBUTE.STAMINA:
+            case (int)DEFINE_APP.COMMON.ATTRIBUTE.SWEET:
+            case (int)DEFINE_APP.COMMON.ATTRIBUTE.BITTER:
+            case (int)DEFINE_APP.COMMON.ATTRIBUTE.FRESH:
                 objParams.SetActive(true);
                 string[] titleStrArr = new string[]{ "attribute_1", "attribute_2", "attribute_3"};
-                // Maps POWER, SPEED and STAMINA by value minus one onto attribute_1 to
+                // Maps SWEET, BITTER and FRESH by value minus one onto attribute_1 to
                 // attribute_3. This assumes they are 1 to 3.
                 int titleStrIndex = effectType - 1;
                 imgAttributeTitle.spriteName = titleStrArr[titleStrIndex];

@@ -252,7 +252,7 @@ public class CocktailRoadPanelDataView : CocktailRoadPanelDataViewBase
     private void SetPanelColor()
     {
         // A panel status of 100 or more on the master data turns the panel grey.
-        if (panelData.panelStatus >= 100)
+        if ((int)panelData.panelStatus >= 100)
         {
             imgPanel.GetComponent<Image>().color = Color.gray;
         }

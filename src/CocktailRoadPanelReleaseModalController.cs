@@ -41,7 +41,7 @@ public class CocktailRoadPanelReleaseModalController : CocktailRoadModalBase
         {
             CocktailRoadItemDataView itemDataView = PrefabBehaviour.Load<CocktailRoadItemDataView>
             ("Prefabs/Parts/CocktailRoad/CocktailRoadItemDataView", trnItems, true);
-            string sprName = DEFINE_APP.FILE.GetItemAtlasSpriteName((int)DEFINE_APP.FILE.ATLAS_TYPE.ITEM_MATERIAL, mstCocktailRoadPanelConditionData.panelConditionTargetId);
+            string sprName = DEFINE_APP.FILE.GetItemAtlasSpriteName((int)DEFINE_APP.ITEM_TYPE.ITEM, mstCocktailRoadPanelConditionData.panelConditionTargetId);
             ItemInfo itemInfo = null;
             if (Cache.user.userItemDic.ContainsKey(mstCocktailRoadPanelConditionData.panelConditionTargetId)
                 && Cache.user.userItemDic[mstCocktailRoadPanelConditionData.panelConditionTargetId] != null)

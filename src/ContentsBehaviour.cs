@@ -140,7 +140,7 @@ public class ContentsBehaviour : UtilComponent
 
 	#region コールバック
 
-	public void CallbackWaitForFrame(Action action, int frame) {
+	public void CallbackWaitForFrame(Action action, int frame = 1) {
 		StartCoroutine (IeCallbackWaitForFrame (action, frame));
 	}
 

@@ -5,6 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 using DG.Tweening;
+using Lanbeno;
 
 /// <summary>
 /// Settings for a full-screen curtain. Every type ends by fading out and hiding itself.

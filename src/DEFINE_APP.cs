@@ -200,6 +200,8 @@ public class DEFINE_APP {
 			 	Color.white,// debug menu 色
 			 	false			// 開発環境
 			 )},
+			// The address the Player passes in (PlayerPrefs "SERVER_URL"): the local server stand-in.
+			{SERVER_TYPE.CUSTOM,new ServerPathSetting(SERVER_TYPE.CUSTOM, "custom", APP_CONFIG.CUSTOM_SERVER_URL, APP_CONFIG.CUSTOM_SERVER_URL + "{0}/{1}/", Color.white, true)},
 		};
 		private static ServerPathSetting	_serverPathSetting = null;
 		public static ServerPathSetting		serverPathSetting	{
@@ -1245,6 +1247,13 @@ public class DEFINE_APP {
 			NO_ACHEIVE_EPISODE							= 102, 	// エピソード条件クリア未済み
 			NO_ACHEIVE_ITEM								= 103,	// アイテム条件クリア未済み
 			NO_ACHEIVE_STONE							= 104,	// ストーン条件クリア未済み
+		}
+
+		// A panel condition row's use (m_cocktail_road_panel_condition.condition_type): what releases
+		// the panel, or an effect the panel gives once released.
+		public enum PANEL_CONDTION_TYPE {
+			UNLOCK	= 1,
+			EFFECT	= 2,
 		}
 
 		// パネルの条件タイプ
@@ -2984,6 +2993,8 @@ public class DEFINE_APP {
 		CANCEL = 2,
 		SELECT = 3,
 		TAB_SELECT = 4,
+		PANEL_TAP = 5,
+		UI = 6,
 	}
 
 	public enum SORTING_LAYERS {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Const;
 
 public class DEFINE_SYROBEX {
 

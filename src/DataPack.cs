@@ -106,7 +106,7 @@ public class DataPack
 	/// 
 	/// 呼び出し元で呼ぶ際は必ず、本メソッドの戻り値で上書きしてキャッシュすること。
 	/// </summary>
-	public IDictionary<T1, IList<TD>> LoadDataList<TD, T1>(string tableName, ref IDictionary<T1, IList<TD>> result, string[] pkNames)
+	public IDictionary<T1, IList<TD>> LoadDataList<TD, T1>(string tableName, ref IDictionary<T1, IList<TD>> result, params string[] pkNames)
 		where TD : class
 		where T1 : System.IConvertible
 	{
@@ -145,7 +145,7 @@ public class DataPack
 	/// 
 	/// 呼び出し元で呼ぶ際は必ず、本メソッドの戻り値で上書きしてキャッシュすること。
 	/// </summary>
-	public IDictionary<T1, TD> LoadData<TD, T1>(string tableName, ref IDictionary<T1, TD> result, string[] pkNames)
+	public IDictionary<T1, TD> LoadData<TD, T1>(string tableName, ref IDictionary<T1, TD> result, params string[] pkNames)
 		where TD : class
 		where T1 : System.IConvertible
 	{
@@ -183,7 +183,7 @@ public class DataPack
 	/// 
 	/// 呼び出し元で呼ぶ際は必ず、本メソッドの戻り値で上書きしてキャッシュすること。
 	/// </summary>
-	public IDictionary<T1, IDictionary<T2, TD>> LoadData<TD, T1, T2>(string tableName, ref IDictionary<T1, IDictionary<T2, TD>> result, string[] pkNames)
+	public IDictionary<T1, IDictionary<T2, TD>> LoadData<TD, T1, T2>(string tableName, ref IDictionary<T1, IDictionary<T2, TD>> result, params string[] pkNames)
 		where TD : class
 		where T1 : System.IConvertible
 		where T2 : System.IConvertible
@@ -203,7 +203,7 @@ public class DataPack
 	/// 
 	/// 呼び出し元で呼ぶ際は必ず、本メソッドの戻り値で上書きしてキャッシュすること。
 	/// </summary>
-	public IDictionary<T1, IDictionary<T2, IDictionary<T3, TD>>> LoadData<TD, T1, T2, T3>(string tableName, ref IDictionary<T1, IDictionary<T2, IDictionary<T3, TD>>> result, string[] pkNames)
+	public IDictionary<T1, IDictionary<T2, IDictionary<T3, TD>>> LoadData<TD, T1, T2, T3>(string tableName, ref IDictionary<T1, IDictionary<T2, IDictionary<T3, TD>>> result, params string[] pkNames)
 		where TD : class
 		where T1 : System.IConvertible
 		where T2 : System.IConvertible

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using DEFINE_APP;
-using TMPro;
+using static DEFINE_APP;
 using System;
 
 /// <summary>

@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
-using DEFINE_APP;
-using TMPro;
+using Lanbeno.Component;
+using static DEFINE_APP;
 
 /// <summary>
 /// Demo for centred scrolling: the centred child is drawn above its neighbours.

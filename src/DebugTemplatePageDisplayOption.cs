@@ -1,5 +1,4 @@
-using DEFINE_APP;
-using WebAPI;
+using static DEFINE_APP;
 
 /// <summary>
 /// Debug page that opens on the template top panel.

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using DEFINE_APP;
+using static DEFINE_APP;
 using UnityEngine;
 using UnityEngine.UI;
 

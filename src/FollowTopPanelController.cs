@@ -95,8 +95,8 @@ public class FollowTopPanelController : PanelController
         }
 
         UtilComponent.SetActive(this.txtNonFollow.gameObject, this.followCount == 0);
-        this.txtFollowCount.SetLabel(this.followCount.ToString());
-        this.txtFollowMax.SetLabel(MST_CONFIG.MAX_FOLLOW_COUNT.ToString());
+        UtilComponent.SetLabel(this.txtFollowCount, this.followCount.ToString());
+        UtilComponent.SetLabel(this.txtFollowMax, MST_CONFIG.MAX_FOLLOW_COUNT.ToString());
     }
 
     private void CreateFollowDataView(UserProfileData _userData)
@@ -138,6 +138,6 @@ public class FollowTopPanelController : PanelController
             {
                 {BTN_TYPE.CANCEL,new ModalBtnOption("閉じる",DEFINE_APP.SE_ID.CANCEL,
                         (_dpy)=>{this.OnCloseSearchUser(); _dpy.HideModal();},true)},
-            }));
+            }, ModalDisplayOption.MODAL_TYPE.NORMAL));
     }
 }

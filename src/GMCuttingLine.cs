@@ -76,8 +76,8 @@ public class GMCuttingLine : MonoBehaviour
 			for(int x = 0; x < 2; x++)
 			{
 				float signx = x == 0 ? -size.x : size.x;
-				Vector2 p = new Vector2(signx, signy);
-				Vector2 v1 = p - slashPoint;
+				Vector2 corner = new Vector2(signx, signy);
+				Vector2 v1 = corner - slashPoint;
 				float dot = Vector2.Dot(slashDir, v1);
 				if(dot <= 0f) continue;
 

@@ -2,6 +2,20 @@ using UnityEngine;
 
 //======================================================================
 //
+// 　ライントレース　コース部品の基底
+//
+//======================================================================
+public abstract class GMLineTraceCourseItem : MonoBehaviour
+{
+	/// <summary>
+	/// Whether pos, in the segment's own units (it starts at (0,0) and runs down to y = -160), lies
+	/// within course_width of the line; dist is the distance to the line.
+	/// </summary>
+	protected abstract bool IsOnCourseLocal( Vector2 pos, float course_width, out float dist );
+}
+
+//======================================================================
+//
 // 　ライントレース　コース (弓)
 //
 //======================================================================

@@ -882,7 +882,7 @@ public class GMOrderMain : ReceptionGameBasePanelController, ReceptionGameStorag
 		}
 
 		this.stageChangeMgr.gameObject.SetActive(true);
-		this.stageChangeMgr.SetCharaInfo(GetAvatarCostumeId(userDeckCardDataList[0].charaId));
+		this.stageChangeMgr.SetCharaInfo(GetAvatarCostumeId(userDeckCardDataList[0].charaId, false));
 		this.stageChangeMgr.SetContext(this.orderContext.NumStage, this.orderContext.cfStageCount, this, OnFinishCountdown);
 		this.stageChangeMgr.SetListener(OnClickNext, isFirstStage);
 	}

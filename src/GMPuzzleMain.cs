@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using DEFINE_APP;
+using static DEFINE_APP;
 
 /// <summary>
 /// Step-driven controller for the puzzle mini-game; it also implements the pause storage interface

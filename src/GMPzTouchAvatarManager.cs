@@ -1,7 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using DEFINE_APP;
+using static DEFINE_APP;
 
 
 public class GMPzTouchAvatarManager : MiniGameAvatarManagerBase

@@ -361,7 +361,7 @@ public class GMPzTouchBoard : MonoBehaviour {
 		{
 			foreach (var fruit in context.lstFruit)
 			{
-				if (fruit.obj.GetComponent<GMPzTouchFruitObj>().step != GMPzTouchFruitObj.STEP.STANBY)
+				if (fruit.obj.GetComponent<GMPzTouchFruitObj>().step != GMPzTouchFruitObj.STEP.WAIT)
 				{
 					isFruitAllReady = false;
 					break;

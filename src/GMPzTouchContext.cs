@@ -378,7 +378,7 @@ public class GMPzTouchContext : GameCommonContext
             {
                 numFalldown++;
                 falldown = true;
-                f.Falldown(pos: f.posX, height: pos);
+                f.Falldown(x: f.posX, y: pos);
             }
         }
         return falldown;
@@ -1191,7 +1191,7 @@ public class GMPzTouchContext : GameCommonContext
         UnityEngine.GameObject obj = fruitFunc (index);
         GMPzTouchFruitObj fruitObj = obj.GetComponent<GMPzTouchFruitObj>();
 
-        GMPzTouchFruit gameFruit = new GMPzTouchFruit (context: this, width: fruitObj.Width, height: fruitObj.Height,  go: obj, id: index);
+        GMPzTouchFruit gameFruit = new GMPzTouchFruit (context: this, width: fruitObj.Width, height: fruitObj.Height,  obj: obj, index: index);
         fruitObj.SetContext(context: this, fruit: gameFruit);
         return gameFruit;
     }
@@ -1408,7 +1408,7 @@ public class GMPzTouchContext : GameCommonContext
     {
         try
         {
-            RestoreReceptionContextData (loadData, difficultyId: DEFINE_APP.RECEPTION.CUSTOMER.SPECIAL);
+            RestoreReceptionContextData (loadData, customerType: DEFINE_APP.RECEPTION.CUSTOMER.SPECIAL);
 
             MstPzTouchData mstData = Cache.mst.gm.pzTouch [(int)this.receptionContext.selectedCustomer.difficultyId];
             cfInitialStageHeight = mstData.stageHeight;

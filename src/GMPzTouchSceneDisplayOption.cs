@@ -1,5 +1,4 @@
 using UnityEngine;
-using App;
 
 /// <summary>
 /// Scene options for the puzzle minigame, wrapping the panel options to show.

@@ -1,7 +1,6 @@
 using DG.Tweening;
 using UnityEngine;
 using System;
-using DigitalRuby.LightningBolt;
 
 /// <summary>
 /// Visual for one puzzle unit: steps through WAIT, MOVE, FALL, RIFTUP, LANDING, DIE and FINISH, one

@@ -3,8 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using Syrolio;
-using CodeStage.AntiCheat.ObscuredTypes;
 /// <summary>
 /// GMRunner メインパネル
 /// </summary>

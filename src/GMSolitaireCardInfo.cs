@@ -26,9 +26,10 @@ public class GMsolitaireCardInfo
     {
         for (int j = 0; j < 5; j++)
         {
-            // On EASY the suit at index 0 is left out, leaving 41 cards instead of 54.
+            // On the easiest difficulty (NOVICE) the suit at index 0 is left out, leaving 40 cards
+            // instead of 53 (the Joker loop below adds one card).
             if (context != null &&
-                context.getDifficultyData.difficulty == DifficultyData.Difficulty.EASY &&
+                context.getDifficultyData.difficulty == GMSolitaireConstant.GameDifficulty.NOVICE &&
                 j == 0)
             {
                 continue;

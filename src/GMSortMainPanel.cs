@@ -1,5 +1,5 @@
 using UnityEngine;
-using MiniGameStorage;
+using static MiniGameStorage;
 
 public class GMSortMainPanel : MiniGameBasePanelController, IMiniGameStorage {
     /// <summary>

@@ -17,7 +17,7 @@ public class GMZigZagCourseBox : GMZigZagCourseItem
 		this.width = UnityEngine.Random.Range(5, 10);
 		this.height = UnityEngine.Random.Range(5, 10);
 
-		this.horizontal = (direction == DIR.Right) ? Vector3.right : Vector3.left;
+		this.horizontal = (direction == DIR.RIGHT) ? Vector3.right : Vector3.left;
 		vertical = Vector3.forward;
 		// A coin flip that picks which side of each row and column pair gets the good item.
 		this.is_under_good = UnityEngine.Random.Range(0, 2) == 0;
@@ -38,12 +38,12 @@ public class GMZigZagCourseBox : GMZigZagCourseItem
 	protected override void BuildItem(GMZigZagContext context, DIR prevDir, GameObject block, int blockId) {
 		
 		// A half-angle of π/4 gives a 90° turn about Y, and the sign follows the direction.
-		var angle = Mathf.PI * 0.25f * (this.direction == DIR.Right ? 1.0f : -1.0f);
+		var angle = Mathf.PI * 0.25f * (this.direction == DIR.RIGHT ? 1.0f : -1.0f);
 		var sin = Mathf.Sin(angle);
 		var cos = Mathf.Cos(angle);
 		var rot = new Quaternion(0, sin, 0, cos);
 		
-		var prevPlayerDir = (this.direction == DIR.Right) ? Vector3.right : Vector3.left;
+		var prevPlayerDir = (this.direction == DIR.RIGHT) ? Vector3.right : Vector3.left;
 		
 		// Width 5 gives 3 and width 9 gives 5, so the item slot always falls inside the loop and
 		// off the corners.

@@ -55,6 +55,21 @@ public class GMZigZagShuttleLoop : MonoBehaviour {
 	public Vector3 GetExitPosition() {
 		return objExit.transform.position;
 	}
+	/// <summary>
+	/// The runner's place after running dist along the loop from its bottom: a circle of radius
+	/// h_R about objCenter in the forward/up plane, drifting sideways by one road width per turn
+	/// so the exit lies beside the entry. angle is the turn in radians (0 at the bottom, pi at
+	/// the top); rot is that pitch about the runner's own right axis, applied after its entry heading.
+	/// </summary>
+	public void GetPositionOnLoop( float dist, out Vector3 pos, out Quaternion rot, out float angle ) {
+		angle = dist / h_R;
+		Vector3 fwd = vecEnter.normalized;
+		Vector3 side = Vector3.Cross( Vector3.up, fwd );
+		pos = objCenter.transform.position
+			+ ( fwd * Mathf.Sin( angle ) - Vector3.up * Mathf.Cos( angle ) ) * h_R
+			+ side * ( roadWidth * angle / ( 2.0f * Mathf.PI ) );
+		rot = Quaternion.AngleAxis( -angle * Mathf.Rad2Deg, Vector3.right );
+	}
 
     // Use this for initialization
     void Awake () { }

@@ -83,7 +83,7 @@ public class GachaAnimationPanelController : PanelController
             // A single draw uses the LL variant of the card picture. Every other draw uses the
             // regular one.
             DEFINE_APP.FILE.IMAGE_TYPE cardGachaLImage = this.gachaAnimationData.isSingleGacha ?
-                DEFINE_APP.FILE.IMAGE_TYPE.CARD_GACHA_CHARA_LL : DEFINE_APP.FILE.IMAGE_TYPE.CARD_GACHA_CHARA;
+                DEFINE_APP.FILE.IMAGE_TYPE.CARD_L : DEFINE_APP.FILE.IMAGE_TYPE.CARD_S;
             preDownLoad.AddImage(GameImageView.GetCardImageName(cardGachaLImage, Cache.mst.card[cardId]));
 
             // Rarity below 4 loads the stand picture and 4 or above the still. Exactly 5 also adds

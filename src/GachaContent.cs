@@ -426,8 +426,8 @@ public class GachaContent : PrefabBehaviour
         UtilComponent.SetLabel(txtSalesSingleGacha, singleGachaShopInfo.mstGachaShopData.salesText);
 
         // ガチャ実行アイテム画像
-        UtilComponent.SetSpriteAtlasUV(sprItemIconSingle, DEFINE_APP.FILE.GetItemAtlasSpriteName((int)DEFINE_APP.ITEM_TYPE.GOLD));
-        UtilComponent.SetSpriteAtlasUV(sprItemIconSuccession, DEFINE_APP.FILE.GetItemAtlasSpriteName((int)DEFINE_APP.ITEM_TYPE.GOLD));
+        UtilComponent.SetSpriteAtlasUV(sprItemIconSingle, DEFINE_APP.FILE.GetItemAtlasSpriteName((int)DEFINE_APP.ITEM_TYPE.GAME_COIN));
+        UtilComponent.SetSpriteAtlasUV(sprItemIconSuccession, DEFINE_APP.FILE.GetItemAtlasSpriteName((int)DEFINE_APP.ITEM_TYPE.GAME_COIN));
 
         // ガチャ読み込み状態
         UtilComponent.SetActive(objFreeGacha, freeShop);

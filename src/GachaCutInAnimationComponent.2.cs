@@ -5,6 +5,7 @@ using System.Linq;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
+using Lanbeno.Component;
 
 /// <summary>
 /// Drives one drawn card's cut-in. Init must run before AnimationStart, and most public methods are

@@ -67,7 +67,7 @@ public class GachaDetailListDataView : PrefabBehaviour
             InitCard(item.itemId, item.itemQty);
         }
         // インテリアタイプ
-        else if (item.itemType.Equals((int)DEFINE_APP.ITEM_TYPE.INTERIOR))
+        else if (item.itemType.Equals((int)DEFINE_APP.ITEM_TYPE.ROOM_ITEM))
         {
             InitInterior(item.itemId, item.itemQty);
         }
@@ -101,10 +101,9 @@ public class GachaDetailListDataView : PrefabBehaviour
     {
         // Only these item types get an icon and a name. Any other type returns early and leaves
         // the item object hidden.
-        bool isItem = itemType.Equals((int)DEFINE_APP.ITEM_TYPE.MATERIAL);
-        isItem |= itemType.Equals((int)DEFINE_APP.ITEM_TYPE.WEAR);
-        isItem |= itemType.Equals((int)DEFINE_APP.ITEM_TYPE.GOLD);
-        isItem |= itemType.Equals((int)DEFINE_APP.ITEM_TYPE.GIFT);
+        bool isItem = itemType.Equals((int)DEFINE_APP.ITEM_TYPE.ITEM);		// materials and gifts are consumable ITEMs (ITEM_CONSUME_CATEGORY POWERUP, TRUST)
+        isItem |= itemType.Equals((int)DEFINE_APP.ITEM_TYPE.CHARA_COSTUME);
+        isItem |= itemType.Equals((int)DEFINE_APP.ITEM_TYPE.GAME_COIN);
         isItem |= itemType.Equals((int)DEFINE_APP.ITEM_TYPE.CRYSTAL);
 
         // For an unknown type the count label was already turned on by the caller, so it shows

@@ -6,7 +6,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using DEFINE_APP;
+using static DEFINE_APP;
 
 //========================================
 // /ガチャ/排出可能性及び説明 モーダル　操作クラス

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
+using Lanbeno.Component;
 
 
 // 物語シーンガチャ演出のガラス
@@ -162,7 +163,7 @@ public class GachaGlassComponent : PrefabBehaviour {
         if( this.data.IsCard() ) {
 
             // カード設定
-            DEFINE_APP.FILE.IMAGE_TYPE type = ( this.data.gachaAnimationData.isSingleGacha ) ? DEFINE_APP.FILE.IMAGE_TYPE.CARD_ICON_FULL : DEFINE_APP.FILE.IMAGE_TYPE.CARD_ICON_MEDIUM;
+            DEFINE_APP.FILE.IMAGE_TYPE type = ( this.data.gachaAnimationData.isSingleGacha ) ? DEFINE_APP.FILE.IMAGE_TYPE.CARD_L : DEFINE_APP.FILE.IMAGE_TYPE.CARD_S;
             // The card master is indexed directly by itemId, so a card id with no master entry
             // throws here.
             imgCard.LoadCardImage( type, Cache.mst.card[this.data.itemId], 1L );

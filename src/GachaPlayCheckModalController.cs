@@ -6,7 +6,7 @@ using UnityEngine;
 using System;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using DEFINE_APP;
+using static DEFINE_APP;
 
 //========================================
 // ガチャプレイチェックモーダル

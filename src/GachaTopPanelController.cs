@@ -1,11 +1,7 @@
-using CommonDefinitions;
-using DoTweenUiAnimation;
-using Fungus;
 using System;
 using System.Collections.Generic;
-using UniRx;
 using UnityEngine;
-using static DEFINE_APP.UI;
+using Lanbeno.Component;
 
 /// <summary>
 /// ガチャ表示画面セッティング

@@ -1,5 +1,5 @@
 using System;
-using DEFINE_APP.FILE;
+using static DEFINE_APP.FILE;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -7,7 +7,7 @@ public class GameSatisfactionGaugeComponent : MonoBehaviour
 	public Color[] satisfactionGaugeColorArray;
     [SerializeField] private Image imgSatisfactionGauge, imgMaxGauge, imgMax;
 
-	private Tweener gaugeMoveTweener;
+	private DG.Tweening.Tweener gaugeMoveTweener;
 
 	public float gaugeRate
 	{

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using DEFINE_APP.RECEPTION_GAME;
+using static DEFINE_APP.RECEPTION_GAME;
 using UnityEngine;
 
 public class GameVoiceManager

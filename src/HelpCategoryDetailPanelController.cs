@@ -1,6 +1,3 @@
-using CommonDefinitions;
-using DoTweenUiAnimation;
-using PartsList.TabListView;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

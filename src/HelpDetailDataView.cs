@@ -1,4 +1,3 @@
-using DataType;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,5 +1,3 @@
-using CommonDefinitions;
-using DoTweenUiAnimation;
 using UnityEngine;
 
 /// <summary>

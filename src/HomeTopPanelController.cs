@@ -1,10 +1,6 @@
-using CommonDefinitions;
-using DoTweenUiAnimation;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using PointReward;
-using UniRx;
 
 /// <summary>
 /// ホームページセッティング

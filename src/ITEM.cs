@@ -174,7 +174,7 @@ public static class ITEM {
 	/// <param name="itemType">アイテムの種類</param>
 	/// <param name="itemId">アイテムID（マスタID）</param>
 	/// <returns></returns>
-	public static string GetItemName(DEFINE_APP.ITEM_TYPE itemType, int itemId){
+	public static string GetItemName(DEFINE_APP.ITEM_TYPE itemType, int itemId=-1){
 		IItem item = GetIItem(itemType,itemId);
 		return item.itemName;
 	}

@@ -42,10 +42,10 @@ public class ItemInfo : MstBaseData, IItemInfo {
     /// <param name="itemParam">アプリ内Object型データ[table: item_master, shop_goods_master]</param>
     public override void SetData(AppData itemParam)
     {
-		// A missing item_type falls back to OTHER; a missing item_id keeps the current value.
+		// A missing item_type falls back to NONE; a missing item_id keeps the current value.
 		if(itemParam.ContainsKey("item_type")) {				//char
 			itemType = (int)itemParam["item_type"];
-        } else itemType = (int)DEFINE_APP.ITEM_TYPE.OTHER;
+        } else itemType = (int)DEFINE_APP.ITEM_TYPE.NONE;
 
 		if(itemParam.ContainsKey("item_id")) {				//int
 			itemId = (int)itemParam["item_id"];

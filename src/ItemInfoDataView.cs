@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections;
 using System.Collections.Generic;
-using DEFINE_APP;
+using static DEFINE_APP;
 
 public class ItemInfoDataView : BaseDataView
 {

@@ -1,4 +1,3 @@
-using CommonDefinitions;
 using UnityEngine;
 using UnityEngine.UI;
 

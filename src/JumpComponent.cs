@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
-using DEFINE;
 
 /// <summary>
 /// Jump component.

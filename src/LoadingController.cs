@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
-using DEFINE;
 
 /// <summary>
 /// Loading overlay shared by several loaders; each loader type registers an access keeper, and the
@@ -198,9 +197,9 @@ public class LoadingController : PrefabBehaviour,IAccessProgress
 		// 表示物をタイプ別に登録
 		bool _objCollider = (((int)DEFINE_APP.ACCESS.LOADER_TYPE.COLLIDER) & ((int)newType)) > 0;
 		// Each part is shown when its flag bit is set in the winning type, e.g. a type containing
-		// the BAR_BASE bit shows the grey background.
-		bool _objGlay = (((int)DEFINE_APP.ACCESS.LOADER_TYPE.BAR_BASE) & ((int)newType))	  > 0;
-		bool _objLoaing = (((int)DEFINE_APP.ACCESS.LOADER_TYPE.BAR_LOADING) & ((int)newType)) > 0;
+		// the GLAY bit shows the grey background.
+		bool _objGlay = (((int)DEFINE_APP.ACCESS.LOADER_TYPE.GLAY) & ((int)newType))	  > 0;
+		bool _objLoaing = (((int)DEFINE_APP.ACCESS.LOADER_TYPE.LOADING) & ((int)newType)) > 0;
 		bool _objTips	= (((int)DEFINE_APP.ACCESS.LOADER_TYPE.TIPS) & ((int)newType))		  > 0;
 		bool _objManga	= (((int)DEFINE_APP.ACCESS.LOADER_TYPE.MANGA) & ((int)newType)) > 0;
 		bool _objChara	= (((int)DEFINE_APP.ACCESS.LOADER_TYPE.CHARA) & ((int)newType)) > 0;

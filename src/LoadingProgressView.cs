@@ -1,7 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using DEFINE;
-using CustomLogic;
 
 /// <summary>
 /// Progress bar view polled every frame from an IAccessProgress.

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using DEFINE;
 using System.Collections.Generic;
 
 /// <summary>

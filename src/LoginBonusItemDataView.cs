@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using DEFINE_APP;
+using static DEFINE_APP;
 
 public class LoginBonusItemDataView : BaseDataView
 {

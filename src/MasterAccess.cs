@@ -1,4 +1,3 @@
-using PureMVC.Interfaces;
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -328,7 +328,7 @@ public class MasterDataPack : DataPack
 	{
 		if ((AppDateTime.Now - infoListLastCheckDate).TotalSeconds > 60)
 		{	// 60秒以内に取得していれば、戻す
-			IList<MstInfoData> list = info.Values.ToList().Where(info => AppDateTime.IsWithIn(info.openDate, info.closeDate) && ((info.osType & (int)DEFINE_APP.currentOSType) > 0)).ToList();
+			List<MstInfoData> list = info.Values.ToList().Where(info => AppDateTime.IsWithIn(info.openDate, info.closeDate) && ((info.osType & (int)DEFINE_APP.currentOSType) > 0)).ToList();
 			list.Sort((MstInfoData a, MstInfoData b) =>
 			{
 				if (a.priority == b.priority)
@@ -341,8 +341,8 @@ public class MasterDataPack : DataPack
 				}
 			});
 
-			_infoNormal = list.Where(info => !info.infoCategory.Equals((int) MstInfoData.InfoDisplayCategory.Bug)).ToArray();
-			_infoBug = list.Where(info => info.infoCategory.Equals((int) MstInfoData.InfoDisplayCategory.Bug)).ToArray();
+			_infoNormal = list.Where(info => !info.infoCategory.Equals((int) MstInfoData.INFO_CATEGORY.BUG)).ToArray();
+			_infoBug = list.Where(info => info.infoCategory.Equals((int) MstInfoData.INFO_CATEGORY.BUG)).ToArray();
 			infoListLastCheckDate = AppDateTime.Now;
 		}
 	}
@@ -384,7 +384,7 @@ public class MasterDataPack : DataPack
 	public Dictionary<int, MstInfoData[]> GetInfo()
 	{
 		Dictionary<int, MstInfoData[]> ret = infoList
-				.Where((info) => AppDateTime.IsWithIn(info.openDate, info.closeDate) && ((info.osType & DEFINE_APP.currentOSType) > 0))
+				.Where((info) => AppDateTime.IsWithIn(info.openDate, info.closeDate) && ((info.osType & (int)DEFINE_APP.currentOSType) > 0))
 				.ToLookup((info) => info.infoCategory)
 				.ToDictionary((infoGroup) => infoGroup.Key, (infoGroup) => infoGroup.ToArray());
 		return ret;

@@ -94,7 +94,7 @@ public sealed class MasterSqlite : MyAppSqlite {
 			if (_mstShopData == null) {
 				_mstShopData = new Dictionary<int, MstShopData> ();
 				AppData d = GetListAll ("m_shop");
-				foreach (var item in d) {
+				foreach (KeyValuePair<object, object> item in d) {
 					_mstShopData.Add (int.Parse ((string)item.Key), new MstShopData (item.Value as AppData));
 				}
 			}

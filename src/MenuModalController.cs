@@ -125,9 +125,9 @@ public class MenuModalController : ModalController {
     private void OnProtcol() {
         var protcolModalDisaOpt = new ProtcolModalDisplayOption ("Prefabs/Modal/Protcol/ProtocolModal");
         // DONE does nothing and leaves the dialog open; only CANCEL hides it.
-        protcolModalDisaOpt.action = new Dictionary<ModalController.BTN_TYPE, ModalBtnOption> () {
+        protcolModalDisaOpt.action = new Dictionary<BTN_TYPE, ModalBtnOption> () {
             {
-                ModalController.BTN_TYPE.DONE ,
+                BTN_TYPE.DONE ,
                 new ModalBtnOption (
                     string.Empty, 
                     DEFINE_APP.SE_ID.DONE, 
@@ -135,7 +135,7 @@ public class MenuModalController : ModalController {
                     true)
             },
             { 
-                ModalController.BTN_TYPE.CANCEL, 
+                BTN_TYPE.CANCEL, 
                 new ModalBtnOption (
                     string.Empty, 
                     DEFINE_APP.SE_ID.CANCEL, 

@@ -144,8 +144,8 @@ public class MenuTopPanelController : PanelController
 
 		opt.action = new Dictionary<BTN_TYPE, ModalBtnOption>()
 		{
-			{BTN_TYPE.DONE,		new ModalBtnOption(DEFINE_APP.MENU.DONE, DEFINE_APP.SE_ID.DONE,		(obj)=>{ }, true)},
-			{BTN_TYPE.CANCEL,	new ModalBtnOption(DEFINE_APP.MENU.CANCEL, DEFINE_APP.SE_ID.CANCEL,	(obj)=>{ obj.HideModal(null); }, true)}
+			{BTN_TYPE.DONE,		new ModalBtnOption(string.Empty, DEFINE_APP.SE_ID.DONE,		(obj)=>{ }, true)},
+			{BTN_TYPE.CANCEL,	new ModalBtnOption(string.Empty, DEFINE_APP.SE_ID.CANCEL,	(obj)=>{ obj.HideModal(null); }, true)}
 		};
 
 		AppMgrs.scene.ShowModal(opt);
@@ -159,8 +159,8 @@ public class MenuTopPanelController : PanelController
 		ModalDisplayOption option = new ModalDisplayOption("Prefabs/Modal/Debug/DebugTopModal");
 		option.action = new Dictionary<BTN_TYPE, ModalBtnOption>()
 		{
-			{BTN_TYPE.DONE,		new ModalBtnOption(DEFINE_APP.MENU.DONE, DEFINE_APP.SE_ID.DONE,		(obj)=>{ }, true)},
-			{BTN_TYPE.CANCEL,	new ModalBtnOption(DEFINE_APP.MENU.CANCEL, DEFINE_APP.SE_ID.CANCEL,	OnMenuButton, true)}
+			{BTN_TYPE.DONE,		new ModalBtnOption(string.Empty, DEFINE_APP.SE_ID.DONE,		(obj)=>{ }, true)},
+			{BTN_TYPE.CANCEL,	new ModalBtnOption(string.Empty, DEFINE_APP.SE_ID.CANCEL,	OnMenuButton, true)}
 		};
 		AppMgrs.scene.ShowModal(option);
 	}

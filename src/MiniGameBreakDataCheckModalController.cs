@@ -157,7 +157,7 @@ public class MiniGameBreakDataCheckModalController : ModalController
 		
 		// The saved data must contain a "common" node holding "training_id". The result request is
 		// keyed by that id.
-		TreeData common =  tmpData["common"];
+		TreeData common =  (TreeData)tmpData["common"];
 		int training_id = common["training_id"];
 		
 		//call
@@ -206,9 +206,9 @@ public class MiniGameBreakDataCheckModalController : ModalController
 		);
 		AppDataDump.DumpData(tmpData, "CHECK");
 		
-		TreeData common = tmpData["common"];
-		TreeData passiveSkillBonus = common["passive_skill_bonus"];
-		TreeData supportInfo = common["support_info"];
+		TreeData common = (TreeData)tmpData["common"];
+		TreeData passiveSkillBonus = (TreeData)common["passive_skill_bonus"];
+		TreeData supportInfo = (TreeData)common["support_info"];
 		
 		//このモーダルを閉じる
 		CloseModal();

@@ -91,7 +91,7 @@ public class MiniGameSkillManager
         checkDuplicationDict = new Dictionary<int, bool>();
 
         //コンボ発動一覧(ID,CURRENT)
-        foreach (var data in comboList)
+        foreach (KeyValuePair<object, object> data in comboList)
         {
             old_MstCardSkillData skill = null;
             skill.Init();
@@ -105,7 +105,7 @@ public class MiniGameSkillManager
             }
         }
         //ターン経過発動一覧(ID,CURRENT)
-        foreach (var data in timeList)
+        foreach (KeyValuePair<object, object> data in timeList)
         {
             old_MstCardSkillData skill = null;
             skill.Init();
@@ -117,7 +117,7 @@ public class MiniGameSkillManager
             }
         }
         //実行中のスキル効果
-        foreach (var data in effectList)
+        foreach (KeyValuePair<object, object> data in effectList)
         {
             old_MstCardSkillData skill = null;
             skill.Init();
@@ -147,7 +147,7 @@ public class MiniGameSkillManager
         }
 
         //重複値はIndexに入らないので展開ロード
-        foreach (var check in checkDict)
+        foreach (KeyValuePair<object, object> check in checkDict)
         {
             // Keys and values come back as tree nodes and are parsed from their text; a stored
             // value of 1 means the flag was set.

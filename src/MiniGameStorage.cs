@@ -1,4 +1,5 @@
-using DEFINE_APP;
+using static DEFINE_APP;
+using Lanbeno;
 
 using System.Collections.Generic;
 

@@ -100,11 +100,11 @@ public class MissionDataView : BaseDataView {
 		UtilComponent.SetLabel( txtComment, mst.comment );
 
 		// 期間表示
-		if ( mst.periodType == (int)DEFINE_APP.MISSION_PERIOD.FULL_TIME )
+		if ( mst.periodType == (int)DEFINE_APP.MISSION.PERIOD_TYPE.LIMITED )
         {
 			var limit = AppDateTime.LimitTime( mst.closeDate );
 
-			// Only missions of the FULL_TIME period type show a countdown, built from the time
+			// Only missions of the LIMITED period type show a countdown, built from the time
 			// left until closeDate.
 			UtilComponent.SetLabel( this.remainingTimeText, "あと" + limit.Days + "日" + limit.Hours + "時間" + limit.Minutes + "分" );
 			UtilComponent.SetActive( this.remainingTimeText, true );

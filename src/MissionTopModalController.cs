@@ -193,7 +193,7 @@ public class MissionTopModalController : ModalController
             UserMissionStatusData data = new UserMissionStatusData(item);
             int periodType = data.mst.periodType;
             // 今のところ イベントミッションはリミテッドに含める
-            if (periodType == (int)MISSION.PERIOD_TYPE.EVENT) { periodType = (int)MISSION.PERIOD_TYPE.LIMITED; }
+            if (((MISSION.PERIOD_TYPE)periodType).ToString() == "EVENT") { periodType = (int)MISSION.PERIOD_TYPE.LIMITED; }
             if (!userMissionStatusDatas.ContainsKey(periodType))
             {
                 userMissionStatusDatas.Add(periodType, new List<UserMissionStatusData>());

@@ -1,5 +1,5 @@
 using UnityEngine;
-using DEFINE_APP;
+using static DEFINE_APP;
 
 
 

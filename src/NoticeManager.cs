@@ -1,4 +1,3 @@
-using CodeStage.AntiCheat.ObscuredTypes;
 using System;
 using System.Collections.Generic;
 
@@ -277,11 +276,11 @@ public class NoticeManager
 
             if (normal.ContainsKey("title"))
             {
-                title = normal["title"];
+                title = (string)normal["title"];
             }
             if (normal.ContainsKey("message"))
             {
-                message = normal["message"];
+                message = (string)normal["message"];
             }
 
             var modalOpt = new ModalDisplayOption("Prefabs/Modal/Common/OneBtnModal", isSystemModal);

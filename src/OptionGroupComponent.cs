@@ -54,7 +54,7 @@ public class OptionGroupComponent : ContentsBehaviour
 	{
 		UtilComponent.SetActive(this, isActive);
 		UtilComponent.SetActive(activeArrow, isActive);
-		spriteTab.SetSpriteAtlasUV( isActive ? imgTabOnBtn : imgTanOffBtn );
+		UtilComponent.SetSpriteAtlasUV(spriteTab, isActive ? imgTabOnBtn : imgTanOffBtn );
 	}
 
 	// オプションのリセット

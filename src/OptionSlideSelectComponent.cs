@@ -1,11 +1,12 @@
 using UnityEngine;
 using UnityEngine.UI;
+using Lanbeno.Component;
 
 public abstract class OptionSlideSelectComponent : OptionBaseComponent
 {
     //----------定義
     [SerializeField]
-	protected DEFINE_APP.OPTION.OPTION_TYPE_INT optionType = DEFINE_APP.OPTION.OPTION_TYPE_INT.NIL;
+	protected DEFINE_APP.OPTION.OPTION_TYPE_INT optionType = default;
 	[SerializeField]
 	protected CenterOnChild centerOnChild = null;
 	[SerializeField]
@@ -45,13 +46,13 @@ public abstract class OptionSlideSelectComponent : OptionBaseComponent
 	protected void InitCenterOnChild()
 	{
 		// Old label objects are removed so that repeated Init calls do not duplicate entries.
-		centerOnChild.transform.DestroyChildren();
+		UtilComponent.DestroyChildren(centerOnChild.transform);
 
 		optionObj = new GameObject[options.Length];
 
 		for (int i = 0; i < options.Length; i++)
 		{
-			tempTxtOption.SetLabel(options[i]);
+			UtilComponent.SetLabel(tempTxtOption, options[i]);
 			GameObject obj = Object.Instantiate(tempTxtOption.gameObject, centerOnChild.transform);
 			UtilComponent.SetActive(obj, true);
 			optionObj[i] = obj;

@@ -5,7 +5,7 @@ public class OptionSliderComponent : OptionBaseComponent
 {
 	//----------定義
 	[SerializeField]
-	protected DEFINE_APP.OPTION.OPTION_TYPE_FLOAT optionType = DEFINE_APP.OPTION.OPTION_TYPE_FLOAT.NIL;
+	protected DEFINE_APP.OPTION.OPTION_TYPE_FLOAT optionType = default;
 	[SerializeField]
 	protected Slider slider = null;
 	[SerializeField]
@@ -34,7 +34,7 @@ public class OptionSliderComponent : OptionBaseComponent
 	// 初期化
 	public override void Init()
 	{
-		slider.SetSlider(value);
+		UtilComponent.SetSlider(slider, value);
 		SetIcon(value);
 	}
 
@@ -60,7 +60,7 @@ public class OptionSliderComponent : OptionBaseComponent
 	{
 		// The icon shows on only for a value strictly above zero, so zero shows off.
 		bool isOn = value > 0;
-		iconOn.SetActive(isOn);
-		iconOff.SetActive(!isOn);
+		UtilComponent.SetActive(iconOn, isOn);
+		UtilComponent.SetActive(iconOff, !isOn);
 	}
 }

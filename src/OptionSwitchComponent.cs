@@ -5,7 +5,7 @@ public class OptionSwitchComponent : OptionBaseComponent
 	//----------定義
 	// 識別用
 	[SerializeField]
-	protected DEFINE_APP.OPTION.OPTION_TYPE_BOOL optionType = DEFINE_APP.OPTION.OPTION_TYPE_BOOL.NIL;
+	protected DEFINE_APP.OPTION.OPTION_TYPE_BOOL optionType = default;
 
 	// ONOFF識別用
 	[SerializeField]

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using UnityEngine.SceneManagement;
-using DEFINE_APP;
+using static DEFINE_APP;
 
 /// <summary>
 /// ‰∏Ä‰ΩøÁî®„Éö„Éº„Ç∏„Ç≥„Éº„É≥„Éà„É≠„Éº„É©„Éº„Éû„Éç„Éº„Ç∏„É£„Éº

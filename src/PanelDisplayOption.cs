@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-using DEFINE_APP;
+using static DEFINE_APP;
 
 /// <summary>
 /// ‰∏ÄË¶ßË°®Á§∫„ÅÆ„Éû„ÇπÁî®„Éë„É©„É°„Éº„Çø

@@ -125,9 +125,9 @@ public class PrepareTopPanelController : PanelController
 	{
 		// アクセス周りは待つようにしないと ちぐはぐになる可能性
 		while (IsProcess(
-							isAccessing: true // サーバーアクセス返却待ち
-					,		isTween: true  // 演出待ち
-					,		isWaitAnim: true // 未 使
+							true // サーバーアクセス返却待ち
+					,		true  // 演出待ち
+					,		true // 未 使
 					)) 
 		{
 			yield return null;

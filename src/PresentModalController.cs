@@ -215,14 +215,14 @@ public class PresentModalController : ModalController
 
 		// Items per page as sent by the server; -1 turns paging off and shows every item on one
 		// page.
-		displayCountPerPage = action["display_count_per_page"];
+		displayCountPerPage = (int)action["display_count_per_page"];
 
         // Paging is on unless the server sends -1.
-        isPasing = action["display_count_per_page"] != -1;
+        isPasing = (int)action["display_count_per_page"] != -1;
         UtilComponent.SetActive(BoxPager, isPasing);
 
-        logStorageLimit = action["log_storage_limit"];
-        int timestamp = action["log_expire_timestamp"];
+        logStorageLimit = (int)action["log_storage_limit"];
+        int timestamp = (int)action["log_expire_timestamp"];
         // The value is read as seconds and kept as whole days; for example 1209600 seconds gives
         // 14.
         System.TimeSpan timeSpan = new System.TimeSpan(0, 0, timestamp);
@@ -549,7 +549,7 @@ public class PresentModalController : ModalController
         {
             case (int)DEFINE_APP.ITEM_TYPE.CARD:
                 return CategoryType.Card;
-            case (int)DEFINE_APP.ITEM_TYPE.T_HOUSE_GOODS:
+            case (int)DEFINE_APP.ITEM_TYPE.ROOM_ITEM:
                 return CategoryType.Furniture;
             default:
                 return CategoryType.Other;

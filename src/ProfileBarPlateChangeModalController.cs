@@ -30,7 +30,7 @@ public class ProfileBarPlateChangeModalController : ProfileChangeBaseModalContro
         
 
         // Back is ignored, so DONE is the only way out of this modal.
-        SetIgnoreOnBackCallback(isIgnore:true);
+        SetIgnoreOnBackCallback(true);
 
         // Starts from the saved plate, so pressing DONE without picking sends nothing to the
         // server.

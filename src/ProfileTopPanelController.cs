@@ -1,14 +1,13 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using DEFINE_APP.CARD;
-using DEFINE_APP.ACCESS;
+using static DEFINE_APP.CARD;
+using static DEFINE_APP.ACCESS;
 using UnityEngine.UI;
-using DEFINE_APP.MODAL;
-using DEFINE_APP.SCENE;
+using static DEFINE_APP.MODAL;
+using static DEFINE_APP.SCENE;
 using UnityEngine.Events;
-using BIZ.CARD;
-using DEFINE_APP.PANEL;
+//PANEL
 
 /// <summary>
 /// プロフィール、トップパネルコントローラ

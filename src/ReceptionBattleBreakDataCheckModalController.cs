@@ -175,7 +175,7 @@ public class ReceptionBattleBreakDataCheckModalController : ModalController
 		
 		// The "common" node must hold deck_index, minigame_id, game_status and game_score. A
 		// missing key fails here, before the modal closes.
-		TreeData common =  tmpData["common"];
+		TreeData common =  (TreeData)tmpData["common"];
 		
 		recoContext.deckIndex = common["deck_index"];
 		// The minigame id stored in the save data is used for navigation, not the id passed in

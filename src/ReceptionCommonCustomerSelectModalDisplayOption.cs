@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
 
-using DEFINE = ReceptionDefine;
 
 /// <summary>
 /// Option for the customer-select modal; its prefab path is fixed.

@@ -333,7 +333,7 @@ public class ReceptionCommonCustomerSelectPanelController : PanelController
                         // In the tutorial the copied button only moves the tutorial on; the real
                         // easy button handler does not run.
                         tutorialEasyButton.BtnInit(()=> { AppMgrs.tutorial.NextAction(); }, ButtonComponent.Trigger.OnClick);
-                        AppMgrs.tutorial.AddMaskObject(tutorialEasyButton.transform, isDisable: true);
+                        AppMgrs.tutorial.AddMaskObject(tutorialEasyButton.transform, true);
                         break;
                     case "select_reception_customer":
                         //他のマスクを元に戻す
@@ -345,7 +345,7 @@ public class ReceptionCommonCustomerSelectPanelController : PanelController
                         //お客様データビューのマスク上にコンポーネント追加
                         ButtonComponent tutorialCustomer = AppMgrs.tutorial.TutorialCopyButton(this.selectedCustomerDataView.transform);
                         tutorialCustomer.BtnInit(() => { AppMgrs.tutorial.NextAction(); }, ButtonComponent.Trigger.OnClick);
-                        AppMgrs.tutorial.AddMaskObject(tutorialCustomer.transform, isDisable: true);
+                        AppMgrs.tutorial.AddMaskObject(tutorialCustomer.transform, true);
                         break;
                     case "select_reception_done":
                         //他のマスクを元に戻す
@@ -354,7 +354,7 @@ public class ReceptionCommonCustomerSelectPanelController : PanelController
                         UtilComponent.SetActive(this.selectedCustomerDataView, true);
 
                         //お客様決定ボタンのマスクを何もしないで消す
-                        AppMgrs.tutorial.AddMaskObject(this.confirmButton.transform, isDisable: true);
+                        AppMgrs.tutorial.AddMaskObject(this.confirmButton.transform, true);
                         break;
                 }
                 break;

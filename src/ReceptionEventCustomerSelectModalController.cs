@@ -81,9 +81,9 @@ public class ReceptionEventCustomerSelectModalController : ModalController
 		UtilComponent.SetActive(gameObject, false);
 
 		ApiAccess apiAccess = new ApiAccess(
-			apiKind: "battle/list/index",
-			param: new Dictionary<object, object>(),
-			callback: AccessSuccess
+			apiName: "battle/list/index",
+			argParams: new Dictionary<object, object>(),
+			accessSuccess: AccessSuccess
 		);
 
 		// The request resolves through AccessSuccess, which alone calls base.ViewActionPrep, so
@@ -168,8 +168,8 @@ public class ReceptionEventCustomerSelectModalController : ModalController
 		{
 			// 常駐型お客さんの作成
 			ReceptionCustomerDataView customerDataView = PrefabBehaviour.Load<ReceptionCustomerDataView>(
-				path: "Prefabs/Parts/Reception/ReceptionCommonCustomerDataView",
-				parent: trParentEasy
+				prefabPath: "Prefabs/Parts/Reception/ReceptionCommonCustomerDataView",
+				parentTr: trParentEasy
 			);
 			customerDataView.Init(
 				data: customerDict[DEFINE_APP.RECEPTION.DIFFICULTY.EASY][i],
@@ -184,8 +184,8 @@ public class ReceptionEventCustomerSelectModalController : ModalController
 		{
 			// 常駐型お客さんの作成
 			ReceptionCustomerDataView customerDataView = PrefabBehaviour.Load<ReceptionCustomerDataView>(
-				path: "Prefabs/Parts/Reception/ReceptionCommonCustomerDataView",
-				parent: trParentNormal
+				prefabPath: "Prefabs/Parts/Reception/ReceptionCommonCustomerDataView",
+				parentTr: trParentNormal
 			);
 			customerDataView.Init(
 				data: customerDict[DEFINE_APP.RECEPTION.DIFFICULTY.NORMAL][i],
@@ -200,8 +200,8 @@ public class ReceptionEventCustomerSelectModalController : ModalController
 		{
 			// 常駐型お客さんの作成
 			ReceptionCustomerDataView customerDataView = PrefabBehaviour.Load<ReceptionCustomerDataView>(
-				path: "Prefabs/Parts/Reception/ReceptionCommonCustomerDataView",
-				parent: trParentHard
+				prefabPath: "Prefabs/Parts/Reception/ReceptionCommonCustomerDataView",
+				parentTr: trParentHard
 			);
 			customerDataView.Init(
 				data: customerDict[DEFINE_APP.RECEPTION.DIFFICULTY.HARD][i],

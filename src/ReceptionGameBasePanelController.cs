@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using DataDefine;
 
 /// <summary>
 /// リセプションゲーム内のゲーム部分のパネルの基本コンポーネント

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
-using DEFINE_APP.RECEPTION;
-using DEFINE_APP.RECEPTION_GAME;
+using static DEFINE_APP.RECEPTION;
+using static DEFINE_APP.RECEPTION_GAME;
 using UnityEngine;
 
 public class ReceptionGameContext : GameCommonContext

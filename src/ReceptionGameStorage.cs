@@ -1,9 +1,9 @@
-using DEFINE_APP;
+using static DEFINE_APP;
 
 /// <summary>
 /// 受付ミニゲーム
 /// </summary>
-public class ReceptionGameStorage
+public partial class ReceptionGameStorage
 {
 	/// <summary>
 	/// 受付ミニゲーム一時保存インターフェイス

@@ -762,7 +762,7 @@ public class ReceptionGameTopPanelController : ReceptionGameBasePanelController,
 		ReceptionGameStorage.DataSave(this, 2, this.context.selectedCustomer.customerType, this.gmContext.score);
 
 		// 結果発表
-		this.GoResult(this.gmContext.score);
+		this.GoResult(this.gmContext.score, false);
 	}
 	#endregion Steps
 	

@@ -164,7 +164,7 @@ public class ReceptionSpecialCustomerModalController : ModalController
 
         
 
-        AppDebug.LogError("customerId == "+Cache.user.room.reception.customer.customerId, DEFINE_APP.LOG.TYPE.Develop);
+        AppDebug.LogError("customerId == "+Cache.user.room.reception.customer.customerId, "Develop");
 
         // A selection from the data view passes its own customer to the callback and skips the
         // leave-time and stamina checks that the button path makes.

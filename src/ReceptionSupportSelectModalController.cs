@@ -108,7 +108,7 @@ public class ReceptionSupportSelectModalController : ModalController
         ReceptionSupportSelectModalDisplayOption modalDisplayOption = GetOption<ReceptionSupportSelectModalDisplayOption>();
 
         context = modalDisplayOption.context;
-        AppDebug.LogError("サポート画面 カスタマーID ==" + context.selectedCustomer.customerId, DEFINE_APP.LOG.TYPE.Develop);
+        AppDebug.LogError("サポート画面 カスタマーID ==" + context.selectedCustomer.customerId, "Develop");
         // The boost flag is set on the shared context before any row is created.
         context.SetIfBoost(isBoost);
 

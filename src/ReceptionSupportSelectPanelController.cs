@@ -58,7 +58,7 @@ public class ReceptionSupportSelectPanelController : PanelController
 		{
 			AppData supporterList = action["supporter_list"];
 
-			foreach (var supporter in supporterList)
+			foreach (KeyValuePair<object, object> supporter in supporterList)
 			{
 				AppData supporterInfo = supporter.Value as AppData;
 

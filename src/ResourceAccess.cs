@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using MiniJSON;
 using System.IO;
-using DEFINE_APP = DEFINE.APP;
 
 /// <summary>
 /// リソースファイルアクセスクラス

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using Lanbeno.Component;
 
 /// <summary>
 /// Keeps a name-to-index map over the inspector arrays of fonts and sprite atlases, so objects can

@@ -23,13 +23,13 @@ public class RewardRecevedController : ModalController
 		this.displayOption = base.GetOption<RewardModalDisplayOption> ();
 		// Replaces any button actions the caller set; cancel runs the caller's callback, while
 		// done opens the present box instead of closing with the callback.
-		this.displayOption.action = new Dictionary<ModalController.BTN_TYPE, ModalBtnOption> {
+		this.displayOption.action = new Dictionary<BTN_TYPE, ModalBtnOption> {
 			{
-				ModalController.BTN_TYPE.CANCEL, 
+				BTN_TYPE.CANCEL, 
 				new ModalBtnOption (string.Empty, DEFINE_APP.SE_ID.CANCEL, this.displayOption.callback, true)
 			}, 
 			{ 
-				ModalController.BTN_TYPE.DONE, 
+				BTN_TYPE.DONE, 
 				new ModalBtnOption (string.Empty, DEFINE_APP.SE_ID.DONE, delegate(ModalDisplayOption modalDispOption) {
 					this.ChangeSceneToPresentBox (modalDispOption);
 				}, true)
@@ -37,7 +37,7 @@ public class RewardRecevedController : ModalController
 		};
 		// The done button that leads to the present box is disabled while the user is in the
 		// tutorial.
-		this.SetEnableButton (ModalController.BTN_TYPE.DONE, !Cache.user.param.isTutorial);
+		this.SetEnableButton (BTN_TYPE.DONE, !Cache.user.param.isTutorial);
 		base.ViewPreped ();
 	}
 
@@ -47,7 +47,7 @@ public class RewardRecevedController : ModalController
 		modalDisplayOption.option ["title"] = "プレゼントボックス";
 		// Closing the present box runs this modal's original callback, so the caller's completion
 		// handling happens after the detour.
-		modalDisplayOption.action [ModalController.BTN_TYPE.CANCEL] = new ModalBtnOption (string.Empty, DEFINE_APP.SE_ID.CANCEL, this.displayOption.callback, true);
+		modalDisplayOption.action [BTN_TYPE.CANCEL] = new ModalBtnOption (string.Empty, DEFINE_APP.SE_ID.CANCEL, this.displayOption.callback, true);
 		AppMgrs.scene.ShowModal (modalDisplayOption);
 	}
 

@@ -1,5 +1,6 @@
 	using UnityEngine;
 	using System;
+using Lanbeno.Component;
 
 	/// <summary>
 	/// ルーム内で使用するテクスチャなどアセットの管理クラス.

@@ -110,7 +110,7 @@ public class RoomAvatarStateHold : RoomAvatarStateBase
 	public override void OnDragging(Vector2 position)
 	{
 		// Takes the nearest empty grid, so two avatars never share a tile while dragging.
-		RoomGridBase grid = context.gridFloorManager.GetNearEmptyGrid(position);
+		RoomGridBase grid = context.gridFloorManager.GetNearEmptyGrid(position, false);
 		avatar.SetActiveGrid(grid);
 	}
 
@@ -122,7 +122,7 @@ public class RoomAvatarStateHold : RoomAvatarStateBase
 		context.gridFloorManager.SetActive(false);
 		avatar.Alignment(avatar.activeGrid);
 		avatar.transform.localPosition = (avatar.activeGrid as RoomGridFloor).GetBottom();
-		context.drawOrder.Register(avatar);
+		context.drawOrder.Register(avatar, false);
 		context.avatarManager.SetOccupiedGrid(avatar);
 
 		animationUnit.Clear();

@@ -111,7 +111,7 @@ public class RoomAvatarStateMove : RoomAvatarStateBase
 				// 丁度真ん中位で移動後のマスの手前を向くように
 				isAlignment = true;
 				avatar.Alignment(nextGrid);
-				context.drawOrder.Register(avatar);
+				context.drawOrder.Register(avatar, false);
 			}
 			// The rate goes from 0 to 1 across one step; for example a timer of 0.3 in 0.6 gives
 			// 0.5.
@@ -145,7 +145,7 @@ public class RoomAvatarStateMove : RoomAvatarStateBase
 		else if (isObstacleEscape)
 		{
 			// もし、退避モードの場合は、現在のマスから、近いマスを目的地にする
-			grid = context.gridFloorManager.GetNearEmptyGrid(avatar.activeGrid.GetCenter());
+			grid = context.gridFloorManager.GetNearEmptyGrid(avatar.activeGrid.GetCenter(), false);
 		}
 		else
 		{

@@ -62,7 +62,7 @@ public class RoomAvatarTrustUpLottery : ContentsBehaviour
 	{
 		if (null != balloonIndicator)
 		{
-			balloonIndicator.SetActive(set: false);
+			balloonIndicator.SetActive(false);
 			context.balloonIndicatorPool.Restore(balloonIndicator);
 			balloonIndicator = null;
 			loopCount = 0;
@@ -126,7 +126,7 @@ public class RoomAvatarTrustUpLottery : ContentsBehaviour
 		}, new string[1]
 		{
 			"user_chara"
-		}, DEFINE_APP.ACCESS.LOADER_TYPE.Normal, isConvenientAlert: true, isWithDeckReplace: true);
+		}, DEFINE_APP.ACCESS.LOADER_TYPE.Normal);
 	}
 
 	private void ShowTrustUp(int getTrust)
@@ -134,7 +134,7 @@ public class RoomAvatarTrustUpLottery : ContentsBehaviour
 		RoomItemCountTextIndicator roomItemCountTextIndicator = context.indicatorManager.Create<RoomItemCountTextIndicator>(DEFINE_APP.ROOM.INDICATOR.ITEM_COUNT_TEXT);
 		Vector3 localPosition = self.transform.localPosition;
 		localPosition.y += self.displayHeight;
-		roomItemCountTextIndicator.Set(localPosition, hasIcon: false, getTrust, "trust", isGetReplace: false);
+		roomItemCountTextIndicator.Set(localPosition, false, getTrust, "trust", false, null);
 		self.nextAction.isPlay = true;
 		self.nextAction.animationName = self.avatarData.mstCostume.GetAnimationName(DEFINE_APP.AVATAR.ANIMATION.RANK_UP);
 		self.nextAction.direction = DEFINE_APP.AVATAR.DIRECTION.LEFT_FRONT;

@@ -1,6 +1,6 @@
 using DG.Tweening;
 using UnityEngine;
-using DEFINE_APP;
+using static DEFINE_APP;
 using System;
 
 public class RoomBalloonIndicator : RoomIndicatorBase

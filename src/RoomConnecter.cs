@@ -2,9 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using BestHTTP;
-using WebAPIRequest;
-using DEFINE_APP;
+using static DEFINE_APP;
 
 public class RoomConnecter
 {

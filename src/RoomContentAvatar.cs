@@ -476,7 +476,7 @@ public class RoomContentAvatar : RoomContentBase
 
 	public void Navigation(Vector2 pos)
 	{
-		Navigation(context.gridFloorManager.GetNearEmptyGrid(pos));
+		Navigation(context.gridFloorManager.GetNearEmptyGrid(pos, false));
 	}
 
 	public void Navigation(RoomActionPoint actionPoint)

@@ -411,8 +411,7 @@ public class RoomContext
 
     public void OpenMyRoom(bool isExtendRoomSize = false)
     {
-        AppMgrs.scene.Next(new RoomPageDisplayOption(isEditMode: false, isReception: false,
-            isExtendRoomSize: isExtendRoomSize));
+        AppMgrs.scene.Next(new RoomPageDisplayOption(isExtendRoomSize: isExtendRoomSize));
     }
 
     public void PlayRoomStory()

@@ -164,7 +164,7 @@ public class RoomDebugLog : ContentsBehaviour
         // left out so they are not counted twice.
         if (RoomUtility.IsFurnitureFloor(editingFurniture))
         {
-            List<RoomGridBase> grids = editingFurniture.GetGridsFromRect();
+            List<RoomGridBase> grids = editingFurniture.GetGridsFromRect(false);
             for (int i = 0; i < grids.Count; ++i)
             {
                 if ((grids[i] is RoomGridFloor) && grids[i].IsEmpty())

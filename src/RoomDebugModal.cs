@@ -193,7 +193,7 @@ public class RoomDebugModal : ModalController
 		Image image = button.gameObject.GetComponent<Image>();
 		// Highlight colour means the feature is on, white means off.
 		Color color = isOn
-			? new Color32(135, 206, 250, 0xFF) // lightskyblue
+			? (Color)new Color32(135, 206, 250, 0xFF) // lightskyblue
 			: Color.white;
 		UtilComponent.SetImageColor(image, color);
 	}
@@ -437,7 +437,7 @@ public class RoomDebugModal : ModalController
 	{
 		// Plays the order effect for a random character that the avatar manager picks.
 		int id = context.avatarManager.GetRandomCharaId();
-		RoomOrderEffectModalDisplayOption option = new RoomOrderEffectModalDisplayOption(context, id);
+		RoomOrderEffectModalDisplayOption option = new RoomOrderEffectModalDisplayOption(context, id, null);
 		AppMgrs.scene.ShowModal(option);
 	}
 
@@ -447,7 +447,7 @@ public class RoomDebugModal : ModalController
 	private void OnSalesEffectButton()
 	{
 		// A random sales amount from 0 to 999998 is used only to preview the effect.
-		ModalDisplayOption option = new RoomSalesModalDisplayOption(UnityEngine.Random.Range(0, 999999));
+		ModalDisplayOption option = new RoomSalesModalDisplayOption(UnityEngine.Random.Range(0, 999999), null);
 		AppMgrs.scene.ShowModal(option);
 	}
 

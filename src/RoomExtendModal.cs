@@ -68,7 +68,7 @@ public class RoomExtendModal : ModalController {
 		UtilComponent.SetLabel(this.txtNextRoomSize, string.Format("{0}マスx{1}マス", width, depth));
 
 		// 残りアイテム数.
-		var userItemCount = ITEM.GetUserItemCount(DEFINE_APP.ITEM_TYPE.GAME_COIN);
+		var userItemCount = ITEM.GetUserItemCount(DEFINE_APP.ITEM_TYPE.GAME_COIN, 0);
 		var message = ITEM.GetDisplayCount(DEFINE_APP.ITEM_TYPE.GAME_COIN, userItemCount);
 		UtilComponent.SetLabel(this.txtBeforeConsumeItemCount, message);
 

@@ -116,7 +116,7 @@ public class RoomFurnitureAnimationComponent : RoomFurnitureComponentBase
 	/// </summary>
 	public override void OnChangeState(DEFINE_APP.ROOM.FURNITURE_STATE state)
 	{
-		if (state == DEFINE_APP.ROOM.FURNITURE_STATE.IDLE)
+		if (state == DEFINE_APP.ROOM.FURNITURE_STATE.WAIT)
 		{
 			PlayAnimation();
 		}

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using DG.Tweening;
 using UnityEngine;
 
-public class RoomFurnitureBase : RoomContentBase {
+public partial class RoomFurnitureBase : RoomContentBase {
 
 	//===============================================
 	//  public / protected / private variables

@@ -244,8 +244,8 @@ public class RoomFurnitureBorder : RoomFurnitureFloorBase
 	public override void ChangeImage()
 	{
 		// Only two renderers exist, so every facing other than LEFT_FRONT uses renderer 1.
-		rendererList[0].enabled = direction == (int)RoomGridBase.DIRECTION.LEFT_FRONT;
-		rendererList[1].enabled = direction != (int)RoomGridBase.DIRECTION.LEFT_FRONT;
+		rendererList[0].enabled = direction == (int)DIRECTION.LEFT_FRONT;
+		rendererList[1].enabled = direction != (int)DIRECTION.LEFT_FRONT;
 	}
 	public override void PlacementImage()
 	{
@@ -360,7 +360,7 @@ public class RoomFurnitureBorder : RoomFurnitureFloorBase
         int wallWidthRange = context.wallWidth - 1;
 
         this.wallRect = this.rect;
-		if (direction != (int)RoomGridBase.DIRECTION.LEFT_FRONT)
+		if (direction != (int)DIRECTION.LEFT_FRONT)
         {
             // For these facings, the wall span ends at rect.right (capped at the last column) and
             // is size.depth cells wide. If the item touches the width edge, the span extends by
@@ -406,11 +406,11 @@ public class RoomFurnitureBorder : RoomFurnitureFloorBase
 		// each index is used.
 		if (colliderList.Count > 0)
 		{
-			colliderList[0].enabled = direction == (int)RoomGridBase.DIRECTION.LEFT_FRONT;    
+			colliderList[0].enabled = direction == (int)DIRECTION.LEFT_FRONT;    
 		}
 		if (colliderList.Count > 1)
 		{
-			colliderList[1].enabled = direction != (int)RoomGridBase.DIRECTION.LEFT_FRONT;
+			colliderList[1].enabled = direction != (int)DIRECTION.LEFT_FRONT;
 		}
     }
 
@@ -426,7 +426,7 @@ public class RoomFurnitureBorder : RoomFurnitureFloorBase
 		int roomWidthEdge = context.roomSize.width - 1;
 		// A wall item must touch the edge wall that matches its facing. If it does not, the facing
 		// flips to the other wall.
-		if (direction != (int)RoomGridBase.DIRECTION.LEFT_FRONT)
+		if (direction != (int)DIRECTION.LEFT_FRONT)
 		{
 			// 奥行き方向の端の壁に接していなければ反転
 			isToggleDirection |= rect.top < roomDepthEdge;
@@ -439,13 +439,13 @@ public class RoomFurnitureBorder : RoomFurnitureFloorBase
 
 		if (isToggleDirection)
 		{
-			SetDirection(direction != (int)RoomGridBase.DIRECTION.LEFT_FRONT
-				? (int)RoomGridBase.DIRECTION.LEFT_FRONT
-				: (int)RoomGridBase.DIRECTION.RIGHT_FRONT);
+			SetDirection(direction != (int)DIRECTION.LEFT_FRONT
+				? (int)DIRECTION.LEFT_FRONT
+				: (int)DIRECTION.RIGHT_FRONT);
 		
 			// After the flip, the cell is pinned to the opposite edge so the rebuilt rect touches
 			// the new wall.
-			if (direction != (int)RoomGridBase.DIRECTION.LEFT_FRONT)
+			if (direction != (int)DIRECTION.LEFT_FRONT)
 			{
 				cell.z = roomDepthEdge;
 			}

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
-using DEFINE_APP.ROOM;
-using DEFINE_PREFAB;
+using static DEFINE_APP.ROOM;
+using static DEFINE_PREFAB;
 
 public class RoomFurnitureFloorBase : RoomFurnitureBase, IActionWithAvatar {
     //============================================================

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using DEFINE_APP.ROOM;
+using static DEFINE_APP.ROOM;
 
 /// <summary>
 /// 家具グループ

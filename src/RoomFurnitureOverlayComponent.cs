@@ -91,7 +91,7 @@ public class RoomFurnitureOverlayComponent : RoomFurnitureComponentBase
 		case DEFINE_APP.ROOM.DIRECTION_TYPE.INVERT:
 			// INVERT has two facings: LEFT_DOWN uses index 0 and every other direction uses index
 			// 1.
-			idx = self.direction == RoomContext.DIRECTION.LEFT_DOWN ? 0 : 1;
+			idx = self.direction == (int)RoomFurnitureBase.DIRECTION.LEFT_FRONT ? 0 : 1;
 			break;
 		case DEFINE_APP.ROOM.DIRECTION_TYPE.ROTATE:
 			// ROTATE relies on the DIRECTION enum values lining up with the lf, rf, rb, lb order

@@ -166,7 +166,7 @@ public class RoomItemDataView : BaseDataView
 			this.isSelected = active;
 			UtilComponent.SetActive(this.objSelectedMark, this.isSelected);
 			UtilComponent.SetActive(this.objSelectedItemCount, this.isSelected);
-			UtilComponent.SetLabel(this.txtSelectedItemCount, count.ToString());
+			foreach (Text txt in this.txtSelectedItemCount) UtilComponent.SetLabel(txt, count.ToString());
 		}
 		public void SetCallBack(Action<BaseDataView> callbackFurnitureSelect, Action<BaseDataView, int> callbackFurnitureCount, Action<BaseDataView> callbackItemInfo)
 		{
@@ -293,7 +293,7 @@ public class RoomItemDataView : BaseDataView
 			{
 				// The history type is the opposite of the current state: unlocked records LOCK_ON,
 				// locked records LOCK_OFF.
-				DEFINE_APP.ROOM.HISTOTY_TYPE histotyType = (!this.userItemData.is_locked) ? DEFINE.ROOM.HISTOTY_TYPE.LOCK_ON : DEFINE.ROOM.HISTOTY_TYPE.LOCK_OFF;
+				DEFINE_APP.ROOM.HISTOTY_TYPE histotyType = (!this.userItemData.is_locked) ? DEFINE.ROOM.HISTOTY_TYPE.LOCK : DEFINE.ROOM.HISTOTY_TYPE.UNLOCK;
 				this.roomContext.history.Add(this.userItemData.user_room_item_id, histotyType);
 				// The icons are refreshed from is_locked after history.Add, so they show whatever
 				// state the item holds after that call.

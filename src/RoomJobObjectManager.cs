@@ -53,8 +53,8 @@ public class RoomJobObjectManager : ContentsBehaviour
 		{
 			TreeData map = TreeData.Map;
 
-			map["object_id"] = this.objectId;
-			map["qty"] = this.qty;
+			map["object_id"] = (TreeData)this.objectId;
+			map["qty"] = (TreeData)this.qty;
 
 			return map;
 		}
@@ -129,14 +129,14 @@ public class RoomJobObjectManager : ContentsBehaviour
 		{
 			TreeData map = TreeData.Map;
 
-			map["type"] = this.type;
-			map["qty"] = this.itemQty;
-			map["s_qty"] = this.itemQtyAtSkill;
+			map["type"] = (TreeData)this.type;
+			map["qty"] = (TreeData)this.itemQty;
+			map["s_qty"] = (TreeData)this.itemQtyAtSkill;
 
 			if (this.type.Equals("item"))
 			{
-				map["item_type"] = this.itemType;
-				map["item_id"] = this.itemId;
+				map["item_type"] = (TreeData)this.itemType;
+				map["item_id"] = (TreeData)this.itemId;
 			}
 
 			return map;
@@ -654,7 +654,7 @@ public class RoomJobObjectManager : ContentsBehaviour
 				}
 				if (grid == null)
 				{
-					grid = this.context.gridFloorManager.GetEmptyGrid(new int[]{ 6 });
+					grid = this.context.gridFloorManager.GetEmptyGrid(6);
 				}
 
 				jobObject.Alignment(grid);

@@ -133,7 +133,7 @@ public class RoomOrderSales : ContentsBehaviour
             );
 
             indicator.transform.SetLocalScale(1.2f, 1.2f, 1.2f);
-            indicator.Set(base.transform.localPosition, true, count, "game_coin");
+            indicator.Set(base.transform.localPosition, true, count, "game_coin", false, null);
         }
 
         // コインのエフェクトを再生する.

@@ -289,7 +289,7 @@ public class RoomPanelController : PanelController, RoomPointingDevice.IRoomPoin
 
 		// The second argument is true for a visited room. The voice data collected here is kept on
 		// context for the avatars.
-		voiceManager.GetAvatarVoice(userRoomAvatarData, !context.isOwner, charaId: 0, tagVoice: ref acbNames, charaVoices: ref charaVoices, useReaction: true);
+		voiceManager.GetAvatarVoice(userRoomAvatarData, !context.isOwner, 0, ref acbNames, ref charaVoices, true);
 		context.charaVoices = charaVoices;
 		preDownLoad.AddAcb(acbNames.ToArray(), AppCriAtom.BIND_TYPE.TEMP);
 
@@ -518,7 +518,7 @@ public class RoomPanelController : PanelController, RoomPointingDevice.IRoomPoin
 		// 読込終了
 		AppMgrs.access.HideLoader(loaderType);
 		// The resource cache is released once the room instances exist and the loader is hidden.
-		RoomResourcesCache.instance.Unload();
+		RoomResourcesCache.instance.Unload(false);
 
 		// インスタンス作成完了
 		context.isLaunched = true;
@@ -675,7 +675,7 @@ public class RoomPanelController : PanelController, RoomPointingDevice.IRoomPoin
 		// Preloaded resources are kept when the next page is also the room.
 		if (!AppMgrs.page.currentPageInfo.pageCtrl.pageDispOpt.pageId.Equals(DEFINE_APP.PAGE_ID.ROOM)) {
 			RoomResourcesPreload.instance.Destroy();
-			RoomResourcesCache.instance.Unload();
+			RoomResourcesCache.instance.Unload(true);
 		}
 	}
 

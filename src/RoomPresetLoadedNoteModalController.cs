@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
-using DEFINE;
 
 /// <summary>
 /// Builds one row per placeable item that a loaded preset could not place, then hands over to the

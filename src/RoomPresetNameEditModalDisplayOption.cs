@@ -1,5 +1,4 @@
 using System;
-using DEFINE;
 
 /// <summary>
 /// The placeholder is shown as the hint text in the name field; a null cancel callback means cancel

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
-using DEFINE;
 
 public class RoomPresetSaveConfirmModalController : ModalController
 {

@@ -1,4 +1,3 @@
-using DEFINE;
 
 /// <summary>
 /// slotPresetData is the preset now in the slot and editPresetData is the layout about to be saved;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using DEFINE;
 
 public class RoomPresetSavedModalController : ModalController
 {

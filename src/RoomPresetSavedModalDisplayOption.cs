@@ -1,4 +1,3 @@
-using DEFINE;
 
 /// <summary>
 /// Shows a single preset after it has been saved; the view is display only, with no tap or

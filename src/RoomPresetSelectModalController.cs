@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using DEFINE;
 
 /// <summary>
 /// Horizontal list of the user's preset slots; the first registered slot starts selected, and

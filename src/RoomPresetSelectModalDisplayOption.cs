@@ -1,5 +1,4 @@
 using System;
-using DEFINE;
 
 /// <summary>
 /// selectMode decides whether rows are tapped for saving or for loading.

@@ -1,4 +1,3 @@
-using DEFINE;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -1,5 +1,4 @@
 using System;
-using DEFINE;
 using UnityEngine;
 
 public class RoomRadioChangeColorModalDisplayOption : ModalDisplayOption

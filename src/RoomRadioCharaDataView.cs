@@ -1,5 +1,4 @@
 using UnityEngine;
-using DEFINE;
 using System;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using System;
-using DEFINE;
 
 public class RoomRadioCharaSelectModalDisplayOption : ModalDisplayOption
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using DEFINE;
 using System;
 using System.Collections;
 using DG.Tweening;

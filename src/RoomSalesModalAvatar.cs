@@ -1,7 +1,6 @@
 using DG.Tweening;
 using System.Collections;
 using UnityEngine;
-using UnityEngine.Experimental.Director;
 
 /// <remarks>
 /// ルーム売上演出中の看板娘表示クラス。
@@ -29,7 +28,7 @@ public class RoomSalesModalAvatar : PrefabBehaviour {
 	private string entryTrigger = default;
 
 	private Coroutine entryCoroutine = default;
-	private Tweener entryTweener = default;
+	private DG.Tweening.Tweener entryTweener = default;
 
 	#region 看板娘の制御
 

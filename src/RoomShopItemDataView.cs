@@ -122,7 +122,7 @@ public class RoomShopItemDataView : RoomItemDataView {
 
     public void SetPurchaseItemCount(int count) {
         UtilComponent.SetActive(objPurchaseCount, count > 1);
-        UtilComponent.SetLabel(txtSelectedItemCount, count.ToString());
+        foreach (Text txt in txtSelectedItemCount) UtilComponent.SetLabel(txt, count.ToString());
     }
 
     protected override void OnItemSelectButton() {

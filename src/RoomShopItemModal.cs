@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using Lanbeno.Component;
 
 /// <summary>
 /// Shop item list modal: browses one shop's items by category and either opens single-item purchase
@@ -123,7 +124,7 @@ public class RoomShopItemModal : RoomItemModalBase
 		}
 
 		// カテゴリー用アイテムソート
-		categoryItemDic = SetCategoryList (Cache.mst.room.roomShopItem[modalInfo.shopId], ROOM_ITEM_SORT_TYPE.NEW);
+		categoryItemDic = SetCategoryList (new List<MstRoomShopItemData>(Cache.mst.room.roomShopItem[modalInfo.shopId]), ROOM_ITEM_SORT_TYPE.NEW);
 
 		// Category 0 / sub-category 0 is the full sorted list, so every item of the shop gets the
 		// sale data applied once here.

@@ -540,7 +540,7 @@ public class RoomShopModalSelecter : RoomModalSelecterBase {
 
 		// After a storage purchase, or when continuing is off, closing the modal ends the
 		// selecter. Otherwise closing returns to furniture placement for another purchase.
-		Action callBackClose = (modalInfo.isStoraged == 1 || !modalInfo.isContinue) ? DestroySelecter : OnFurnitureSetForPurchase;
+		Action callBackClose = (modalInfo.isStoraged == 1 || !modalInfo.isContinue) ? (Action)DestroySelecter : OnFurnitureSetForPurchase;
 		RoomShopPurchaseSuccessModalDisplayOption success = new RoomShopPurchaseSuccessModalDisplayOption (
 			prefabName,
 			callbackJumpToShop,

@@ -1,4 +1,3 @@
-using Coroutine;
 using UnityEngine;
 using UnityEngine.UI;
 

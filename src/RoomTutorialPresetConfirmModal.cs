@@ -1,5 +1,4 @@
 using UnityEngine;
-using Coroutine;
 
 /// <summary>
 /// Options for the tutorial starter-layout confirmation; both callbacks may be null.

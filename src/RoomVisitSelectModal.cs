@@ -169,7 +169,7 @@ public class RoomVisitSelectModal : ModalController
 
     if(data.ContainsKey("follow"))
     {
-      foreach (var value in data["follow"])
+      foreach (AppData value in data["follow"])
       {
         profiles[DEFINE_APP.ROOM.VISIT_TYPE.FOLLOWER].Add(
           new UserRoomProfileData(value));
@@ -182,7 +182,7 @@ public class RoomVisitSelectModal : ModalController
 
     if (data.ContainsKey("random"))
     {
-      foreach (var value in data["random"])
+      foreach (AppData value in data["random"])
       {
         profiles[DEFINE_APP.ROOM.VISIT_TYPE.RANDOM].Add(
           new UserRoomProfileData(value));

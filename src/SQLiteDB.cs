@@ -259,7 +259,7 @@ public class AppSqlite
     // row maps appear. For example, 2 keys means rows sit at depth 2. Without pkList, rows sit one
     // level below the root.
     if (((pkList != null) && (depth < pkList.Count)) || ((pkList == null) && (depth == 0))) {
-      foreach (var parentData in appData)
+      foreach (KeyValuePair<object, object> parentData in appData)
       {
         AppData value = parentData.Value as AppData;
         // Only the last child's result is kept. A false from an earlier sibling is overwritten
@@ -309,7 +309,7 @@ public class AppSqlite
   {
     string[] columns = new string[data.Count.Value];
     int i = 0;
-    foreach (var item in data) {
+    foreach (KeyValuePair<object, object> item in data) {
       string key = (string)item.Key;
       columns[i] = key;
       i++;
@@ -335,7 +335,7 @@ public class AppSqlite
   {
     string[] columns = new string[data.Count.Value];
     int i = 0;
-    foreach (var item in data) {
+    foreach (KeyValuePair<object, object> item in data) {
       string key = (string)item.Key;
       columns[i] = DbDataUtil.Encode((string)data[key]);
       i++;

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using MiniJSON;
 using System.Linq;
 using System.Text;
-using DEFINE_APP = DEFINE.APP;
 
 /// <summary>
 /// サーバーアクセスクラス
@@ -614,7 +613,7 @@ public class ServerAccess : Access {
             // Closing the modal opens the store page and then shows the same modal again, so the
             // user cannot go past a version error.
             AppMgrs.scene.ShowModal(_modalDispOpt);
-        }, isCloseOnTap : true);
+        }, isAutoHide : true);
 
         AppMgrs.scene.ShowModal( modalDispOption );
         return true;

@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using Lanbeno.Component;
 
 /// <summary>
 /// UnityによるSpriteとの差し替えを行うコンポーネント.

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using DEFINE_APP;
+using static DEFINE_APP;
 
 /// <summary>
 /// Plays one story episode: calls the start API, preloads assets, runs the opening and the viewer,
@@ -89,7 +89,7 @@ public class StoryAdventurePanelController : PanelController {
 		// epsode view data 作成
 		List<MstEpisodeSceneData> sceneData = new List<MstEpisodeSceneData>();
 		// Scene entries become MstEpisodeSceneData in the order the response enumerates them.
-		foreach (var update in resultData["action"]["story_scene"])
+		foreach (KeyValuePair<object, object> update in resultData["action"]["story_scene"])
 		{
 			MstEpisodeSceneData data = new MstEpisodeSceneData(update.Value as AppData);
 			sceneData.Add(data);

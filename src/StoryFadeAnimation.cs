@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 
-using UniRx;
 
 public class StoryFadeAnimation : MonoBehaviour
 {

@@ -2,6 +2,7 @@ using DG.Tweening;
 using System;
 using UnityEngine;
 using UnityEngine.UI;
+using Lanbeno;
 
 /// <summary>
 /// 透過画像に対してエフェクトをかける

@@ -99,9 +99,9 @@ public class TutorialViewer : PrefabBehaviour
                 // Created lazily under the modal manager with curtain, explanation and arrow
                 // hidden; the arrow object is the template cloned by CreateArrow.
                 _instance = Load<TutorialViewer>("Prefabs/Parts/Tutorial/TutorialViewer", AppMgrs.scene.modalMgr.transform);
-                _instance.curtain.SetActive(false);
+                UtilComponent.SetActive(_instance.curtain, false);
                 _instance.objExplain.SetActive(false);
-                _instance.objArrow.SetActive(false);
+                UtilComponent.SetActive(_instance.objArrow, false);
             }
             return _instance;
         }
@@ -195,11 +195,11 @@ public class TutorialViewer : PrefabBehaviour
 
         objSilhouetteCharaExplain.SetActive(isHana);
         wrapSilhouetteCharaExplainText.SetActive(isHana && !string.IsNullOrEmpty(currentTutorialAction.detail));
-        txtExplain.SetLabel(currentTutorialAction.detail);
+        UtilComponent.SetLabel(txtExplain, currentTutorialAction.detail);
 
         objThumbnailCharaExplain.SetActive(isCharaExplain);
         wrapThumbnailCharaExplainText.SetActive(isCharaExplain && !string.IsNullOrEmpty(currentTutorialAction.detail));
-        txtExplainByThumbnailChara.SetLabel(currentTutorialAction.detail);
+        UtilComponent.SetLabel(txtExplainByThumbnailChara, currentTutorialAction.detail);
 
         bool isExplain = isTapScreen || isHana || isCharaExplain;
         // A tap is awaited for charaType 1, or for a character step that has detail text; a
@@ -230,10 +230,10 @@ public class TutorialViewer : PrefabBehaviour
             float alpha = currentTutorialAction.bgType.Equals(MstFrontTutorialActionData.BG_TYPE.CLEAR) ? 0f : CURTAIN_MAX_ALPHA;
             var color = curtain.color;
             color.a = alpha;
-            curtain.SetGraphicColor(color);
+            UtilComponent.SetGraphicColor(curtain, color);
         }
 
-        objArrow.SetActive(false);
+        UtilComponent.SetActive(objArrow, false);
 
         TimeMeasurement.instance.Reset(GetType().FullName);
 
@@ -405,7 +405,7 @@ public class TutorialViewer : PrefabBehaviour
         imgArrow.transform.localRotation = Quaternion.Euler(0, 0, directionRotation[direction]);
 
         Transform arrow = Instantiate(objArrow);
-        arrow.SetActive(true);
+        UtilComponent.SetActive(arrow, true);
         arrow.SetParent(target);
 
         // The arrow sits on the side opposite to where it points, offset by half the target size
@@ -537,11 +537,11 @@ public class TutorialViewer : PrefabBehaviour
 
             // The original layer is stored before it changes, so ReturnMaskObject can restore it.
             maskObjectLayers.Add(target, target.gameObject.layer);
-            target.gameObject.SetLayer(DEFINE_APP.LAYERS.TUTORIAL);
+            UtilComponent.SetLayer(target.gameObject, DEFINE_APP.LAYERS.TUTORIAL);
 
             target.SetParent(parentMaskObject);
             target.SetLocalPositionZ(0);
-            target.SetSortingLayer(DEFINE_APP.SORTING_LAYERS.Tutorial);
+            foreach (Canvas canvas in target.GetComponentsInChildren<Canvas>(true)) canvas.sortingLayerName = DEFINE_APP.SORTING_LAYERS.Tutorial.ToString();
 
             if (isTween)
             {
@@ -552,7 +552,7 @@ public class TutorialViewer : PrefabBehaviour
             {
                 onComplete();
             }
-        });
+        }, 1);
     }
 
     private void TweenColor(Transform target, float duration, Color fromColor)
@@ -624,7 +624,7 @@ public class TutorialViewer : PrefabBehaviour
         // MoveMaskObject left them.
         if (maskObjectLayers.ContainsKey(target))
         {
-            target.gameObject.SetLayer(maskObjectLayers[target]);
+            UtilComponent.SetLayer(target.gameObject, (DEFINE_APP.LAYERS)maskObjectLayers[target]);
             maskObjectLayers.Remove(target);
         }
     }
@@ -634,7 +634,7 @@ public class TutorialViewer : PrefabBehaviour
     /// </summary>
     public void ReturnMaskAll()
     {
-        parentMaskObject.DestroyChildren();
+        UtilComponent.DestroyChildren(parentMaskObject);
     }
 
     public override void OnDestroy()

@@ -1,5 +1,5 @@
 using System;
-using DEFINE_APP;
+using static DEFINE_APP;
 using UnityEngine;
 
 /// <summary>

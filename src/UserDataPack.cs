@@ -1,23 +1,13 @@
 using System;
 using System.IO;
-using UI.PartyEdit;
 using UnityEngine;
 using System.Text;
 using System.Linq;
 using System.Collections;
 using System.Collections.Generic;
 using System.Security.Cryptography;
-using Consts;
-using DreamScene2;
-using SoundManager;
-using AbsensePeriod;
-using UserInfoDisplay;
-using UI.GachaSorting;
-using UI.CommonDialog;
-using UI.SelectLiveSong;
 
 using Random       = System.Random;
-using STATUS_POINT = MstStatusPointData.STATUS_POINT;
 
 ////////////////////////////////////////////////////////////////////////////
 public class UserDataPack : DataPack
@@ -1865,7 +1855,7 @@ public class UserDataPack : DataPack
         }
 
         //ルーレットで登場キャラを決定する
-        var result = UtilProject.GetRandomCharaId( addCountForce: false );
+        var result = UtilProject.GetRandomCharaId();
         if (! isForce) {
             // Only non-forced draws are cached; zero or negative results are drawn again on the
             // next call.

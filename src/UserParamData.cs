@@ -4,7 +4,6 @@
 using System;
 using DG.Tweening;
 using DG.Tweening.Core;
-using DG.Tweening.Plugins.Options;
 using UnityEngine;
 
 public class UserParamData {
@@ -346,7 +345,7 @@ public class UserParamData {
 			});
 	}
 
-	Tweener tweener;
+	DG.Tweening.Tweener tweener;
 	/// <summary>
 	/// The getter always returns 0, so the tween runs a value from 0 to 1 used as plain progress.
 	/// </summary>

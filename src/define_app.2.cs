@@ -133,7 +133,7 @@ public class	DebugLogic
 		// gives empty cols and rows.
 		foreach ( AppData _row in list ) {
 			List<object> rowList = new List<object>();
-			foreach ( var _kvp in _row ) {
+			foreach ( KeyValuePair<object, object> _kvp in _row ) {
 				// Each value is cast to string, so every field must hold a string value.
 				rowList.Add ( (string)(AppData)_kvp.Value );
 				if ( isFirst ) {

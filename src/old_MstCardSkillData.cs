@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using DEFINE_APP;
+using static DEFINE_APP;
 
 // マスター：カードスキル
 public class old_MstCardSkillData : MstBaseData

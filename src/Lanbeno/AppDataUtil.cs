@@ -1,5 +1,4 @@
 namespace Lanbeno {
- using Wizard;
 
   /// <summary>
   /// AppDataのUtil

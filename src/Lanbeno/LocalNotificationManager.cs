@@ -1,9 +1,7 @@
 namespace Lanbeno {
   using System;
   using UnityEngine;
-  using Lanbeno.FelloLabs;
 #if UNITY_EDITOR || UNITY_ANDROID
-  using Lanbeno.LocalNotification;
 #endif
 
   public class LocalNotificationManager : ContentsBehaviour

@@ -1,0 +1,168 @@
+// The start: a console program that does the Unity player's part. It creates what the start scene
+// holds (one GameObject with AppMonoManager), runs frames on the simulated clock, and reads typed
+// commands from standard input or from a file given with --script. It knows no screen or job.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using GameServerStandIn;
+using StandIn;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+static class Program
+{
+	static int Main(string[] args)
+	{
+		string script = null, data = null, server = null;
+		for (int i = 0; i < args.Length; i++) {
+			switch (args[i]) {
+			case "--script": script = args[++i]; break;
+			case "--data": data = args[++i]; break;
+			case "--server": server = args[++i]; break;
+			default: Console.Error.WriteLine("usage: Player [--script FILE] [--data DIR] [--server URL]"); return 2;
+			}
+		}
+		Engine.ResourcesRoot = Path.Combine(AppContext.BaseDirectory, "Resources");
+		Engine.PersistentDataPath = data ?? Path.Combine(Path.GetTempPath(), "game-player-" + Guid.NewGuid().ToString("N").Substring(0, 8));
+		Directory.CreateDirectory(Engine.PersistentDataPath);
+		Console.WriteLine("player: data " + Engine.PersistentDataPath);
+
+		GameServer local = null;
+		if (server == null) {
+			local = new GameServer(Engine.ResourcesRoot);
+			local.Start();
+			server = local.Url;
+		}
+		Console.WriteLine("player: server " + server);
+		// The game's own setting chooses the server: the custom server type and its address.
+		PlayerPrefs.SetInt("SERVER_TYPE", (int)DEFINE_APP.ACCESS.SERVER_TYPE.CUSTOM);
+		PlayerPrefs.SetString("SERVER_URL", server.EndsWith("/") ? server : server + "/");
+		PlayerPrefs.Save();
+
+		Engine.CreateStartObject("AppMonoManager", typeof(AppMonoManager));
+		Engine.Step();
+
+		TextReader input = script != null ? new StreamReader(script) : Console.In;
+		try {
+			string line;
+			while ((line = input.ReadLine()) != null) {
+				line = line.Trim();
+				if (line.Length == 0 || line.StartsWith("#")) continue;
+				if (script != null) Console.WriteLine("> " + line);
+				if (!Command(line)) break;
+			}
+		} finally {
+			local?.Dispose();
+		}
+		return 0;
+	}
+
+	static bool Command(string line)
+	{
+		var words = Split(line);
+		try {
+			switch (words[0]) {
+			case "quit": return false;
+			case "frames": Engine.Run(words.Count > 1 ? int.Parse(words[1]) : 1); break;
+			case "screen": Screen(); break;
+			case "click": Click(Find(words[1])); break;
+			case "call": Call(Find(words[1]), words[2], words.Skip(3).ToArray()); break;
+			case "tap": Engine.Tap(float.Parse(words[1]), float.Parse(words[2])); break;
+			case "key": Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true)); break;
+			default: Console.WriteLine("player: unknown command " + words[0]); break;
+			}
+		} catch (Exception e) {
+			Console.WriteLine("player: " + (e is TargetInvocationException && e.InnerException != null ? e.InnerException : e).Message);
+		}
+		return true;
+	}
+
+	static List<string> Split(string line)
+	{
+		var list = new List<string>();
+		var sb = new StringBuilder();
+		bool quoted = false;
+		foreach (char c in line) {
+			if (c == '"') { quoted = !quoted; continue; }
+			if (c == ' ' && !quoted) { if (sb.Length > 0) { list.Add(sb.ToString()); sb.Clear(); } continue; }
+			sb.Append(c);
+		}
+		if (sb.Length > 0) list.Add(sb.ToString());
+		return list;
+	}
+
+	static GameObject Find(string path)
+	{
+		var go = Engine.FindByPath(path);
+		if (go == null) throw new ArgumentException("no object at " + path);
+		return go;
+	}
+
+	static void Screen()
+	{
+		foreach (var root in Engine.RootObjects)
+			if (root != null && root.activeSelf) Print(root.transform, 0);
+	}
+
+	static void Print(Transform t, int depth)
+	{
+		var sb = new StringBuilder(new string(' ', depth * 2)).Append(t.name);
+		var text = t.GetComponent<Text>();
+		if (text != null && !string.IsNullOrEmpty(text.text)) sb.Append(" \"").Append(text.text.Replace("\n", "\\n")).Append('"');
+		var button = t.GetComponent<Button>();
+		if (button != null) sb.Append(button.interactable ? " [button]" : " [button off]");
+		Console.WriteLine(sb);
+		for (int i = 0; i < t.childCount; i++) {
+			var child = t.GetChild(i);
+			if (child.gameObject.activeSelf) Print(child, depth + 1);
+		}
+	}
+
+	// A click as the EventSystem delivers it: a Button's onClick, else the pointer handlers.
+	static void Click(GameObject go)
+	{
+		var button = go.GetComponent<Button>();
+		if (button != null) {
+			if (!button.interactable) { Console.WriteLine("player: button is not interactable"); return; }
+			button.onClick.Invoke();
+			return;
+		}
+		var toggle = go.GetComponent<Toggle>();
+		if (toggle != null) { toggle.isOn = !toggle.isOn; return; }
+		var data = new PointerEventData(EventSystem.current) { position = go.transform.position };
+		bool handled = false;
+		foreach (var h in go.GetComponents<IPointerDownHandler>()) { h.OnPointerDown(data); handled = true; }
+		foreach (var h in go.GetComponents<IPointerUpHandler>()) { h.OnPointerUp(data); handled = true; }
+		foreach (var h in go.GetComponents<IPointerClickHandler>()) { h.OnPointerClick(data); handled = true; }
+		if (!handled) Console.WriteLine("player: nothing at " + go.name + " takes a click");
+	}
+
+	// A persistent listener as a prefab wires it to a button: a method of one of the object's components.
+	static void Call(GameObject go, string method, string[] args)
+	{
+		foreach (var c in go.GetComponents<Component>()) {
+			var m = c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+				.FirstOrDefault(x => x.Name == method && x.GetParameters().Length == args.Length);
+			if (m == null) continue;
+			var ps = m.GetParameters();
+			var values = new object[args.Length];
+			for (int i = 0; i < args.Length; i++) values[i] = Convert(args[i], ps[i].ParameterType);
+			m.Invoke(c, values);
+			return;
+		}
+		throw new ArgumentException("no method " + method + " with " + args.Length + " arguments on " + go.name);
+	}
+
+	static object Convert(string s, Type t)
+	{
+		if (t.IsEnum) return Enum.Parse(t, s, true);
+		if (t == typeof(string)) return s;
+		if (t == typeof(GameObject)) return Find(s);
+		if (typeof(Component).IsAssignableFrom(t)) return Find(s).GetComponent(t);
+		return System.Convert.ChangeType(s, t, System.Globalization.CultureInfo.InvariantCulture);
+	}
+}

@@ -1,0 +1,544 @@
+// Stand-in for the game's server: the room API (room/status, room/shop, room/favorite). The room lives
+// in the user's tables user_room_status, user_room, user_room_item, and the presets in
+// user_room_favorite / user_room_favorite_item, all made on first use.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.Json;
+using System.Text.Json.Nodes;
+
+namespace GameServerStandIn
+{
+    public sealed partial class GameServer
+    {
+        // The first room: size, and the floor, wall and background items placed in it.
+        public const int ROOM_WIDTH = 6, ROOM_HEIGHT = 4, ROOM_DEPTH = 6;
+        static readonly long[] FIRST_ROOM_ITEMS = { 1, 2, 3 };
+        const int ORDER_STAMINA = 5, ORDER_SALES = 100;
+
+        void RegisterRoomHandlers()
+        {
+            Room("room/status/get_user_room", r => RoomData(r.User, r.User, r.Now));
+            Room("room/status/update_room", r => new ApiReply());
+            Room("room/status/visit_other_room", VisitOtherRoom);
+            Room("room/status/get_visit_list", VisitList);
+            Room("room/shop/purchase_shop_item", PurchaseShopItem);
+            Room("room/shop/sell_shop_item", SellShopItem);
+            Room("room/status/extend_capacity", ExtendCapacity);
+            Room("room/status/create_default_set", CreateDefaultSet);
+            Room("room/status/save_job_object", SaveJobObject);
+            Room("room/status/up_chara_trust", UpCharaTrust);
+            Room("room/status/act_order", ActOrder);
+            Room("room/status/get_ordered_history", OrderedHistory);
+            Room("room/status/collect_order_sales", CollectOrderSales);
+            Room("room/favorite/get_favorite_room", r => Favorites(r.User));
+            Room("room/favorite/save_favorite_room", SaveFavoriteRoom);
+            Room("room/favorite/read_favorite_room", ReadFavoriteRoom);
+            Room("room/favorite/edit_favorite_room_name", EditFavoriteRoomName);
+        }
+
+        // Every room call may carry the pending furniture changes (room_change) and the radio colour;
+        // they are applied first and the reply says so with change_result and room_common.
+        void Room(string cmd, Func<ApiRequest, ApiReply> handler)
+        {
+            Handlers[cmd] = r =>
+            {
+                EnsureRoom(r.User, r.Now);
+                bool changed = ApplyRoomChange(r);
+                var reply = handler(r);
+                if (reply.Status != STATUS_OK) return reply;
+                if (changed) reply.Action["change_result"] = 1;
+                var status = RoomStatus(r.User);
+                reply.Action["room_common"] = new JsonArray(new JsonObject
+                {
+                    ["order_remain"] = Math.Max(0, MaxOrderCount() - ToInt(status["order_count"])), ["room_story_id"] = 0,
+                });
+                return reply;
+            };
+        }
+
+        public void EnsureRoom(UserState u, DateTime now)
+        {
+            if (u == null || u.Table("user_room_status").Count > 0) return;
+            u.Table("user_room_status").Add(new JsonObject
+            {
+                ["user_room_status_id"] = 1, ["user_id"] = int.Parse(u.UserId), ["main_room_id"] = u.MainRoomId, ["box_count"] = 0,
+                ["favorite_count"] = 1, ["daily_sales_max"] = 0, ["radio_color"] = "#FFFFFF", ["is_already_ordered"] = 0,
+                ["order_count"] = 0, ["order_sales"] = 0, ["order_day"] = now.Date.ToString("yyyy-MM-dd"),
+            });
+            u.Table("user_room").Add(new JsonObject
+            {
+                ["user_room_id"] = u.MainRoomId, ["user_id"] = int.Parse(u.UserId), ["room_name"] = "",
+                ["width"] = ROOM_WIDTH, ["height"] = ROOM_HEIGHT, ["depth"] = ROOM_DEPTH, ["extend_count"] = 0,
+            });
+            foreach (var id in FIRST_ROOM_ITEMS) AddRoomItem(u, id, u.MainRoomId, 0, 0, 0, 0, now);
+            // Staff: an empty room deck takes the cards of the main deck.
+            var roomDeck = u.Table("user_room_deck").FirstOrDefault(d => ToInt(d["room_id"]) == u.MainRoomId);
+            var mainDeck = u.Table("user_deck").FirstOrDefault(d => ToInt(d["deck_no"]) == u.MainDeckNo);
+            if (roomDeck != null && mainDeck != null && Enumerable.Range(1, 5).All(i => roomDeck["slot_no" + i] == null))
+                for (int i = 1; i <= 5; i++) roomDeck["slot_no" + i] = mainDeck["slot_no" + i]?.DeepClone();
+            u.Table("user_room_favorite");
+            u.Table("user_room_favorite_item");
+        }
+
+        static JsonObject RoomStatus(UserState u) { return u.Table("user_room_status")[0]; }
+        static JsonObject MainRoom(UserState u) { return u.Table("user_room").First(x => ToInt(x["user_room_id"]) == u.MainRoomId); }
+        int MaxOrderCount() { return ConfigInt("MAX_ORDER_COUNT", 3); }
+
+        int ConfigInt(string key, int fallback)
+        {
+            var row = Masters.Rows("m_config").FirstOrDefault(c => (string)c["config_key"] == key);
+            return row != null ? ToInt(row["config_value"]) : fallback;
+        }
+
+        JsonObject AddRoomItem(UserState u, long roomItemId, int roomId, int x, int y, int z, int direction, DateTime now)
+        {
+            string time = now.ToString("yyyy-MM-dd HH:mm:ss");
+            var row = new JsonObject
+            {
+                ["user_room_item_id"] = u.NextUniqueId++, ["room_item_id"] = roomItemId, ["room_id"] = roomId,
+                ["x"] = x, ["y"] = y, ["z"] = z, ["item_direction"] = direction, ["is_storaged"] = roomId == -1 ? 1 : 0,
+                ["is_locked"] = 0, ["created_at"] = time, ["updated_at"] = time,
+            };
+            u.Table("user_room_item").Add(row);
+            return row;
+        }
+
+        static int StorageCount(UserState u) { return u.Table("user_room_item").Count(x => ToInt(x["is_storaged"]) == 1); }
+
+        // Storage slots: the first amount plus one step per extension (m_config).
+        int StorageMax(UserState u)
+        {
+            return ConfigInt("INITIAL_STORAGE", 100) + ToInt(RoomStatus(u)["box_count"]) * ConfigInt("EXTENSION_COUNT_REPOSITORY", 10);
+        }
+
+        // room_change: [{user_room_item_id, room_id, room_item_id, x, y, z, item_direction}]; rows of
+        // items the user does not own are skipped. radio_color: "#RRGGBB".
+        bool ApplyRoomChange(ApiRequest r)
+        {
+            bool changed = false;
+            string json = (string)r.Action["room_change"];
+            if (!string.IsNullOrEmpty(json))
+            {
+                var items = r.User.Table("user_room_item");
+                foreach (var node in JsonNode.Parse(json).AsArray())
+                {
+                    long id = ToLong(node["user_room_item_id"]);
+                    var row = items.FirstOrDefault(x => ToLong(x["user_room_item_id"]) == id);
+                    if (row == null) continue;
+                    int roomId = ToInt(node["room_id"]);
+                    row["room_id"] = roomId;
+                    row["is_storaged"] = roomId == -1 ? 1 : 0;
+                    foreach (var k in new[] { "x", "y", "z", "item_direction" }) row[k] = ToInt(node[k]);
+                    row["updated_at"] = r.Now.ToString("yyyy-MM-dd HH:mm:ss");
+                }
+                changed = true;
+            }
+            string color = (string)r.Action["radio_color"];
+            if (!string.IsNullOrEmpty(color))
+            {
+                RoomStatus(r.User)["radio_color"] = color;
+                changed = true;
+            }
+            return changed;
+        }
+
+        // What get_user_room and visit_other_room answer: the owner's room tables and staff.
+        ApiReply RoomData(UserState owner, UserState viewer, DateTime now)
+        {
+            var reply = new ApiReply();
+            var status = RoomStatus(owner);
+            var data = new JsonObject
+            {
+                ["user_room_status"] = owner.TableJson("user_room_status"),
+                ["user_room"] = owner.TableJson("user_room"),
+                ["user_room_deck"] = owner.TableJson("user_room_deck"),
+                ["user_card"] = owner.TableJson("user_card"),
+                ["user_chara"] = owner.TableJson("user_chara"),
+                ["user_room_item"] = owner.TableJson("user_room_item"),
+                ["user_param"] = owner.ToUserParam(Masters),
+                ["order_sales_count"] = ToInt(status["order_sales"]),
+                ["recent_order"] = owner.Table("user_room_order").Count,
+            };
+            var counts = new JsonObject();
+            foreach (var g in owner.Table("user_room_item").GroupBy(x => ToLong(x["room_item_id"])))
+                counts[g.Key.ToString()] = g.Count();
+            data["item_count"] = counts;
+            if (owner != viewer)
+            {
+                var viewerStatus = RoomStatus(viewer);
+                bool ordered = viewer.Table("user_room_order_sent").Any(o => (string)o["target_user_id"] == owner.UserId && (string)o["day"] == now.Date.ToString("yyyy-MM-dd"));
+                data["user_room_status"][0]["is_already_ordered"] = ordered ? 1 : 0;
+            }
+            reply.Action["user_data"] = data;
+            return reply;
+        }
+
+        static string Str(JsonNode n)
+        {
+            if (n == null) return null;
+            return n.GetValueKind() == JsonValueKind.String ? n.GetValue<string>() : n.ToJsonString();
+        }
+
+        UserState UserById(string userId)
+        {
+            return Users.Values.FirstOrDefault(x => x.UserId == userId);
+        }
+
+        ApiReply VisitOtherRoom(ApiRequest r)
+        {
+            var owner = UserById(Str(r.Action["target_user_id"]));
+            if (owner == null) return ApiReply.Error(STATUS_WARNING, "ユーザーが見つかりません。");
+            EnsureRoom(owner, r.Now);
+            return RoomData(owner, r.User, r.Now);
+        }
+
+        JsonObject Profile(UserState u)
+        {
+            var p = u.ToUserParam(Masters);
+            return p;
+        }
+
+        // follow: nobody is followed on this server; random: every other user, newest first.
+        ApiReply VisitList(ApiRequest r)
+        {
+            var random = new JsonArray(Users.Values.Where(x => x != r.User).OrderByDescending(x => int.Parse(x.UserId)).Take(10)
+                .Select(x => (JsonNode)Profile(x)).ToArray());
+            var reply = new ApiReply();
+            reply.Action["user_data"] = new JsonObject { ["follow"] = new JsonArray(), ["random"] = random };
+            return reply;
+        }
+
+        // The price of a shop item at a time: the regular price, less the discount of a sale of its
+        // shop running then (a period sale inside its dates, a weekly sale on its day of the week),
+        // rounded half to even as the client does.
+        public int ShopItemPrice(Dictionary<string, JsonNode> shopItem, DateTime now)
+        {
+            int price = ToInt(shopItem["price"]);
+            var shop = Masters.Rows("m_room_shop").FirstOrDefault(s => ToInt(s["room_shop_id"]) == ToInt(shopItem["room_shop_id"]));
+            string saleIds = shop != null && shop.ContainsKey("room_sale_ids") && shop["room_sale_ids"] != null ? (string)shop["room_sale_ids"] : null;
+            if (string.IsNullOrEmpty(saleIds)) return price;
+            var ids = saleIds.Split(',').Select(x => int.Parse(x.Trim())).ToList();
+            foreach (var sale in Masters.Rows("m_room_sale").Where(x => ids.Contains(ToInt(x["room_sale_id"]))))
+            {
+                bool open = false;
+                DateTime start, end;
+                switch (ToInt(sale["sale_type"]))
+                {
+                    case 1: open = DateTime.TryParse((string)sale["start_date"], out start) && DateTime.TryParse((string)sale["end_date"], out end) && start <= now && now <= end; break;
+                    case 2: open = sale["week"] != null && ToInt(sale["week"]) == (int)now.DayOfWeek; break;
+                }
+                if (open) return (int)Math.Round(price * ((100 - ToInt(sale["discount_rate"])) / 100.0), MidpointRounding.ToEven);
+            }
+            return price;
+        }
+
+        // Buys shop items (comma-separated ids of one shop) into storage (room_id -1) or placed at
+        // the establish_data positions. The price is paid in the item's currency (consume_category_id
+        // 3 coins, 2 free crystals, 1 paid crystals); a rank cap, the money and the storage room are
+        // checked first.
+        ApiReply PurchaseShopItem(ApiRequest r)
+        {
+            var u = r.User;
+            int shopId = ToInt(r.Action["room_shop_id"]);
+            int roomId = ToInt(r.Action["room_id"]);
+            var shopItemIds = ((string)r.Action["room_shop_item_ids"] ?? "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(x => int.Parse(x.Trim())).ToList();
+            var establish = string.IsNullOrEmpty((string)r.Action["establish_data"]) ? new JsonArray() : JsonNode.Parse((string)r.Action["establish_data"]).AsArray();
+            var master = Masters.Rows("m_room_shop_item");
+            var caps = Masters.Rows("m_room_purchase_cap");
+            var bought = new List<Dictionary<string, JsonNode>>();
+            int coins = 0, free = 0, paid = 0;
+            foreach (int id in shopItemIds)
+            {
+                var row = master.FirstOrDefault(m => ToInt(m["room_shop_id"]) == shopId && ToInt(m["room_shop_item_id"]) == id);
+                if (row == null) return ApiReply.Error(STATUS_WARNING, "購入できない家具です。");
+                var cap = caps.FirstOrDefault(c => ToInt(c["room_purchase_cap_id"]) == ToInt(row["room_purchase_cap_id"]));
+                if (cap != null && ToInt(cap["cap_type"]) == 1 && u.Rank < ToInt(cap["cap_value"])) return ApiReply.Error(STATUS_WARNING, "ランクが足りません。");
+                int price = ShopItemPrice(row, r.Now);
+                switch (ToInt(row["consume_category_id"]))
+                {
+                    case 3: coins += price; break;
+                    case 2: free += price; break;
+                    case 1: paid += price; break;
+                }
+                bought.Add(row);
+            }
+            if (bought.Count == 0) return ApiReply.Error(STATUS_WARNING, "購入する家具がありません。");
+            if (coins > u.GameCoin || free > u.FreePaidCoin || paid > u.PaidCoin) return ApiReply.Error(STATUS_WARNING, "お金が足りません。");
+            if (roomId == -1 && StorageCount(u) + bought.Count > StorageMax(u)) return ApiReply.Error(STATUS_WARNING, "倉庫に空きがありません。");
+            u.GameCoin -= coins;
+            u.FreePaidCoin -= free;
+            u.PaidCoin -= paid;
+            var ids = new JsonArray();
+            for (int i = 0; i < bought.Count; i++)
+            {
+                var at = roomId != -1 && i < establish.Count ? establish[i] : null;
+                var row = AddRoomItem(u, ToLong(bought[i]["room_item_id"]), roomId, at != null ? ToInt(at["x"]) : 0, at != null ? ToInt(at["y"]) : 0,
+                    at != null ? ToInt(at["z"]) : 0, at != null ? ToInt(at["item_direction"]) : 0, r.Now);
+                ids.Add(ToLong(row["user_room_item_id"]));
+            }
+            var reply = new ApiReply();
+            reply.Action["user_data"] = new JsonObject { ["purchase_room_item_ids"] = ids };
+            return reply;
+        }
+
+        // Sells stored, unlocked, saleable items for their sale price.
+        ApiReply SellShopItem(ApiRequest r)
+        {
+            var u = r.User;
+            var ids = ((string)r.Action["user_room_item_ids"] ?? "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(s => long.Parse(s.Trim())).ToList();
+            var items = u.Table("user_room_item");
+            var masters = Masters.Rows("m_room_item");
+            var sold = new List<JsonObject>();
+            foreach (long id in ids)
+            {
+                var row = items.FirstOrDefault(x => ToLong(x["user_room_item_id"]) == id);
+                if (row == null || ToInt(row["is_storaged"]) != 1 || ToInt(row["is_locked"]) == 1) return ApiReply.Error(STATUS_WARNING, "売却できない家具です。");
+                var m = masters.FirstOrDefault(x => ToLong(x["room_item_id"]) == ToLong(row["room_item_id"]));
+                if (m == null || ToInt(m["is_unsaleable"]) != 0) return ApiReply.Error(STATUS_WARNING, "売却できない家具です。");
+                sold.Add(row);
+                u.GameCoin += ToInt(m["sale_price"]);
+            }
+            foreach (var row in sold) items.Remove(row);
+            return new ApiReply();
+        }
+
+        // target room: one step wider and deeper for the cost the client computed (coins);
+        // storage / favorite: one more extension for PAID_COIN_AMOUNT_EXTENSION_* crystals.
+        ApiReply ExtendCapacity(ApiRequest r)
+        {
+            var u = r.User;
+            var status = RoomStatus(u);
+            switch ((string)r.Action["target"])
+            {
+                case "room":
+                {
+                    int cost = ToInt(r.Action["cost"]);
+                    var room = MainRoom(u);
+                    if (ToInt(room["width"]) >= ConfigInt("MAX_ROOM_WIDTH", 10)) return ApiReply.Error(STATUS_WARNING, "すでに最大サイズです。");
+                    if (cost < 0 || cost > u.GameCoin) return ApiReply.Error(STATUS_WARNING, "ゴールドが足りません。");
+                    u.GameCoin -= cost;
+                    room["width"] = ToInt(room["width"]) + 1;
+                    room["depth"] = ToInt(room["depth"]) + 1;
+                    room["extend_count"] = ToInt(room["extend_count"]) + 1;
+                    return new ApiReply();
+                }
+                case "storage":
+                    return PayCrystal(u, ConfigInt("PAID_COIN_AMOUNT_EXTENSION_REPOSITORY", 10), () => status["box_count"] = ToInt(status["box_count"]) + 1);
+                case "favorite":
+                    return PayCrystal(u, ConfigInt("PAID_COIN_AMOUNT_EXTENSION_FAVORITE_ROOM", 10), () => status["favorite_count"] = ToInt(status["favorite_count"]) + 1);
+            }
+            return ApiReply.Error(STATUS_WARNING, "拡張できません。");
+        }
+
+        static ApiReply PayCrystal(UserState u, int cost, Action onPaid)
+        {
+            if (u.FreePaidCoin + u.PaidCoin < cost) return ApiReply.Error(STATUS_WARNING, "クリスタルが足りません。");
+            int free = Math.Min(u.FreePaidCoin, cost);
+            u.FreePaidCoin -= free;
+            u.PaidCoin -= cost - free;
+            onPaid();
+            return new ApiReply();
+        }
+
+        // Replaces the room's items with a starter set: every item of the first room plus the
+        // furniture of the set (m_room_default_set rows have no items, so the set is its id's
+        // shop items in order).
+        ApiReply CreateDefaultSet(ApiRequest r)
+        {
+            var u = r.User;
+            int setId = ToInt(r.Action["set_id"]);
+            if (!Masters.Rows("m_room_default_set").Any(s => ToInt(s["room_default_set_id"]) == setId)) return ApiReply.Error(STATUS_WARNING, "セットがありません。");
+            var furniture = Masters.Rows("m_room_item").Where(m => ToInt(m["content_type"]) == 100).Select(m => ToLong(m["room_item_id"])).ToList();
+            int x = 0;
+            foreach (var id in furniture.Skip(setId - 1).Take(2))
+            {
+                AddRoomItem(u, id, u.MainRoomId, x, 0, 0, 0, r.Now);
+                x += 2;
+            }
+            return new ApiReply();
+        }
+
+        // data: {"data":{"objects":[{object_id, qty}], "items":[{type, qty, s_qty, item_type, item_id}]}}:
+        // game coins and exp are added; result lists what was given.
+        ApiReply SaveJobObject(ApiRequest r)
+        {
+            var u = r.User;
+            var result = new JsonArray();
+            string json = (string)r.Action["data"];
+            var items = string.IsNullOrEmpty(json) ? null : JsonNode.Parse(json)?["data"]?["items"] as JsonArray;
+            if (items != null)
+            {
+                foreach (var item in items)
+                {
+                    int qty = ToInt(item["qty"]) + ToInt(item["s_qty"]);
+                    switch ((string)item["type"])
+                    {
+                        case "game_coin": u.GameCoin += qty; break;
+                        case "exp": u.Exp += qty; break;
+                        default: continue;
+                    }
+                    result.Add(item.DeepClone());
+                }
+            }
+            var reply = new ApiReply();
+            reply.Action["result"] = result;
+            return reply;
+        }
+
+        ApiReply UpCharaTrust(ApiRequest r)
+        {
+            long uid = ToLong(r.Action["chara_unique_id"]);
+            var chara = r.User.Table("user_chara").FirstOrDefault(c => ToLong(c["chara_unique_id"]) == uid);
+            if (chara == null) return ApiReply.Error(STATUS_WARNING, "キャラクターがいません。");
+            chara["trust_exp"] = ToInt(chara["trust_exp"]) + Math.Max(0, ToInt(r.Action["get_trust"]));
+            return new ApiReply();
+        }
+
+        // A visitor orders once a day at a bar, up to MAX_ORDER_COUNT a day: the visitor gains stamina,
+        // the owner gains sales to collect and an order history entry.
+        ApiReply ActOrder(ApiRequest r)
+        {
+            var u = r.User;
+            var owner = UserById(Str(r.Action["target_user_id"]));
+            if (owner == null || owner == u) return ApiReply.Error(STATUS_WARNING, "注文できません。");
+            EnsureRoom(owner, r.Now);
+            var status = RoomStatus(u);
+            string today = r.Now.Date.ToString("yyyy-MM-dd");
+            if ((string)status["order_day"] != today) { status["order_day"] = today; status["order_count"] = 0; }
+            var sent = u.Table("user_room_order_sent");
+            if (sent.Any(o => (string)o["target_user_id"] == owner.UserId && (string)o["day"] == today)) return ApiReply.Error(STATUS_WARNING, "本日は注文済みです。");
+            if (ToInt(status["order_count"]) >= MaxOrderCount()) return ApiReply.Error(STATUS_WARNING, "本日の注文回数の上限です。");
+            status["order_count"] = ToInt(status["order_count"]) + 1;
+            sent.Add(new JsonObject { ["target_user_id"] = owner.UserId, ["day"] = today });
+            u.Hp += ORDER_STAMINA;
+            var ownerStatus = RoomStatus(owner);
+            ownerStatus["order_sales"] = ToInt(ownerStatus["order_sales"]) + ORDER_SALES;
+            owner.Table("user_room_order").Insert(0, new JsonObject { ["user_id"] = u.UserId, ["order_date"] = r.Now.ToString("yyyy-MM-dd HH:mm:ss") });
+            return new ApiReply();
+        }
+
+        ApiReply OrderedHistory(ApiRequest r)
+        {
+            var list = new JsonArray();
+            foreach (var o in r.User.Table("user_room_order"))
+            {
+                var visitor = UserById((string)o["user_id"]);
+                if (visitor == null) continue;
+                var p = Profile(visitor);
+                p["order_date"] = (string)o["order_date"];
+                p["order_flg"] = 1;
+                list.Add(p);
+            }
+            var reply = new ApiReply();
+            reply.Action["user_data"] = list;
+            return reply;
+        }
+
+        ApiReply CollectOrderSales(ApiRequest r)
+        {
+            var status = RoomStatus(r.User);
+            int sales = ToInt(status["order_sales"]);
+            status["order_sales"] = 0;
+            r.User.GameCoin += sales;
+            var reply = new ApiReply();
+            reply.Action["order_sales"] = sales;
+            return reply;
+        }
+
+        ApiReply Favorites(UserState u)
+        {
+            var map = new JsonObject();
+            foreach (var f in u.Table("user_room_favorite")) map[ToInt(f["user_room_favorite_id"]).ToString()] = f.DeepClone();
+            var reply = new ApiReply();
+            reply.Action["user_data"] = new JsonObject { ["favorite_room"] = map };
+            return reply;
+        }
+
+        // Stores the room's size and the layout of its placed items in slot user_room_favorite_id
+        // (one of the unlocked slots).
+        ApiReply SaveFavoriteRoom(ApiRequest r)
+        {
+            var u = r.User;
+            int slot = ToInt(r.Action["user_room_favorite_id"]);
+            if (slot < 1 || slot > ToInt(RoomStatus(u)["favorite_count"])) return ApiReply.Error(STATUS_WARNING, "保存できない枠です。");
+            var room = MainRoom(u);
+            var favorites = u.Table("user_room_favorite");
+            favorites.RemoveAll(f => ToInt(f["user_room_favorite_id"]) == slot);
+            favorites.Add(new JsonObject
+            {
+                ["user_room_favorite_id"] = slot, ["name"] = (string)r.Action["name"] ?? "", ["registered_date"] = r.Now.ToString("yyyy-MM-dd HH:mm:ss"),
+                ["width"] = ToInt(room["width"]), ["height"] = ToInt(room["height"]), ["depth"] = ToInt(room["depth"]),
+            });
+            var layout = u.Table("user_room_favorite_item");
+            layout.RemoveAll(f => ToInt(f["slot"]) == slot);
+            foreach (var item in u.Table("user_room_item").Where(x => ToInt(x["is_storaged"]) == 0))
+                layout.Add(new JsonObject
+                {
+                    ["slot"] = slot, ["room_item_id"] = ToLong(item["room_item_id"]), ["x"] = ToInt(item["x"]), ["y"] = ToInt(item["y"]),
+                    ["z"] = ToInt(item["z"]), ["item_direction"] = ToInt(item["item_direction"]),
+                });
+            return Favorites(u);
+        }
+
+        // Puts the room back as saved: every placed item goes to storage, then for each saved
+        // position an owned stored item of that kind is placed there. Saved items the user no
+        // longer has are listed in cant_put_items. Nothing changes when the items now placed would
+        // not fit into storage (storage_over_flg).
+        ApiReply ReadFavoriteRoom(ApiRequest r)
+        {
+            var u = r.User;
+            int slot = ToInt(r.Action["user_room_favorite_id"]);
+            if (!u.Table("user_room_favorite").Any(f => ToInt(f["user_room_favorite_id"]) == slot)) return ApiReply.Error(STATUS_WARNING, "お気に入りがありません。");
+            var layout = u.Table("user_room_favorite_item").Where(f => ToInt(f["slot"]) == slot).ToList();
+            var items = u.Table("user_room_item");
+            var reply = new ApiReply();
+            var userData = new JsonObject { ["storage_over_flg"] = 0, ["cant_put_items"] = new JsonArray() };
+            reply.Action["user_data"] = userData;
+            var result = RestoreLayout(items, layout, u.MainRoomId, StorageMax(u), r.Now);
+            if (result == null) { userData["storage_over_flg"] = 1; return reply; }
+            userData["cant_put_items"] = new JsonArray(result.Select(id => (JsonNode)id).ToArray());
+            return reply;
+        }
+
+        // The rule of ReadFavoriteRoom on the item rows: null (and nothing changed) when the items
+        // left over would not fit into storage, else the room item ids of the saved positions that
+        // stay empty because no item of that kind is owned.
+        public static List<long> RestoreLayout(List<JsonObject> items, List<JsonObject> layout, int roomId, int storageMax, DateTime now)
+        {
+            var free = items.OrderByDescending(x => ToInt(x["is_storaged"])).ToList();
+            var wanted = new List<KeyValuePair<JsonObject, JsonObject>>();
+            var missing = new List<long>();
+            foreach (var pos in layout)
+            {
+                long id = ToLong(pos["room_item_id"]);
+                var item = free.FirstOrDefault(x => ToLong(x["room_item_id"]) == id);
+                if (item == null) { missing.Add(id); continue; }
+                free.Remove(item);
+                wanted.Add(new KeyValuePair<JsonObject, JsonObject>(pos, item));
+            }
+            if (free.Count > storageMax) return null;
+            foreach (var item in free) { item["room_id"] = -1; item["is_storaged"] = 1; }
+            foreach (var w in wanted)
+            {
+                w.Value["room_id"] = roomId;
+                w.Value["is_storaged"] = 0;
+                foreach (var k in new[] { "x", "y", "z", "item_direction" }) w.Value[k] = ToInt(w.Key[k]);
+                w.Value["updated_at"] = now.ToString("yyyy-MM-dd HH:mm:ss");
+            }
+            return missing;
+        }
+
+        ApiReply EditFavoriteRoomName(ApiRequest r)
+        {
+            int slot = ToInt(r.Action["user_room_favorite_id"]);
+            var f = r.User.Table("user_room_favorite").FirstOrDefault(x => ToInt(x["user_room_favorite_id"]) == slot);
+            if (f == null) return ApiReply.Error(STATUS_WARNING, "お気に入りがありません。");
+            f["name"] = (string)r.Action["name"] ?? "";
+            f["registered_date"] = r.Now.ToString("yyyy-MM-dd HH:mm:ss");
+            var reply = new ApiReply();
+            reply.Action["user_data"] = new JsonObject { ["registered_date"] = (string)f["registered_date"] };
+            return reply;
+        }
+    }
+}
