@@ -50,6 +50,15 @@ public class FileManager
 			Directory.CreateDirectory(DEFINE_APP.FILE.TEMP_PATH);
 			Directory.CreateDirectory(Path.Combine(DEFINE_APP.FILE.TEMP_PATH, DEFINE_APP.FILE.RESOURCE_DIRS[DEFINE_APP.FILE.RESOURCE_TYPE.DB]));
 			Directory.CreateDirectory(DEFINE_APP.FILE.TEMP_PATH + "mst/");
+			// A new install has no key-value stores yet: they start as empty l_kvs tables.
+			foreach (AppSqlite kvs in new AppSqlite[] { LocalSqlite.instance, UserSqlite.instance })
+			{
+				if (kvs.isHaveDb) continue;
+				SQLiteDB db = new SQLiteDB();
+				db.Open(kvs.workDbPath);
+				db.Close();
+				kvs.Query("CREATE TABLE IF NOT EXISTS l_kvs (key TEXT NOT NULL, tag TEXT NOT NULL, value TEXT, PRIMARY KEY (key, tag))");
+			}
 		}
 		catch (Exception e)
 		{

@@ -133,7 +133,7 @@ static class Program
 		}
 		var toggle = go.GetComponent<Toggle>();
 		if (toggle != null) { toggle.isOn = !toggle.isOn; return; }
-		var data = new PointerEventData(EventSystem.current) { position = go.transform.position };
+		var data = new PointerEventData(EventSystem.current) { position = go.transform.position, clickCount = 1, pointerPress = go };
 		bool handled = false;
 		foreach (var h in go.GetComponents<IPointerDownHandler>()) { h.OnPointerDown(data); handled = true; }
 		foreach (var h in go.GetComponents<IPointerUpHandler>()) { h.OnPointerUp(data); handled = true; }

@@ -15,9 +15,6 @@ namespace GameServerStandIn
 
         // The gacha's random source; a test may replace it to fix the draws.
         public Random GachaRandom = new Random(1);
-        // What the store answered for a transaction id sent to shop/transaction (the store stand-in
-        // answers unpaid, so nothing is ever marked paid unless a test does it).
-        public readonly HashSet<string> PaidTransactions = new HashSet<string>();
 
         void RegisterCardsHandlers()
         {
@@ -455,18 +452,23 @@ namespace GameServerStandIn
             return Masters.Rows(table).FirstOrDefault(m => m.ContainsKey(key) && (string)m[key] == value);
         }
 
-        // Crystals are granted only for a transaction the store reported paid.
+        // Crystals are granted for a store receipt (the store stand-in's JSON: TransactionID, Payload =
+        // product id) whose transaction was not used before (the game sends an empty transaction_id).
         ApiReply ShopTransaction(ApiRequest r)
         {
-            string tid = (string)r.Action["transaction_id"];
-            string product = (string)r.Action["product_id"];
+            JsonObject receipt = null;
+            try { receipt = JsonNode.Parse(Uri.UnescapeDataString((string)r.Action["receipt"] ?? "")) as JsonObject; }
+            catch (System.Text.Json.JsonException) { }
+            string product = receipt != null && receipt["Payload"] is JsonValue ? (string)receipt["Payload"] : null;
             var mst = product != null ? CdRowS("m_shop", "product_id", product) : null;
-            if (string.IsNullOrEmpty(tid) || !PaidTransactions.Remove(tid)) return ApiReply.Error(STATUS_WARNING, "購入が確認できませんでした。");
-            if (mst != null)
-            {
-                r.User.PaidCoin += ToInt(mst["quantity"]);
-                r.User.FreePaidCoin += ToInt(mst["free_quantity"]);
-            }
+            string tid = receipt != null && receipt["TransactionID"] is JsonValue ? (string)receipt["TransactionID"] : null;
+            var used = r.User.Table("shop_transaction");
+            if (string.IsNullOrEmpty(tid) || mst == null)
+                return ApiReply.Error(STATUS_WARNING, "購入が確認できませんでした。");
+            if (used.Any(t => (string)t["transaction_id"] == tid)) return ApiReply.Error(STATUS_WARNING, "この購入は処理済みです。");
+            used.Add(new JsonObject { ["transaction_id"] = tid, ["product_id"] = product });
+            r.User.PaidCoin += ToInt(mst["quantity"]);
+            r.User.FreePaidCoin += ToInt(mst["free_quantity"]);
             return new ApiReply();
         }
     }

@@ -33,8 +33,9 @@ namespace GameServerStandIn
             public readonly List<Present> Presents = new List<Present>();
             // Missions received, with the day (for daily and weekly missions, which reset).
             public readonly Dictionary<int, DateTime> MissionReceived = new Dictionary<int, DateTime>();
-            public readonly HashSet<int> Transitions = new HashSet<int>();
-            public readonly HashSet<int> Tweets = new HashSet<int>();
+            // Web transitions and tweets made, with the last time of each.
+            public readonly Dictionary<int, DateTime> Transitions = new Dictionary<int, DateTime>();
+            public readonly Dictionary<int, DateTime> Tweets = new Dictionary<int, DateTime>();
             public string TakeOverId, TakeOverPassword;
             public string StoryName, RoomName, Birthday;
             public int RoomPlateId = 1;
@@ -64,8 +65,8 @@ namespace GameServerStandIn
             Handlers["mission/list/index"] = r => new ApiReply { Action = { ["result"] = HmMissionList(r.User, r.Now) } };
             Handlers["mission/receive/receive_one"] = r => HmMissionReceive(r, new[] { ToInt(r.Action["mission_id"]) });
             Handlers["mission/receive/receive_all"] = r => HmMissionReceive(r, HmMissionRows().Where(m => ToInt(m["period_type"]) == ToInt(r.Action["period_type"])).Select(m => ToInt(m["mission_id"])).ToArray());
-            Handlers["mission/tweet/index"] = r => { HomeOf(r.User).Tweets.Add(ToInt(r.Action["tweet_id"])); return new ApiReply(); };
-            Handlers["mission/transition/index"] = r => { HomeOf(r.User).Transitions.Add(ToInt(r.Action["transition_id"])); return new ApiReply(); };
+            Handlers["mission/tweet/index"] = r => { HomeOf(r.User).Tweets[ToInt(r.Action["tweet_id"])] = r.Now; return new ApiReply(); };
+            Handlers["mission/transition/index"] = r => { HomeOf(r.User).Transitions[ToInt(r.Action["transition_id"])] = r.Now; return new ApiReply(); };
             Handlers["user/param/change_profile"] = HmChangeProfile;
             Handlers["user/param/change_profile_img"] = HmChangeProfileImg;
             Handlers["user/param/change_illust_type"] = HmChangeIllustType;
@@ -209,18 +210,19 @@ namespace GameServerStandIn
             return DateTime.MinValue;
         }
 
-        // Progress of a mission from the user's state: the counts its history type names.
+        // Progress of a mission from the user's state in the mission's period: the counts its history type names.
         int HmMissionValue(UserState u, Dictionary<string, JsonNode> m, DateTime now)
         {
             var s = HomeOf(u);
             int target = ToInt(m["value2"]);
+            DateTime since = HmPeriodStart(ToInt(m["period_type"]), now), at;
             switch (ToInt(m["history_type"]))
             {
                 case HISTORY_DAILY_CLEAR:
-                    return s.MissionReceived.Count(kv => kv.Value >= now.Date && HmMissionRows().Any(x => ToInt(x["mission_id"]) == kv.Key && ToInt(x["period_type"]) == 1));
-                case HISTORY_WEB: return s.Transitions.Contains(target) ? 1 : 0;
+                    return s.MissionReceived.Count(kv => kv.Value >= since && HmMissionRows().Any(x => ToInt(x["mission_id"]) == kv.Key && ToInt(x["period_type"]) == 1));
+                case HISTORY_WEB: return s.Transitions.TryGetValue(target, out at) && at >= since ? 1 : 0;
                 case HISTORY_TAKEOVER: return s.TakeOverId != null ? 1 : 0;
-                case HISTORY_TWEET: return s.Tweets.Contains(target) ? 1 : 0;
+                case HISTORY_TWEET: return s.Tweets.TryGetValue(target, out at) && at >= since ? 1 : 0;
                 default: return 0;
             }
         }
@@ -373,9 +375,12 @@ namespace GameServerStandIn
             return new ApiReply();
         }
 
-        // Transfer ids: 4 to 16 letters or digits; passwords 6 to 16.
-        public static bool TakeOverIdValid(string id) { return id != null && id.Length >= 4 && id.Length <= 16 && id.All(char.IsLetterOrDigit); }
-        public static bool TakeOverPasswordValid(string p) { return p != null && p.Length >= 6 && p.Length <= 16 && p.All(c => c > ' ' && c < 127); }
+        // Transfer ids and passwords as the game checks them on input: 8 to 12 characters with an
+        // ASCII letter and a digit.
+        public static bool TakeOverInputValid(string s)
+        {
+            return s != null && s.Length >= 8 && s.Length <= 12 && s.Any(c => c < 128 && char.IsLetter(c)) && s.Any(c => c >= '0' && c <= '9');
+        }
 
         UserState HmByTakeOverId(string id) { return homeStates.FirstOrDefault(kv => kv.Value.TakeOverId == id).Key; }
 
@@ -390,7 +395,7 @@ namespace GameServerStandIn
         ApiReply HmTakeOverCreate(ApiRequest r)
         {
             string id = HmStr(r.Action["id"]), pw = HmStr(r.Action["password"]);
-            if (!TakeOverIdValid(id) || !TakeOverPasswordValid(pw)) return ApiReply.Error(STATUS_WARNING, "IDまたはパスワードの形式が正しくありません。");
+            if (!TakeOverInputValid(id) || !TakeOverInputValid(pw)) return ApiReply.Error(STATUS_WARNING, "IDまたはパスワードの形式が正しくありません。");
             var owner = HmByTakeOverId(id);
             if (owner != null && owner != r.User) return ApiReply.Error(STATUS_TAKEOVER_ID_USED, "このIDは既に使われています。");
             var s = HomeOf(r.User);
@@ -415,7 +420,7 @@ namespace GameServerStandIn
             var s = HomeOf(r.User);
             string pw = HmStr(r.Action["password"]), re = HmStr(r.Action["re_password"]);
             if (s.TakeOverId == null) return ApiReply.Error(STATUS_WARNING, "IDが作成されていません。");
-            if (pw != re || !TakeOverPasswordValid(pw)) return ApiReply.Error(STATUS_WARNING, "パスワードが正しくありません。");
+            if (pw != re || !TakeOverInputValid(pw)) return ApiReply.Error(STATUS_WARNING, "パスワードが正しくありません。");
             s.TakeOverPassword = pw;
             return new ApiReply();
         }

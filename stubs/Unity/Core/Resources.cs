@@ -64,6 +64,7 @@ namespace UnityEngine
                 if (go == null) return null;
                 return type == typeof(GameObject) || any ? (Object)go : go.GetComponent(type);
             }
+            if (type == typeof(RuntimeAnimatorController) && File.Exists(file + ".controller")) return ReadController(file + ".controller", path);
             if (type == typeof(TextAsset) || any)
                 foreach (var ext in new[] { ".txt", ".json", ".bytes", ".csv", ".xml", ".html", ".yaml" })
                     if (File.Exists(file + ext)) return new TextAsset { name = Last(path), data = File.ReadAllBytes(file + ext) };
@@ -73,6 +74,22 @@ namespace UnityEngine
                 return null;
             }
             return Placeholder(type, path);
+        }
+        // An animator controller file (<path>.controller): "default STATE", and one line a state,
+        // "state NAME PARAMETER VALUE [StateMachineBehaviour class ...]".
+        static Object ReadController(string file, string path)
+        {
+            var c = new RuntimeAnimatorController { name = Last(path) };
+            foreach (var raw in File.ReadAllLines(file))
+            {
+                var w = raw.Trim().Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+                if (w.Length == 0 || w[0].StartsWith("#")) continue;
+                if (w[0] == "default" && w.Length > 1) c.defaultState = w[1];
+                else if (w[0] == "state" && w.Length >= 4)
+                    c.AddState(w[1], w[2], int.Parse(w[3], CultureInfo.InvariantCulture),
+                        w.Skip(4).Select(n => Prefab.FindType(n, typeof(StateMachineBehaviour))).Where(t => t != null).Select(t => (StateMachineBehaviour)Activator.CreateInstance(t, true)).ToArray());
+            }
+            return c;
         }
         static string Last(string path) { int i = path.LastIndexOf('/'); return i < 0 ? path : path.Substring(i + 1); }
         internal static Object Placeholder(Type type, string path)
@@ -87,11 +104,12 @@ namespace UnityEngine
     internal static partial class Prefab
     {
         static readonly Dictionary<string, Type> typeCache = new Dictionary<string, Type>();
-        internal static Type FindType(string n)
+        internal static Type FindType(string n) => FindType(n, typeof(Component));
+        internal static Type FindType(string n, Type baseType)
         {
-            if (typeCache.TryGetValue(n, out var t)) return t;
+            if (typeCache.TryGetValue(n, out var t) && baseType.IsAssignableFrom(t)) return t;
             var all = AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => { try { return a.GetTypes(); } catch (ReflectionTypeLoadException e) { return e.Types.Where(x => x != null).ToArray(); } })
-                .Where(x => typeof(Component).IsAssignableFrom(x) && (x.FullName == n || x.Name == n)).ToList();
+                .Where(x => baseType.IsAssignableFrom(x) && (x.FullName == n || x.Name == n)).ToList();
             t = all.FirstOrDefault(x => x.FullName == n) ?? all.FirstOrDefault(x => !x.IsNested) ?? all.FirstOrDefault();
             if (t != null) typeCache[n] = t;
             return t;
@@ -103,7 +121,7 @@ namespace UnityEngine
         internal static GameObject Read(string file, string name)
         {
             var root = new GameObject(name, false, true) { isAsset = true };
-            var refs = new List<(Component comp, MemberInfo member, Type type, string path)>();
+            var refs = new List<(Component comp, object target, MemberInfo member, Type type, string path)>();
             var stack = new List<Frame> { new Frame { indent = -1, obj = root } };
             int lineNo = 0;
             foreach (var raw in File.ReadAllLines(file))
@@ -152,19 +170,33 @@ namespace UnityEngine
                     stack.Add(new Frame { indent = indent, obj = obj, comp = comp });
                 }
             }
-            foreach (var (comp, member, type, path) in refs)
+            foreach (var (comp, target, member, type, path) in refs)
             {
                 if (path.StartsWith("@"))
                 {
                     var p = path.Substring(1).Trim();
                     if (loading.Contains(p)) { Debug.LogWarning(file + ": prefab refers to itself: " + p); continue; }
                     loading.Add(p);
-                    try { Set(comp, member, Resources.Load(p, type)); } finally { loading.Remove(p); }
+                    try { Set(target, member, Resources.Load(p, type)); } finally { loading.Remove(p); }
                     continue;
                 }
-                var target = path == "." ? comp.transform : comp.transform.Find(path);
-                if (target == null) { Debug.LogWarning(file + ": no object at " + path); continue; }
-                Set(comp, member, RefOf(target, type));
+                var elem = ElementType(type);
+                if (elem != null)
+                {
+                    // An array or list of objects in the file: their paths separated by " | ".
+                    var list = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(elem));
+                    foreach (var one in path.Split(new[] { " | " }, StringSplitOptions.RemoveEmptyEntries))
+                    {
+                        var t = one.Trim() == "." ? comp.transform : comp.transform.Find(one.Trim());
+                        if (t == null) Debug.LogWarning(file + ": no object at " + one); else list.Add(RefOf(t, elem));
+                    }
+                    if (type.IsArray) { var arr = Array.CreateInstance(elem, list.Count); list.CopyTo(arr, 0); Set(target, member, arr); }
+                    else Set(target, member, list);
+                    continue;
+                }
+                var found = path == "." ? comp.transform : comp.transform.Find(path);
+                if (found == null) { Debug.LogWarning(file + ": no object at " + path); continue; }
+                Set(target, member, RefOf(found, type));
             }
             Cloner.FillTree(root);
             return root;
@@ -184,17 +216,57 @@ namespace UnityEngine
         static Type TypeOf(MemberInfo m) => m is FieldInfo f ? f.FieldType : ((PropertyInfo)m).PropertyType;
         static void Set(object target, MemberInfo m, object v) { if (m is FieldInfo f) f.SetValue(target, v); else ((PropertyInfo)m).SetValue(target, v); }
 
-        static void SetMember(Component comp, string key, string value, List<(Component, MemberInfo, Type, string)> refs, string where)
+        static bool IsRef(Type t) => t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t);
+        static Type ElementType(Type t)
         {
-            var m = FindMember(comp.GetType(), key);
-            if (m == null) { Debug.LogWarning(where + ": " + comp.GetType().Name + " has no field " + key); return; }
-            var type = TypeOf(m);
+            var e = t.IsArray ? t.GetElementType() : t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) ? t.GetGenericArguments()[0] : null;
+            return e != null && IsRef(e) ? e : null;
+        }
+
+        // key is a field, or a path into serialized objects: "table.list[0].Key".
+        static void SetMember(Component comp, string key, string value, List<(Component, object, MemberInfo, Type, string)> refs, string where)
+        {
+            object target = comp;
+            var parts = key.Split('.');
             try
             {
-                if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type)) refs.Add((comp, m, type, value));
-                else Set(comp, m, Parse(type, value));
+                for (int i = 0; i < parts.Length - 1; i++) target = Step(target, parts[i]);
+                var m = FindMember(target.GetType(), parts[parts.Length - 1]);
+                if (m == null) { Debug.LogWarning(where + ": " + target.GetType().Name + " has no field " + parts[parts.Length - 1]); return; }
+                var type = TypeOf(m);
+                if (IsRef(type) || ElementType(type) != null || (typeof(Object).IsAssignableFrom(type) && value.StartsWith("@") && IsRef(type))) refs.Add((comp, target, m, type, value));
+                else if (typeof(Object).IsAssignableFrom(type) && value.StartsWith("@")) Set(target, m, Resources.Load(value.Substring(1).Trim(), type));
+                else Set(target, m, Parse(type, value));
             }
             catch (Exception e) { Debug.LogWarning(where + ": cannot set " + key + ": " + e.Message); }
+        }
+
+        // One step of a path: "name" or "name[index]", making the object or list element when empty.
+        static object Step(object target, string part)
+        {
+            int index = -1, b = part.IndexOf('[');
+            if (b >= 0) { index = int.Parse(part.Substring(b + 1, part.IndexOf(']') - b - 1)); part = part.Substring(0, b); }
+            var m = FindMember(target.GetType(), part);
+            if (m == null) throw new MissingMemberException(target.GetType().Name, part);
+            var type = TypeOf(m);
+            var value = m is FieldInfo f ? f.GetValue(target) : ((PropertyInfo)m).GetValue(target);
+            if (value == null) { value = New(type); Set(target, m, value); }
+            if (index < 0) return value;
+            var list = (IList)value;
+            var elem = type.IsArray ? type.GetElementType() : type.GetGenericArguments()[0];
+            if (type.IsArray && list.Count <= index)
+            {
+                var arr = Array.CreateInstance(elem, index + 1); ((Array)list).CopyTo(arr, 0); Set(target, m, arr); list = arr;
+            }
+            while (list.Count <= index) list.Add(New(elem));
+            if (list[index] == null) list[index] = New(elem);
+            return list[index];
+        }
+        static object New(Type t)
+        {
+            if (t.IsArray) return Array.CreateInstance(t.GetElementType(), 0);
+            return t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+                ? Activator.CreateInstance(t, true) : System.Runtime.Serialization.FormatterServices.GetUninitializedObject(t);
         }
         static float F(string s) => float.Parse(s.Trim(), CultureInfo.InvariantCulture);
         internal static object Parse(Type type, string v)

@@ -1,0 +1,70 @@
+// The start (issue 2) and login to Home (issue 3), run as the program runs: the Player with a
+// script of a player's commands, from a new install.
+using System;
+using System.Diagnostics;
+using System.IO;
+using Xunit;
+
+public static class PlayerRun
+{
+	// Runs the Player on the commands and gives back everything it printed.
+	public static string Play(params string[] commands)
+	{
+		string dir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(dir);
+		string script = Path.Combine(dir, "script.txt");
+		File.WriteAllLines(script, commands);
+		var start = new ProcessStartInfo("dotnet")
+		{
+			RedirectStandardOutput = true,
+			RedirectStandardError = true,
+			UseShellExecute = false,
+			WorkingDirectory = AppContext.BaseDirectory,
+		};
+		foreach (var a in new[] { Path.Combine(AppContext.BaseDirectory, "Player.dll"), "--script", script, "--data", Path.Combine(dir, "data") })
+			start.ArgumentList.Add(a);
+		using (var p = Process.Start(start))
+		{
+			var err = p.StandardError.ReadToEndAsync();
+			string output = p.StandardOutput.ReadToEnd();
+			Assert.True(p.WaitForExit(300000), "the Player did not stop");
+			Directory.Delete(dir, true);
+			return output + err.Result;
+		}
+	}
+
+	// The text printed after the last command that starts with the given words.
+	public static string After(string output, string command)
+	{
+		int i = output.LastIndexOf("> " + command, StringComparison.Ordinal);
+		Assert.True(i >= 0, "no command " + command);
+		return output.Substring(i);
+	}
+}
+
+public class StartTests
+{
+	const string Terms = "Scene_ugui/modalMgr/trModal/ProtocolModal/";
+
+	[Fact]
+	public void AgreeingToTheTermsLeadsFromTheSplashToTheTitle()
+	{
+		string output = PlayerRun.Play("frames 1200", "screen", "click " + Terms + "btnAgree", "frames 300", "screen", "quit");
+		string terms = output.Substring(output.IndexOf("> screen", StringComparison.Ordinal));
+		terms = terms.Substring(0, terms.IndexOf("> click", StringComparison.Ordinal));
+		Assert.Contains("利用規約", terms);
+		Assert.Contains("プライバシーポリシー", terms);
+		string title = PlayerRun.After(output, "screen");
+		Assert.Contains("TitleTopPanel", title);
+		Assert.DoesNotContain("ProtocolModal", title);
+	}
+
+	[Fact]
+	public void DecliningTheTermsRebootsToTheSplash()
+	{
+		string output = PlayerRun.Play("frames 1200", "click " + Terms + "btnDecline", "frames 60", "screen", "quit");
+		string after = PlayerRun.After(output, "screen");
+		Assert.Contains("SplashTopPanel", after);
+		Assert.DoesNotContain("TitleTopPanel", after);
+	}
+}
