@@ -13,6 +13,7 @@ namespace GameServerStandIn
         public const int PRESENT_PER_PAGE = 5, PRESENT_LOG_LIMIT = 100, PRESENT_LOG_SECONDS = 14 * 24 * 3600;
         public const int STATUS_NG_WORD = 6801, STATUS_TAKEOVER_ID_USED = 4014;
         public const long ITEM_LIMIT = 999999999;
+        public const int WELCOME_ITEM_GROUP = 10;
         public static readonly string[] NG_WORDS = { "ばか", "fuck" };
         // Mission status as UserMissionStatusData.STATUS reads it.
         public const int MISSION_RECEIVED = 1, MISSION_ACHIEVED = 2, MISSION_APPLYING = 3;
@@ -50,8 +51,8 @@ namespace GameServerStandIn
             if (!homeStates.TryGetValue(u, out s))
             {
                 homeStates[u] = s = new HomeState();
-                // A new user's box holds the welcome gifts of the first item group.
-                foreach (var g in Masters.Rows("m_item_group").Where(g => ToInt(g["item_group_id"]) == 1))
+                // A new user's box holds the welcome gifts.
+                foreach (var g in Masters.Rows("m_item_group").Where(g => ToInt(g["item_group_id"]) == WELCOME_ITEM_GROUP))
                     HmAddPresent(s, ToInt(g["item_type"]), ToInt(g["item_id"]), ToInt(g["item_count"]), "ようこそ！", u.ChangeHpDate, 30);
             }
             return s;

@@ -86,7 +86,7 @@ namespace GameServerStandIn
         }
 
         // Helpers: the other users, then stand-in helpers made from the first cards of m_card.
-        JsonObject Supporters(UserState u)
+        public JsonObject Supporters(UserState u)
         {
             var list = new JsonObject();
             var follows = Reception(u).Follows;

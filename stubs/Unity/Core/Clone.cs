@@ -28,7 +28,18 @@ namespace UnityEngine
             return fieldCache[type] = l.ToArray();
         }
         internal static bool IsSerialized(FieldInfo f) =>
-            !f.IsStatic && !f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField), true));
+            !f.IsStatic && !f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField), true)) && Storable(f.FieldType, true);
+        // The types Unity serializes: plain values, strings, enums, its objects and structs, [Serializable]
+        // classes and structs, and arrays or lists of these (one level deep); not dictionaries or interfaces.
+        static bool Storable(Type t, bool outer)
+        {
+            if (t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t)) return true;
+            if (outer && t.IsArray && t.GetArrayRank() == 1) return Storable(t.GetElementType(), false);
+            if (outer && IsList(t)) return Storable(t.GetGenericArguments()[0], false);
+            if (t.IsValueType) return t.Assembly == typeof(Object).Assembly || t.IsDefined(typeof(SerializableAttribute), false);
+            return t.IsClass && !t.IsAbstract && !typeof(Delegate).IsAssignableFrom(t) && t.IsDefined(typeof(SerializableAttribute), false)
+                && (t.Namespace == null || !t.Namespace.StartsWith("System"));
+        }
         internal static bool IsSerializableClass(Type t) =>
             t.IsClass && !t.IsAbstract && !typeof(Object).IsAssignableFrom(t) && !typeof(Delegate).IsAssignableFrom(t)
             && t.IsDefined(typeof(SerializableAttribute), false) && t != typeof(string) && !t.IsArray && !t.IsGenericType
@@ -89,6 +100,9 @@ namespace UnityEngine
             foreach (var f in Fields(src.GetType()))
             {
                 if (typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
+                // A script's fields that Unity does not serialize keep what the new instance's
+                // constructor gave them; the engine's own components copy their whole state.
+                if (!IsSerialized(f) && f.DeclaringType.Assembly != typeof(Object).Assembly) continue;
                 var v = f.GetValue(src);
                 f.SetValue(dst, IsSerialized(f) ? Deep(v, map, 0) : Shallow(v, map));
             }

@@ -42,17 +42,24 @@ namespace UnityEngine
         public WWW(string url, byte[] postData, Dictionary<string, string> headers)
         {
             this.url = url;
-            Task.Run(() => Run(postData, headers));
+            startFrame = Time.frameCount;
+            task = Task.Run(() => Run(postData, headers));
         }
 
+        // The simulated clock runs frames faster than real time: a request is answered by the
+        // frame after it was made, so runs repeat exactly (up to a minute's wait for the peer).
+        readonly Task task;
+        readonly int startFrame;
+        bool Done() { if (!done && Time.frameCount > startFrame) task.Wait(TimeSpan.FromSeconds(60)); return done; }
+
         public string url { get; private set; }
-        public bool isDone { get { return done; } }
-        public float progress { get { return done ? 1f : 0f; } }
-        public override bool keepWaiting { get { return !done; } }
-        public string error { get { return done ? err : null; } }
-        public byte[] bytes { get { return done ? result : new byte[0]; } }
+        public bool isDone { get { return Done(); } }
+        public float progress { get { return Done() ? 1f : 0f; } }
+        public override bool keepWaiting { get { return !Done(); } }
+        public string error { get { return Done() ? err : null; } }
+        public byte[] bytes { get { return Done() ? result : new byte[0]; } }
         public string text { get { return Encoding.UTF8.GetString(bytes); } }
-        public Dictionary<string, string> responseHeaders { get { return done ? respHeaders : new Dictionary<string, string>(); } }
+        public Dictionary<string, string> responseHeaders { get { return Done() ? respHeaders : new Dictionary<string, string>(); } }
 
         public static string EscapeURL(string s) { return WebUtility.UrlEncode(s ?? ""); }
 
