@@ -91,6 +91,7 @@ public static class AppDisplayOptions {
 			case DEFINE_APP.PANEL_ID.MINIGAME_GM_PUZZLESHOOTING_MAIN : return new GMPuzzleShootMainPanelDisplayOption(param);
 			case DEFINE_APP.PANEL_ID.MINIGAME_GM_ORDER_MEMORY_MAIN : return new GMOrderMemoryMainPanelDisplayOption(param);
 			case DEFINE_APP.PANEL_ID.MINIGAME_GM_SORT_MAIN : return new GMSortMainPanelDisplayOption(param);
+			case DEFINE_APP.PANEL_ID.MINIGAME_GM_RUNNER_MAIN : return new GMRunnerMainPanelDisplayOption(param);
 			case DEFINE_APP.PANEL_ID.MENU_TOP			: 			return new MenuTopPanelDisplayOption(param);
 			case DEFINE_APP.PANEL_ID.MENU_CONFIG_TOP	: 			return new ConfigTopPanelDisplayOption(param);
 			case DEFINE_APP.PANEL_ID.MENU_PROFILE_TOP	: 			return new ProfileTopPanelDisplayOption(param);

@@ -19,9 +19,9 @@ public abstract class MiniGameBasePanelController : PanelController
     protected override void ViewActionPrep()
     {
         MiniGameMainPanelDisplayOption opt = GetOption<MiniGameMainPanelDisplayOption>();
-        // Only a comeback runs the base preparation here; otherwise preparation finishes when
-        // ViewPreped is called.
-        if (opt.isComeback) {
+        // A comeback, or a stand-alone game opened with its own panel option, runs the base
+        // preparation here; otherwise preparation finishes when ViewPreped is called.
+        if (opt == null || opt.isComeback) {
             base.ViewActionPrep();
             return;
         }

@@ -72,6 +72,7 @@ static class Program
 			case "click": Click(Find(words[1])); break;
 			case "call": Call(Find(words[1]), words[2], words.Skip(3).ToArray()); break;
 			case "tap": Engine.Tap(float.Parse(words[1]), float.Parse(words[2])); break;
+			case "drag": Engine.Drag(float.Parse(words[1]), float.Parse(words[2]), float.Parse(words[3]), float.Parse(words[4]), words.Count > 5 ? int.Parse(words[5]) : 10); break;
 			case "key": Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true)); break;
 			default: Console.WriteLine("player: unknown command " + words[0]); break;
 			}

@@ -142,7 +142,7 @@ namespace GameServerStandIn
                 ["attr_value_blue"] = RcCol(m, "min_attr_value_blue"), ["attr_value_yellow"] = RcCol(m, "min_attr_value_yellow"),
                 ["is_locked"] = 0, ["overlimit_count"] = 0, ["is_evolved"] = 0, ["max_lv"] = RcCol(m, "default_max_lv") > 0 ? RcCol(m, "default_max_lv") : 50,
                 ["up_attr_value_red"] = 0, ["up_attr_value_blue"] = 0, ["up_attr_value_yellow"] = 0, ["action_skill_lv"] = 1,
-                ["released_panels"] = 0, ["deck_no"] = "", ["badge_flg"] = 0,
+                ["released_panels"] = 0, ["deck_no"] = "0", ["badge_flg"] = 0,
             };
         }
 

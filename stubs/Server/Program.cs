@@ -1,4 +1,4 @@
-// Stand-in for the game's server: run it alone with `dotnet run --project stubs/Server -- --port N --data DIR`
+// Stand-in for the game's server: run it alone with `dotnet run --project stubs/Server -- --port N --data DIR [--maintenance]`
 // (DIR = the game's Resources folder, default src/Resources).
 using System;
 using System.IO;
@@ -11,14 +11,18 @@ namespace GameServerStandIn
         public static void Main(string[] args)
         {
             int port = 0;
+            bool maintenance = false;
             string data = Path.Combine("src", "Resources");
-            for (int i = 0; i + 1 < args.Length; i++)
+            for (int i = 0; i < args.Length; i++)
             {
-                if (args[i] == "--port") port = int.Parse(args[++i]);
+                if (args[i] == "--maintenance") maintenance = true;
+                else if (i + 1 >= args.Length) break;
+                else if (args[i] == "--port") port = int.Parse(args[++i]);
                 else if (args[i] == "--data") data = args[++i];
             }
             using (var server = new GameServer(data, port))
             {
+                server.SetMaintenance(maintenance);
                 server.Start();
                 Console.WriteLine("server stand-in at " + server.Url + " (data " + Path.GetFullPath(data) + ")");
                 var stop = new ManualResetEventSlim();

@@ -45,7 +45,7 @@ namespace GameServerStandIn
                 u.Table("user_chara").Add(new JsonObject
                 {
                     ["user_id"] = u.UserId, ["chara_id"] = GameServer.ToInt(m["chara_id"]), ["chara_unique_id"] = u.NextUniqueId++,
-                    ["costume_id"] = 1, ["trust_exp"] = 0, ["trust_rank"] = 1,
+                    ["costume_id"] = FirstCostume(masters, GameServer.ToInt(m["chara_id"])), ["trust_exp"] = 0, ["trust_rank"] = 1,
                 });
             }
             // A starting hand: the first five cards of the master, all in deck 1.
@@ -72,12 +72,20 @@ namespace GameServerStandIn
                 u.Table("user_deck").Add(deck);
             }
             var roomDeck = new JsonObject { ["id"] = 1, ["user_id"] = u.UserId, ["room_id"] = u.MainRoomId };
-            for (int s = 1; s <= 5; s++) roomDeck["slot_no" + s] = null;
+            // The bar opens with the starter cards on its staff, as deck 1 holds them.
+            for (int s = 1; s <= 5; s++) roomDeck["slot_no" + s] = s <= starter.Count ? JsonValue.Create(starter[s - 1]) : null;
             u.Table("user_room_deck").Add(roomDeck);
             foreach (var t in new[] { "user_item", "user_chara_voice", "user_chara_costume", "user_chara_radio", "user_story_main_episode",
                                       "user_story_chara_episode", "user_story_event_episode", "user_photo" })
                 u.Table(t);
             return u;
+        }
+
+        // A character starts in its first costume (the lowest m_chara_costume id of that character).
+        static int FirstCostume(MasterStore masters, int charaId)
+        {
+            return masters.Rows("m_chara_costume").Where(r => GameServer.ToInt(r["chara_id"]) == charaId)
+                .Select(r => GameServer.ToInt(r["chara_costume_id"])).DefaultIfEmpty(0).Min();
         }
 
         static int Col(Dictionary<string, JsonNode> row, string name)

@@ -8,7 +8,10 @@ using Xunit;
 public static class PlayerRun
 {
 	// Runs the Player on the commands and gives back everything it printed.
-	public static string Play(params string[] commands)
+	public static string Play(params string[] commands) => PlayWith(null, commands);
+
+	// The same, pointed at a server the test runs (null: the Player starts its own).
+	public static string PlayWith(string server, params string[] commands)
 	{
 		string dir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(dir);
@@ -23,6 +26,7 @@ public static class PlayerRun
 		};
 		foreach (var a in new[] { Path.Combine(AppContext.BaseDirectory, "Player.dll"), "--script", script, "--data", Path.Combine(dir, "data") })
 			start.ArgumentList.Add(a);
+		if (server != null) { start.ArgumentList.Add("--server"); start.ArgumentList.Add(server); }
 		using (var p = Process.Start(start))
 		{
 			var err = p.StandardError.ReadToEndAsync();
@@ -45,6 +49,14 @@ public static class PlayerRun
 public class StartTests
 {
 	const string Terms = "Scene_ugui/modalMgr/trModal/ProtocolModal/";
+	const string Title = "Scene_ugui/pageMgr/pageParent/CommonPage_TITLE/main2DCamera/TitleTopPanel/";
+
+	// From a new install to the title, tapped: a new user logs in and the main scene loads.
+	public static readonly string[] ToHome = {
+		"frames 1200", "click " + Terms + "btnAgree", "frames 300",
+		"click " + Title + "btnGoMainScene", "frames 1200",
+		"click Scene_ugui/modalMgr/trSysModal/OneBtnModal/btnClose", "frames 1200",
+	};
 
 	[Fact]
 	public void AgreeingToTheTermsLeadsFromTheSplashToTheTitle()
@@ -66,5 +78,40 @@ public class StartTests
 		string after = PlayerRun.After(output, "screen");
 		Assert.Contains("SplashTopPanel", after);
 		Assert.DoesNotContain("TitleTopPanel", after);
+	}
+
+	[Fact]
+	public void ANewUserLogsInFromTheTitleAndReachesHomeThroughPrepare()
+	{
+		string output = PlayerRun.Play(Concat(ToHome, "screen", "quit"));
+		Assert.Contains("/auth/login/index", output);
+		Assert.Contains("table_name=m_card", output);
+		Assert.Contains("/util/blank", output);
+		Assert.Contains("/user/home/index", output);
+		string home = PlayerRun.After(output, "screen");
+		Assert.Contains("HomeTopPanel", home);
+		Assert.Contains("Footer(Clone)", home);
+	}
+
+	[Fact]
+	public void AServerInMaintenanceTakesTheGamesMaintenancePath()
+	{
+		using (var server = new GameServerStandIn.GameServer(Path.Combine(AppContext.BaseDirectory, "Resources")))
+		{
+			server.SetMaintenance(true);
+			server.Start();
+			string output = PlayerRun.PlayWith(server.Url, "frames 1200", "click " + Terms + "btnAgree", "frames 600", "screen", "quit");
+			string after = PlayerRun.After(output, "screen");
+			Assert.Contains("MaintenanceTopPanel", after);
+			Assert.DoesNotContain("TitleTopPanel", after);
+		}
+	}
+
+	static string[] Concat(string[] a, params string[] b)
+	{
+		var all = new string[a.Length + b.Length];
+		a.CopyTo(all, 0);
+		b.CopyTo(all, a.Length);
+		return all;
 	}
 }

@@ -163,6 +163,12 @@ namespace UnityEngine
                 if (typeof(Object).IsAssignableFrom(ft))
                 {
                     if (Object.Alive(v as Object) || depth >= MaxDepth) continue;
+                    // Art a prefab refers to (sprites, textures, clips, materials, fonts) is a blank placeholder named after the field.
+                    if (!typeof(Component).IsAssignableFrom(ft) && ft != typeof(GameObject) && !typeof(ScriptableObject).IsAssignableFrom(ft))
+                    {
+                        if (!ft.IsAbstract) f.SetValue(target, Resources.Placeholder(ft, f.Name));
+                        continue;
+                    }
                     var made = MakeChild(owner, f.Name, ft, depth);
                     if (made != null) f.SetValue(target, made);
                 }

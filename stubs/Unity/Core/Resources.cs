@@ -172,7 +172,7 @@ namespace UnityEngine
             }
             foreach (var (comp, target, member, type, path) in refs)
             {
-                if (path.StartsWith("@"))
+                if (path.StartsWith("@") && ElementType(type) == null)
                 {
                     var p = path.Substring(1).Trim();
                     if (loading.Contains(p)) { Debug.LogWarning(file + ": prefab refers to itself: " + p); continue; }
@@ -187,6 +187,7 @@ namespace UnityEngine
                     var list = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(elem));
                     foreach (var one in path.Split(new[] { " | " }, StringSplitOptions.RemoveEmptyEntries))
                     {
+                        if (one.Trim().StartsWith("@")) { list.Add(Resources.Load(one.Trim().Substring(1).Trim(), elem)); continue; }
                         var t = one.Trim() == "." ? comp.transform : comp.transform.Find(one.Trim());
                         if (t == null) Debug.LogWarning(file + ": no object at " + one); else list.Add(RefOf(t, elem));
                     }
