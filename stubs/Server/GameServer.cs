@@ -28,6 +28,8 @@ namespace GameServerStandIn
         public int Status = 200;
         public string Message = "";
         public JsonObject Action = new JsonObject();
+        // What the game pops up after the call (common.notice: rank up, released episodes, rewards...).
+        public JsonObject Notice;
 
         public static ApiReply Error(int status, string message) { return new ApiReply { Status = status, Message = message }; }
     }
@@ -196,6 +198,7 @@ namespace GameServerStandIn
                     outCommon["user_table_data"] = data;
                 }
             }
+            if (reply.Notice != null) outCommon["notice"] = reply.Notice;
             return Serialize(outCommon, reply.Action);
         }
 

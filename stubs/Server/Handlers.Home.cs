@@ -17,7 +17,7 @@ namespace GameServerStandIn
         public static readonly string[] NG_WORDS = { "ばか", "fuck" };
         // Mission status as UserMissionStatusData.STATUS reads it.
         public const int MISSION_RECEIVED = 1, MISSION_ACHIEVED = 2, MISSION_APPLYING = 3;
-        const int HISTORY_DAILY_CLEAR = 901, HISTORY_WEB = 903, HISTORY_TAKEOVER = 904, HISTORY_TWEET = 905;
+        const int HISTORY_PRESENTS = 101, HISTORY_LOGIN_DAYS = 102, HISTORY_DAILY_CLEAR = 901, HISTORY_WEB = 903, HISTORY_TAKEOVER = 904, HISTORY_TWEET = 905;
 
         public sealed class Present
         {
@@ -174,8 +174,9 @@ namespace GameServerStandIn
         {
             var s = HomeOf(r.User);
             var ids = (r.Action["ids"] as JsonArray)?.Select(ToLong).ToList() ?? new List<long>();
-            var success = new JsonArray();
-            var fail = new JsonArray();
+            // Both are objects keyed by present id, as the game walks them.
+            var success = new JsonObject();
+            var fail = new JsonObject();
             foreach (long id in ids)
             {
                 var p = HmOpenPresents(s, r.Now).FirstOrDefault(x => x.Id == id);
@@ -185,12 +186,12 @@ namespace GameServerStandIn
                 {
                     var f = HmPresentJson(p);
                     f["alert"] = "所持上限を超えるため受け取れません。";
-                    fail.Add(f);
+                    fail[p.Id.ToString()] = f;
                     continue;
                 }
                 HmGive(r.User, p.ItemType, p.ItemId, p.Count);
                 p.ReceivedAt = r.Now;
-                success.Add(HmPresentJson(p));
+                success[p.Id.ToString()] = HmPresentJson(p);
             }
             return new ApiReply { Action = { ["result"] = new JsonObject { ["success"] = success, ["fail"] = fail } } };
         }
@@ -219,6 +220,8 @@ namespace GameServerStandIn
             DateTime since = HmPeriodStart(ToInt(m["period_type"]), now), at;
             switch (ToInt(m["history_type"]))
             {
+                case HISTORY_PRESENTS: return s.Presents.Count(p => p.ReceivedAt >= since);
+                case HISTORY_LOGIN_DAYS: return u.LoginBonusDays.Values.Sum();
                 case HISTORY_DAILY_CLEAR:
                     return s.MissionReceived.Count(kv => kv.Value >= since && HmMissionRows().Any(x => ToInt(x["mission_id"]) == kv.Key && ToInt(x["period_type"]) == 1));
                 case HISTORY_WEB: return s.Transitions.TryGetValue(target, out at) && at >= since ? 1 : 0;

@@ -16,12 +16,12 @@ namespace GameServerStandIn
         // One kind of episode: its master table, user table, id column and release_condition key.
         sealed class EpisodeKind
         {
-            public string Master, UserTable, IdColumn, ConditionKey, NoticeKey;
+            public string Master, UserTable, OldTable, IdColumn, ConditionKey, NoticeKey;
         }
 
-        static readonly EpisodeKind MainEpisode = new EpisodeKind { Master = "m_story_main_episode", UserTable = "user_story_main_episode", IdColumn = "main_episode_id", ConditionKey = "main_episode", NoticeKey = "main_episode_ids" };
-        static readonly EpisodeKind CharaEpisode = new EpisodeKind { Master = "m_story_chara_episode", UserTable = "user_story_chara_episode", IdColumn = "chara_episode_id", ConditionKey = "chara_episode", NoticeKey = "chara_episode_ids" };
-        static readonly EpisodeKind EventEpisode = new EpisodeKind { Master = "m_story_event_episode", UserTable = "user_story_event_episode", IdColumn = "event_episode_id", ConditionKey = "event_episode", NoticeKey = "event_episode_ids" };
+        static readonly EpisodeKind MainEpisode = new EpisodeKind { Master = "m_story_main_episode", UserTable = "user_story_main_episode", OldTable = "user_episode", IdColumn = "main_episode_id", ConditionKey = "main_episode", NoticeKey = "main_episode_ids" };
+        static readonly EpisodeKind CharaEpisode = new EpisodeKind { Master = "m_story_chara_episode", UserTable = "user_story_chara_episode", OldTable = "user_chara_episode", IdColumn = "chara_episode_id", ConditionKey = "chara_episode", NoticeKey = "chara_episode_ids" };
+        static readonly EpisodeKind EventEpisode = new EpisodeKind { Master = "m_story_event_episode", UserTable = "user_story_event_episode", OldTable = "user_event_episode", IdColumn = "event_episode_id", ConditionKey = "event_episode", NoticeKey = "event_episode_ids" };
 
         void RegisterStoryHandlers()
         {
@@ -44,6 +44,10 @@ namespace GameServerStandIn
 
         static JsonObject EpisodeRow(UserState user, EpisodeKind kind, int id)
         {
+            // The client asks for each episode table under its old name too (user_episode,
+            // user_chara_episode, user_event_episode; ServerAccess.debugOldTableName) and reads both
+            // into the same data, the old one last: both names hold the same rows.
+            user.Tables[kind.OldTable] = user.Table(kind.UserTable);
             return user.Table(kind.UserTable).FirstOrDefault(row => ToInt(row[kind.IdColumn]) == id);
         }
 
@@ -157,8 +161,9 @@ namespace GameServerStandIn
                 ("wait", "time=0.5", -1, 0, 0, null, null),
                 ("", null, -1, 0, 3, "常連客", "今夜は良い夜になりそうだ。"),
                 ("fade_color_back_start", "color=#232323 alpha=0.6", 0.3, 1, 0, null, null),
-                ("", null, -1, 0, 2, charaName, "またのお越しをお待ちしております。"),
+                ("", null, -1, 0, 2, charaName, "今夜は少し冷えますね。"),
                 ("fade_color_back_end", null, 0.3, 1, 0, null, null),
+                ("", null, -1, 0, 2, charaName, "またのお越しをお待ちしております。"),
             };
             var scenes = new JsonObject();
             int seq = 0;

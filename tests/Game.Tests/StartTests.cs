@@ -5,6 +5,9 @@ using System.Diagnostics;
 using System.IO;
 using Xunit;
 
+// The engine stand-in is one process-wide world: tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 public static class PlayerRun
 {
 	// Runs the Player on the commands and gives back everything it printed.
@@ -43,6 +46,31 @@ public static class PlayerRun
 		int i = output.LastIndexOf("> " + command, StringComparison.Ordinal);
 		Assert.True(i >= 0, "no command " + command);
 		return output.Substring(i);
+	}
+}
+
+// The game keeps its caches in statics: a test that starts the engine in this process runs in a
+// test process of its own (`if (OwnProcess.Elsewhere(GetType())) return;` at its top).
+public static class OwnProcess
+{
+	const string Variable = "GAME_TEST_OWN_PROCESS";
+
+	public static bool Elsewhere(Type testClass, [System.Runtime.CompilerServices.CallerMemberName] string test = "")
+	{
+		string name = testClass.FullName + "." + test;
+		if (Environment.GetEnvironmentVariable(Variable) == name) return false;
+		var start = new ProcessStartInfo("dotnet") { RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false };
+		foreach (var a in new[] { "vstest", testClass.Assembly.Location, "--TestCaseFilter:FullyQualifiedName=" + name })
+			start.ArgumentList.Add(a);
+		start.Environment[Variable] = name;
+		using (var p = Process.Start(start))
+		{
+			var err = p.StandardError.ReadToEndAsync();
+			string output = p.StandardOutput.ReadToEnd();
+			Assert.True(p.WaitForExit(300000), "the test process did not stop");
+			Assert.True(p.ExitCode == 0 && output.Contains("Passed!"), output.Substring(Math.Max(0, output.Length - 3000)) + err.Result);
+		}
+		return true;
 	}
 }
 

@@ -10,6 +10,9 @@
 // "x, y[, z[, w]]", lists/arrays as items separated by " | ", and for GameObject/Component fields a path from the
 // component's object to an object in the file ("." itself, "child/grandchild"), giving that object or its component of the field's type,
 // or "@Resources/path" for another prefab (its root, or its root's component of the field's type).
+// A key may be a path into serialized data: "table.list[0].Key: DONE" (lists grow, structs are written back).
+// An array or list of objects: their paths (or @prefabs) separated by " | ". A field of an art type given
+// "@path" gets that asset; an animator controller is read from <path>.controller (see ReadController).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -231,13 +234,24 @@ namespace UnityEngine
             var parts = key.Split('.');
             try
             {
-                for (int i = 0; i < parts.Length - 1; i++) target = Step(target, parts[i]);
+                var chain = new List<(object parent, string part, object child)>();
+                for (int i = 0; i < parts.Length - 1; i++) { var child = Step(target, parts[i]); chain.Add((target, parts[i], child)); target = child; }
                 var m = FindMember(target.GetType(), parts[parts.Length - 1]);
                 if (m == null) { Debug.LogWarning(where + ": " + target.GetType().Name + " has no field " + parts[parts.Length - 1]); return; }
                 var type = TypeOf(m);
                 if (IsRef(type) || ElementType(type) != null || (typeof(Object).IsAssignableFrom(type) && value.StartsWith("@") && IsRef(type))) refs.Add((comp, target, m, type, value));
                 else if (typeof(Object).IsAssignableFrom(type) && value.StartsWith("@")) Set(target, m, Resources.Load(value.Substring(1).Trim(), type));
                 else Set(target, m, Parse(type, value));
+                // A struct on the path is a copy: put each one back into its holder.
+                for (int i = chain.Count - 1; i >= 0; i--)
+                {
+                    var (parent, part, child) = chain[i];
+                    if (!child.GetType().IsValueType) continue;
+                    int bi = part.IndexOf('[');
+                    var pm = FindMember(parent.GetType(), bi < 0 ? part : part.Substring(0, bi));
+                    if (bi < 0) Set(parent, pm, child);
+                    else ((IList)(pm is FieldInfo pf ? pf.GetValue(parent) : ((PropertyInfo)pm).GetValue(parent)))[int.Parse(part.Substring(bi + 1, part.IndexOf(']') - bi - 1))] = child;
+                }
             }
             catch (Exception e) { Debug.LogWarning(where + ": cannot set " + key + ": " + e.Message); }
         }

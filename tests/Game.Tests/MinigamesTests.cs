@@ -1,0 +1,208 @@
+// Mini-games (issue 9): Sort played by swipes through its first stage; the puzzle-shoot stream
+// (feed, push, erase, chain, combo, level, skills, stages, save), the Solitaire deck by
+// difficulty and the ZigZag loop path.
+using System.Collections.Generic;
+using System.Linq;
+using StandIn;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class MinigamesTests
+{
+	// The games time themselves with Environment.TickCount, so the loop waits in real time.
+	[Fact]
+	public void SortSwipesEachBottleToItsSideUntilTheStageQuotaIsMet()
+	{
+		Engine.Reset();
+		var panel = Object.Instantiate(Resources.Load<GameObject>("GMSort/Prefabs/Pages/GMSortMainPanel"));
+		panel.SetActive(true);
+		Engine.Run(3);
+		panel.GetComponentInChildren<GMSortTitle>().OnClickEasy();
+		bool second = false;
+		for (int i = 0; i < 6000 && !second; i++) {
+			Engine.Step();
+			var front = panel.GetComponentsInChildren<GMSortUnit>().FirstOrDefault(u => u.node != null && u.node.List != null && u.node.Next == null);
+			if (front != null && i % 10 == 0)
+				Engine.Drag(400, 300, front.Direction == GMSortStatus.SwipeDirection.LEFT ? 200 : 600, 300, 3);
+			second = panel.GetComponentsInChildren<GMSortCountdown>().Any(c => c.transform.Find("objStage").GetComponent<Text>().text == "2");
+			System.Threading.Thread.Sleep(2);
+		}
+		Assert.True(second);
+		Assert.True(int.Parse(panel.transform.Find("uiInfo/score").GetComponent<Text>().text) >= 100);
+	}
+
+	readonly List<GameObject> made = new List<GameObject>();
+
+	GameObject NewUnit()
+	{
+		var obj = Object.Instantiate(Resources.Load<GameObject>("GMPuzzleShoot/Prefabs/Parts/GMPuzzleUnit"));
+		made.Add(obj);
+		return obj;
+	}
+
+	// Straight 1000-unit track, 3 colours, a unit every 1000 ms (32 units a second), 100 a unit,
+	// 50 more per combo step, a level every 2 units up to level 4, stages of 30 s.
+	GMPuzzleContext NewPuzzle(GMPuzzleTrack.Goal goal = null)
+	{
+		Engine.Reset();
+		var ctx = new GMPuzzleContext(3, 15, 1.1f, new[] { "w", "r", "g", "b" },
+			new[] { "slow", "stop", "reverse", "bow", "bomb", "burst", "virus" });
+		ctx.SetDifficulty(30, 10, 3, 0, 2, 3, 100, 50, 20, 0, new[] { 30 }, new[] { 1 }, new int[0], new int[0], new[] { 0 });
+		var track = new GMPuzzleCatmullRomTrack(goal);
+		track.SetCtrlPoint(new[] { Vector3.zero, new Vector3(500, 0, 0), new Vector3(1000, 0, 0) });
+		ctx.SetTrack(track);
+		ctx.InitStage(1000);
+		ctx.NextStage();
+		return ctx;
+	}
+
+	// Lays units (colour, progress), lead first.
+	void Stream(GMPuzzleContext ctx, params int[] attrAndProgress)
+	{
+		var list = TreeData.Array;
+		for (int i = 0; i < attrAndProgress.Length; i += 2) {
+			var u = TreeData.Map;
+			u["attr"] = (TreeData)attrAndProgress[i];
+			u["progress"] = (TreeData)(float)attrAndProgress[i + 1];
+			u["skill"] = (TreeData)(-1);
+			list[-1] = u;
+		}
+		var data = TreeData.Map;
+		data["units"] = list;
+		ctx.RestoreStream(data, NewUnit, () => { });
+	}
+
+	GMPuzzleUnitInfo Info(int i) { return made[i].GetComponent<GMPuzzleUnit>().GetInfo(); }
+
+	[Fact]
+	public void PuzzleStreamAdvancesOneSpacingASecondAndEndsAtTheGoal()
+	{
+		bool goal = false;
+		var ctx = NewPuzzle(() => goal = true);
+		for (int i = 0; i < 20; i++) ctx.AddProgress(1000, 32f, NewUnit);
+		// The first call only queues a hidden unit; each later one moves the stream a spacing.
+		Assert.Equal(18 * 32f, ctx.NowProgress, 2);
+		for (int i = 1; i < made.Count; i++)
+			Assert.Equal(32f, Info(i - 1).nowProgress - Info(i).nowProgress, 2);
+		Assert.False(goal);
+		for (int i = 0; i < 20; i++) ctx.AddProgress(1000, 32f, NewUnit);
+		Assert.True(goal);
+	}
+
+	[Fact]
+	public void PuzzleThreeInARowEraseAndTheGapClosesIntoAChainCombo()
+	{
+		var ctx = NewPuzzle();
+		Stream(ctx, 1, 160, 2, 128, 2, 96, 1, 64, 1, 32);
+		// A colour-2 shot lands behind the third unit: 2-2-2 erase (300), the colour-1 ends meet,
+		// roll together and erase as the second combo step (3 x 150).
+		var shot = Info(2).InsertNext(2, NewUnit());
+		Assert.Equal(3, shot.GetContinuousCount());
+		ctx.ComboReset();
+		shot.RemoveSameColor(32f, 0);
+		Assert.Equal(750, ctx.Score);
+		Assert.Equal(0f, ctx.NowProgress);
+		Assert.Equal(4, ctx.Level);
+	}
+
+	[Fact]
+	public void PuzzleUnmatchedEndsCloseWithoutChainAndAShotBetweenPushesAhead()
+	{
+		var ctx = NewPuzzle();
+		Stream(ctx, 1, 160, 2, 128, 2, 96, 3, 64);
+		var shot = Info(2).InsertNext(2, NewUnit());
+		shot.RemoveSameColor(32f, 0);
+		// Colours 1 and 3 meet: the lead rolls back to touch, nothing more is erased.
+		Assert.Equal(96f, ctx.NowProgress);
+		Assert.Equal(300, ctx.Score);
+		// A colour-1 shot ahead of the tail unit sits a spacing ahead of it and pushes the lead.
+		var two = Info(3).InsertPrev(1, NewUnit());
+		two.RecalcPush(32f);
+		Assert.Equal(96f, two.nowProgress);
+		Assert.Equal(128f, ctx.NowProgress);
+	}
+
+	[Fact]
+	public void PuzzleSkillsStopReverseAndVirus()
+	{
+		var ctx = NewPuzzle();
+		Stream(ctx, 1, 160, 2, 128, 1, 96);
+		ctx.PlayStart();
+		ctx.ExecSkill(GMPuzzleContext.SKILL.STOP, 1);
+		ctx.AddProgress(1000, 32f, NewUnit);
+		Assert.Equal(160f, ctx.NowProgress);
+		ctx.ExecSkill(GMPuzzleContext.SKILL.REVERSE, 1);
+		ctx.AddProgress(1000, 32f, NewUnit);
+		Assert.Equal(128f, ctx.NowProgress);
+		// The virus erases every colour-1 unit, the lead among them.
+		ctx.VirusAttack(1);
+		Assert.Equal(96f, ctx.NowProgress);
+		Assert.True(ctx.Score >= 200 && ctx.Score % 100 == 0);
+		ctx.ExecSkill(GMPuzzleContext.SKILL.BOW, 2);
+		Assert.True(ctx.isBatterySkill);
+		ctx.FinishStage();
+		ctx.UpdateSkill();
+		Assert.False(ctx.isBatterySkill);
+	}
+
+	[Fact]
+	public void PuzzleTimeLeftGoesToTheBonusStageAndTheSaveRestoresTheRun()
+	{
+		var ctx = NewPuzzle();
+		Stream(ctx, 1, 160, 2, 128);
+		ctx.PlayStart();
+		ctx.FinishStage();
+		Assert.InRange(ctx.BonusTime, 25000, 30000);
+		ctx.BonusStage();
+		Assert.Equal(0, ctx.NowStage);
+		Assert.Equal(ctx.BonusTime, ctx.StageTime);
+		ctx.FinishStage();
+		Assert.Equal(0, ctx.BonusTime);
+
+		var saved = NewPuzzle();
+		Stream(saved, 3, 200, 1, 168);
+		var data = saved.CreateSaveData(2, 2);
+		var back = NewPuzzle();
+		Assert.Equal(2, back.RestoreGame(data));
+		back.RestoreStream(data, NewUnit, () => { });
+		Assert.Equal(1, back.NowStage);
+		Assert.Equal(200f, back.NowProgress);
+		Assert.True(back.isPlay);
+	}
+
+	[Fact]
+	public void SolitaireNoviceDeckLeavesOutOneSuit()
+	{
+		var ctx = new GMSolitaireMainContext();
+		var cards = new GMsolitaireCardInfo();
+		ctx.getDifficultyData.difficulty = GMSolitaireConstant.GameDifficulty.NOVICE;
+		cards.CreateAllCardInfo(ctx);
+		Assert.Equal(40, cards.getCardInfoListCount);
+		var full = new GMsolitaireCardInfo();
+		ctx.getDifficultyData.difficulty = GMSolitaireConstant.GameDifficulty.MEDIUM;
+		full.CreateAllCardInfo(ctx);
+		Assert.Equal(53, full.getCardInfoListCount);
+	}
+
+	[Fact]
+	public void ZigZagLoopPathGoesFromBottomOverTheTopAndShiftsOneRoadWidth()
+	{
+		Engine.Reset();
+		var loop = new GameObject("loop").AddComponent<GMZigZagShuttleLoop>();
+		var center = new GameObject("center");
+		center.transform.position = new Vector3(0, 3, 0);
+		typeof(GMZigZagShuttleLoop).GetField("objCenter", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(loop, center);
+		loop.gameObject.SetActive(true);
+		Engine.Step();
+		Vector3 pos; Quaternion rot; float angle;
+		loop.GetPositionOnLoop(0f, out pos, out rot, out angle);
+		Assert.Equal(3f - 2.7f, pos.y, 3);
+		loop.GetPositionOnLoop(Mathf.PI * 2.7f, out pos, out rot, out angle);
+		Assert.Equal(Mathf.PI, angle, 3);
+		Assert.Equal(3f + 2.7f, pos.y, 3);
+		loop.GetPositionOnLoop(2f * Mathf.PI * 2.7f, out pos, out rot, out angle);
+		Assert.Equal(1.5f, Mathf.Abs(pos.x), 3);
+		Assert.Equal(0f, pos.z, 3);
+	}
+}

@@ -1,0 +1,170 @@
+// Story (issue 6): the scene script the server sends and how the viewer's classes read and step
+// through it, the typewriter, and the read status and releases kept by the server.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text.Json.Nodes;
+using GameServerStandIn;
+using StandIn;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class StoryTests
+{
+	const string List = "Scene_ugui/pageMgr/pageParent/CommonPage_HOME/main2DCamera/StoryMainEpisodeListPanel/";
+	const string Story = "Scene_ugui/pageMgr/pageParent/CommonPage_STORY/main2DCamera/StoryPanel/";
+
+	// From Home, master transition 9301 opens chapter 1's list; its first episode is read to the end
+	// (the opening's animation events are delivered with call): two taps, then auto mode, and a
+	// last tap on the last line. The list comes back with it read and the next one open.
+	[Fact]
+	public void AMainEpisodeIsReadFromTheListToTheEnd()
+	{
+		var commands = new List<string>(StartTests.ToHome) {
+			"frames 1300", "click Scene_ugui/modalMgr/trModal/LoginBonusModal/btnLoginBonusModal", "frames 600",
+			"call AppMonoManager Transition 9301", "frames 600",
+			"click " + List + "scroll/episodes/UnlockInfoEpisodeDataView_0", "frames 900",
+			"call " + Story + "openingAnimation AnimFadeOutOpening", "call " + Story + "openingAnimation AnimEndAll", "frames 120",
+			"click " + Story + "viewer/btnScreen", "frames 120", "click " + Story + "viewer/btnScreen", "frames 120", "screen",
+			"click " + Story + "viewer/btnOpenMenu", "frames 60", "click " + Story + "viewer/btnStartAuto", "frames 1200",
+			"click " + Story + "viewer/btnScreen", "frames 600", "screen", "quit",
+		};
+		string output = PlayerRun.Play(commands.ToArray());
+		string reading = output.Substring(output.IndexOf("> screen", StringComparison.Ordinal));
+		Assert.Contains("uguiTypeAnimNomal \"いらっしゃいませ、ゲストさん。\"", reading.Substring(0, reading.IndexOf("> click", StringComparison.Ordinal)));
+		string after = PlayerRun.After(output, "screen");
+		Assert.Contains("StoryMainEpisodeListPanel", after);
+		string[] entry = after.Split(new[] { "UnlockInfoEpisodeDataView_" }, StringSplitOptions.None);
+		Assert.Contains("第1話\\nようこそ、バーへ", entry[1]);
+		Assert.Contains("objReaded", entry[1]);
+		Assert.Contains("第2話\\n最初のお客さん", entry[2]);
+		Assert.Contains("objNew", entry[2]);
+		Assert.DoesNotContain("objLock", entry[2]);
+		Assert.Contains("objLock", entry[3]);
+		Assert.DoesNotContain("objReaded", entry[3]);
+	}
+
+	// Card page → character list → the first character's detail → its episode list (trust tab):
+	// the first trust episode is read in auto mode and the second opens.
+	[Fact]
+	public void ACharacterEpisodeIsReadFromTheCharacterDetail()
+	{
+		const string Card = "Scene_ugui/pageMgr/pageParent/CommonPage_CARD/main2DCamera/";
+		var commands = new List<string>(StartTests.ToHome) {
+			"frames 1300", "click Scene_ugui/modalMgr/trModal/LoginBonusModal/btnLoginBonusModal", "frames 600",
+			"click Scene_ugui/footerParent/Footer(Clone)/cardButton", "frames 900",
+			"click " + Card + "CardTopPanel/btnCharaList", "frames 900",
+			"click " + Card + "CharaListPanel/trDataViewParent/CharaListDataView/BtnSelect", "frames 900",
+			"click " + Card + "CharaDetailPanel/btnEpisodePanel", "frames 900",
+			"click " + Card + "StoryCharaEpisodeListPanel/scroll/episodes/UnlockInfoEpisodeDataView_0", "frames 900",
+			"call " + Story + "openingAnimation AnimFadeOutOpening", "call " + Story + "openingAnimation AnimEndAll", "frames 120",
+			"click " + Story + "viewer/btnOpenMenu", "frames 60", "click " + Story + "viewer/btnStartAuto", "frames 1500",
+			"click " + Story + "viewer/btnScreen", "frames 900", "screen", "quit",
+		};
+		string after = PlayerRun.After(PlayerRun.Play(commands.ToArray()), "screen");
+		Assert.Contains("StoryCharaEpisodeListPanel", after);
+		string[] entry = after.Split(new[] { "UnlockInfoEpisodeDataView_" }, StringSplitOptions.None);
+		Assert.Contains("アオイの秘密", entry[1]);
+		Assert.Contains("objReaded", entry[1]);
+		Assert.Contains("objNew", entry[2]);
+		Assert.DoesNotContain("objLock", entry[2]);
+	}
+
+	static GameServer NewServer(out UserState user)
+	{
+		var server = new GameServer(Path.Combine(AppContext.BaseDirectory, "Resources"));
+		user = UserState.Create(1, "uuid-story", server.Masters, 9999, DateTime.Now);
+		server.Users[user.Uuid] = user;
+		server.AddAuthKey(user, "key-story");
+		return server;
+	}
+
+	static JsonObject Call(GameServer server, string cmd, JsonObject action)
+	{
+		action["cmd"] = cmd;
+		var req = new JsonObject { ["common"] = new JsonObject(), ["action"] = action };
+		return (JsonObject)JsonNode.Parse(server.HandleApi(cmd, req.ToJsonString(), "key-story"));
+	}
+
+	static List<MstEpisodeSceneData> Scenes(JsonObject reply)
+	{
+		var list = new List<MstEpisodeSceneData>();
+		foreach (KeyValuePair<object, object> e in MiniJsonData.Deserialize(reply["action"]["story_scene"].ToJsonString()))
+			list.Add(new MstEpisodeSceneData(e.Value as AppData));
+		return list;
+	}
+
+	[Fact]
+	public void SceneScriptIsReadInSequenceOrderWithItsParameters()
+	{
+		GameServer server = NewServer(out _);
+		var scenes = Scenes(Call(server, "episode/start/index", new JsonObject { ["main_episode_id"] = 101001 }));
+		Assert.True(scenes.Count > 5);
+		for (int i = 0; i < scenes.Count; i++) Assert.Equal(i + 1, scenes[i].sequenceNo);
+		// "color=#000000 alpha=1" is split on the space into two parameters; the speed is kept.
+		var fade = scenes.Find(s => s.commandName == ADVENTURE_DEFINE.COMMAND.FADE_COLOR_FRONT_START);
+		Assert.Equal(Color.black, fade.GetParamColor("#ffffff"));
+		Assert.Equal(1f, fade.GetParamAlpha(0.5f));
+		Assert.True(fade.isWateEffect);
+		var line = scenes.Find(s => s.plateType == DEFINE_APP.EPISODE.PLATE_TYPE.MOB);
+		Assert.True(line.isPlate);
+		Assert.Equal(2f, line.GetSpeed(2f));
+		Assert.Equal(ADVENTURE_DEFINE.INPUT_WAIT_STATE.NON, line.inputWaitState);
+
+		var info = new AdvInfoManeger(scenes);
+		Assert.Equal(1, info.currentMstScene.sequenceNo);
+		for (int i = 1; i < scenes.Count; i++) info.UpdateSceneInfo();
+		Assert.Equal(scenes.Count, info.currentMstScene.sequenceNo);
+		Assert.False(info.isEndSequence);
+		info.UpdateSceneInfo();
+		// Past the last scene the sequence ends and the last scene stays current.
+		Assert.True(info.isEndSequence);
+		Assert.Equal(scenes.Count, info.currentMstScene.sequenceNo);
+	}
+
+	[Fact]
+	public void ReadingToTheEndMarksTheEpisodeReadAndReleasesTheNext()
+	{
+		UserState user;
+		GameServer server = NewServer(out user);
+		Assert.Equal(GameServer.EPISODE_UNREAD, server.EpisodeStatus(user, "user_story_main_episode", 101001));
+		Assert.Equal(GameServer.EPISODE_NOT_OPEN, server.EpisodeStatus(user, "user_story_main_episode", 101002));
+		Assert.NotEqual(200, (int)Call(server, "episode/start/index", new JsonObject { ["main_episode_id"] = 101002 })["common"]["status"]);
+
+		Call(server, "episode/start/index", new JsonObject { ["main_episode_id"] = 101001 });
+		Assert.Equal(GameServer.EPISODE_READED, server.EpisodeStatus(user, "user_story_main_episode", 101001));
+		var reply = Call(server, "episode/result/index", new JsonObject { ["story_id"] = 101001, ["main_episode_id"] = 101001 });
+		Assert.Equal(GameServer.EPISODE_CLEARD, server.EpisodeStatus(user, "user_story_main_episode", 101001));
+		Assert.Equal(GameServer.EPISODE_UNREAD, server.EpisodeStatus(user, "user_story_main_episode", 101002));
+		Assert.Equal(GameServer.EPISODE_NOT_OPEN, server.EpisodeStatus(user, "user_story_main_episode", 101003));
+		Assert.Equal("[101002]", reply["action"]["released_episode"]["main_episode_ids"].ToJsonString());
+
+		// A character episode's nested condition {"chara_episode":{"episode":1001}}.
+		Call(server, "episode/chara/result/index", new JsonObject { ["chara_episode_id"] = 1001 });
+		Assert.Equal(GameServer.EPISODE_UNREAD, server.EpisodeStatus(user, "user_story_chara_episode", 1002));
+	}
+
+	[Fact]
+	public void TypewriterShowsOneCharacterPerStepAndTagsWhole()
+	{
+		Engine.Reset();
+		var go = new GameObject("line");
+		var anim = go.AddComponent<UguiTypewriterAnimation>();
+		anim.TypewriterSpeed = 0.1f;
+		anim.Initialize("<b>いら</b>っしゃい", true);
+		Assert.False(anim.IsEnd());
+		Engine.Run(13);   // 13 frames of 1/60 s: 2 characters
+		Assert.Equal("<b>いら</b>", go.GetComponent<Text>().text);
+		Engine.Run(30);
+		Assert.True(anim.IsEnd());
+		Assert.Equal("<b>いら</b>っしゃい", go.GetComponent<Text>().text);
+
+		anim.Initialize("またどうぞ", true);
+		anim.ShowAllText();
+		Assert.True(anim.IsEnd());
+		anim.Initialize("すぐに", false);
+		Assert.True(anim.IsEnd());
+		Assert.Equal("すぐに", go.GetComponent<Text>().text);
+	}
+}
