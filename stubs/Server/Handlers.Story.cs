@@ -117,8 +117,8 @@ namespace GameServerStandIn
                 if (ids.Count > 0) released[k.NoticeKey] = ids;
             }
             var reply = new ApiReply();
-            // The client reads these from common.notice; until ApiReply carries a notice they come back in action.
-            if (released.Count > 0) reply.Action["released_episode"] = released;
+            // The client pops these up from common.notice.
+            if (released.Count > 0) reply.Notice = new JsonObject { ["released_episode"] = released };
             return reply;
         }
 

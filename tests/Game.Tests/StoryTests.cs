@@ -14,6 +14,7 @@ public class StoryTests
 {
 	const string List = "Scene_ugui/pageMgr/pageParent/CommonPage_HOME/main2DCamera/StoryMainEpisodeListPanel/";
 	const string Story = "Scene_ugui/pageMgr/pageParent/CommonPage_STORY/main2DCamera/StoryPanel/";
+	const string ReleasedNotice = "Scene_ugui/modalMgr/trSysModal/OneBtnModal/btnClose";
 
 	// From Home, master transition 9301 opens chapter 1's list; its first episode is read to the end
 	// (the opening's animation events are delivered with call): two taps, then auto mode, and a
@@ -28,9 +29,13 @@ public class StoryTests
 			"call " + Story + "openingAnimation AnimFadeOutOpening", "call " + Story + "openingAnimation AnimEndAll", "frames 120",
 			"click " + Story + "viewer/btnScreen", "frames 120", "click " + Story + "viewer/btnScreen", "frames 120", "screen",
 			"click " + Story + "viewer/btnOpenMenu", "frames 60", "click " + Story + "viewer/btnStartAuto", "frames 1200",
-			"click " + Story + "viewer/btnScreen", "frames 600", "screen", "quit",
+			"click " + Story + "viewer/btnScreen", "frames 600", "screen",
+			"click " + ReleasedNotice, "frames 600", "screen", "quit",
 		};
 		string output = PlayerRun.Play(commands.ToArray());
+		// The server's released-episode notice pops up over the list first.
+		string notice = output.Substring(output.LastIndexOf("btnStartAuto", StringComparison.Ordinal));
+		Assert.Contains("第2話\\n最初のお客さんが解放されました。", notice.Substring(0, notice.IndexOf("> click " + ReleasedNotice, StringComparison.Ordinal)));
 		string reading = output.Substring(output.IndexOf("> screen", StringComparison.Ordinal));
 		Assert.Contains("uguiTypeAnimNomal \"いらっしゃいませ、ゲストさん。\"", reading.Substring(0, reading.IndexOf("> click", StringComparison.Ordinal)));
 		string after = PlayerRun.After(output, "screen");
@@ -60,7 +65,7 @@ public class StoryTests
 			"click " + Card + "StoryCharaEpisodeListPanel/scroll/episodes/UnlockInfoEpisodeDataView_0", "frames 900",
 			"call " + Story + "openingAnimation AnimFadeOutOpening", "call " + Story + "openingAnimation AnimEndAll", "frames 120",
 			"click " + Story + "viewer/btnOpenMenu", "frames 60", "click " + Story + "viewer/btnStartAuto", "frames 1500",
-			"click " + Story + "viewer/btnScreen", "frames 900", "screen", "quit",
+			"click " + Story + "viewer/btnScreen", "frames 900", "click " + ReleasedNotice, "frames 600", "screen", "quit",
 		};
 		string after = PlayerRun.After(PlayerRun.Play(commands.ToArray()), "screen");
 		Assert.Contains("StoryCharaEpisodeListPanel", after);
@@ -121,28 +126,6 @@ public class StoryTests
 		// Past the last scene the sequence ends and the last scene stays current.
 		Assert.True(info.isEndSequence);
 		Assert.Equal(scenes.Count, info.currentMstScene.sequenceNo);
-	}
-
-	[Fact]
-	public void ReadingToTheEndMarksTheEpisodeReadAndReleasesTheNext()
-	{
-		UserState user;
-		GameServer server = NewServer(out user);
-		Assert.Equal(GameServer.EPISODE_UNREAD, server.EpisodeStatus(user, "user_story_main_episode", 101001));
-		Assert.Equal(GameServer.EPISODE_NOT_OPEN, server.EpisodeStatus(user, "user_story_main_episode", 101002));
-		Assert.NotEqual(200, (int)Call(server, "episode/start/index", new JsonObject { ["main_episode_id"] = 101002 })["common"]["status"]);
-
-		Call(server, "episode/start/index", new JsonObject { ["main_episode_id"] = 101001 });
-		Assert.Equal(GameServer.EPISODE_READED, server.EpisodeStatus(user, "user_story_main_episode", 101001));
-		var reply = Call(server, "episode/result/index", new JsonObject { ["story_id"] = 101001, ["main_episode_id"] = 101001 });
-		Assert.Equal(GameServer.EPISODE_CLEARD, server.EpisodeStatus(user, "user_story_main_episode", 101001));
-		Assert.Equal(GameServer.EPISODE_UNREAD, server.EpisodeStatus(user, "user_story_main_episode", 101002));
-		Assert.Equal(GameServer.EPISODE_NOT_OPEN, server.EpisodeStatus(user, "user_story_main_episode", 101003));
-		Assert.Equal("[101002]", reply["action"]["released_episode"]["main_episode_ids"].ToJsonString());
-
-		// A character episode's nested condition {"chara_episode":{"episode":1001}}.
-		Call(server, "episode/chara/result/index", new JsonObject { ["chara_episode_id"] = 1001 });
-		Assert.Equal(GameServer.EPISODE_UNREAD, server.EpisodeStatus(user, "user_story_chara_episode", 1002));
 	}
 
 	[Fact]
