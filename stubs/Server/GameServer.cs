@@ -185,7 +185,7 @@ namespace GameServerStandIn
             if (user != null)
             {
                 outCommon["user_data"] = new JsonObject { ["user_param"] = user.ToUserParam(Masters) };
-                outCommon["badge"] = new JsonObject { ["mission"] = 0, ["present"] = 0 };
+                outCommon["badge"] = HomeBadge(user, now);
                 var tables = common["user_table"] as JsonArray;
                 if (tables != null)
                 {
@@ -217,6 +217,8 @@ namespace GameServerStandIn
                 ["message"] = message,
                 ["code"] = "",
                 ["server_date_time"] = now.ToString("yyyy-MM-dd HH:mm:ss"),
+                // Not in store review: the game shows everything.
+                ["applying_flg"] = 0,
                 ["master_version"] = Masters.MasterVersion,
                 ["resource_version"] = Masters.ResourceVersion,
             };

@@ -79,6 +79,10 @@ namespace GameServerStandIn
                 days++;
                 user.LoginBonusDays[id] = days;
                 int given = (days - 1) % nos.Count + 1;
+                // The day's items go to the present box.
+                var day = items.First(i => ToInt(i["login_bonus_id"]) == id && ToInt(i["no"]) == nos[given - 1]);
+                foreach (var g in Masters.Rows("m_item_group").Where(g => ToInt(g["item_group_id"]) == ToInt(day["item_group_id"])))
+                    HmAddPresent(HomeOf(user), ToInt(g["item_type"]), ToInt(g["item_id"]), ToInt(g["item_count"]), "ログインボーナスです。", today, 30);
                 var no = new JsonArray(nos.Take(given).Select(n => (JsonNode)n).ToArray());
                 list.Add(new JsonObject
                 {
