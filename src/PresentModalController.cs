@@ -254,7 +254,7 @@ public class PresentModalController : ModalController
 
     void ApiReceive(object param)
     {
-        if (IsProcess()) { return; }
+        if (IsProcess(false, true, true)) { return; }
 
         PresentData data = param as PresentData;
 
@@ -484,7 +484,7 @@ public class PresentModalController : ModalController
     }
     private void OnHistoryButton()
     {
-        if (IsProcess()) { return; }
+        if (IsProcess(false, true, true)) { return; }
 
         ApiHistory();
     }

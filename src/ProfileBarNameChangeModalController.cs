@@ -129,7 +129,7 @@ public class ProfileBarNameChangeModalController : ProfileChangeBaseModalControl
     /// </summary>
     private void OnClickedConfirm()
     {
-        if (IsProcess()) { return; }
+        if (IsProcess(false, true, true)) { return; }
 
         // オプションリストの作成
         List<Dictionary<string, string>> optionList = new List<Dictionary<string, string>>();
@@ -156,7 +156,7 @@ public class ProfileBarNameChangeModalController : ProfileChangeBaseModalControl
     /// </summary>
     private void OnClickedPlateChange()
     {
-        if (IsProcess()) { return; }
+        if (IsProcess(false, true, true)) { return; }
 
         // Holds the process lock while the plate pop-up is open; onClickedPlateChangeModal
         // releases it.

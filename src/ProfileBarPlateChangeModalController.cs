@@ -122,7 +122,7 @@ public class ProfileBarPlateChangeModalController : ProfileChangeBaseModalContro
         }
 
         // Drops the tap while a request is in flight, so the change is not sent twice.
-        if(IsProcess())
+        if(IsProcess(false, true, true))
         {
             return;
         }

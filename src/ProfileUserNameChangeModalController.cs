@@ -99,7 +99,7 @@ public class ProfileUserNameChangeModalController : ProfileChangeBaseModalContro
     /// </summary>
     private void OnClickedConfirm()
     {
-        if (IsProcess())
+        if (IsProcess(false, true, true))
         {
             return;
         }
