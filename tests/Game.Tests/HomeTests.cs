@@ -99,4 +99,25 @@ public class HomeTests
 			Assert.Equal(0, (int)game.HomeBadge(user, DateTime.Now)["present"]);
 		}
 	}
+
+	// Menu → profile → name change with a banned word: the server answers 6801 and the game shows
+	// its error; the name stays.
+	[Fact]
+	public void ABannedNameIsRefusedWithTheGamesErrorAndTheNameStays()
+	{
+		const string Modal = "Scene_ugui/modalMgr/trModal/ProfileUserNameChangeModal/";
+		var commands = new System.Collections.Generic.List<string>(StartTests.ToHome) {
+			"frames 300", "click Scene_ugui/modalMgr/trModal/LoginBonusModal/btnGetItemModal", "frames 30",
+			"click Scene_ugui/modalMgr/trModal/LoginBonusModal/btnLoginBonusModal", "frames 300",
+			"click Scene_ugui/headerParent/Header(Clone)/headerSimple/menuButton", "frames 200",
+			"click Scene_ugui/modalMgr/trMenuModal/MenuModal/btnProfile", "frames 400",
+			"click Scene_ugui/pageMgr/pageParent/CommonPage_HOME/main2DCamera/ProfileTopPanel/btnUserNameChange", "frames 200",
+			"call " + Modal + "inputUserName set_text ばかマスター", "click " + Modal + "btnConfirm", "frames 200", "screen", "quit",
+		};
+		string output = PlayerRun.Play(commands.ToArray());
+		Assert.Contains("/user/param/change_profile", output);
+		string after = PlayerRun.After(output, "screen");
+		Assert.Contains("使用できない言葉が含まれています。\\n（エラーコード：6801）", after);
+		Assert.Contains("ゲスト", after.Substring(0, after.IndexOf("modalMgr", StringComparison.Ordinal)));
+	}
 }
