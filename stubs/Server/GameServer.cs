@@ -184,7 +184,10 @@ namespace GameServerStandIn
             var outCommon = BaseCommon(STATUS_OK, "", now);
             if (user != null)
             {
-                outCommon["user_data"] = new JsonObject { ["user_param"] = user.ToUserParam(Masters) };
+                var param = user.ToUserParam(Masters);
+                // The birthday the user registered (yyyyMMdd), 0 until then.
+                if (HomeOf(user).Birthday != null) param["birthday"] = int.Parse(HomeOf(user).Birthday);
+                outCommon["user_data"] = new JsonObject { ["user_param"] = param };
                 outCommon["badge"] = HomeBadge(user, now);
                 var tables = common["user_table"] as JsonArray;
                 if (tables != null)

@@ -289,7 +289,7 @@ namespace GameServerStandIn
                 int rarity = LineupRarity(prize), icon;
                 top = Math.Max(top, rarity);
                 if (type == ITEM_TYPE_CARD) icon = GiveCard(u, id);
-                else { CdAddItem(u, id, 1); icon = 6; }
+                else { GiveGroup(u, id); icon = 6; }
                 results.Add(new JsonObject
                 {
                     ["item_type"] = type, ["item_id"] = id,
@@ -302,6 +302,21 @@ namespace GameServerStandIn
             reply.Action["door_effect_type"] = top >= 5 ? 3 : top >= 3 ? 2 : 1;
             reply.Action["result"] = results;
             return reply;
+        }
+
+        // An item prize is an item group (m_item_group): each of its rows is given (items, free crystals, gold).
+        void GiveGroup(UserState u, int groupId)
+        {
+            foreach (var g in Masters.Rows("m_item_group").Where(g => ToInt(g["item_group_id"]) == groupId))
+            {
+                int n = ToInt(g["item_count"]);
+                switch (ToInt(g["item_type"]))
+                {
+                    case ITEM_TYPE_ITEM: CdAddItem(u, ToInt(g["item_id"]), n); break;
+                    case 2: u.FreePaidCoin += n; break;
+                    case 3: u.GameCoin += n; break;
+                }
+            }
         }
 
         // A card the user lacks comes as a new card (icon 1, new); one already held raises its

@@ -110,7 +110,7 @@ namespace GameServerStandIn
                 case 1: return u.PaidCoin;
                 case 2: case 99: return u.FreePaidCoin;
                 case 3: return u.GameCoin;
-                case 6: return u.Table("user_item").Where(i => ToInt(i["item_consume_id"]) == itemId).Sum(i => ToLong(i["count"]));
+                case 6: return u.Table("user_item").Where(i => ToInt(i["item_id"]) == itemId).Sum(i => ToLong(i["item_count"]));
                 default: return -1;
             }
         }
@@ -133,7 +133,7 @@ namespace GameServerStandIn
                             ["illust_type"] = 1, ["lv"] = 1, ["exp"] = 0, ["is_locked"] = 0, ["overlimit_count"] = 0, ["is_evolved"] = 0, ["max_lv"] = 50,
                             ["attr_value_red"] = HmCol(m, "min_attr_value_red"), ["attr_value_blue"] = HmCol(m, "min_attr_value_blue"),
                             ["attr_value_yellow"] = HmCol(m, "min_attr_value_yellow"), ["up_attr_value_red"] = 0, ["up_attr_value_blue"] = 0,
-                            ["up_attr_value_yellow"] = 0, ["action_skill_lv"] = 1, ["released_panels"] = 0, ["deck_no"] = "", ["badge_flg"] = 1,
+                            ["up_attr_value_yellow"] = 0, ["action_skill_lv"] = 1, ["released_panels"] = 0, ["deck_no"] = "0", ["badge_flg"] = 1,
                         });
                     break;
             }
@@ -143,9 +143,10 @@ namespace GameServerStandIn
 
         void HmAddItem(UserState u, int itemId, int count)
         {
-            var row = u.Table("user_item").FirstOrDefault(i => ToInt(i["item_consume_id"]) == itemId);
-            if (row == null) u.Table("user_item").Add(row = new JsonObject { ["user_id"] = u.UserId, ["item_consume_id"] = itemId, ["count"] = 0 });
-            row["count"] = ToLong(row["count"]) + count;
+            // Rows as the game reads them (item_type, item_id, item_count), like the gacha's and gifts'.
+            var row = u.Table("user_item").FirstOrDefault(i => ToInt(i["item_id"]) == itemId);
+            if (row == null) u.Table("user_item").Add(row = new JsonObject { ["user_id"] = u.UserId, ["item_type"] = ITEM_TYPE_ITEM, ["item_id"] = itemId, ["item_count"] = 0 });
+            row["item_count"] = ToLong(row["item_count"]) + count;
         }
 
         JsonObject HmPresentJson(Present p)

@@ -32,6 +32,7 @@ namespace GameServerStandIn
             if (!Users.TryGetValue(uuid, out user))
             {
                 user = UserState.Create(nextUserId++, uuid, Masters, NewUserTutorialStep, r.Now);
+                EnsureRoom(user, r.Now);
                 Users[uuid] = user;
             }
             AddAuthKey(user, Convert.ToHexString(RandomNumberGenerator.GetBytes(16)).ToLowerInvariant());

@@ -47,6 +47,12 @@ namespace GameServerStandIn
                     ["user_id"] = u.UserId, ["chara_id"] = GameServer.ToInt(m["chara_id"]), ["chara_unique_id"] = u.NextUniqueId++,
                     ["costume_id"] = FirstCostume(masters, GameServer.ToInt(m["chara_id"])), ["trust_exp"] = 0, ["trust_rank"] = 1,
                 });
+                // Each character owns its first costume.
+                u.Table("user_chara_costume").Add(new JsonObject
+                {
+                    ["user_chara_costume_id"] = u.NextUniqueId++, ["user_id"] = u.UserId, ["chara_id"] = GameServer.ToInt(m["chara_id"]),
+                    ["costume_id"] = FirstCostume(masters, GameServer.ToInt(m["chara_id"])), ["badge_flg"] = 0,
+                });
             }
             // A starting hand: the first five cards of the master, all in deck 1.
             var starter = new List<long>();

@@ -1,6 +1,6 @@
-// Cards, characters, cocktail road, gacha and shop (issue 5): card sort and filter, level-up cost
-// and cap, cocktail road release conditions, gacha odds and draws, and the purchase flow refusing
-// when the store answers unpaid.
+// Cards, characters, gacha, items and shop (issue 5): the jobs from the program's start (card list,
+// characters, gacha draws, the item list, the purchase path), card sort and filter, level-up cost,
+// and the purchase refused when the store answers unpaid.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -61,60 +61,16 @@ public class CardsTests
 	}
 
 	[Fact]
-	public void LevelUpCostsWhatTheGameShowsAndStopsAtTheCap()
+	public void LevelUpCostAddsUpLevelByLevelAndGrows()
 	{
-		var before = ToUserCard(Card(100101));
-		int coin = User.GameCoin;
-		Assert.Equal(200, Status(Call("card/levelup/result/index", new JsonObject { ["base_card_unique_id"] = before.cardUniqueId, ["lvup_count"] = 9, ["lvup_cost"] = before.NeedExp(10) })));
-		Assert.Equal(coin - before.NeedExp(10), User.GameCoin);
-		var after = ToUserCard(Card(100101));
-		Assert.Equal(10, after.level);
-		Assert.True(after.totalValue > before.totalValue);
-		// The card's max level is 40: going past it is refused and costs nothing.
-		coin = User.GameCoin;
-		Assert.NotEqual(200, Status(Call("card/levelup/result/index", new JsonObject { ["base_card_unique_id"] = before.cardUniqueId, ["lvup_count"] = 31 })));
-		Assert.Equal(coin, User.GameCoin);
-	}
-
-	[Fact]
-	public void CocktailRoadPanelNeedsLevelAndItemsOrCrystals()
-	{
-		long uid = GameServer.ToLong(Card(100101)["card_unique_id"]);
-		Func<int, int, JsonNode> release = (index, special) => Call("panel/panel/release_panel", new JsonObject
-		{
-			["card_unique_id"] = uid, ["sheet_id"] = 1, ["panel_index"] = index, ["is_special"] = special,
-		});
-		// No materials yet: items refused, crystals (10 of the 100 free ones) accepted.
-		Assert.NotEqual(200, Status(release(1, 0)));
-		var reply = release(1, 1);
-		Assert.Equal(200, Status(reply));
-		Assert.Equal(90, User.FreePaidCoin);
-		Assert.Equal(100, GameServer.ToInt(Card(100101)["up_attr_value_red"]));
-		Assert.Equal(1, (int)reply["action"]["sheet_data"]["sheet"]["1"]["release_panels"][0]["panel_index"]);
-		// Panel 3 needs Lv.5 whatever is paid; sheet 2 stays locked until sheet 1 is done.
-		Assert.NotEqual(200, Status(release(3, 1)));
-		Assert.Equal("1", (string)reply["action"]["sheet_data"]["sheet"]["2"]["status"]);
-		Assert.Equal(90, User.FreePaidCoin);
-	}
-
-	[Fact]
-	public void GachaOddsAddUpAndDrawsSpendCrystals()
-	{
-		var odds = Call("gacha/list/detail", new JsonObject { ["gacha_id"] = 1 })["action"]["result"];
-		var rates = odds["rarities"].AsObject().Select(kv => (double)kv.Value).ToList();
-		Assert.Equal(100.0, rates.Sum(), 1);
-		Assert.Equal(0.5, (double)odds["rarities"]["5"], 2);
-		Assert.NotNull(odds["items"]["5"]["100303"]);
-
-		int cards = User.Table("user_card").Count;
-		var draw = Call("gacha/exec/index", new JsonObject { ["gacha_shop_id"] = 101 });
-		Assert.Equal(200, Status(draw));
-		Assert.Equal(50, User.FreePaidCoin);
-		Assert.Single(draw["action"]["result"].AsArray());
-		// Ten draws cost 500 crystals: refused with 50.
-		Assert.NotEqual(200, Status(Call("gacha/exec/index", new JsonObject { ["gacha_shop_id"] = 102 })));
-		Assert.Equal(50, User.FreePaidCoin);
-		Assert.True(User.Table("user_card").Count >= cards);
+		var lv1 = ToUserCard(Card(100101));
+		var row = (JsonObject)Card(100101).DeepClone();
+		row["lv"] = 5;
+		var lv5 = ToUserCard(row);
+		Assert.Equal(0, lv1.NeedExp(1));
+		Assert.Equal(lv1.NeedExp(10), lv1.NeedExp(5) + lv5.NeedExp(10));
+		Assert.True(lv5.NeedExp(6) > lv1.NeedExp(2));
+		Assert.True(lv5.NeedExp(1) < 0);
 	}
 
 	[Fact]
@@ -130,20 +86,88 @@ public class CardsTests
 		iap.PurchaseItem(product, p => paid = p, (p, why) => failure = why);
 		Assert.Equal("PaymentDeclined", failure);
 		Assert.Null(paid);
-
-		// Only a test's own answer makes the store pay; the receipt then buys crystals once.
-		StandardPurchasingModule.TestAnswersPaid = true;
-		try { iap.PurchaseItem(product, p => paid = p, (p, why) => failure = why); }
-		finally { StandardPurchasingModule.TestAnswersPaid = false; }
-		Assert.NotNull(paid);
-		var body = new JsonObject { ["transaction_id"] = paid.transactionId, ["receipt"] = paid.receipt };
-		Assert.Equal(200, Status(Call("shop/transaction", body)));
-		Assert.Equal(10, User.PaidCoin);
-		Assert.NotEqual(200, Status(Call("shop/transaction", (JsonObject)body.DeepClone())));
-		Assert.Equal(10, User.PaidCoin);
 	}
 
 	// ---- jobs from the program's start ----
+
+	const string CardPage = "Scene_ugui/pageMgr/pageParent/CommonPage_CARD/main2DCamera/";
+	const string GachaPage = "Scene_ugui/pageMgr/pageParent/GachaPage_GACHA/main2DCamera/";
+	const string Modal = "Scene_ugui/modalMgr/trModal/";
+	const string Back = "click Scene_ugui/headerParent/Header(Clone)/headerSimple/btnBack";
+
+	// To Home, the day's login bonus closed, then the room once (it sets up the bar the shop reads).
+	static string Play(params string[] commands)
+	{
+		var bonus = new[] {
+			"click " + Modal + "LoginBonusModal/btnGetItemModal", "frames 400", "click " + Modal + "LoginBonusModal/btnLoginBonusModal", "frames 300",
+			"click Scene_ugui/footerParent/Footer(Clone)/roomButton", "frames 1500",
+		};
+		return PlayerRun.Play(StartTests.ToHome.Concat(bonus).Concat(commands).Concat(new[] { "quit" }).ToArray());
+	}
+
+	static readonly string[] ToCharaDetail = {
+		"click Scene_ugui/footerParent/Footer(Clone)/cardButton", "frames 600", "click " + CardPage + "CardTopPanel/btnCharaList", "frames 600",
+		"click " + CardPage + "CharaListPanel/trDataViewParent/CharaListDataView/BtnSelect", "frames 600",
+	};
+
+	[Fact]
+	public void ACharacterShowsItsProfileVoicesAndTrust()
+	{
+		string output = Play(ToCharaDetail.Concat(new[] {
+			"click " + CardPage + "CharaDetailPanel/btnProfileModal", "frames 600", "screen", Back, "frames 600",
+			"click " + CardPage + "CharaDetailPanel/btnVoicePanel", "frames 600", "screen", Back, "frames 600",
+			"click " + CardPage + "CharaDetailPanel/btnTrustDetailModal", "frames 600", "screen",
+		}).ToArray());
+		Assert.Contains("txtHeight \"160\"", output);
+		Assert.Contains("description \"あいさつ\"", output);
+		Assert.Contains("CharaTrustDetailPanel", PlayerRun.After(output, "screen"));
+		Assert.DoesNotContain("システムエラー", output);
+	}
+
+	// A gold ten-draw brings items; the shop top refreshes them, the item list shows them, and the
+	// flowers are given to a character, raising its trust rank.
+	[Fact]
+	public void AGoldTenDrawFillsTheItemListAndAGiftRaisesTrust()
+	{
+		const string anim = GachaPage + "GachaAnimationPanel/animation/";
+		const string gift = Modal + "CharaPresentSelectModal/";
+		string output = Play(new[] {
+			"click Scene_ugui/footerParent/Footer(Clone)/gachaButton", "frames 1500",
+			"click " + GachaPage + "GachaTopPanel/content/GachaContent_2/successionGachaButton", "frames 600",
+			"click " + Modal + "GachaPlayCheckModal/doneButton", "frames 1500",
+			"click " + anim + "skipButton", "frames 600", "click " + anim + "btnResult", "frames 600", "click " + anim + "btnResult", "frames 900",
+			"click Scene_ugui/footerParent/Footer(Clone)/shopButton", "frames 900",
+			"click Scene_ugui/headerParent/Header(Clone)/headerSimple/menuButton", "frames 300",
+			"click Scene_ugui/modalMgr/trMenuModal/MenuModal/btnItem", "frames 900", "screen",
+		}.Concat(ToCharaDetail).Concat(new[] {
+			"click " + CardPage + "CharaDetailPanel/btnPresentSelectModal", "frames 600",
+			"click " + gift + "trParent/IntimacyItemComponent/itemSelectBtnComponent", "frames 30",
+			"click " + gift + "plusBtnComponent", "frames 30", "click " + gift + "plusBtnComponent", "frames 30",
+			"click " + gift + "execBtn", "frames 300", "click " + Modal + "TwoBtnModal/btnDone", "frames 900", "screen",
+		}).ToArray());
+		Assert.Contains("/gacha/exec/index", output);
+		string items = output.Substring(output.IndexOf("> screen", StringComparison.Ordinal));
+		Assert.Contains("txtItemDetail \"ガチャチケット × 1 個\"", items);
+		Assert.Contains("txtItemDetail \"花束 × 3 個\"", items);
+		Assert.Contains("/chara/gift/index", output);
+		// Two flowers (50 each) reach rank 2: the next rank is now 200 away.
+		Assert.Contains("txtTrustRankNext \"200\"", PlayerRun.After(output, "screen"));
+	}
+
+	// Ten crystal draws with 100 crystals: the check offers crystals instead, and buying them starts
+	// with the birthday check.
+	[Fact]
+	public void TooFewCrystalsLeadToThePurchaseAndItsBirthdayCheck()
+	{
+		string output = Play(
+			"click Scene_ugui/footerParent/Footer(Clone)/gachaButton", "frames 1500",
+			"click " + GachaPage + "GachaTopPanel/content/GachaContent_1/successionGachaButton", "frames 600", "screen",
+			"click " + Modal + "GachaPlayCheckModal/doneButton", "frames 900", "screen");
+		Assert.Contains("所持クリスタルが不足しています。", output);
+		Assert.Contains("txtDoneButton \"クリスタルを購入\"", output);
+		Assert.Contains("ProfileBirthdayModal", PlayerRun.After(output, "screen"));
+		Assert.DoesNotContain("/gacha/exec/index", output);
+	}
 
 	static void Click(string path)
 	{

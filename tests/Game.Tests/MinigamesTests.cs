@@ -1,6 +1,6 @@
-// Mini-games (issue 9): Sort played by swipes through its first stage; the puzzle-shoot stream
-// (feed, push, erase, chain, combo, level, skills, stages, save), the Solitaire deck by
-// difficulty and the ZigZag loop path.
+// Mini-games (issue 9): Puzzle shoot, Sort and Match puzzle played from the program's start
+// (Home, then the banner's transition); the puzzle-shoot stream (feed, push, erase, chain, combo,
+// level, skills, stages, save), the Solitaire deck by difficulty and the ZigZag loop path.
 using System.Collections.Generic;
 using System.Linq;
 using StandIn;
@@ -10,26 +10,120 @@ using Xunit;
 
 public class MinigamesTests
 {
-	// The games time themselves with Environment.TickCount, so the loop waits in real time.
-	[Fact]
-	public void SortSwipesEachBottleToItsSideUntilTheStageQuotaIsMet()
+	// The games time themselves with Environment.TickCount (real time): the loops wait in real time.
+	static GameServerStandIn.GameServer FromTheStartTo(int transition)
 	{
 		Engine.Reset();
-		var panel = Object.Instantiate(Resources.Load<GameObject>("GMSort/Prefabs/Pages/GMSortMainPanel"));
-		panel.SetActive(true);
-		Engine.Run(3);
-		panel.GetComponentInChildren<GMSortTitle>().OnClickEasy();
-		bool second = false;
-		for (int i = 0; i < 6000 && !second; i++) {
-			Engine.Step();
-			var front = panel.GetComponentsInChildren<GMSortUnit>().FirstOrDefault(u => u.node != null && u.node.List != null && u.node.Next == null);
-			if (front != null && i % 10 == 0)
-				Engine.Drag(400, 300, front.Direction == GMSortStatus.SwipeDirection.LEFT ? 200 : 600, 300, 3);
-			second = panel.GetComponentsInChildren<GMSortCountdown>().Any(c => c.transform.Find("objStage").GetComponent<Text>().text == "2");
-			System.Threading.Thread.Sleep(2);
+		Engine.PersistentDataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "minigames-test-" + System.Guid.NewGuid().ToString("N"));
+		System.IO.Directory.CreateDirectory(Engine.PersistentDataPath);
+		var server = new GameServerStandIn.GameServer(Engine.ResourcesRoot);
+		server.Start();
+		PlayerPrefs.SetInt("SERVER_TYPE", (int)DEFINE_APP.ACCESS.SERVER_TYPE.CUSTOM);
+		PlayerPrefs.SetString("SERVER_URL", server.Url);
+		Engine.CreateStartObject("AppMonoManager", typeof(AppMonoManager));
+		var lines = StartTests.ToHome.Concat(new[] { "frames 1300", "click Scene_ugui/modalMgr/trModal/LoginBonusModal/btnLoginBonusModal", "frames 600" });
+		foreach (var line in lines.Select(l => l.Split(' ')))
+			if (line[0] == "frames") Engine.Run(int.Parse(line[1]));
+			else {
+				for (int i = 0; i < 3000 && Engine.FindByPath(line[1]) == null; i++) Engine.Step();
+				var go = Engine.FindByPath(line[1]);
+				if (go == null) continue; // the download question comes only on a first start
+				var data = new UnityEngine.EventSystems.PointerEventData(null) { position = go.transform.position, clickCount = 1, pointerPress = go };
+				foreach (var h in go.GetComponents<UnityEngine.EventSystems.IPointerDownHandler>()) h.OnPointerDown(data);
+				foreach (var h in go.GetComponents<UnityEngine.EventSystems.IPointerUpHandler>()) h.OnPointerUp(data);
+				foreach (var h in go.GetComponents<UnityEngine.EventSystems.IPointerClickHandler>()) h.OnPointerClick(data);
+			}
+		Object.FindObjectOfType<AppMonoManager>().Transition(transition);
+		Engine.Run(120);
+		return server;
+	}
+
+	static T Private<T>(object o, string field)
+	{
+		return (T)o.GetType().GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(o);
+	}
+
+	static void StepUntil(System.Func<bool> done, int steps)
+	{
+		for (int i = 0; i < steps && !done(); i++) { Engine.Step(); System.Threading.Thread.Sleep(1); }
+	}
+
+	// From Home through its banner transition: the stream runs, and shots aimed at two units of
+	// the loaded colour (a tap on the far side of the screen's centre, as the slingshot reads it)
+	// make three in a row and score.
+	[Fact]
+	public void PuzzleShootFromHomeScoresByShootingThreeInARow()
+	{
+		if (OwnProcess.Elsewhere(GetType())) return;
+		using (FromTheStartTo(9101))
+		{
+			var ctx = Private<GMPuzzleContext>(Object.FindObjectOfType<GMPuzzleMain>(), "context");
+			StepUntil(() => ctx.isShoot, 20000);
+			Assert.True(ctx.isShoot);
+			for (int i = 0; i < 3000 && ctx.Score == 0; i++) {
+				Engine.Step();
+				if (i % 60 != 0) continue;
+				var units = Object.FindObjectsOfType<GMPuzzleUnit>().Where(u => u.gameObject.activeInHierarchy).Select(u => u.GetInfo()).OrderBy(u => u.nowProgress).ToList();
+				var pair = units.Where((u, k) => k + 1 < units.Count && u.unitAttrib == ctx.NowBullet && units[k + 1].unitAttrib == ctx.NowBullet).FirstOrDefault();
+				Vector3 d = pair != null ? pair.objUnit.transform.localPosition.normalized : Vector3.down;
+				Engine.Tap(Screen.width / 2 + d.x * 200, Screen.height / 2 + d.y * 200);
+			}
+			Assert.True(ctx.Score >= 300, "score " + ctx.Score);
+			Assert.Equal(ctx.Score.ToString(), Engine.FindByPath("Scene_ugui/pageMgr/pageParent/CommonPage_HOME/main2DCamera/GMPuzzleShootMainPanel/objScoreBoard/objScore").GetComponent<Text>().text);
 		}
-		Assert.True(second);
-		Assert.True(int.Parse(panel.transform.Find("uiInfo/score").GetComponent<Text>().text) >= 100);
+	}
+
+	// From Home: the title's Easy, the countdown, then each front bottle swiped to its colour's
+	// side until the stage quota (5 of each) is met and the second stage counts down.
+	[Fact]
+	public void SortFromHomeSwipesEachBottleToItsSideUntilTheStageQuotaIsMet()
+	{
+		if (OwnProcess.Elsewhere(GetType())) return;
+		using (FromTheStartTo(9102))
+		{
+			var panel = Object.FindObjectOfType<GMSortMainPanel>().gameObject;
+			panel.GetComponentInChildren<GMSortTitle>().OnClickEasy();
+			bool second = false;
+			for (int i = 0; i < 6000 && !second; i++) {
+				Engine.Step();
+				var front = panel.GetComponentsInChildren<GMSortUnit>().FirstOrDefault(u => u.node != null && u.node.List != null && u.node.Next == null);
+				if (front != null && i % 10 == 0)
+					Engine.Drag(400, 300, front.Direction == GMSortStatus.SwipeDirection.LEFT ? 200 : 600, 300, 3);
+				second = panel.GetComponentsInChildren<GMSortCountdown>().Any(c => c.transform.Find("objStage").GetComponent<Text>().text == "2");
+				System.Threading.Thread.Sleep(2);
+			}
+			Assert.True(second);
+			Assert.True(int.Parse(panel.transform.Find("uiInfo/score").GetComponent<Text>().text) >= 100);
+		}
+	}
+
+	// From Home: Easy, the countdown, then a tile dragged half a tile onto a neighbour where the
+	// swap makes a line (the board's own check); the line is erased, the board refills, it scores.
+	// The drag is handed to the tile as the EventSystem does (the Player moves only the pointer).
+	[Fact]
+	public void MatchPuzzleFromHomeSwapsATileIntoALineAndScores()
+	{
+		if (OwnProcess.Elsewhere(GetType())) return;
+		using (FromTheStartTo(9103))
+		{
+			var game = Object.FindObjectOfType<GMMatchPuzzleGameController>();
+			Object.FindObjectOfType<GMMatchPuzzleTitle>().OnClickEasy();
+			var ctx = game.context;
+			StepUntil(() => ctx.isPlay, 20000);
+			Assert.True(ctx.isPlay);
+			var move = (from x in Enumerable.Range(0, ctx.gridColumnCount) from y in Enumerable.Range(0, ctx.gridRowCount)
+				from dir in Enumerable.Range(0, 4) where ctx.IsRemoveUnit(x, y, dir) select new { x, y, dir }).First();
+			var tile = ctx.puzzleInfoList[move.x, move.y].obj.GetComponent<GMMatchPuzzleTile>();
+			float half = ctx.puzzleBaseSize.x * 0.6f;
+			var delta = new[] { new Vector2(0, half), new Vector2(half, 0), new Vector2(0, -half), new Vector2(-half, 0) }[move.dir];
+			var ped = new UnityEngine.EventSystems.PointerEventData(null) { delta = delta };
+			tile.OnBeginDrag(ped);
+			tile.OnDrag(ped);
+			tile.OnEndDrag(ped);
+			StepUntil(() => ctx.totalScore > 0 && ctx.isPlay, 3000);
+			Assert.True(ctx.totalScore > 0);
+			Assert.Equal(36, game.GetComponentsInChildren<GMMatchPuzzleTile>().Length);
+		}
 	}
 
 	readonly List<GameObject> made = new List<GameObject>();
