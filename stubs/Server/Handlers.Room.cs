@@ -11,9 +11,11 @@ namespace GameServerStandIn
 {
     public sealed partial class GameServer
     {
-        // The first room: size, and the floor, wall and background items placed in it.
+        // The first room: size, the floor, wall and background items, and a bar counter and a stool
+        // placed in it (room_item_id, x, z).
         public const int ROOM_WIDTH = 6, ROOM_HEIGHT = 4, ROOM_DEPTH = 6;
         static readonly long[] FIRST_ROOM_ITEMS = { 1, 2, 3 };
+        static readonly int[][] FIRST_ROOM_FURNITURE = { new[] { 1001, 1, 1 }, new[] { 1003, 2, 3 } };
         const int ORDER_STAMINA = 5, ORDER_SALES = 100;
 
         void RegisterRoomHandlers()
@@ -72,6 +74,7 @@ namespace GameServerStandIn
                 ["width"] = ROOM_WIDTH, ["height"] = ROOM_HEIGHT, ["depth"] = ROOM_DEPTH, ["extend_count"] = 0,
             });
             foreach (var id in FIRST_ROOM_ITEMS) AddRoomItem(u, id, u.MainRoomId, 0, 0, 0, 0, now);
+            foreach (var f in FIRST_ROOM_FURNITURE) AddRoomItem(u, f[0], u.MainRoomId, f[1], 0, f[2], 0, now);
             // Staff: an empty room deck takes the cards of the main deck.
             var roomDeck = u.Table("user_room_deck").FirstOrDefault(d => ToInt(d["room_id"]) == u.MainRoomId);
             var mainDeck = u.Table("user_deck").FirstOrDefault(d => ToInt(d["deck_no"]) == u.MainDeckNo);
@@ -91,12 +94,18 @@ namespace GameServerStandIn
             return row != null ? ToInt(row["config_value"]) : fallback;
         }
 
+        // Room items are numbered in their own table's sequence.
+        static long NextRoomItemId(UserState u)
+        {
+            return u.Table("user_room_item").Select(x => ToLong(x["user_room_item_id"])).DefaultIfEmpty(0).Max() + 1;
+        }
+
         JsonObject AddRoomItem(UserState u, long roomItemId, int roomId, int x, int y, int z, int direction, DateTime now)
         {
             string time = now.ToString("yyyy-MM-dd HH:mm:ss");
             var row = new JsonObject
             {
-                ["user_room_item_id"] = u.NextUniqueId++, ["room_item_id"] = roomItemId, ["room_id"] = roomId,
+                ["user_room_item_id"] = NextRoomItemId(u), ["room_item_id"] = roomItemId, ["room_id"] = roomId,
                 ["x"] = x, ["y"] = y, ["z"] = z, ["item_direction"] = direction, ["is_storaged"] = roomId == -1 ? 1 : 0,
                 ["is_locked"] = 0, ["created_at"] = time, ["updated_at"] = time,
             };

@@ -169,6 +169,24 @@ public class CardsTests
 		Assert.DoesNotContain("/gacha/exec/index", output);
 	}
 
+	// Shop → buy crystals: the birthday is asked first and registered, then the store answers
+	// unpaid and the game shows its own failure.
+	[Fact]
+	public void ACrystalPurchaseAfterTheBirthdayCheckIsRefusedAsUnpaid()
+	{
+		const string Birthday = Modal + "ProfileBirthdayModal/";
+		string output = Play(
+			"click Scene_ugui/footerParent/Footer(Clone)/shopButton", "frames 900",
+			"click Scene_ugui/pageMgr/pageParent/CommonPage_SHOP/main2DCamera/ShopTopPanel/btnPurchase", "frames 600",
+			"call " + Birthday + "inputYear set_text 2000", "call " + Birthday + "inputMonth set_text 4", "call " + Birthday + "inputDay set_text 15",
+			"click " + Birthday + "btnDone", "frames 300", "click " + Modal + "TwoBtnModal/btnDone", "frames 600",
+			"click " + Modal + "ShopPurchaseModal/gridRoot/ShopPurchaseItemDataView/btnBuy", "frames 600", "screen");
+		Assert.Contains("/user/birthday", output);
+		Assert.Contains("/shop/transaction/check", output);
+		Assert.DoesNotContain("/shop/transaction?", output);
+		Assert.Contains("クリスタルを購入することができませんでした。", PlayerRun.After(output, "screen"));
+	}
+
 	static void Click(string path)
 	{
 		var go = Engine.FindByPath(path);

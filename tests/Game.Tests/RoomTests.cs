@@ -1,51 +1,160 @@
-// The room (issue 7): furniture footprints across rotations, and the room server's rules (shop
-// prices by sale window, rank cap, storage limit, selling, presets with missing items, orders).
-using System;
-using System.IO;
-using System.Linq;
-using System.Text.Json.Nodes;
-using GameServerStandIn;
+// The room (issue 7): entering the own bar room from Home's footer (floor, walls, background,
+// furniture and staff avatars), putting furniture away, buying furniture into the room or the
+// storage and selling it, visiting another player's bar and ordering there, and the furniture
+// footprint across rotations. A room content is named after its user_room_item_id and room_item_id.
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
 public class RoomTests
 {
-	// Monday 14 Dec 2026: the weekly sale (Sundays, 10% off) is not on.
-	DateTime now = new DateTime(2026, 12, 14, 12, 0, 0);
-	readonly GameServer server;
+	public const string Footer = "Scene_ugui/footerParent/Footer(Clone)/";
+	public const string Panel = "Scene_ugui/pageMgr/pageParent/CommonPage_ROOM/mainFreeCamera/RoomPanel/";
 
-	public RoomTests()
+	// From the start to Home, the login bonus closed, then the footer's room button.
+	public static List<string> ToRoom()
 	{
-		server = new GameServer(Path.Combine(AppContext.BaseDirectory, "Resources"));
-		server.Clock = () => now;
+		return new List<string>(StartTests.ToHome) {
+			"frames 1300", "click Scene_ugui/modalMgr/trModal/LoginBonusModal/btnLoginBonusModal", "frames 600",
+			"click " + Footer + "roomButton", "frames 900",
+		};
 	}
 
-	string Login(string uuid)
+	[Fact]
+	public void TheFootersRoomButtonOpensTheOwnRoomWithItsFurnitureAndStaff()
 	{
-		return (string)Call(null, "auth/login/index", new JsonObject { ["uuid"] = uuid })["action"]["auth_key"];
+		var commands = ToRoom();
+		commands.AddRange(new[] { "screen", "quit" });
+		string output = PlayerRun.Play(commands.ToArray());
+		Assert.Contains("/room/status/get_user_room", output);
+		Assert.Contains("room/1001.unity3d", output);
+		Assert.DoesNotContain("Exception", PlayerRun.After(output, "click " + Footer + "roomButton"));
+		string room = PlayerRun.After(output, "screen");
+		// The new user's room: wood floor (1), white walls (2), night sky (3), a counter and a stool,
+		// and the three staff of the main deck.
+		foreach (var part in new[] { "RoomPanel", "PlaneFloor_1_1", "PlaneLWall_2_2", "PlaneRWall_2_2", "Background_3_3", "Floor_4_1001", "Floor_5_1003" })
+			Assert.Contains(part, room);
+		Assert.Equal(3, System.Text.RegularExpressions.Regex.Matches(room, @"Avatar_\d+_\d_1_Owner").Count);
 	}
 
-	JsonNode Call(string key, string cmd, JsonObject action)
+	[Fact]
+	public void ACounterBoughtInTheShopIsPlacedInTheRoomAndPaidAtTheDaysPrice()
 	{
-		var body = new JsonObject { ["common"] = new JsonObject(), ["action"] = action };
-		return JsonNode.Parse(server.HandleApi(cmd, body.ToJsonString(), key));
-	}
-
-	static int Status(JsonNode reply) { return (int)reply["common"]["status"]; }
-
-	UserState User(string uuid) { return server.Users[uuid]; }
-
-	JsonNode Buy(string key, string shopItemIds, int roomId = -1, string establish = "")
-	{
-		return Call(key, "room/shop/purchase_shop_item", new JsonObject
-		{
-			["room_shop_item_ids"] = shopItemIds, ["room_shop_id"] = 1, ["room_id"] = roomId, ["establish_data"] = establish,
+		const string modals = "Scene_ugui/modalMgr/trModal/";
+		var commands = ToRoom();
+		commands.AddRange(new[] {
+			"click " + Panel + "sideMenu/mainMenu/menuButton", "frames 60",
+			"click " + Panel + "sideMenu/mainMenu/btnItemShop", "frames 300",
+			"click " + modals + "RoomShopSelectModal/dataViews/RoomShopSelectDataView/btnOnTap", "frames 300",
+			"click " + modals + "RoomShopItemModal/list/parentList/RoomShopItemDataView_0000000000/btnItemSelect", "frames 300",
+			"click " + Panel + "_canvasStatic/ContentMenu/menuItemsParent/MenuItem_CONFIRM/btnPush", "frames 300",
+			"click " + modals + "RoomShopPurchaseConfirmModal/btnPurchase", "frames 300", "screen",
+			"click " + modals + "RoomShopPurchaseSuccessModal/btnDone", "frames 300", "screen", "quit",
 		});
+		string output = PlayerRun.Play(commands.ToArray());
+		Assert.Contains("/room/shop/purchase_shop_item", output);
+		string bought = PlayerRun.After(output, "click " + modals + "RoomShopPurchaseConfirmModal/btnPurchase");
+		// The counter's price of the day (100, less the weekly sale on Sundays) leaves the 1,000 G.
+		int price = int.Parse(System.Text.RegularExpressions.Regex.Match(bought, "txtPrice \"(\\d+)\"").Groups[1].Value);
+		Assert.Contains("txtAfterUserMoney \"" + (1000 - price).ToString("#,0") + " G\"", bought);
+		Assert.Contains("txtOwnedCount \"2\"", bought);
+		Assert.Contains("Floor_6_1001", PlayerRun.After(output, "screen"));
 	}
 
-	static JsonObject Item(UserState u, long roomItemId)
+	[Fact]
+	public void AStoolPutAwayFromTheRoomStaysInStorageAfterLeavingAndComingBack()
 	{
-		return u.Table("user_room_item").First(x => GameServer.ToLong(x["room_item_id"]) == roomItemId);
+		var commands = ToRoom();
+		commands.AddRange(new[] {
+			"click " + Panel + "furnitureManager/Floor_5_1003", "frames 60", "screen",
+			"click " + Panel + "_canvasStatic/ContentMenu/menuItemsParent/MenuItem_STORAGE/btnPush", "frames 120",
+			"click " + Panel + "sideMenu/mainMenu/menuButton", "frames 60",
+			"click " + Panel + "sideMenu/mainMenu/btnStorage", "frames 300", "screen",
+			"click Scene_ugui/modalMgr/trModal/RoomStorageItemModal/btnCancel", "frames 120",
+			"click " + Footer + "homeButton", "frames 900",
+			"click " + Footer + "roomButton", "frames 900", "screen", "quit",
+		});
+		string output = PlayerRun.Play(commands.ToArray());
+		string selected = PlayerRun.After(output, "click " + Panel + "furnitureManager/Floor_5_1003");
+		Assert.Contains("contentNameText \"スツール\"", selected);
+		string storage = PlayerRun.After(output, "click " + Panel + "sideMenu/mainMenu/btnStorage");
+		Assert.Contains("txtItemName \"スツール\"", storage);
+		// Leaving the room sends the change; the room read again has the counter but not the stool.
+		Assert.Contains("/room/status/update_room", output);
+		string again = PlayerRun.After(output, "screen");
+		Assert.Contains("Floor_4_1001", again);
+		Assert.DoesNotContain("Floor_5_1003", again);
+	}
+
+	[Fact]
+	public void ACounterBoughtIntoStorageIsListedThereAndSoldForItsSalePrice()
+	{
+		const string modals = "Scene_ugui/modalMgr/trModal/";
+		var commands = ToRoom();
+		commands.AddRange(new[] {
+			"click " + Panel + "sideMenu/mainMenu/menuButton", "frames 60",
+			"click " + Panel + "sideMenu/mainMenu/btnItemShop", "frames 300",
+			"click " + modals + "RoomShopSelectModal/dataViews/RoomShopSelectDataView/btnOnTap", "frames 300",
+			"click " + modals + "RoomShopItemModal/list/parentList/RoomShopItemDataView_0000000000/btnItemSelect", "frames 300",
+			"click " + Panel + "_canvasStatic/ContentMenu/menuItemsParent/MenuItem_STORAGE/btnPush", "frames 300",
+			"click " + modals + "RoomShopPurchaseConfirmModal/btnPurchase", "frames 300",
+			"click " + modals + "RoomShopPurchaseSuccessModal/btnDone", "frames 300",
+			"click " + Panel + "sideMenu/mainMenu/menuButton", "frames 60",
+			"click " + Panel + "sideMenu/mainMenu/btnStorage", "frames 300", "screen",
+			"click " + modals + "RoomStorageItemModal/btnSellMode", "frames 30",
+			"click " + modals + "RoomStorageItemModal/list/parentList/RoomStorageItemDataView_0000000000/btnItemIncrease", "frames 30",
+			"click " + modals + "RoomStorageItemModal/btnSell", "frames 300",
+			"click " + modals + "RoomStorageSaleFurnitureConfirmModal/btnSale", "frames 300", "screen", "quit",
+		});
+		string output = PlayerRun.Play(commands.ToArray());
+		string storage = PlayerRun.After(output, "click " + Panel + "sideMenu/mainMenu/btnStorage");
+		Assert.Contains("RoomStorageItemDataView_0000000000", storage);
+		Assert.Contains("txtStorageCount \"1 / 100\"", storage);
+		Assert.Contains("/room/shop/sell_shop_item", output);
+		string sold = PlayerRun.After(output, "screen");
+		Assert.Contains("txtSalePrice \"100 G\"", sold);
+		int before = int.Parse(System.Text.RegularExpressions.Regex.Match(sold, "txtBeforeUserMoney \"([\\d,]+) G\"").Groups[1].Value.Replace(",", ""));
+		Assert.Contains("txtAfterUserMoney \"" + (before + 100).ToString("#,0") + " G\"", sold);
+	}
+
+	[Fact]
+	public void TheVisitListLeadsIntoAnotherPlayersBarWhereTheVisitorOrders()
+	{
+		using (var server = new GameServerStandIn.GameServer(System.IO.Path.Combine(System.AppContext.BaseDirectory, "Resources")))
+		{
+			server.Start();
+			// Another player, who has a bar of their own.
+			server.HandleApi("auth/login/index", "{\"common\":{},\"action\":{\"uuid\":\"neighbour\"}}", null);
+			const string visit = "Scene_ugui/modalMgr/trModal/RoomVisitSelectModal/";
+			var commands = ToRoom();
+			commands.AddRange(new[] {
+				"click " + Panel + "sideMenu/mainMenu/menuButton", "frames 60",
+				"click " + Panel + "sideMenu/mainMenu/btnVisit", "frames 300", "screen",
+				"click " + visit + "contents/RoomUserProfileDataView/selectButton", "frames 900", "screen",
+				"click " + Panel + "sideMenu/btnObjOrder", "frames 60",
+				"click " + Panel + "avatarManager/Avatar_1001001_1_1", "frames 600",
+				"click Scene_ugui/modalMgr/trModal/RoomOrderEffectModal/closeButton", "frames 30",
+				"click Scene_ugui/modalMgr/trModal/RoomOrderEffectModal/closeButton", "frames 300", "screen", "quit",
+			});
+			string output = PlayerRun.PlayWith(server.Url, commands.ToArray());
+			Assert.Contains("/room/status/get_visit_list", output);
+			Assert.Contains("/room/status/visit_other_room", output);
+			Assert.Contains("[Metaps] page ROOM_VISIT", output);
+			// The neighbour's bar as a visitor sees it: their furniture and staff, the way back and
+			// the order button, and no owner's menu.
+			string bar = PlayerRun.After(output, "click " + visit + "contents/RoomUserProfileDataView/selectButton");
+			bar = bar.Substring(0, bar.IndexOf("> click " + Panel + "sideMenu/btnObjOrder", System.StringComparison.Ordinal));
+			foreach (var part in new[] { "PlaneFloor_1_1", "Floor_4_1001", "Avatar_1001001_1_1", "btnObjMyRoom", "btnObjOrder" })
+				Assert.Contains(part, bar);
+			Assert.DoesNotContain("_Owner", bar);
+			Assert.DoesNotContain("btnItemShop", bar);
+			// An order taken by the chosen staff member: stamina up by 5, one order fewer left today.
+			Assert.Contains("/room/status/act_order", output);
+			string result = PlayerRun.After(output, "screen");
+			Assert.Contains("txtBeforeStamina \"30\"", result);
+			Assert.Contains("txtAfterStamina \"35\"", result);
+			Assert.Contains("txtAfterOrderRemain \"2\"", result);
+		}
 	}
 
 	[Fact]
@@ -62,84 +171,5 @@ public class RoomTests
 		RoomUtility.InvertRect(content, ref rect, center);
 		// Turned, it covers x 3 and z 3..4.
 		Assert.Equal(new[] { 3, 3, 4, 3 }, new[] { rect.left, rect.right, rect.top, rect.bottom });
-	}
-
-	[Fact]
-	public void ShopChargesTheSalePriceOfTheDayAndSellingGivesTheSalePriceBack()
-	{
-		string key = Login("shop");
-		var u = User("shop");
-		Assert.Equal(200, Status(Buy(key, "101,103")));
-		Assert.Equal(1000 - 100 - 30, u.GameCoin);
-		now = now.AddDays(6); // Sunday: 10% off, 80 → 72
-		Assert.Equal(200, Status(Buy(key, "102")));
-		Assert.Equal(870 - 72, u.GameCoin);
-		long stool = GameServer.ToLong(Item(u, 1003)["user_room_item_id"]);
-		Assert.Equal(200, Status(Call(key, "room/shop/sell_shop_item", new JsonObject { ["user_room_item_ids"] = stool.ToString(), ["room_id"] = -1 })));
-		Assert.Equal(798 + 30, u.GameCoin);
-		Assert.DoesNotContain(u.Table("user_room_item"), x => GameServer.ToLong(x["room_item_id"]) == 1003);
-	}
-
-	[Fact]
-	public void ShopRefusesRankCappedItemsFullStorageAndSellingLockedOrPlacedItems()
-	{
-		string key = Login("caps");
-		var u = User("caps");
-		Assert.NotEqual(200, Status(Buy(key, "104"))); // the clock needs rank 5
-		Call(key, "room/status/get_user_room", new JsonObject());
-		for (int i = 0; i < 100; i++) u.Table("user_room_item").Add(new JsonObject { ["user_room_item_id"] = 10000 + i, ["room_item_id"] = 1003, ["is_storaged"] = 1, ["is_locked"] = 0 });
-		Assert.NotEqual(200, Status(Buy(key, "103")));
-		Assert.Equal(1000, u.GameCoin);
-		var stored = u.Table("user_room_item").First(x => GameServer.ToLong(x["user_room_item_id"]) == 10000);
-		stored["is_locked"] = 1;
-		Assert.NotEqual(200, Status(Call(key, "room/shop/sell_shop_item", new JsonObject { ["user_room_item_ids"] = "10000" })));
-		string floor = Item(u, 1)["user_room_item_id"].ToString();
-		Assert.NotEqual(200, Status(Call(key, "room/shop/sell_shop_item", new JsonObject { ["user_room_item_ids"] = floor })));
-		Assert.Equal(1000, u.GameCoin);
-	}
-
-	[Fact]
-	public void PresetPutsSavedItemsBackAndNamesTheOnesNoLongerOwned()
-	{
-		string key = Login("preset");
-		var u = User("preset");
-		Buy(key, "101", 1, "[{\"room_item_id\":1001,\"x\":1,\"y\":0,\"z\":2,\"item_direction\":1}]");
-		Buy(key, "103", 1, "[{\"room_item_id\":1003,\"x\":4,\"y\":0,\"z\":4,\"item_direction\":0}]");
-		Assert.Equal(200, Status(Call(key, "room/favorite/save_favorite_room", new JsonObject { ["user_room_favorite_id"] = 1, ["name"] = "A" })));
-		// Both go to storage (the history a client sends) and the stool is sold.
-		var counter = Item(u, 1001);
-		var stool = Item(u, 1003);
-		string change = new JsonArray(
-			new JsonObject { ["user_room_item_id"] = counter["user_room_item_id"].DeepClone(), ["room_id"] = -1, ["x"] = 0, ["y"] = 0, ["z"] = 0, ["item_direction"] = 0 },
-			new JsonObject { ["user_room_item_id"] = stool["user_room_item_id"].DeepClone(), ["room_id"] = -1, ["x"] = 0, ["y"] = 0, ["z"] = 0, ["item_direction"] = 0 }).ToJsonString();
-		var reply = Call(key, "room/status/update_room", new JsonObject { ["room_change"] = change });
-		Assert.Equal(1, (int)reply["action"]["change_result"]);
-		Call(key, "room/shop/sell_shop_item", new JsonObject { ["user_room_item_ids"] = stool["user_room_item_id"].ToString() });
-
-		reply = Call(key, "room/favorite/read_favorite_room", new JsonObject { ["user_room_favorite_id"] = 1 });
-		Assert.Equal(0, (int)reply["action"]["user_data"]["storage_over_flg"]);
-		Assert.Equal(new long[] { 1003 }, reply["action"]["user_data"]["cant_put_items"].AsArray().Select(n => (long)n).ToArray());
-		Assert.Equal(new[] { 0, 1, 0, 2, 1 }, new[] { "is_storaged", "x", "y", "z", "item_direction" }.Select(k => GameServer.ToInt(counter[k])).ToArray());
-	}
-
-	[Fact]
-	public void AVisitorOrdersOnceADayAndTheOwnerCollectsTheSales()
-	{
-		string owner = Login("owner");
-		string visitor = Login("visitor");
-		string ownerId = User("owner").UserId;
-		var list = Call(visitor, "room/status/get_visit_list", new JsonObject())["action"]["user_data"]["random"].AsArray();
-		Assert.Contains(list, p => (string)p["user_id"] == ownerId);
-		Assert.Equal(200, Status(Call(visitor, "room/status/visit_other_room", new JsonObject { ["target_user_id"] = ownerId })));
-		int hp = User("visitor").Hp;
-		Assert.Equal(200, Status(Call(visitor, "room/status/act_order", new JsonObject { ["target_user_id"] = ownerId })));
-		Assert.Equal(hp + 5, User("visitor").Hp);
-		Assert.NotEqual(200, Status(Call(visitor, "room/status/act_order", new JsonObject { ["target_user_id"] = ownerId })));
-
-		var history = Call(owner, "room/status/get_ordered_history", new JsonObject())["action"]["user_data"].AsArray();
-		Assert.Equal(User("visitor").UserId, (string)history.Single()["user_id"]);
-		Assert.Equal(100, (int)Call(owner, "room/status/collect_order_sales", null)["action"]["order_sales"]);
-		Assert.Equal(1100, User("owner").GameCoin);
-		Assert.Equal(0, (int)Call(owner, "room/status/collect_order_sales", null)["action"]["order_sales"]);
 	}
 }

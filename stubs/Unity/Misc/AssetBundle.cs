@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: AssetBundle from memory (a bundle is read as text: one asset path a line,
-// optionally "<TAB>TypeName"), placeholder assets, async requests, and Caching.
+// optionally "<TAB>TypeName", and "name: <bundle name>" for the name the bundle was built with), placeholder
+// assets (a ScriptableObject takes its values from <path>.asset, see Parts/Room2.cs), async requests, and Caching.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -23,6 +24,7 @@ namespace UnityEngine
             {
                 var line = raw.Trim('\r', ' ', '\uFEFF');
                 if (line.Length == 0 || line.StartsWith("#")) continue;
+                if (line.StartsWith("name:")) { b.name = line.Substring(5).Trim(); continue; }
                 var parts = line.Split('\t');
                 b.assets.Add(new KeyValuePair<string, string>(parts[0].Trim().ToLowerInvariant(), parts.Length > 1 ? parts[1].Trim() : null));
             }
@@ -106,6 +108,7 @@ namespace UnityEngine
             }
             var o = (Object)Activator.CreateInstance(t, true);
             o.name = name;
+            if (o is ScriptableObject) Prefab.ReadAsset(o, StripAssets(path));
             return o;
         }
 
