@@ -173,6 +173,8 @@ namespace GameServerStandIn
             foreach (var g in owner.Table("user_room_item").GroupBy(x => ToLong(x["room_item_id"])))
                 counts[g.Key.ToString()] = g.Count();
             data["item_count"] = counts;
+            // The own bar's reception: the special customer's gauge and the one waiting, if any.
+            if (owner == viewer) data["reception"] = ReceptionJson(owner, now);
             if (owner != viewer)
             {
                 var viewerStatus = RoomStatus(viewer);

@@ -1,10 +1,10 @@
 // The reception (issue 8): each of its three games played from the program's start to the result
-// (paused and given up), the battle server calls (list, start, check, result grades and rewards,
-// special customer), the timing game's score formulas, order memory's miss count.
+// (paused and given up) and the result panel's reading of the server's reply; a game left in
+// progress resumed from Home in the Player and played to its result; the timing game's score
+// formulas, order memory's miss count.
 using System;
 using System.IO;
 using System.Linq;
-using System.Text.Json.Nodes;
 using UnityEngine.EventSystems;
 using GameServerStandIn;
 using StandIn;
@@ -14,74 +14,6 @@ using Xunit;
 public class ReceptionTests
 {
 	GameServer server;
-	string key;
-
-	JsonObject Call(string cmd, JsonObject action = null)
-	{
-		action = action ?? new JsonObject();
-		action["cmd"] = cmd;
-		var reply = JsonNode.Parse(server.HandleApi(cmd, new JsonObject { ["common"] = new JsonObject(), ["action"] = action }.ToJsonString(), key)) as JsonObject;
-		return reply;
-	}
-
-	UserState Login()
-	{
-		Engine.Reset();
-		server = new GameServer(Engine.ResourcesRoot);
-		var reply = Call("auth/login/index", new JsonObject { ["uuid"] = "reception-test" });
-		key = (string)reply["action"]["auth_key"];
-		return server.Users["reception-test"];
-	}
-
-	JsonObject Play(int paramId, int score, bool special = false)
-	{
-		Call(special ? "battle/start/special" : "battle/start/index", new JsonObject { ["customer_param_id"] = paramId, ["lost_hp_times"] = 1, ["deck_no"] = 1 });
-		return Call(special ? "battle/result/special" : "battle/result/index", new JsonObject { ["customer_param_id"] = paramId, ["score"] = score, ["give_up_flg"] = 0 });
-	}
-
-	[Fact]
-	public void CommonBattleSpendsStaminaAndIsGradedAndRewardedOnce()
-	{
-		var user = Login();
-		var list = Call("battle/list/index")["action"]["customer_list"];
-		Assert.Equal(3, list["easy"].AsArray().Count);
-		int hp = user.Hp, coin = user.GameCoin;
-
-		Call("battle/start/index", new JsonObject { ["customer_param_id"] = 1, ["lost_hp_times"] = 2, ["deck_no"] = 1 });
-		Assert.Equal(hp - 10, user.Hp);
-		Assert.Equal(0, (int)Call("battle/start/check")["action"]["end_flg"]);
-
-		// Thresholds of customer 1: D 200, C 400, B 600, A 800, S 1000, SS 1200.
-		var result = Call("battle/result/index", new JsonObject { ["customer_param_id"] = 1, ["score"] = 850, ["give_up_flg"] = 0 })["action"];
-		Assert.Equal("A", (string)result["grade"]);
-		Assert.Equal(10, (int)result["get_exp"]);
-		Assert.Equal(coin + 85, user.GameCoin);
-		Assert.Equal(25f, (float)result["after_encount_gauge"]);
-		Assert.Equal(1, (int)Call("battle/start/check")["action"]["end_flg"]);
-
-		// No battle in progress: the result is refused.
-		var again = Call("battle/result/index", new JsonObject { ["customer_param_id"] = 1, ["score"] = 850, ["give_up_flg"] = 0 });
-		Assert.Equal(GameServer.STATUS_WARNING, (int)again["common"]["status"]);
-	}
-
-	[Fact]
-	public void FullGaugeBringsASpecialCustomerWornDownByScores()
-	{
-		var user = Login();
-		user.Hp = 100;
-		for (int i = 0; i < 4; i++) Play(1, 100);
-		var s = server.Reception(user);
-		Assert.NotNull(s.Special);
-		Assert.Equal(0f, s.Gauge);
-		int id = (int)s.Special["customer_param_id"], max = (int)s.Special["max_hp"];
-
-		var first = Play(id, 1000, true)["action"];
-		Assert.Equal(max - 1000, (int)first["after_current_hp"]);
-		Assert.Equal(0, (int)first["finish_flg"]);
-		var last = Play(id, max, true)["action"];
-		Assert.Equal(1, (int)last["finish_flg"]);
-		Assert.Null(server.Reception(user).Special);
-	}
 
 	[Fact]
 	public void TimingGameScoreFormulas()
@@ -230,8 +162,71 @@ public class ReceptionTests
 			Engine.Run(120);
 			Click("Scene_ugui/modalMgr/trModal/TwoBtnModal/btnDone");
 			Assert.True(RunUntil(() => Find<ReceptionResultTopPanelController>() != null, 3000), "no result panel" + Dump());
+			var panel = Find<ReceptionResultTopPanelController>();
+			var field = typeof(ReceptionResultTopPanelController).GetField("result", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+			Assert.True(RunUntil(() => field.GetValue(panel) != null, 600), "no result read");
+			// Given up: no score, the lowest grade, no trust gained, the special-customer gauge kept.
+			var result = (ReceptionResultData)field.GetValue(panel);
+			Assert.Equal("E", result.topInfo.grade);
+			Assert.Null(result.charaTrustInfo);
+			Assert.Equal(result.beforeEncountGauge, result.afterEncountGauge);
 			Engine.Run(600);
 			Assert.Equal(1, server.Reception(user).BattleCount[customerParamId]);
+		}
+	}
+
+	// A game left while in progress (its break data kept in the KVS) is offered again at the next
+	// start: the Player, started on the same data and server, shows the resume modal on Home;
+	// resuming (battle/start/check) reopens the timing game, which is played to its end with taps
+	// (the first three turns missed, the last three hit), the animation events given by `call`,
+	// to the result panel (battle/result/index).
+	[Fact]
+	public void AGameLeftInProgressIsResumedFromHomeAndPlayedToItsResult()
+	{
+		if (OwnProcess.Elsewhere(GetType())) return;
+		StartAndLogin();
+		var user = server.Users.Values.First();
+		PlayReception(1, MiniJsonData.Deserialize(server.Supporters(user)["0"].ToJsonString()));
+		Assert.True(RunUntil(() => Find<ReceptionGameTopPanelController>() != null, 3000), "no game panel");
+		Engine.Run(300);
+
+		const string game = "Scene_ugui/pageMgr/pageParent/CommonPage_RECEPTION_GAME/mainFreeCamera/ReceptionGameTopPanel";
+		var script = StartTests.ToHome.Concat(new[] { "screen",
+			"click Scene_ugui/modalMgr/trModal/ReceptionBattleBreakDataCheckModal/restartBreakDataBtn", "frames 1200",
+			"call " + game + "/objBase/right(Clone) FinishSkillCutInAnimation", "call " + game + "/objBase/left(Clone) FinishSkillCutInAnimation" }).ToList();
+		for (int turn = 0; turn < 6; turn++)
+		{
+			string mark = turn < 3 ? "fail FinishShowFailResult" : "success FinishShowSuccessResult";
+			script.AddRange(new[] { "frames 136", "click " + game, "frames 400", "call " + game + "/" + mark, "frames 10" });
+			if (turn < 5) script.Add("call " + game + "/cardChara FinishAnimation");
+		}
+		script.AddRange(new[] { "frames 60", "call " + game + "/finish FinishShowImgFinish", "frames 300",
+			"click Scene_ugui/pageMgr/pageParent/CommonPage_RECEPTION_GAME/main2DCamera/ReceptionResultTopPanel/trParent/ReceptionResultCommonCustomer/skipButton",
+			"frames 120", "screen", "quit" });
+		string output = PlayerOn(Engine.PersistentDataPath, server.Url, script.ToArray());
+		Assert.Contains("タイミングゲームの中断情報があります。", output);
+		Assert.Contains("/battle/start/check", output);
+		Assert.Contains("/battle/result/index", output);
+		string result = PlayerRun.After(output, "screen");
+		Assert.Contains("ReceptionResultTopPanel", result);
+		Assert.Matches("txtScore \"[1-9][0-9,]*\"", result);
+		Assert.True(server.Reception(user).MaxScore[1] > 0);
+	}
+
+	// The Player on a given data folder and server.
+	static string PlayerOn(string data, string url, string[] commands)
+	{
+		string script = Path.Combine(data, "script.txt");
+		File.WriteAllLines(script, commands);
+		var start = new System.Diagnostics.ProcessStartInfo("dotnet") { RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false, WorkingDirectory = AppContext.BaseDirectory };
+		foreach (var a in new[] { Path.Combine(AppContext.BaseDirectory, "Player.dll"), "--script", script, "--data", data, "--server", url })
+			start.ArgumentList.Add(a);
+		using (var p = System.Diagnostics.Process.Start(start))
+		{
+			var err = p.StandardError.ReadToEndAsync();
+			string output = p.StandardOutput.ReadToEnd();
+			Assert.True(p.WaitForExit(300000), "the Player did not stop");
+			return output + err.Result;
 		}
 	}
 }

@@ -40,6 +40,8 @@ namespace StandIn
             Runtime.RunInvokes();
             Runtime.ResumeFrame();
             Runtime.Broadcast(m => m.LateUpdate);
+            // Each enabled camera "renders": the scripts on its object get OnPostRender.
+            Runtime.Broadcast(m => m.OnPostRender, only: c => c.GetComponent<Camera>() is Camera cam && cam.enabled);
             Runtime.ResumeKind(false);
             Runtime.RunDestroys();
             SceneManager.ProcessPending();

@@ -221,6 +221,11 @@ namespace UnityEngine
         static void Set(object target, MemberInfo m, object v) { if (m is FieldInfo f) f.SetValue(target, v); else ((PropertyInfo)m).SetValue(target, v); }
 
         static bool IsRef(Type t) => t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t);
+        static Type ArtElement(Type t)
+        {
+            var e = t.IsArray ? t.GetElementType() : t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) ? t.GetGenericArguments()[0] : null;
+            return e != null && typeof(Object).IsAssignableFrom(e) && !IsRef(e) ? e : null;
+        }
         static Type ElementType(Type t)
         {
             var e = t.IsArray ? t.GetElementType() : t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) ? t.GetGenericArguments()[0] : null;
@@ -241,6 +246,13 @@ namespace UnityEngine
                 var type = TypeOf(m);
                 if (IsRef(type) || ElementType(type) != null || (typeof(Object).IsAssignableFrom(type) && value.StartsWith("@") && IsRef(type))) refs.Add((comp, target, m, type, value));
                 else if (typeof(Object).IsAssignableFrom(type) && value.StartsWith("@")) Set(target, m, Resources.Load(value.Substring(1).Trim(), type));
+                else if (ArtElement(type) is Type art && value.StartsWith("@"))
+                {
+                    // A list of art assets: "@path | @path".
+                    var list = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(art));
+                    foreach (var one in value.Split(new[] { " | " }, StringSplitOptions.RemoveEmptyEntries)) list.Add(Resources.Load(one.Trim().TrimStart('@').Trim(), art));
+                    if (type.IsArray) { var arr = Array.CreateInstance(art, list.Count); list.CopyTo(arr, 0); Set(target, m, arr); } else Set(target, m, list);
+                }
                 else Set(target, m, Parse(type, value));
                 // A struct on the path is a copy: put each one back into its holder.
                 for (int i = chain.Count - 1; i >= 0; i--)

@@ -76,7 +76,7 @@ namespace UnityEngine
         internal static int fixedSteps;
 
         // ---- messages ----
-        internal sealed partial class Msgs { public MethodInfo Awake, OnEnable, Start, Update, LateUpdate, FixedUpdate, OnDisable, OnDestroy, OnApplicationPause, OnApplicationQuit; }
+        internal sealed partial class Msgs { public MethodInfo Awake, OnEnable, Start, Update, LateUpdate, FixedUpdate, OnDisable, OnDestroy, OnApplicationPause, OnApplicationQuit, OnPostRender; }
         static readonly Dictionary<Type, Msgs> msgCache = new Dictionary<Type, Msgs>();
         static readonly Dictionary<(Type, string, bool), MethodInfo> methodCache = new Dictionary<(Type, string, bool), MethodInfo>();
         const BindingFlags Inst = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
@@ -98,6 +98,7 @@ namespace UnityEngine
                 Update = FindMethod(t, "Update", false), LateUpdate = FindMethod(t, "LateUpdate", false), FixedUpdate = FindMethod(t, "FixedUpdate", false),
                 OnDisable = FindMethod(t, "OnDisable", false), OnDestroy = FindMethod(t, "OnDestroy", false),
                 OnApplicationPause = FindMethod(t, "OnApplicationPause", true), OnApplicationQuit = FindMethod(t, "OnApplicationQuit", false),
+                OnPostRender = FindMethod(t, "OnPostRender", false),
             };
             return msgCache[t] = m;
         }
@@ -348,13 +349,13 @@ namespace UnityEngine
                 }
             }
         }
-        internal static void Broadcast(Func<Msgs, MethodInfo> pick, object arg = null, bool needStarted = true)
+        internal static void Broadcast(Func<Msgs, MethodInfo> pick, object arg = null, bool needStarted = true, Func<Component, bool> only = null)
         {
             foreach (var c in behaviours.ToArray())
             {
                 if (c.destroyed || !c.enabledState || (needStarted && !c.started)) continue;
                 var m = pick(MsgsOf(c.GetType()));
-                if (m != null) Send(c, m, arg);
+                if (m != null && (only == null || only(c))) Send(c, m, arg);
             }
         }
         internal static void RunDestroys()
