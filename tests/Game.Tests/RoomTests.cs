@@ -158,6 +158,32 @@ public class RoomTests
 	}
 
 	[Fact]
+	public void TheRoomSavedToAPresetSlotIsLoadedBack()
+	{
+		const string modals = "Scene_ugui/modalMgr/trModal/";
+		var commands = ToRoom();
+		commands.AddRange(new[] {
+			"click " + Panel + "sideMenu/mainMenu/menuButton", "frames 60",
+			"click " + Panel + "sideMenu/mainMenu/btnPreset", "frames 300",
+			"click " + modals + "RoomPresetModal/btnPresetSave", "frames 120",
+			"click " + modals + "RoomPresetSelectModal/btnPresetSelect", "frames 120",
+			"click " + modals + "RoomPresetSaveConfirmModal/btnDone", "frames 300",
+			"click " + modals + "RoomPresetSavedModal/btnClose", "frames 120",
+			"click " + Panel + "sideMenu/mainMenu/btnPreset", "frames 300",
+			"click " + modals + "RoomPresetModal/btnPresetLoad", "frames 120",
+			"click " + modals + "RoomPresetSelectModal/btnPresetSelect", "frames 120",
+			"click " + modals + "RoomPresetLoadConfirmModal/btnDone", "frames 600", "screen", "quit",
+		});
+		string output = PlayerRun.Play(commands.ToArray());
+		int saved = output.IndexOf("room/favorite/save_favorite_room", System.StringComparison.Ordinal);
+		Assert.True(saved > 0 && output.IndexOf("room/favorite/read_favorite_room", saved, System.StringComparison.Ordinal) > saved);
+		string loaded = PlayerRun.After(output, "screen");
+		Assert.Contains("RoomPresetloadedModal", loaded);
+		Assert.Contains("txtMessage \"お気に入り 1を設置しました\"", loaded);
+		Assert.Contains("Floor_4_1001", loaded);
+	}
+
+	[Fact]
 	public void FootprintSwapsWidthAndDepthWhenTurned()
 	{
 		var content = new GameObject("content").AddComponent<RoomContentBase>();
