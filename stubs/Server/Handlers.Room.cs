@@ -53,7 +53,7 @@ namespace GameServerStandIn
                 var status = RoomStatus(r.User);
                 reply.Action["room_common"] = new JsonArray(new JsonObject
                 {
-                    ["order_remain"] = Math.Max(0, MaxOrderCount() - ToInt(status["order_count"])), ["room_story_id"] = 0,
+                    ["order_remain"] = Math.Max(0, MaxOrderCount() - ToInt(status["order_count"])), ["room_story_id"] = RoomStoryId(r.User),
                 });
                 return reply;
             };
@@ -82,6 +82,35 @@ namespace GameServerStandIn
                 for (int i = 1; i <= 5; i++) roomDeck["slot_no" + i] = mainDeck["slot_no" + i]?.DeepClone();
             u.Table("user_room_favorite");
             u.Table("user_room_favorite_item");
+        }
+
+        // The bar story offered in the room: the first m_room_story row whose characters all work in the
+        // main room, whose episode is not read to the end yet and whose release_condition holds
+        // (NO_CONDITION or empty, or {"chara_episode":{"episode":id}} read to the end); else 0.
+        int RoomStoryId(UserState u)
+        {
+            var deck = u.Table("user_room_deck").FirstOrDefault(d => ToInt(d["room_id"]) == u.MainRoomId);
+            var staff = new HashSet<int>();
+            for (int i = 1; deck != null && i <= 5; i++)
+            {
+                var card = deck["slot_no" + i] == null ? null : u.Table("user_card").FirstOrDefault(c => ToLong(c["card_unique_id"]) == ToLong(deck["slot_no" + i]));
+                if (card != null) staff.Add(ToInt(card["chara_id"]));
+            }
+            foreach (var row in Masters.Rows("m_room_story"))
+            {
+                if (!Enumerable.Range(1, 5).Select(i => ToInt(row["avatar_id" + i])).Where(id => id > 0).All(staff.Contains)) continue;
+                if (EpisodeStatus(u, CharaEpisode.UserTable, ToInt(row["chara_episode_id"])) == EPISODE_CLEARD) continue;
+                string condition = (string)row["release_condition"];
+                if (string.IsNullOrEmpty(condition) || condition == "NO_CONDITION"
+                    || u.Table(CharaEpisode.UserTable).Any(e => ToInt(e["status"]) == EPISODE_CLEARD && ReleasedBy(condition, CharaEpisode.ConditionKey, ToInt(e["chara_episode_id"]))))
+                {
+                    // Offering the story opens its character episode (its own condition is the room's).
+                    int episode = ToInt(row["chara_episode_id"]);
+                    if (EpisodeStatus(u, CharaEpisode.UserTable, episode) == EPISODE_NOT_OPEN) SetEpisodeStatus(u, CharaEpisode, episode, EPISODE_UNREAD);
+                    return ToInt(row["room_story_id"]);
+                }
+            }
+            return 0;
         }
 
         static JsonObject RoomStatus(UserState u) { return u.Table("user_room_status")[0]; }

@@ -76,6 +76,31 @@ public class StoryTests
 		Assert.DoesNotContain("objLock", entry[2]);
 	}
 
+	// The room's bar story (m_room_story 1, chara episode 1003): the balloon shows on a staff avatar
+	// when the appear-rate roll passes (the fifth visit with the fixed seed); tapping it and agreeing
+	// opens the viewer, which is read to the end back to the room, the story no longer offered.
+	[Fact]
+	public void TheRoomsBarStoryBalloonOpensTheViewer()
+	{
+		const string Footer = "click Scene_ugui/footerParent/Footer(Clone)/";
+		var commands = RoomTests.ToRoom();
+		for (int i = 0; i < 4; i++) commands.AddRange(new[] { Footer + "homeButton", "frames 600", Footer + "roomButton", "frames 900" });
+		commands.AddRange(new[] {
+			"click Scene_ugui/pageMgr/pageParent/CommonPage_ROOM/mainFreeCamera/RoomPanel/indicatorManager/RoomBalloonIndicator", "frames 60",
+			"click Scene_ugui/modalMgr/trModal/TwoBtnModal/btnDone", "frames 900",
+			"call " + Story + "openingAnimation AnimFadeOutOpening", "call " + Story + "openingAnimation AnimEndAll", "frames 120",
+			"click " + Story + "viewer/btnScreen", "frames 120", "screen",
+			"click " + Story + "viewer/btnOpenMenu", "frames 60", "click " + Story + "viewer/btnStartAuto", "frames 1500",
+			"click " + Story + "viewer/btnScreen", "frames 900", "screen", "quit",
+		});
+		string output = PlayerRun.Play(commands.ToArray());
+		string reading = output.Substring(output.IndexOf("> screen", StringComparison.Ordinal));
+		Assert.Contains("uguiTypeAnimNomal \"ここが、噂のバー……？\"", reading.Substring(0, reading.IndexOf("> click", StringComparison.Ordinal)));
+		string after = PlayerRun.After(output, "screen");
+		Assert.Contains("CommonPage_ROOM", after);
+		Assert.DoesNotContain("RoomBalloonIndicator", after);
+	}
+
 	static GameServer NewServer(out UserState user)
 	{
 		var server = new GameServer(Path.Combine(AppContext.BaseDirectory, "Resources"));
