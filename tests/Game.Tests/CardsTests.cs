@@ -105,6 +105,18 @@ public class CardsTests
 		return PlayerRun.Play(StartTests.ToHome.Concat(bonus).Concat(commands).Concat(new[] { "quit" }).ToArray());
 	}
 
+	[Fact]
+	public void TheGalleryListsTheOwnedCardAndOpensItsDetail()
+	{
+		const string list = CardPage + "CardGalleryPanel/list/parentList/GalleryCardDataView_0000000000/";
+		string output = Play("click Scene_ugui/footerParent/Footer(Clone)/cardButton", "frames 600",
+			"click " + CardPage + "CardTopPanel/btnCardGallery", "frames 900", "click " + list + "selectBtn", "frames 900", "screen");
+		string detail = PlayerRun.After(output, "screen");
+		Assert.Contains("CardGalleryDetailPanel", detail);
+		Assert.Contains("txtName \"カード100101\"", detail);
+		Assert.DoesNotContain("システムエラー", output);
+	}
+
 	static readonly string[] ToCharaDetail = {
 		"click Scene_ugui/footerParent/Footer(Clone)/cardButton", "frames 600", "click " + CardPage + "CardTopPanel/btnCharaList", "frames 600",
 		"click " + CardPage + "CharaListPanel/trDataViewParent/CharaListDataView/BtnSelect", "frames 600",

@@ -120,4 +120,27 @@ public class HomeTests
 		Assert.Contains("使用できない言葉が含まれています。\\n（エラーコード：6801）", after);
 		Assert.Contains("ゲスト", after.Substring(0, after.IndexOf("modalMgr", StringComparison.Ordinal)));
 	}
+
+	// Menu → support (via the FAQ help page) → fill the form → confirm → send: the game posts the
+	// inquiry and shows its done dialog.
+	[Fact]
+	public void AnInquiryToSupportIsSentFromTheMenu()
+	{
+		const string Page = "Scene_ugui/pageMgr/pageParent/CommonPage_HOME/main2DCamera/";
+		const string Form = "call " + Page + "SupportTopPanel/parent/InquiryInputDataView ";
+		var commands = new System.Collections.Generic.List<string>(StartTests.ToHome) {
+			"frames 300", "click Scene_ugui/modalMgr/trModal/LoginBonusModal/btnGetItemModal", "frames 30",
+			"click Scene_ugui/modalMgr/trModal/LoginBonusModal/btnLoginBonusModal", "frames 300",
+			"click Scene_ugui/headerParent/Header(Clone)/headerSimple/menuButton", "frames 200",
+			"click Scene_ugui/modalMgr/trMenuModal/MenuModal/btnSupport", "frames 400",
+			"click " + Page + "HelpSubPanel/parent/SupportBtn", "frames 400",
+			Form + "GetType 0", Form + "GetMail a@b.jp", Form + "GetInquiry hello", Form + "GetYear 2026",
+			Form + "GetMonth 12", Form + "GetDay 13", Form + "GetHour 10", Form + "GetMinute 5",
+			"click " + Page + "SupportTopPanel/parent/InquiryInputDataView/confirmBtn", "frames 200",
+			"click Scene_ugui/modalMgr/trModal/InquiryConfirmModal/sendBtn", "frames 300", "screen", "quit",
+		};
+		string output = PlayerRun.Play(commands.ToArray());
+		Assert.Contains("/menu/inquiry/index", output);
+		Assert.Contains("送信完了しました", PlayerRun.After(output, "screen"));
+	}
 }
