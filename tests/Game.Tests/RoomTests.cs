@@ -20,6 +20,14 @@ public class RoomTests
 		};
 	}
 
+	// The room menu's shop: the first shop, its first item picked for placing.
+	static readonly string[] ShopsFirstItem = {
+		"click " + Panel + "sideMenu/mainMenu/menuButton", "frames 60",
+		"click " + Panel + "sideMenu/mainMenu/btnItemShop", "frames 300",
+		"click Scene_ugui/modalMgr/trModal/RoomShopSelectModal/dataViews/RoomShopSelectDataView/btnOnTap", "frames 300",
+		"click Scene_ugui/modalMgr/trModal/RoomShopItemModal/list/parentList/RoomShopItemDataView_0000000000/btnItemSelect", "frames 300",
+	};
+
 	[Fact]
 	public void TheFootersRoomButtonOpensTheOwnRoomWithItsFurnitureAndStaff()
 	{
@@ -42,11 +50,8 @@ public class RoomTests
 	{
 		const string modals = "Scene_ugui/modalMgr/trModal/";
 		var commands = ToRoom();
+		commands.AddRange(ShopsFirstItem);
 		commands.AddRange(new[] {
-			"click " + Panel + "sideMenu/mainMenu/menuButton", "frames 60",
-			"click " + Panel + "sideMenu/mainMenu/btnItemShop", "frames 300",
-			"click " + modals + "RoomShopSelectModal/dataViews/RoomShopSelectDataView/btnOnTap", "frames 300",
-			"click " + modals + "RoomShopItemModal/list/parentList/RoomShopItemDataView_0000000000/btnItemSelect", "frames 300",
 			"click " + Panel + "_canvasStatic/ContentMenu/menuItemsParent/MenuItem_CONFIRM/btnPush", "frames 300",
 			"click " + modals + "RoomShopPurchaseConfirmModal/btnPurchase", "frames 300", "screen",
 			"click " + modals + "RoomShopPurchaseSuccessModal/btnDone", "frames 300", "screen", "quit",
@@ -91,11 +96,8 @@ public class RoomTests
 	{
 		const string modals = "Scene_ugui/modalMgr/trModal/";
 		var commands = ToRoom();
+		commands.AddRange(ShopsFirstItem);
 		commands.AddRange(new[] {
-			"click " + Panel + "sideMenu/mainMenu/menuButton", "frames 60",
-			"click " + Panel + "sideMenu/mainMenu/btnItemShop", "frames 300",
-			"click " + modals + "RoomShopSelectModal/dataViews/RoomShopSelectDataView/btnOnTap", "frames 300",
-			"click " + modals + "RoomShopItemModal/list/parentList/RoomShopItemDataView_0000000000/btnItemSelect", "frames 300",
 			"click " + Panel + "_canvasStatic/ContentMenu/menuItemsParent/MenuItem_STORAGE/btnPush", "frames 300",
 			"click " + modals + "RoomShopPurchaseConfirmModal/btnPurchase", "frames 300",
 			"click " + modals + "RoomShopPurchaseSuccessModal/btnDone", "frames 300",
