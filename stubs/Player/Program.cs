@@ -73,6 +73,7 @@ static class Program
 			case "call": Call(Find(words[1]), words[2], words.Skip(3).ToArray()); break;
 			case "tap": Engine.Tap(float.Parse(words[1]), float.Parse(words[2])); break;
 			case "drag": Engine.Drag(float.Parse(words[1]), float.Parse(words[2]), float.Parse(words[3]), float.Parse(words[4]), words.Count > 5 ? int.Parse(words[5]) : 10); break;
+			case "dragui": DragUi(Find(words[1]), float.Parse(words[2]), float.Parse(words[3]), words.Count > 4 ? int.Parse(words[4]) : 10); break;
 			case "key": Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true)); break;
 			default: Console.WriteLine("player: unknown command " + words[0]); break;
 			}
@@ -140,6 +141,25 @@ static class Program
 		foreach (var h in go.GetComponents<IPointerUpHandler>()) { h.OnPointerUp(data); handled = true; }
 		foreach (var h in go.GetComponents<IPointerClickHandler>()) { h.OnPointerClick(data); handled = true; }
 		if (!handled) Console.WriteLine("player: nothing at " + go.name + " takes a click");
+	}
+
+	// A drag as the EventSystem delivers it to the object under the pointer: down, begin, a drag a frame, end, up.
+	static void DragUi(GameObject go, float dx, float dy, int frames)
+	{
+		var start = go.transform.position;
+		var data = new PointerEventData(EventSystem.current) { position = start, pressPosition = start, pointerPress = go, dragging = true };
+		foreach (var h in go.GetComponents<IPointerDownHandler>()) h.OnPointerDown(data);
+		foreach (var h in go.GetComponents<IBeginDragHandler>()) h.OnBeginDrag(data);
+		frames = Math.Max(1, frames);
+		for (int i = 1; i <= frames; i++) {
+			var last = data.position;
+			data.position = new Vector2(start.x + dx * i / frames, start.y + dy * i / frames);
+			data.delta = data.position - last;
+			foreach (var h in go.GetComponents<IDragHandler>()) h.OnDrag(data);
+			Engine.Step();
+		}
+		foreach (var h in go.GetComponents<IEndDragHandler>()) h.OnEndDrag(data);
+		foreach (var h in go.GetComponents<IPointerUpHandler>()) h.OnPointerUp(data);
 	}
 
 	// A persistent listener as a prefab wires it to a button: a method of one of the object's components.

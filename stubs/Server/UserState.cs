@@ -7,7 +7,7 @@ using System.Text.Json.Nodes;
 
 namespace GameServerStandIn
 {
-    public sealed class UserState
+    public sealed partial class UserState
     {
         public string UserId;
         public string Uuid;
