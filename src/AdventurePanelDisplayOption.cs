@@ -108,8 +108,7 @@ public class AdventurePanelDisplayOption : PanelDisplayOption
 
         switch (epState) {
         
-        // Only the main case runs InitStoryData, so partId and chapterId below have been set
-        // before the back panels read them.
+        // InitStoryData sets partId and chapterId before the back panels read them.
         case EPISODE.TYPE.MAIN:
             this.InitStoryData(Cache.mst.storyMainEpisode[episodeId], skipEnd.Equals(1));
             this.backPanelOpts = new PanelDisplayOption[]{
@@ -118,9 +117,10 @@ public class AdventurePanelDisplayOption : PanelDisplayOption
             };
             break;
         
-        // InitStoryData is not run here, so charaEpisodeType and eventId are still at their
-        // defaults when the back panels are built, and charaId needs episodeId to be set.
+        // Each case reads its own episode table, so charaId, charaEpisodeType and eventId are set
+        // before the back panels are built.
         case EPISODE.TYPE.CHARACTER:
+            this.InitStoryData(Cache.mst.storyCharaEpisode[episodeId], skipEnd.Equals(1));
             this.backPanelOpts = new PanelDisplayOption[]{
                 new StoryTopPanelDisplayOption(EPISODE.TYPE.MAIN),
                 new StoryCharaEpisodeListPanelDisplayOption(this.charaId, this.charaEpisodeType)
@@ -128,6 +128,7 @@ public class AdventurePanelDisplayOption : PanelDisplayOption
             break;
         
         case EPISODE.TYPE.EVENT:
+            this.InitStoryData(Cache.mst.storyEventEpisode[episodeId], skipEnd.Equals(1));
             this.backPanelOpts = new PanelDisplayOption[]{
                 new StoryTopPanelDisplayOption(EPISODE.TYPE.MAIN),
                 new StoryEventEpisodeListPanelDispayOption(this.eventId)

@@ -1,39 +1,17 @@
-using UnityEngine;
-
 /// <summary>
-/// Level-up effect: shown for timeShow ms, then fires the callback once and destroys itself.
+/// Level-up effect: shown for 1000 ms, then fires the callback once and destroys itself.
 /// </summary>
-public class GMPuzzleLevelup : MonoBehaviour
+public class GMPuzzleLevelup : GMPuzzleBanner
 {
 	public delegate void OnFinish();
 
-	[SerializeField]
-	private int timeShow = 1000;
-
-	private OnFinish callback;
-	private GMPuzzleTimeCount tcount = new GMPuzzleTimeCount();
+	public GMPuzzleLevelup()
+	{
+		timeShow = 1000;
+	}
 
 	public void SetListener(OnFinish callback)
 	{
-		this.callback = callback;
-	}
-
-	void Start()
-	{
-		tcount.Reset();
-	}
-
-	void Update()
-	{
-		if(tcount.Now < timeShow)
-		{
-			return;
-		}
-		if(callback != null)
-		{
-			callback();
-		}
-		callback = null;
-		Destroy(gameObject);
+		Listen(callback == null ? null : new System.Action(callback));
 	}
 }

@@ -208,7 +208,8 @@ public class GMRunnerMainPanel : MiniGameBasePanelController
         int no = UnityEngine.Random.Range(0, 2);
         crossing.transform.parent = crossingPositionArray[no];
         crossing.transform.transform.localPosition = Vector3.zero;
-        crossingAvatar.SetDirectionNaturally((DEFINE_APP.AVATAR.DIRECTION)(no == 0 ? DEFINE_APP.AVATAR.DIRECTION.RIGHT_FRONT : DEFINE_APP.AVATAR.DIRECTION.LEFT_FRONT));
+        // CreateAvatar makes no avatar in this build, so the crossing may pass without one.
+        crossingAvatar?.SetDirectionNaturally((DEFINE_APP.AVATAR.DIRECTION)(no == 0 ? DEFINE_APP.AVATAR.DIRECTION.RIGHT_FRONT : DEFINE_APP.AVATAR.DIRECTION.LEFT_FRONT));
         crossing.transform.localScale = new Vector3(0.003f, 0.003f, 0.003f);
         crossing.isPlay = true;
     }

@@ -373,7 +373,8 @@ public class GMZigZagLocomotionPlayer : MonoBehaviour {
 		Vector3 pos = new Vector3();
 		float angle = 0;
 		prevPos = pos;
-
+		// The place on the loop after loop_dist, as UpdateEnterLoop takes it on entering.
+		specialCourseObj.GetComponent<GMZigZagShuttleLoop>().GetPositionOnLoop(loop_dist, out prevPos, out rot, out angle);
 		transform.position = prevPos;
 		transform.rotation = prevQuat * rot;
 

@@ -25,11 +25,17 @@ public class ItemMenuDataView : ItemDataView
         UtilComponent.SetLabel(txtItemDescription, description);
     }
 
+    /// <summary>Use button: hands the item to the list's callback (stamina recovery, ticket → gacha).</summary>
+    [SerializeField]
+    private ButtonComponent btnUse;
+
     /// <summary>
-    /// The callback is ignored. This overload only passes isNew through to the one above.
+    /// Shows the item as the overload above; the use button shows only with a callback.
     /// </summary>
     public void Init(ItemInfo itemInfo, Action<object> callback = null, bool isNew = false)
     {
         Init(itemInfo, isNew);
+        UtilComponent.SetActive(btnUse, callback != null);
+        if (callback != null) btnUse.BtnInit(() => callback(itemInfo));
     }
 }

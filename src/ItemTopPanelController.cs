@@ -224,6 +224,9 @@ public class ItemTopPanelController : PanelController
 				return;
 			}
 
+			// Only this category's items are listed (the "no item of this category" text relies on it).
+			if (item.Value.itemCategory != categoryId) continue;
+
 			isItemHaving = true;
 
 			// アイテムデータの表示

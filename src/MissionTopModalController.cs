@@ -133,6 +133,8 @@ public class MissionTopModalController : ModalController
 
     public void MissionIndexApi()
     {
+        // A mission's challenge (the tweet) closes this list first; its update then has no list to fill.
+        if (this == null) return;
         IDictionary<object, object> postData = new Dictionary<object, object>();
 
         ApiAccess access = new ApiAccess("mission/list/index", postData, MissionIndexApiSuccess);

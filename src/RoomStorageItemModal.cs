@@ -70,8 +70,11 @@ public class RoomStorageItemModal : RoomItemModalBase
     // Storage data is rebuilt here before the tab list asks for it, so the lists reflect the
     // current cache each time the modal opens.
     Cache.user.room.CreateStorageItemData();
+    // The list opens on the category the selecter remembered, and its tab is the one shown chosen.
+    firstCategoryId = storageItemMDO.mainCategoryId;
+    firstSubCategoryId = storageItemMDO.subCategoryId;
     tabComponent.SetCategoryList(Cache.mst.room.roomItemCategory.Keys.ToList());
-    tabComponent.Init(OnTabButton);
+    tabComponent.Init(OnTabButton, firstCategoryId);
 
     listComponent.InitSetting("Prefabs/Parts/Room/Storage/RoomStorageItemDataView",
         DataViewInitAction);
@@ -85,9 +88,11 @@ public class RoomStorageItemModal : RoomItemModalBase
   {
     base.OnTabButton(categoryId, subCategoryId, isRepeat);
 
-    listComponent.InitData(Cache.user.room.GetStorageItemList(
-          categoryId,
-          subCategoryId));
+    // The stored items in the order the sort menu shows (the cache keeps them newest first).
+    var list = Cache.user.room.GetStorageItemList(categoryId, subCategoryId);
+    if (dropDownSort != null && dropDownSort.value < sortDropDownIndexList.Count)
+      list = SetCategoryList(list, sortDropDownIndexList[dropDownSort.value])[0][0];
+    listComponent.InitData(list);
   }
 
   public override void OnSubCategoryValueChanged(int index)

@@ -18,12 +18,14 @@ static class Program
 	static int Main(string[] args)
 	{
 		string script = null, data = null, server = null;
+		bool tutorial = false;
 		for (int i = 0; i < args.Length; i++) {
 			switch (args[i]) {
 			case "--script": script = args[++i]; break;
 			case "--data": data = args[++i]; break;
 			case "--server": server = args[++i]; break;
-			default: Console.Error.WriteLine("usage: Player [--script FILE] [--data DIR] [--server URL]"); return 2;
+			case "--tutorial": tutorial = true; break;
+			default: Console.Error.WriteLine("usage: Player [--script FILE] [--data DIR] [--server URL] [--tutorial]"); return 2;
 			}
 		}
 		Engine.ResourcesRoot = Path.Combine(AppContext.BaseDirectory, "Resources");
@@ -34,6 +36,7 @@ static class Program
 		GameServer local = null;
 		if (server == null) {
 			local = new GameServer(Engine.ResourcesRoot);
+			if (tutorial) local.StartNewUsersAtTutorial();
 			local.Start();
 			server = local.Url;
 		}
@@ -74,6 +77,7 @@ static class Program
 			case "tap": Engine.Tap(float.Parse(words[1]), float.Parse(words[2])); break;
 			case "drag": Engine.Drag(float.Parse(words[1]), float.Parse(words[2]), float.Parse(words[3]), float.Parse(words[4]), words.Count > 5 ? int.Parse(words[5]) : 10); break;
 			case "dragui": DragUi(Find(words[1]), float.Parse(words[2]), float.Parse(words[3]), words.Count > 4 ? int.Parse(words[4]) : 10); break;
+			case "sleep": System.Threading.Thread.Sleep(int.Parse(words[1])); break;
 			case "key": Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true)); break;
 			default: Console.WriteLine("player: unknown command " + words[0]); break;
 			}
@@ -99,9 +103,23 @@ static class Program
 
 	static GameObject Find(string path)
 	{
-		var go = Engine.FindByPath(path);
+		var go = path.Contains("#") ? FindNth(path) : Engine.FindByPath(path);
 		if (go == null) throw new ArgumentException("no object at " + path);
 		return go;
+	}
+
+	// "a/b#2/c": the third of the children named b (instantiated clones share one name).
+	static GameObject FindNth(string path)
+	{
+		Transform t = null;
+		foreach (var part in path.Split('/')) {
+			int h = part.LastIndexOf('#');
+			string name = h < 0 ? part : part.Substring(0, h);
+			var kids = t == null ? Engine.RootObjects.Select(g => g.transform) : Enumerable.Range(0, t.childCount).Select(t.GetChild);
+			t = kids.Where(k => k.name == name).Skip(h < 0 ? 0 : int.Parse(part.Substring(h + 1))).FirstOrDefault();
+			if (t == null) return null;
+		}
+		return t.gameObject;
 	}
 
 	static void Screen()

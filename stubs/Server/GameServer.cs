@@ -176,17 +176,19 @@ namespace GameServerStandIn
             }
             var request = new ApiRequest { Cmd = cmd, Common = common, Action = action, User = user, Now = now };
             if (user != null && common["tutorial_step"] != null) user.TutorialStep = ToInt(common["tutorial_step"]);
+            var before = user != null ? HomeSnap(user, now) : null;
             ApiReply reply = handler(request);
             user = request.User;
             if (reply.Status != STATUS_OK)
                 return Serialize(ErrorCommon(reply.Status, reply.Message, now), reply.Action);
+            if (before != null) reply.Notice = HomeNotice(request, before, reply.Notice);
 
             var outCommon = BaseCommon(STATUS_OK, "", now);
             if (user != null)
             {
                 var param = user.ToUserParam(Masters);
-                // The birthday the user registered (yyyyMMdd), 0 until then.
-                if (HomeOf(user).Birthday != null) param["birthday"] = int.Parse(HomeOf(user).Birthday);
+                // The profile the user edited (birthday, story and bar names, plate).
+                HomeParam(user, param);
                 outCommon["user_data"] = new JsonObject { ["user_param"] = param };
                 outCommon["badge"] = HomeBadge(user, now);
                 var tables = common["user_table"] as JsonArray;

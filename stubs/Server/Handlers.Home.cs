@@ -13,7 +13,7 @@ namespace GameServerStandIn
         public const int PRESENT_PER_PAGE = 5, PRESENT_LOG_LIMIT = 100, PRESENT_LOG_SECONDS = 14 * 24 * 3600;
         public const int STATUS_NG_WORD = 6801, STATUS_TAKEOVER_ID_USED = 4014;
         public const long ITEM_LIMIT = 999999999;
-        public const int WELCOME_ITEM_GROUP = 10;
+        public const int WELCOME_ITEM_GROUP = 10, TWITTER_LINK_REWARD_GROUP = 15, ITEM_CATEGORY_DRINK = 3;
         public static readonly string[] NG_WORDS = { "ばか", "fuck" };
         // Mission status as UserMissionStatusData.STATUS reads it.
         public const int MISSION_RECEIVED = 1, MISSION_ACHIEVED = 2, MISSION_APPLYING = 3;
@@ -40,6 +40,8 @@ namespace GameServerStandIn
             public string TakeOverId, TakeOverPassword;
             public string StoryName, RoomName, Birthday;
             public int RoomPlateId = 1;
+            // The Twitter account linked through portal/manage/recieve_twitter_reward (null: none).
+            public string TwitterToken;
             public readonly List<JsonObject> Inquiries = new List<JsonObject>();
         }
 
@@ -58,6 +60,13 @@ namespace GameServerStandIn
             return s;
         }
 
+        // The stand-in's --tutorial setting: new users start at the tutorial's first step (the lowest
+        // step of m_front_tutorial_transition) instead of past it.
+        public void StartNewUsersAtTutorial()
+        {
+            NewUserTutorialStep = Masters.Rows("m_front_tutorial_transition").Select(r => ToInt(r["tutorial_step_id"])).DefaultIfEmpty(NewUserTutorialStep).Min();
+        }
+
         void RegisterHomeHandlers()
         {
             Handlers["present/list/index"] = HmPresentList;
@@ -66,7 +75,8 @@ namespace GameServerStandIn
             Handlers["mission/list/index"] = r => new ApiReply { Action = { ["result"] = HmMissionList(r.User, r.Now) } };
             Handlers["mission/receive/receive_one"] = r => HmMissionReceive(r, new[] { ToInt(r.Action["mission_id"]) });
             Handlers["mission/receive/receive_all"] = r => HmMissionReceive(r, HmMissionRows().Where(m => ToInt(m["period_type"]) == ToInt(r.Action["period_type"])).Select(m => ToInt(m["mission_id"])).ToArray());
-            Handlers["mission/tweet/index"] = r => { HomeOf(r.User).Tweets[ToInt(r.Action["tweet_id"])] = r.Now; return new ApiReply(); };
+            Handlers["mission/tweet/index"] = HmTweet;
+            Handlers["portal/manage/recieve_twitter_reward"] = HmTwitterLink;
             Handlers["mission/transition/index"] = r => { HomeOf(r.User).Transitions[ToInt(r.Action["transition_id"])] = r.Now; return new ApiReply(); };
             Handlers["user/param/change_profile"] = HmChangeProfile;
             Handlers["user/param/change_profile_img"] = HmChangeProfileImg;
@@ -264,6 +274,81 @@ namespace GameServerStandIn
             return new ApiReply();
         }
 
+        // What a call may change that the game pops up afterwards: rank, trust ranks, missions achieved.
+        public sealed class HomeSnapshot
+        {
+            public UserState User;
+            public int Rank;
+            public Dictionary<int, int> TrustRanks;
+            public HashSet<int> Achieved;
+        }
+
+        // Taken before each call; the stamina recovered with time is settled first, so each handler sees it.
+        public HomeSnapshot HomeSnap(UserState u, DateTime now)
+        {
+            HmSettleStamina(u, now);
+            return new HomeSnapshot
+            {
+                User = u, Rank = u.Rank,
+                TrustRanks = u.Table("user_chara").ToDictionary(c => ToInt(c["chara_id"]), c => ToInt(c["trust_rank"])),
+                Achieved = new HashSet<int>(HmMissionRows().Where(m => InPeriod(m, now) && MissionStatus(u, m, now) != MISSION_APPLYING).Select(m => ToInt(m["mission_id"]))),
+            };
+        }
+
+        // The user's rank follows the exp (m_user_rank): a rank reached raises the stamina cap and fills it.
+        void HmApplyRank(UserState u)
+        {
+            foreach (var row in Masters.Rows("m_user_rank").OrderBy(x => ToInt(x["rank"])))
+            {
+                if (ToInt(row["rank"]) <= u.Rank || u.Exp < ToInt(row["exp"])) continue;
+                u.Rank = ToInt(row["rank"]);
+                u.HpMax = ToInt(row["hp_max"]);
+                u.Hp = Math.Max(u.Hp, u.HpMax);
+            }
+        }
+
+        // common.notice after a call, from the user's state before and after it (added to what the
+        // handler pushed): user_rank_up, chara_trust_rank_up with what the new trust ranks release,
+        // mission.mission_ids newly achieved, and on Home a plain notice of presents about to expire.
+        public JsonObject HomeNotice(ApiRequest r, HomeSnapshot before, JsonObject notice)
+        {
+            var u = r.User;
+            if (u != before.User) return notice;
+            HmApplyRank(u);
+            var n = notice ?? new JsonObject();
+            if (u.Rank > before.Rank && !n.ContainsKey("user_rank_up"))
+                n["user_rank_up"] = new JsonObject { ["before_rank"] = before.Rank, ["after_rank"] = u.Rank };
+            var trust = new JsonObject();
+            foreach (var c in u.Table("user_chara"))
+            {
+                int id = ToInt(c["chara_id"]), old, now = ToInt(c["trust_rank"]);
+                if (!before.TrustRanks.TryGetValue(id, out old) || now <= old) continue;
+                var released = new JsonObject();
+                foreach (var row in Masters.Rows("m_chara_trust_rank").Where(x => ToInt(x["chara_id"]) == id && ToInt(x["trust_rank"]) > old && ToInt(x["trust_rank"]) <= now && !string.IsNullOrEmpty(HmStr(x["type"]))))
+                {
+                    string key = HmStr(row["type"]) + "_ids";
+                    if (released[key] == null) released[key] = new JsonArray();
+                    ((JsonArray)released[key]).Add(ToInt(row["target_id"]));
+                }
+                trust[id.ToString()] = released;
+            }
+            if (trust.Count > 0 && !n.ContainsKey("chara_trust_rank_up")) n["chara_trust_rank_up"] = trust;
+            var achieved = HmMissionRows().Where(m => InPeriod(m, r.Now) && !before.Achieved.Contains(ToInt(m["mission_id"])) && MissionStatus(u, m, r.Now) == MISSION_ACHIEVED)
+                .Select(m => (JsonNode)ToInt(m["mission_id"])).ToArray();
+            if (achieved.Length > 0 && !n.ContainsKey("mission")) n["mission"] = new JsonObject { ["mission_ids"] = new JsonArray(achieved) };
+            if (r.Cmd == "user/home/index")
+            {
+                int expiring = HmOpenPresents(HomeOf(u), r.Now).Count(p => p.ExpiredAt <= r.Now.AddDays(1));
+                if (expiring > 0)
+                {
+                    var normal = n["normal"] as JsonArray ?? new JsonArray();
+                    normal.Add(new JsonObject { ["title"] = "プレゼントボックス", ["message"] = "受け取り期限が24時間以内のプレゼントが" + expiring + "件あります。" });
+                    n["normal"] = normal;
+                }
+            }
+            return n.Count > 0 ? n : null;
+        }
+
         // Counts for common.badge: presents in the box, missions achieved and not received.
         public JsonObject HomeBadge(UserState u, DateTime now)
         {
@@ -280,6 +365,7 @@ namespace GameServerStandIn
                 string value = HmStr(p["value"]) ?? "";
                 if (value.Trim().Length == 0) return ApiReply.Error(STATUS_WARNING, "入力されていません。");
                 if (NG_WORDS.Any(w => value.IndexOf(w, StringComparison.OrdinalIgnoreCase) >= 0)) return ApiReply.Error(STATUS_NG_WORD, "使用できない言葉が含まれています。");
+                if (HmStr(p["key"]) == "room_plate_id" && !HmPlateUsable(r.User, value)) return ApiReply.Error(STATUS_WARNING, "このプレートは使用できません。");
             }
             foreach (var p in pairs)
             {
@@ -295,6 +381,16 @@ namespace GameServerStandIn
                 }
             }
             return new ApiReply();
+        }
+
+        // A plate of m_plate that is free for all (self_unlock_ids holds -1) or that the user owns (user_plate).
+        bool HmPlateUsable(UserState u, string id)
+        {
+            int plate;
+            if (!int.TryParse(id, out plate)) return false;
+            var m = Masters.Rows("m_plate").FirstOrDefault(x => ToInt(x["plate_id"]) == plate);
+            if (m == null) return false;
+            return (HmStr(m["self_unlock_ids"]) ?? "").Split(',').Contains("-1") || u.Table("user_plate").Any(x => ToInt(x["plate_id"]) == plate);
         }
 
         JsonObject HmCardOf(UserState u, long uid) { return u.Table("user_card").FirstOrDefault(c => ToLong(c["card_unique_id"]) == uid); }
@@ -331,10 +427,21 @@ namespace GameServerStandIn
             return new ApiReply();
         }
 
+        // user_param's profile fields the user edits: birthday (yyyyMMdd, 0 until registered), story
+        // name (the nickname until set), bar name and plate.
+        public void HomeParam(UserState u, JsonObject param)
+        {
+            var s = HomeOf(u);
+            if (s.Birthday != null) param["birthday"] = int.Parse(s.Birthday);
+            param["story_name"] = s.StoryName ?? u.Nickname;
+            param["room_name"] = s.RoomName ?? "";
+            param["room_plate_id"] = s.RoomPlateId;
+        }
+
         // Others: the other users of this server, then the stand-in helpers of the reception part.
         List<JsonObject> HmOthers(UserState u)
         {
-            var list = Users.Values.Distinct().Where(x => x != u).Select(x => x.ToUserParam(Masters)).ToList();
+            var list = Users.Values.Distinct().Where(x => x != u).Select(x => { var p = x.ToUserParam(Masters); HomeParam(x, p); return p; }).ToList();
             foreach (var kv in Supporters(u)) if (!list.Any(o => HmStr(o["user_id"]) == HmStr(kv.Value["user_id"]))) list.Add((JsonObject)kv.Value.DeepClone());
             foreach (var o in list) { o["is_follow"] = Reception(u).Follows.Contains(HmStr(o["user_id"])) ? 1 : 0; o["updated_at"] = HmDate(u.ChangeHpDate); }
             return list;
@@ -350,10 +457,12 @@ namespace GameServerStandIn
 
         ApiReply HmFollowSearch(ApiRequest r)
         {
-            string id = HmStr(r.Action["my_game_id"] ?? r.Action["target_id"]);
+            // The game sends the id as typed and reads action.user_data; no user_data means none found.
+            string id = HmStr(r.Action["target_game_id"]);
             var hit = HmOthers(r.User).FirstOrDefault(o => HmStr(o["my_game_id"]) == id);
-            if (hit == null) return ApiReply.Error(STATUS_WARNING, "ユーザーが見つかりません。");
-            return new ApiReply { Action = { ["result"] = hit } };
+            var reply = new ApiReply();
+            if (hit != null) reply.Action["user_data"] = hit;
+            return reply;
         }
 
         ApiReply HmOtherProfile(ApiRequest r)
@@ -361,12 +470,25 @@ namespace GameServerStandIn
             string id = HmStr(r.Action["target_user_id"]);
             var o = HmOthers(r.User).FirstOrDefault(x => HmStr(x["user_id"]) == id);
             if (o == null) return ApiReply.Error(STATUS_WARNING, "ユーザーが見つかりません。");
+            // The main deck's cards with their slot numbers; a stand-in helper shows its leader card.
             var other = Users.Values.FirstOrDefault(x => x.UserId == id);
             var deck = new JsonArray();
             if (other != null)
             {
                 var d = other.Table("user_deck").First(x => ToInt(x["deck_no"]) == other.MainDeckNo);
-                for (int s = 1; s <= 5; s++) { var c = HmCardOf(other, ToLong(d["slot_no" + s])); if (c != null) deck.Add(c.DeepClone()); }
+                for (int s = 1; s <= 5; s++)
+                {
+                    var c = HmCardOf(other, ToLong(d["slot_no" + s]));
+                    if (c == null) continue;
+                    var card = (JsonObject)c.DeepClone();
+                    card["slot_no"] = s;
+                    deck.Add(card);
+                }
+            }
+            else
+            {
+                var leader = SupportCard(o);
+                if (leader != null) { leader["slot_no"] = 1; deck.Add(leader); }
             }
             o["deck_detail"] = deck;
             return new ApiReply { Action = { ["result"] = o } };
@@ -437,28 +559,78 @@ namespace GameServerStandIn
             return row != null && int.TryParse(HmStr(row["config_value"]), out v) ? v : fallback;
         }
 
+        // Stamina comes back one point per CURE_HP_SECOND up to the cap, counted from change_hp_date
+        // (as UserParamData shows it); at or over the cap the clock restarts from now.
+        void HmSettleStamina(UserState u, DateTime now)
+        {
+            int cure = Math.Max(1, HmConfigInt("CURE_HP_SECOND", 180));
+            if (u.Hp >= u.HpMax) { u.ChangeHpDate = now; return; }
+            int gained = (int)Math.Max(0, (now - u.ChangeHpDate).TotalSeconds / cure);
+            u.Hp = Math.Min(u.HpMax, u.Hp + gained);
+            u.ChangeHpDate = u.Hp >= u.HpMax ? now : u.ChangeHpDate.AddSeconds(gained * cure);
+        }
+
         // Stamina back to full for crystals: free crystals are spent before paid ones.
         ApiReply HmRecoverByCoin(ApiRequest r)
         {
             var u = r.User;
             int cost = HmConfigInt("PAID_COIN_AMOUNT_RECOVERY_STAMINA", 5);
             if (u.FreePaidCoin + u.PaidCoin < cost) return ApiReply.Error(STATUS_WARNING, "クリスタルが足りません。");
+            if (u.Hp >= u.HpMax) return ApiReply.Error(STATUS_WARNING, "スタミナは満タンです。");
             int free = Math.Min(cost, u.FreePaidCoin);
             u.FreePaidCoin -= free;
             u.PaidCoin -= cost - free;
-            u.Hp = Math.Max(u.Hp, u.HpMax);
+            u.Hp = u.HpMax;
+            u.ChangeHpDate = r.Now;
             return new ApiReply();
         }
 
-        // Each item adds its m_item_consume effect_value of stamina.
+        // A drink's m_item_consume effect_value is a percent of the stamina cap (as the game shows it):
+        // each one adds that share, up to the cap. A full stamina takes none.
         ApiReply HmRecoverByItem(ApiRequest r)
         {
             var u = r.User;
             int id = ToInt(r.Action["item_consume_id"]), count = Math.Max(1, ToInt(r.Action["count"]));
-            if (HmHeld(u, 6, id) < count) return ApiReply.Error(STATUS_WARNING, "アイテムが足りません。");
             var m = Masters.Rows("m_item_consume").FirstOrDefault(i => ToInt(i["item_consume_id"]) == id);
+            if (m == null || HmCol(m, "item_category") != ITEM_CATEGORY_DRINK) return ApiReply.Error(STATUS_WARNING, "回復に使えないアイテムです。");
+            if (HmHeld(u, 6, id) < count) return ApiReply.Error(STATUS_WARNING, "アイテムが足りません。");
+            if (u.Hp >= u.HpMax) return ApiReply.Error(STATUS_WARNING, "スタミナは満タンです。");
             HmAddItem(u, id, -count);
-            u.Hp += (m != null ? HmCol(m, "effect_value") : u.HpMax) * count;
+            u.Hp = Math.Min(u.HpMax, u.Hp + (int)Math.Round(u.HpMax * HmCol(m, "effect_value") / 100.0) * count);
+            if (u.Hp >= u.HpMax) u.ChangeHpDate = r.Now;
+            return new ApiReply();
+        }
+
+        // Links the signed-in Twitter account; the first link of a user puts the link reward (item
+        // group TWITTER_LINK_REWARD_GROUP) in the present box and pushes it as a reward notice (the
+        // game's reward modal leads to the box).
+        ApiReply HmTwitterLink(ApiRequest r)
+        {
+            var s = HomeOf(r.User);
+            string token = HmStr(r.Action["token"]), secret = HmStr(r.Action["secret"]);
+            if (string.IsNullOrEmpty(token) || string.IsNullOrEmpty(secret)) return ApiReply.Error(STATUS_WARNING, "Twitterの認証情報がありません。");
+            bool first = s.TwitterToken == null;
+            s.TwitterToken = token;
+            var reply = new ApiReply();
+            if (!first) return reply;
+            var items = new JsonArray();
+            foreach (var g in Masters.Rows("m_item_group").Where(g => ToInt(g["item_group_id"]) == TWITTER_LINK_REWARD_GROUP))
+            {
+                items.Add(HmPresentJson(HmAddPresent(s, ToInt(g["item_type"]), ToInt(g["item_id"]), ToInt(g["item_count"]), "Twitter連携報酬", r.Now, 30)));
+            }
+            if (items.Count > 0)
+                reply.Notice = new JsonObject { ["reward"] = new JsonArray(new JsonObject { ["title"] = "Twitter連携", ["message"] = "Twitter連携の報酬を受け取りました。", ["reward"] = items }) };
+            return reply;
+        }
+
+        // A tweet counts for its mission only from a linked account.
+        ApiReply HmTweet(ApiRequest r)
+        {
+            var s = HomeOf(r.User);
+            int id = ToInt(r.Action["tweet_id"]);
+            if (s.TwitterToken == null) return ApiReply.Error(STATUS_WARNING, "Twitter連携がされていません。");
+            if (!Masters.Rows("m_tweet").Any(t => ToInt(t["tweet_id"]) == id)) return ApiReply.Error(STATUS_WARNING, "ツイートがありません。");
+            s.Tweets[id] = r.Now;
             return new ApiReply();
         }
     }

@@ -251,10 +251,17 @@ namespace GameServerStandIn
             double pick = new Random(int.Parse(u.UserId) * 31 + s.BattleCount.Values.Sum()).NextDouble() * rows.Sum(x => RcDouble(x["weight"]));
             var row = rows[rows.Count - 1];
             foreach (var x in rows) { pick -= RcDouble(x["weight"]); if (pick < 0) { row = x; break; } }
-            int hp = ToInt(row["customer_hp"]);
+            SpecialArrives(u, ToInt(row["customer_param_id"]), now.AddDays(1));
+        }
+
+        // A special customer of m_battle_customer_param_special comes in and stays until timeLimit.
+        public void SpecialArrives(UserState u, int customerParamId, DateTime timeLimit)
+        {
+            var s = Reception(u);
+            int hp = ToInt(RcRow(Masters, "m_battle_customer_param_special", customerParamId)["customer_hp"]);
             s.Special = new JsonObject
             {
-                ["customer_param_id"] = ToInt(row["customer_param_id"]), ["time_limit"] = now.AddDays(1).ToString("yyyy-MM-dd HH:mm:ss"),
+                ["customer_param_id"] = customerParamId, ["time_limit"] = timeLimit.ToString("yyyy-MM-dd HH:mm:ss"),
                 ["battle_count"] = 0, ["current_hp"] = hp, ["max_hp"] = hp,
             };
             s.FirstEncount = true;

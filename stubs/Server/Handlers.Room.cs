@@ -16,7 +16,9 @@ namespace GameServerStandIn
         public const int ROOM_WIDTH = 6, ROOM_HEIGHT = 4, ROOM_DEPTH = 6;
         static readonly long[] FIRST_ROOM_ITEMS = { 1, 2, 3 };
         static readonly int[][] FIRST_ROOM_FURNITURE = { new[] { 1001, 1, 1 }, new[] { 1003, 2, 3 } };
-        const int ORDER_STAMINA = 5, ORDER_SALES = 100;
+        const int ORDER_STAMINA = 5, ORDER_SALES = 100, ROOM_EXTEND_STEP = 2;
+        // The draws of job-object rewards the server makes (seeded, so a run repeats).
+        readonly Random JobRandom = new Random(1);
 
         void RegisterRoomHandlers()
         {
@@ -195,7 +197,8 @@ namespace GameServerStandIn
                 ["user_chara"] = owner.TableJson("user_chara"),
                 ["user_room_item"] = owner.TableJson("user_room_item"),
                 ["user_param"] = owner.ToUserParam(Masters),
-                ["order_sales_count"] = ToInt(status["order_sales"]),
+                // Orders taken and not collected yet: each brought ORDER_SALES coins.
+                ["order_sales_count"] = ToInt(status["order_sales"]) / ORDER_SALES,
                 ["recent_order"] = owner.Table("user_room_order").Count,
             };
             var counts = new JsonObject();
@@ -343,7 +346,8 @@ namespace GameServerStandIn
             return new ApiReply();
         }
 
-        // target room: one step wider and deeper for the cost the client computed (coins);
+        // target room: two cells wider and deeper (as the client's extend modal shows) for the
+        // coins of the next step in m_room_floor_price, which the request's cost must match;
         // storage / favorite: one more extension for PAID_COIN_AMOUNT_EXTENSION_* crystals.
         ApiReply ExtendCapacity(ApiRequest r)
         {
@@ -353,13 +357,15 @@ namespace GameServerStandIn
             {
                 case "room":
                 {
-                    int cost = ToInt(r.Action["cost"]);
                     var room = MainRoom(u);
-                    if (ToInt(room["width"]) >= ConfigInt("MAX_ROOM_WIDTH", 10)) return ApiReply.Error(STATUS_WARNING, "すでに最大サイズです。");
-                    if (cost < 0 || cost > u.GameCoin) return ApiReply.Error(STATUS_WARNING, "ゴールドが足りません。");
+                    var step = Masters.Rows("m_room_floor_price").FirstOrDefault(x => ToInt(x["room_floor_price_id"]) == ToInt(room["extend_count"]) + 1);
+                    if (step == null || ToInt(room["width"]) >= ConfigInt("MAX_ROOM_WIDTH", 10)) return ApiReply.Error(STATUS_WARNING, "すでに最大サイズです。");
+                    int cost = ToInt(step["value"]);
+                    if (ToInt(r.Action["cost"]) != cost) return ApiReply.Error(STATUS_WARNING, "拡張の金額が違います。");
+                    if (cost > u.GameCoin) return ApiReply.Error(STATUS_WARNING, "ゴールドが足りません。");
                     u.GameCoin -= cost;
-                    room["width"] = ToInt(room["width"]) + 1;
-                    room["depth"] = ToInt(room["depth"]) + 1;
+                    room["width"] = Math.Min(ToInt(room["width"]) + ROOM_EXTEND_STEP, ConfigInt("MAX_ROOM_WIDTH", 10));
+                    room["depth"] = Math.Min(ToInt(room["depth"]) + ROOM_EXTEND_STEP, ConfigInt("MAX_ROOM_DEPTH", 10));
                     room["extend_count"] = ToInt(room["extend_count"]) + 1;
                     return new ApiReply();
                 }
@@ -399,39 +405,95 @@ namespace GameServerStandIn
             return new ApiReply();
         }
 
-        // data: {"data":{"objects":[{object_id, qty}], "items":[{type, qty, s_qty, item_type, item_id}]}}:
-        // game coins and exp are added; result lists what was given.
+        // data: {"data":{"objects":[{object_id, qty}], "items":[{type, qty, s_qty, item_type, item_id}]}}.
+        // The items are what the client drew for the objects whose reward it draws (server_lottery_flg
+        // 0): each must be of a kind their item_info lists, at most their max_qty a tap (s_qty, the
+        // skills' extra, at most as much again). For the other objects the server draws here, by the
+        // item_info weights, and answers those draws in result (lot_flg 1). Game coins, exp and items
+        // are given.
         ApiReply SaveJobObject(ApiRequest r)
         {
             var u = r.User;
-            var result = new JsonArray();
             string json = (string)r.Action["data"];
-            var items = string.IsNullOrEmpty(json) ? null : JsonNode.Parse(json)?["data"]?["items"] as JsonArray;
-            if (items != null)
+            var data = string.IsNullOrEmpty(json) ? null : JsonNode.Parse(json)?["data"];
+            var objects = data?["objects"] as JsonArray;
+            if (objects == null || objects.Count == 0) return ApiReply.Error(STATUS_WARNING, "家事がありません。");
+            var masters = Masters.Rows("m_room_job_obj");
+            var clientDrawn = new List<KeyValuePair<JsonArray, int>>();
+            var result = new JsonArray();
+            var random = JobRandom;
+            foreach (var o in objects)
             {
-                foreach (var item in items)
+                var m = masters.FirstOrDefault(x => ToInt(x["room_job_obj_id"]) == ToInt(o["object_id"]));
+                int taps = ToInt(o["qty"]);
+                if (m == null || taps < 1) return ApiReply.Error(STATUS_WARNING, "家事がありません。");
+                var info = JsonNode.Parse((string)m["item_info"] ?? "[]") as JsonArray ?? new JsonArray();
+                if (ToInt(m["server_lottery_flg"]) != 1) { clientDrawn.Add(new KeyValuePair<JsonArray, int>(info, taps)); continue; }
+                for (int i = 0; i < taps && info.Count > 0; i++)
                 {
-                    int qty = ToInt(item["qty"]) + ToInt(item["s_qty"]);
-                    switch ((string)item["type"])
-                    {
-                        case "game_coin": u.GameCoin += qty; break;
-                        case "exp": u.Exp += qty; break;
-                        default: continue;
-                    }
-                    result.Add(item.DeepClone());
+                    var drawn = DrawJobReward(info, random);
+                    int qty = random.Next(ToInt(drawn["min_qty"]), Math.Max(ToInt(drawn["min_qty"]), ToInt(drawn["max_qty"])));
+                    var reward = new JsonObject { ["type"] = (string)drawn["type"], ["qty"] = qty, ["s_qty"] = 0, ["lot_flg"] = 1 };
+                    if ((string)drawn["type"] == "item") { reward["item_type"] = ToInt(drawn["item_type"]); reward["item_id"] = ToInt(drawn["item_id"]); }
+                    result.Add(reward);
                 }
             }
+            var items = data["items"] as JsonArray ?? new JsonArray();
+            foreach (var item in items)
+            {
+                string type = (string)item["type"];
+                Func<JsonNode, bool> sameKind = x => (string)x["type"] == type && (type != "item" || ToInt(x["item_id"]) == ToInt(item["item_id"]));
+                int cap = clientDrawn.Sum(kv => kv.Value * kv.Key.Where(sameKind).Select(x => ToInt(x["max_qty"])).DefaultIfEmpty(0).Max());
+                bool listed = clientDrawn.Any(kv => kv.Key.Any(sameKind));
+                if (!listed || ToInt(item["qty"]) < 0 || ToInt(item["qty"]) > cap || ToInt(item["s_qty"]) < 0 || ToInt(item["s_qty"]) > cap)
+                    return ApiReply.Error(STATUS_WARNING, "家事の報酬が正しくありません。");
+            }
+            foreach (var reward in items.Concat(result).ToList()) GiveJobReward(u, reward);
             var reply = new ApiReply();
             reply.Action["result"] = result;
             return reply;
         }
 
+        static JsonNode DrawJobReward(JsonArray info, Random random)
+        {
+            int roll = random.Next(Math.Max(1, info.Sum(x => ToInt(x["weight"]))));
+            foreach (var x in info)
+            {
+                roll -= ToInt(x["weight"]);
+                if (roll < 0) return x;
+            }
+            return info[info.Count - 1];
+        }
+
+        void GiveJobReward(UserState u, JsonNode reward)
+        {
+            int qty = ToInt(reward["qty"]) + ToInt(reward["s_qty"]);
+            switch ((string)reward["type"])
+            {
+                case "game_coin": u.GameCoin += qty; break;
+                case "exp": u.Exp += qty; break;
+                case "item": HmAddItem(u, ToInt(reward["item_id"]), qty); break;
+            }
+        }
+
+        // The trust a tapped heart balloon gives: within the min..max of m_config CHARA_TRUST_LOTTERY
+        // the client drew from; trust exp is capped at the character's last rank, and the rank is the
+        // highest whose trust_exp is reached (m_chara_trust_rank).
         ApiReply UpCharaTrust(ApiRequest r)
         {
             long uid = ToLong(r.Action["chara_unique_id"]);
             var chara = r.User.Table("user_chara").FirstOrDefault(c => ToLong(c["chara_unique_id"]) == uid);
             if (chara == null) return ApiReply.Error(STATUS_WARNING, "キャラクターがいません。");
-            chara["trust_exp"] = ToInt(chara["trust_exp"]) + Math.Max(0, ToInt(r.Action["get_trust"]));
+            var lottery = Masters.Rows("m_config").FirstOrDefault(c => (string)c["config_key"] == "CHARA_TRUST_LOTTERY");
+            var range = lottery == null ? null : JsonNode.Parse((string)lottery["config_value"]);
+            int trust = ToInt(r.Action["get_trust"]);
+            if (range == null || trust < ToInt(range["min"]) || trust > ToInt(range["max"])) return ApiReply.Error(STATUS_WARNING, "信頼度が正しくありません。");
+            int charaId = ToInt(chara["chara_id"]);
+            var ranks = Masters.Rows("m_chara_trust_rank").Where(m => ToInt(m["chara_id"]) == charaId).ToList();
+            int total = ToInt(chara["trust_exp"]) + trust;
+            if (ranks.Count > 0) total = Math.Min(total, ranks.Max(m => ToInt(m["trust_exp"])));
+            chara["trust_exp"] = total;
+            chara["trust_rank"] = ranks.Where(m => ToInt(m["trust_exp"]) <= total).Select(m => ToInt(m["trust_rank"])).DefaultIfEmpty(1).Max();
             return new ApiReply();
         }
 

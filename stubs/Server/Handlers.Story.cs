@@ -51,7 +51,9 @@ namespace GameServerStandIn
             return user.Table(kind.UserTable).FirstOrDefault(row => ToInt(row[kind.IdColumn]) == id);
         }
 
-        // The read status of an episode for a user: its row, or the master default.
+        // The read status of an episode for a user: its row, or the master default. "NO_CONDITION"
+        // is not empty, so such an episode stays not open (the client leaves it out of its lists
+        // unless it has a row) until something grants it, as the room's bar story does.
         public int EpisodeStatus(UserState user, string userTable, int id)
         {
             var kind = new[] { MainEpisode, CharaEpisode, EventEpisode }.First(k => k.UserTable == userTable);

@@ -1,5 +1,5 @@
-// Stand-in for the game's server: run it alone with `dotnet run --project stubs/Server -- --port N --data DIR [--maintenance]`
-// (DIR = the game's Resources folder, default src/Resources).
+// Stand-in for the game's server: run it alone with `dotnet run --project stubs/Server -- --port N --data DIR [--maintenance] [--tutorial]`
+// (DIR = the game's Resources folder, default src/Resources; --tutorial: new users start at the tutorial's first step).
 using System;
 using System.IO;
 using System.Threading;
@@ -11,11 +11,12 @@ namespace GameServerStandIn
         public static void Main(string[] args)
         {
             int port = 0;
-            bool maintenance = false;
+            bool maintenance = false, tutorial = false;
             string data = Path.Combine("src", "Resources");
             for (int i = 0; i < args.Length; i++)
             {
                 if (args[i] == "--maintenance") maintenance = true;
+                else if (args[i] == "--tutorial") tutorial = true;
                 else if (i + 1 >= args.Length) break;
                 else if (args[i] == "--port") port = int.Parse(args[++i]);
                 else if (args[i] == "--data") data = args[++i];
@@ -23,6 +24,7 @@ namespace GameServerStandIn
             using (var server = new GameServer(data, port))
             {
                 server.SetMaintenance(maintenance);
+                if (tutorial) server.StartNewUsersAtTutorial();
                 server.Start();
                 Console.WriteLine("server stand-in at " + server.Url + " (data " + Path.GetFullPath(data) + ")");
                 var stop = new ManualResetEventSlim();

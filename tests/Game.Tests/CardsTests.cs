@@ -1,6 +1,7 @@
 // Cards, characters, gacha, items and shop (issue 5): the jobs from the program's start (card list,
-// characters, gacha draws, the item list, the purchase path), card sort and filter, level-up cost,
-// and the purchase refused when the store answers unpaid.
+// characters, gacha draws, the item list and a ticket's link to the gacha, a card awakened on its
+// cocktail road and its illustration switched, the purchase path), card sort and filter, level-up
+// cost, and the purchase refused when the store answers unpaid.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -136,34 +137,106 @@ public class CardsTests
 		Assert.DoesNotContain("システムエラー", output);
 	}
 
-	// A gold ten-draw brings items; the shop top refreshes them, the item list shows them, and the
-	// flowers are given to a character, raising its trust rank.
+	static readonly string[] GoldTenDraw = {
+		"click Scene_ugui/footerParent/Footer(Clone)/gachaButton", "frames 1500",
+		"click " + GachaPage + "GachaTopPanel/content/GachaContent_2/successionGachaButton", "frames 600",
+		"click " + Modal + "GachaPlayCheckModal/doneButton", "frames 1500",
+		"click " + GachaPage + "GachaAnimationPanel/animation/skipButton", "frames 600",
+		"click " + GachaPage + "GachaAnimationPanel/animation/btnResult", "frames 600",
+		"click " + GachaPage + "GachaAnimationPanel/animation/btnResult", "frames 900",
+	};
+
+	// A gold ten-draw brings items; the shop top refreshes them, the item list's ticket tab shows the
+	// ticket, whose use button leads to the gacha; the flowers are given to a character, raising its
+	// trust rank.
 	[Fact]
-	public void AGoldTenDrawFillsTheItemListAndAGiftRaisesTrust()
+	public void AGoldTenDrawBringsATicketThatLeadsToTheGachaAndAGiftRaisesTrust()
 	{
-		const string anim = GachaPage + "GachaAnimationPanel/animation/";
+		const string items = "Scene_ugui/pageMgr/pageParent/CommonPage_SHOP/main2DCamera/ItemTopPanel/";
 		const string gift = Modal + "CharaPresentSelectModal/";
-		string output = Play(new[] {
-			"click Scene_ugui/footerParent/Footer(Clone)/gachaButton", "frames 1500",
-			"click " + GachaPage + "GachaTopPanel/content/GachaContent_2/successionGachaButton", "frames 600",
-			"click " + Modal + "GachaPlayCheckModal/doneButton", "frames 1500",
-			"click " + anim + "skipButton", "frames 600", "click " + anim + "btnResult", "frames 600", "click " + anim + "btnResult", "frames 900",
+		string output = Play(GoldTenDraw.Concat(new[] {
 			"click Scene_ugui/footerParent/Footer(Clone)/shopButton", "frames 900",
 			"click Scene_ugui/headerParent/Header(Clone)/headerSimple/menuButton", "frames 300",
-			"click Scene_ugui/modalMgr/trMenuModal/MenuModal/btnItem", "frames 900", "screen",
-		}.Concat(ToCharaDetail).Concat(new[] {
+			"click Scene_ugui/modalMgr/trMenuModal/MenuModal/btnItem", "frames 900",
+			"click " + items + "ticketBtn", "frames 60", "screen",
+			"click " + items + "ticket/ItemMenuDataView/btnUse", "frames 1500", "screen",
+		}).Concat(ToCharaDetail).Concat(new[] {
 			"click " + CardPage + "CharaDetailPanel/btnPresentSelectModal", "frames 600",
 			"click " + gift + "trParent/IntimacyItemComponent/itemSelectBtnComponent", "frames 30",
 			"click " + gift + "plusBtnComponent", "frames 30", "click " + gift + "plusBtnComponent", "frames 30",
 			"click " + gift + "execBtn", "frames 300", "click " + Modal + "TwoBtnModal/btnDone", "frames 900", "screen",
 		}).ToArray());
 		Assert.Contains("/gacha/exec/index", output);
-		string items = output.Substring(output.IndexOf("> screen", StringComparison.Ordinal));
-		Assert.Contains("txtItemDetail \"ガチャチケット × 1 個\"", items);
-		Assert.Contains("txtItemDetail \"花束 × 3 個\"", items);
+		string ticketTab = output.Substring(output.IndexOf("> screen", StringComparison.Ordinal));
+		ticketTab = ticketTab.Substring(0, ticketTab.IndexOf("> click", StringComparison.Ordinal));
+		Assert.Contains("txtItemDetail \"ガチャチケット × 1 個\"", ticketTab);
+		Assert.DoesNotContain("花束", ticketTab);
+		string gacha = output.Substring(output.IndexOf("ticket/ItemMenuDataView/btnUse", StringComparison.Ordinal));
+		Assert.Contains("/gacha/list/index", gacha.Substring(0, gacha.IndexOf("> screen", StringComparison.Ordinal)));
+		Assert.Contains("GachaTopPanel", gacha.Substring(gacha.IndexOf("> screen", StringComparison.Ordinal)));
 		Assert.Contains("/chara/gift/index", output);
 		// Two flowers (50 each) reach rank 2: the next rank is now 200 away.
 		Assert.Contains("txtTrustRankNext \"200\"", PlayerRun.After(output, "screen"));
+	}
+
+	// The present box (gold, crystals) and a gold ten-draw (materials) pay for the card's road: Lv.1 →
+	// 10, panels 1-2 released with materials, 3-4 with crystals (the sheet completes), then the
+	// awakening panel of sheet 2; a released panel shows its detail, and the awakened card's detail
+	// switches to the evolved illustration. The placeholders have no animation clips: `call` does
+	// what their clip events would (the release effect's end, the result view's buttons).
+	[Fact]
+	public void ACardAwakenedOnItsCocktailRoadSwitchesToItsEvolvedIllustration()
+	{
+		const string road = CardPage + "CocktailRoadTopPanelController/";
+		const string result = road + "CocktailRoadPanelReleaseResultView";
+		var commands = new List<string> {
+			"click Scene_ugui/pageMgr/pageParent/CommonPage_HOME/main2DCamera/HomeTopPanel/btnPresent", "frames 300",
+			"click " + Modal + "PresentModal/lumpBtn", "frames 200", "click " + Modal + "ReceiveLumpConfirmModal/btnDone", "frames 300",
+			"click " + Modal + "ReceiveLumpResultModal/btnDone", "frames 200", "click " + Modal + "PresentModal/btnCancel", "frames 200",
+		};
+		commands.AddRange(GoldTenDraw);
+		commands.AddRange(new[] {
+			"click Scene_ugui/footerParent/Footer(Clone)/cardButton", "frames 600", "click " + CardPage + "CardTopPanel/btnCardList", "frames 600",
+			"click " + CardPage + "CardListPanel/list/parentList/CardListDataView_0000000004/selectBtn", "frames 600",
+			"click " + CardPage + "CardDetailPanel/btnLevelUpModal", "frames 300",
+		});
+		for (int i = 0; i < 9; i++) commands.AddRange(new[] { "click " + Modal + "CardLevelUpModal/btnLevelUp", "frames 5" });
+		commands.AddRange(new[] {
+			"click " + Modal + "CardLevelUpModal/btnLevelUpEntry", "frames 300", "click " + Modal + "CardLevelUpResultModal/closeBtn", "frames 200",
+			"click " + CardPage + "CardDetailPanel/btnGrowthBoardPanel", "frames 900",
+		});
+		Action<int, bool> release = (panel, crystals) => commands.AddRange(new[] {
+			"click " + road + "grid/panel" + panel + "/btnComp", "frames 300",
+		}.Concat(crystals
+			? new[] { "click " + Modal + "CocktailRoadPanelReleaseModal/releaseBtnByStone", "frames 300", "click " + Modal + "CocktailRoadCrystalUseModal/releaseBtn" }
+			: new[] { "click " + Modal + "CocktailRoadPanelReleaseModal/releaseBtn" }).Concat(new[] {
+			"frames 600", "call " + road + "grid/panel" + panel + " ShowReleaseModal", "frames 300",
+		}));
+		Action close = () => commands.AddRange(new[] { "call " + result + " SetButtonStatus", "click " + result + "/btnClose1", "frames 300" });
+		release(1, false); close();
+		commands.AddRange(new[] { "click " + road + "grid/panel1/btnComp", "frames 300", "screen", "click " + Modal + "CocktailRoadReleasedPanelDetailModal/btnCancel", "frames 300" });
+		release(2, false); close(); release(3, true); close(); release(4, true); close();
+		commands.AddRange(new[] { "click " + road + "animationParent/SheetComplete/btnNext", "frames 300" });
+		release(1, true);
+		commands.AddRange(new[] {
+			"frames 300", "click " + road + "animationParent/Evolution/btnTapField", "frames 300", Back, "frames 600",
+			"click " + CardPage + "CardDetailPanel/cardDetailDataView/btnCardIllustTypeDefault", "frames 300", "screen",
+		});
+		string output = PlayerRun.Play(StartTests.ToHome.Concat(new[] {
+			"click " + Modal + "LoginBonusModal/btnGetItemModal", "frames 400", "click " + Modal + "LoginBonusModal/btnLoginBonusModal", "frames 300",
+		}).Concat(commands).Concat(new[] { "quit" }).ToArray());
+		Assert.DoesNotContain("player: no object", output);
+		string detail = output.Substring(output.IndexOf("> screen", StringComparison.Ordinal));
+		Assert.Contains("CocktailRoadReleasedPanelDetailModal", detail.Substring(0, detail.IndexOf("> click", StringComparison.Ordinal)));
+		Assert.Contains("txtPanelDescription \"SWEETが100上がる\"", detail);
+		Assert.Equal(5, System.Text.RegularExpressions.Regex.Matches(output, @"\[AccessStart\] \S*/panel/panel/release_panel").Count);
+		Assert.DoesNotContain("[ErrorResult]", output);
+		string card = PlayerRun.After(output, "screen");
+		Assert.Contains("/card/illust/change/index", output);
+		Assert.Contains("btnCardIllustTypeEvolved", card);
+		Assert.DoesNotContain("btnCardIllustTypeDefault", card);
+		Assert.Contains("txtBoardOpenRate \"5/6\"", card);
+		Assert.Contains("card_100101_2_icon", output.Substring(output.LastIndexOf("/card/illust/change/index", StringComparison.Ordinal)));
 	}
 
 	// Ten crystal draws with 100 crystals: the check offers crystals instead, and buying them starts

@@ -63,37 +63,51 @@ public class HomeTests
 		if (always || Engine.FindByPath(path) != null) Click(path);
 	}
 
+	// The game in this process from a new install to Home, past the login bonus, on a server run here.
+	static GameServer StartToHome()
+	{
+		Engine.Reset();
+		Engine.PersistentDataPath = Path.Combine(Path.GetTempPath(), "home-test-" + Guid.NewGuid().ToString("N").Substring(0, 8));
+		Directory.CreateDirectory(Engine.PersistentDataPath);
+		var game = new GameServer(Engine.ResourcesRoot);
+		game.Start();
+		PlayerPrefs.SetInt("SERVER_TYPE", (int)DEFINE_APP.ACCESS.SERVER_TYPE.CUSTOM);
+		PlayerPrefs.SetString("SERVER_URL", game.Url);
+		Engine.CreateStartObject("AppMonoManager", typeof(AppMonoManager));
+		ClickWhenShown("Scene_ugui/modalMgr/trModal/ProtocolModal/btnAgree", 3000, false);
+		Engine.Run(1800);
+		Click("Scene_ugui/pageMgr/pageParent/CommonPage_TITLE/main2DCamera/TitleTopPanel/btnGoMainScene");
+		ClickWhenShown("Scene_ugui/modalMgr/trSysModal/OneBtnModal/btnClose", 1200, false);
+		const string bonus = "Scene_ugui/modalMgr/trModal/LoginBonusModal/";
+		ClickWhenShown(bonus + "btnGetItemModal", 3000);
+		Engine.Run(400);
+		Click(bonus + "btnLoginBonusModal");
+		Engine.Run(300);
+		Assert.Null(Engine.FindByPath(bonus + "btnLoginBonusModal"));
+		return game;
+	}
+
+	static void ReceiveTheWholeBox()
+	{
+		Click("Scene_ugui/pageMgr/pageParent/CommonPage_HOME/main2DCamera/HomeTopPanel/btnPresent");
+		Engine.Run(300);
+		Click("Scene_ugui/modalMgr/trModal/PresentModal/lumpBtn");
+		Engine.Run(200);
+		Click("Scene_ugui/modalMgr/trModal/ReceiveLumpConfirmModal/btnDone");
+		Engine.Run(300);
+	}
+
+	static string Label(string path) => Engine.FindByPath(path).GetComponent<Text>().text;
+
 	[Fact]
 	public void FromTheStartTheLoginBonusShowsAndTheWholeBoxIsReceived()
 	{
 		if (OwnProcess.Elsewhere(GetType())) return;
-		Engine.Reset();
-		Engine.PersistentDataPath = Path.Combine(Path.GetTempPath(), "home-test-" + Guid.NewGuid().ToString("N").Substring(0, 8));
-		Directory.CreateDirectory(Engine.PersistentDataPath);
-		using (var game = new GameServer(Engine.ResourcesRoot))
+		using (var game = StartToHome())
 		{
-			game.Start();
-			PlayerPrefs.SetInt("SERVER_TYPE", (int)DEFINE_APP.ACCESS.SERVER_TYPE.CUSTOM);
-			PlayerPrefs.SetString("SERVER_URL", game.Url);
-			Engine.CreateStartObject("AppMonoManager", typeof(AppMonoManager));
-			ClickWhenShown("Scene_ugui/modalMgr/trModal/ProtocolModal/btnAgree", 3000, false);
-			Engine.Run(1800);
-			Click("Scene_ugui/pageMgr/pageParent/CommonPage_TITLE/main2DCamera/TitleTopPanel/btnGoMainScene");
-			ClickWhenShown("Scene_ugui/modalMgr/trSysModal/OneBtnModal/btnClose", 1200, false);
-			const string bonus = "Scene_ugui/modalMgr/trModal/LoginBonusModal/";
-			ClickWhenShown(bonus + "btnGetItemModal", 3000);
-			Engine.Run(400);
-			Click(bonus + "btnLoginBonusModal");
-			Engine.Run(300);
-			Assert.Null(Engine.FindByPath(bonus + "btnLoginBonusModal"));
 			var user = game.Users.Values.Single();
 			int coin = user.GameCoin;
-			Click("Scene_ugui/pageMgr/pageParent/CommonPage_HOME/main2DCamera/HomeTopPanel/btnPresent");
-			Engine.Run(300);
-			Click("Scene_ugui/modalMgr/trModal/PresentModal/lumpBtn");
-			Engine.Run(200);
-			Click("Scene_ugui/modalMgr/trModal/ReceiveLumpConfirmModal/btnDone");
-			Engine.Run(300);
+			ReceiveTheWholeBox();
 			// The welcome gifts (5000 coins) and the first day's login bonus (1000 coins).
 			Assert.Equal(coin + 6000, user.GameCoin);
 			Assert.Equal(0, (int)game.HomeBadge(user, DateTime.Now)["present"]);
@@ -142,5 +156,207 @@ public class HomeTests
 		string output = PlayerRun.Play(commands.ToArray());
 		Assert.Contains("/menu/inquiry/index", output);
 		Assert.Contains("送信完了しました", PlayerRun.After(output, "screen"));
+	}
+
+	// Shop → stamina recovery with 3 of 30: the large drink gives back its 50 % (15), then crystals
+	// fill it for 5 of them; the complete modal shows each. Then the user's exp reaches rank 2's 100
+	// and a present is half a day from its expiry: back at Home the server pushes a plain notice of
+	// it, then the rank-up popup.
+	[Fact]
+	public void StaminaComesBackWithADrinkThenWithCrystalsAndAReachedRankPopsUp()
+	{
+		if (OwnProcess.Elsewhere(GetType())) return;
+		const string Modal = "Scene_ugui/modalMgr/trModal/";
+		using (var game = StartToHome())
+		{
+			var user = game.Users.Values.Single();
+			ReceiveTheWholeBox();
+			user.Hp = 3;
+			user.ChangeHpDate = DateTime.Now;
+			int crystals = user.FreePaidCoin;
+			Click("Scene_ugui/footerParent/Footer(Clone)/shopButton");
+			Engine.Run(400);
+			foreach (var (button, hp) in new[] { ("btnLargeDrinkRecovery", 18), ("btnCrystalRecovery", 30) })
+			{
+				Click("Scene_ugui/pageMgr/pageParent/CommonPage_SHOP/main2DCamera/ShopTopPanel/btnRecoveryStamina");
+				Engine.Run(200);
+				Click(Modal + "SelectRecoveryTypeModal/" + button);
+				Engine.Run(200);
+				Click(Modal + "ConsumeItemCommonModal/objTwoBtn/btnDone");
+				Engine.Run(300);
+				Assert.Equal(hp.ToString(), Label(Modal + "CompleteConsumeModal/txtAfterIncrementItemCount"));
+				Assert.Equal(hp, user.Hp);
+				Click(Modal + "CompleteConsumeModal/btnCancel");
+				Engine.Run(200);
+			}
+			Assert.Equal(crystals - 5, user.FreePaidCoin);
+			Assert.DoesNotContain(user.Table("user_item"), i => (int)i["item_id"] == 302 && (long)i["item_count"] > 0);
+			user.Exp = 100;
+			GameServer.HmAddPresent(game.HomeOf(user), 3, 0, 100, "まもなく期限", DateTime.Now.AddDays(-29.5), 30);
+			Click("Scene_ugui/footerParent/Footer(Clone)/homeButton");
+			Engine.Run(400);
+			Assert.Equal("受け取り期限が24時間以内のプレゼントが1件あります。", Label("Scene_ugui/modalMgr/trSysModal/OneBtnModal/txtMessage"));
+			Click("Scene_ugui/modalMgr/trSysModal/OneBtnModal/btnClose");
+			Engine.Run(200);
+			Assert.Equal(2, user.Rank);
+			Assert.NotNull(Engine.FindByPath("Scene_ugui/modalMgr/trSysModal/UserRankUpModal"));
+		}
+	}
+
+	// A new user on a server started with the tutorial (the stand-in's --tutorial) meets it after the
+	// first login: the movie, the first download, story 1 read to its end, then Home's guide, tapped
+	// through; its end shows the login bonus held back until then.
+	[Fact]
+	public void ANewUserIsGuidedFromTheMovieThroughStoryOneToHome()
+	{
+		const string Story = "Scene_ugui/pageMgr/pageParent/CommonPage_EPISODE/main2DCamera/StoryPanel/";
+		const string Guide = "click Scene_ugui/modalMgr/TutorialViewer/btnExplain";
+		using (var game = new GameServer(Path.Combine(AppContext.BaseDirectory, "Resources")))
+		{
+			game.StartNewUsersAtTutorial();
+			game.Start();
+			var commands = new System.Collections.Generic.List<string>(StartTests.ToHome) {
+				"frames 1200", "call " + Story + "openingAnimation AnimFadeOutOpening", "call " + Story + "openingAnimation AnimEndAll", "frames 120",
+				"click " + Story + "viewer/btnScreen", "frames 120", "click " + Story + "viewer/btnScreen", "frames 120",
+				"click " + Story + "viewer/btnOpenMenu", "frames 60", "click " + Story + "viewer/btnStartAuto", "frames 1200",
+				"click " + Story + "viewer/btnScreen", "frames 600",
+				"click Scene_ugui/modalMgr/trSysModal/OneBtnModal/btnClose", "frames 600", "screen",
+				Guide, "frames 200", Guide, "frames 600", "screen", "quit",
+			};
+			string output = PlayerRun.PlayWith(game.Url, commands.ToArray());
+			Assert.Contains("[Tutorial] 1000:1001:play_movie", output);
+			Assert.Contains("StoryPanel", output);
+			string guide = output.Substring(output.IndexOf("> screen", StringComparison.Ordinal));
+			Assert.Contains("HomeTopPanel", guide);
+			Assert.Contains("txtExplain \"おかえりなさい、マスター。ここがホーム画面です。\"", guide);
+			Assert.Contains("LoginBonusModal", PlayerRun.After(output, "screen"));
+			Assert.Equal(9999, game.Users.Values.Single().TutorialStep);
+		}
+	}
+
+	// Menu → Twitter link: the stand-in sign-in, the link reward popped up (to the present box).
+	// Missions → the tweet mission's challenge → the tweet modal → posted: the achieved popup.
+	// Then the box received (its mission achieved too) and the day's missions received at once;
+	// the box's history lists what came in.
+	[Fact]
+	public void TwitterIsLinkedTheTweetMissionAchievedAndTheDaysMissionsReceivedAtOnce()
+	{
+		const string Page = "Scene_ugui/pageMgr/pageParent/CommonPage_HOME/main2DCamera/";
+		const string Modal = "Scene_ugui/modalMgr/trModal/";
+		using (var game = new GameServer(Path.Combine(AppContext.BaseDirectory, "Resources")))
+		{
+			game.Start();
+			var commands = new System.Collections.Generic.List<string>(StartTests.ToHome) {
+				"frames 300", "click " + Modal + "LoginBonusModal/btnGetItemModal", "frames 30",
+				"click " + Modal + "LoginBonusModal/btnLoginBonusModal", "frames 300",
+				"click Scene_ugui/headerParent/Header(Clone)/headerSimple/menuButton", "frames 200",
+				"click Scene_ugui/modalMgr/trMenuModal/MenuModal/btnTwitter", "frames 400",
+				"click " + Page + "TwitterLinkTopPanel/btnConfirm", "frames 200", "screen",
+				"click " + Modal + "RewardReceivedOneModal/btnCancel", "frames 100", "screen",
+				"click Scene_ugui/footerParent/Footer(Clone)/homeButton", "frames 400",
+				"click " + Page + "HomeTopPanel/btnMission", "frames 300",
+				"click " + Modal + "MissionTopModal/list/parentList/MissionDataView_0000000001/nonCompletionButton", "frames 200",
+				"click " + Modal + "MissionDetailModal/btnDone", "frames 200",
+				"click " + Modal + "TwitterPostingModal/btnDone", "frames 40", "screen", "frames 300",
+				"click " + Page + "HomeTopPanel/btnPresent", "frames 300", "click " + Modal + "PresentModal/lumpBtn", "frames 200",
+				"click " + Modal + "ReceiveLumpConfirmModal/btnDone", "frames 300", "click " + Modal + "ReceiveLumpResultModal/btnCancel", "frames 100",
+				"click " + Modal + "PresentModal/btnCancel", "frames 300",
+				"click " + Page + "HomeTopPanel/btnMission", "frames 300", "click " + Modal + "MissionTopModal/receiveAllButton", "frames 300",
+				"click " + Modal + "MissionTopModal/btnCancel", "frames 300",
+				"click " + Page + "HomeTopPanel/btnPresent", "frames 300", "click " + Modal + "PresentModal/historyBtn", "frames 300", "screen", "quit",
+			};
+			string output = PlayerRun.PlayWith(game.Url, commands.ToArray());
+			string[] screens = output.Split(new[] { "> screen" }, StringSplitOptions.None);
+			Assert.Contains("txtTitle \"Twitter連携\"", screens[1]);
+			Assert.Contains("txtItemDetail \"クリスタル × 20 個\"", screens[1]);
+			Assert.Contains("txtButton \"ログアウト\"", screens[2]);
+			Assert.Contains("MissionNoticeDataView", screens[3]);
+			Assert.Contains("txtAchievedMessage \"「ツイートする」を達成しました。\"", screens[3]);
+			Assert.Contains("/mission/receive/receive_all", output);
+			Assert.Contains("Twitter連携報酬", screens[4]);
+			Assert.Contains("ミッション「ツイートする」の報酬です。", screens[4]);
+			var user = game.Users.Values.Single();
+			foreach (int mission in new[] { 2, 6 })
+				Assert.Equal(GameServer.MISSION_RECEIVED, game.MissionStatus(user, game.Masters.Rows("m_mission").Single(m => (int)m["mission_id"] == mission), DateTime.Now));
+		}
+	}
+
+	// Menu → follow list → search: an unknown id gets the game's message; a helper's id finds it, it
+	// is followed and its profile opens with its leader card.
+	[Fact]
+	public void AHelperIsFoundByItsIdFollowedAndItsProfileOpened()
+	{
+		const string Search = "Scene_ugui/modalMgr/trModal/UserSearchModal/";
+		var commands = new System.Collections.Generic.List<string>(StartTests.ToHome) {
+			"frames 300", "click Scene_ugui/modalMgr/trModal/LoginBonusModal/btnGetItemModal", "frames 30",
+			"click Scene_ugui/modalMgr/trModal/LoginBonusModal/btnLoginBonusModal", "frames 300",
+			"click Scene_ugui/headerParent/Header(Clone)/headerSimple/menuButton", "frames 200",
+			"click Scene_ugui/modalMgr/trMenuModal/MenuModal/btnFollower", "frames 400",
+			"click Scene_ugui/pageMgr/pageParent/CommonPage_HOME/main2DCamera/FollowTopPanel/btnSearch", "frames 200",
+			"call " + Search + "inputSearchGameID set_text 123", "click " + Search + "btnSearch", "frames 200", "screen",
+			"call " + Search + "inputSearchGameID set_text 1000101", "click " + Search + "btnSearch", "frames 200",
+			"click " + Search + "searchResultParent/UserSearchDataView/btnFollow", "frames 200",
+			"click " + Search + "searchResultParent/UserSearchDataView/btnProfile", "frames 400", "screen", "quit",
+		};
+		string output = PlayerRun.Play(commands.ToArray());
+		string[] screens = output.Split(new[] { "> screen" }, StringSplitOptions.None);
+		Assert.Contains("txtMessage \"存在しないIDです\"", screens[1]);
+		Assert.Contains("/user/follow/request/index", output);
+		Assert.Contains("/user/param/get_other_profile", output);
+		string profile = screens[2].Substring(screens[2].IndexOf("OthersProfileTopPanel", StringComparison.Ordinal));
+		Assert.Contains("txtName \"カード100101\"", profile);
+	}
+
+	// Menu → profile: the second plate, a bar name and a comment are saved; the favourite card is
+	// switched from the card list. Shop → buy: the birthday first, where the game refuses 4/31 and
+	// takes 4/30.
+	[Fact]
+	public void TheProfileIsEditedAndTheBirthdayRegistered()
+	{
+		const string Page = "Scene_ugui/pageMgr/pageParent/CommonPage_HOME/main2DCamera/";
+		const string Bar = "Scene_ugui/modalMgr/trModal/ProfileBarNameChangeModal/";
+		const string Plates = "Scene_ugui/modalMgr/trModal/ProfileBarPlateChangeModal/";
+		const string Birthday = "Scene_ugui/modalMgr/trModal/ProfileBirthdayModal/";
+		using (var game = new GameServer(Path.Combine(AppContext.BaseDirectory, "Resources")))
+		{
+			game.Start();
+			// The plates are listed alike: moving the first one last puts plate 2 first.
+			var plate = new[] { "click " + Bar + "btnPlateChange", "frames 200", "call " + Plates + "plateListParent/ProfilePlateDataView SetSiblingIndex 3",
+				"click " + Plates + "plateListParent/ProfilePlateDataView/btnSelect", "frames 30", "click " + Plates + "btnDone", "frames 200" };
+			var commands = new System.Collections.Generic.List<string>(StartTests.ToHome) {
+				"frames 300", "click Scene_ugui/modalMgr/trModal/LoginBonusModal/btnGetItemModal", "frames 30",
+				"click Scene_ugui/modalMgr/trModal/LoginBonusModal/btnLoginBonusModal", "frames 300",
+				"click Scene_ugui/headerParent/Header(Clone)/headerSimple/menuButton", "frames 200",
+				"click Scene_ugui/modalMgr/trMenuModal/MenuModal/btnProfile", "frames 400",
+				"click " + Page + "ProfileTopPanel/btnBarNameChange", "frames 200" };
+			commands.AddRange(plate);
+			commands.AddRange(new[] {
+				"call " + Bar + "inputBarName set_text バー・アオイ", "click " + Bar + "btnConfirm", "frames 200",
+				"click " + Page + "ProfileTopPanel/btnCommentChange", "frames 200",
+				"call Scene_ugui/modalMgr/trModal/ProfileCommentChangeModal/inputComment set_text 毎晩20時から営業中",
+				"click Scene_ugui/modalMgr/trModal/ProfileCommentChangeModal/btnConfirm", "frames 200",
+				"click " + Page + "ProfileTopPanel/btnFavorite", "frames 600",
+				"click " + Page + "CardListPanel/list/parentList/CardListDataView_0000000000/selectBtn", "frames 200",
+				"click Scene_ugui/modalMgr/trModal/DeckCardChangeConfirmModal/btnDone", "frames 400", "screen",
+				"click Scene_ugui/footerParent/Footer(Clone)/shopButton", "frames 400",
+				"click Scene_ugui/pageMgr/pageParent/CommonPage_SHOP/main2DCamera/ShopTopPanel/btnPurchase", "frames 200",
+				"call " + Birthday + "inputYear set_text 1995", "call " + Birthday + "inputMonth set_text 4", "call " + Birthday + "inputDay set_text 31",
+				"click " + Birthday + "btnDone", "frames 100", "screen", "click Scene_ugui/modalMgr/trModal/OneBtnModal/btnClose", "frames 100",
+				"call " + Birthday + "inputYear set_text 1995", "call " + Birthday + "inputMonth set_text 4", "call " + Birthday + "inputDay set_text 30",
+				"click " + Birthday + "btnDone", "frames 100",
+				"click Scene_ugui/modalMgr/trModal/TwoBtnModal/btnDone", "frames 300", "quit" });
+			string output = PlayerRun.PlayWith(game.Url, commands.ToArray());
+			string[] screens = output.Split(new[] { "> screen" }, StringSplitOptions.None);
+			Assert.Contains("txtPlateName \"バー・アオイ\"", screens[1]);
+			Assert.Contains("txtComment \"毎晩20時から営業中\"", screens[1]);
+			Assert.Contains("txtName \"カード100301\"", screens[1].Substring(screens[1].IndexOf("ProfileTopPanel", StringComparison.Ordinal)));
+			Assert.Contains("入力された値が不正です", screens[2]);
+			var user = game.Users.Values.Single();
+			var home = game.HomeOf(user);
+			Assert.Equal(2, home.RoomPlateId);
+			Assert.Equal("バー・アオイ", home.RoomName);
+			Assert.Equal("毎晩20時から営業中", user.Comment);
+			Assert.Equal("19950430", home.Birthday);
+		}
 	}
 }

@@ -1,6 +1,7 @@
-// Mini-games (issue 9): Puzzle shoot, Sort and Match puzzle played from the program's start
-// (Home, then the banner's transition); the puzzle-shoot stream (feed, push, erase, chain, combo,
-// level, skills, stages, save), the Solitaire deck by difficulty and the ZigZag loop path.
+// Mini-games (issue 9): Puzzle shoot, Sort, Match puzzle (the Player's drags), Solitaire (taps),
+// Runner (swipes) and ZigZag played from the program's start (Home, then a banner's transition);
+// the puzzle-shoot stream (feed, push, erase, chain, combo, level, skills, stages, save), the
+// Solitaire deck by difficulty and the ZigZag loop path.
 using System.Collections.Generic;
 using System.Linq;
 using StandIn;
@@ -97,32 +98,128 @@ public class MinigamesTests
 		}
 	}
 
-	// From Home: Easy, the countdown, then a tile dragged half a tile onto a neighbour where the
-	// swap makes a line (the board's own check); the line is erased, the board refills, it scores.
-	// The drag is handed to the tile as the EventSystem does (the Player moves only the pointer).
+	const string Page = "Scene_ugui/pageMgr/pageParent/CommonPage_HOME/main2DCamera/";
+
+	// The Player's script from a new install to Home, the login bonus closed, then a banner's transition.
+	static List<string> FromHome(int transition)
+	{
+		var lines = StartTests.ToHome.ToList();
+		lines.AddRange(new[] { "frames 1300", "click Scene_ugui/modalMgr/trModal/LoginBonusModal/btnLoginBonusModal", "frames 600", "call AppMonoManager Transition " + transition });
+		return lines;
+	}
+
+	static string Text(string screen, string name)
+	{
+		var m = System.Text.RegularExpressions.Regex.Match(screen, " " + name + " \"([^\"]*)\"");
+		Assert.True(m.Success, name + " not on the screen");
+		return m.Groups[1].Value;
+	}
+
+	// From Home: Easy, the countdown (it and the board's falls run on real time), then the Player's
+	// own drags: each tile dragged 70 (of 100) right and up in turn; the board takes a swap only
+	// where it makes a line, and the line is erased and scored.
 	[Fact]
-	public void MatchPuzzleFromHomeSwapsATileIntoALineAndScores()
+	public void MatchPuzzleFromHomeScoresByThePlayersDrags()
+	{
+		const string P = Page + "GMMatchPuzzleMainPanel/";
+		var lines = FromHome(9103);
+		lines.AddRange(new[] { "frames 60", "call " + P + "objMenu/GMMatchPuzzleTitle(Clone) OnClickEasy", "frames 10", "sleep 4000", "frames 10", "sleep 3000", "frames 10", "screen" });
+		for (int k = 1; k <= 5; k++)
+			for (int i = 0; i < 12; i++)
+				foreach (var d in new[] { "70 0", "0 70" })
+					lines.AddRange(new[] { "dragui " + P + "grid/GMMatchPuzzleTile" + k + "(Clone)#" + i + " " + d + " 6", "sleep 20", "frames 10" });
+		lines.AddRange(new[] { "sleep 2000", "frames 60", "screen", "quit" });
+		string output = PlayerRun.Play(lines.ToArray());
+		string before = output.Substring(output.IndexOf("> screen", System.StringComparison.Ordinal));
+		int first = int.Parse(Text(before.Substring(0, before.IndexOf("> dragui", System.StringComparison.Ordinal)), "label"));
+		Assert.True(int.Parse(Text(PlayerRun.After(output, "screen"), "label")) > first);
+	}
+
+	// From Home: Novice, then each face-up slot of the tri-peaks tapped on the card camera's view
+	// (a card one rank off the open card goes onto the pile and scores) and the deck tapped for the
+	// next card; when the deck is out and no card fits, the game ends and goes to the score result
+	// panel, which has no controller in src: the system error follows.
+	[Fact]
+	public void SolitaireFromHomeIsPlayedByTapsUntilTheDeckIsOut()
+	{
+		const string P = Page + "GMSolitaireMainPanel/";
+		var lines = FromHome(9104);
+		lines.AddRange(new[] { "frames 120", "click " + P + "window/GMSolitaireStartWindow(Clone)/btnNovice", "frames 120" });
+		var rows = new[] { new { y = -1.8f, xs = Enumerable.Range(0, 10).Select(i => -5.4f + 1.2f * i) }, new { y = -0.6f, xs = Enumerable.Range(0, 9).Select(i => -4.8f + 1.2f * i) },
+			new { y = 0.6f, xs = new[] { -4.2f, -3.0f, -0.6f, 0.6f, 3.0f, 4.2f }.AsEnumerable() }, new { y = 1.8f, xs = new[] { -3.6f, 0f, 3.6f }.AsEnumerable() } };
+		// The camera shows 20 units over the screen's 1334 pixels, centred.
+		for (int round = 0; round < 14; round++) {
+			foreach (var row in rows)
+				foreach (var x in row.xs)
+					lines.AddRange(new[] { "tap " + (int)(375 + 66.7f * x) + " " + (int)(667 + 66.7f * row.y), "frames 8" });
+			lines.AddRange(new[] { "tap 575 434", "frames 30" });
+		}
+		lines.AddRange(new[] { "frames 6000", "screen", "quit" });
+		string output = PlayerRun.Play(lines.ToArray());
+		string end = PlayerRun.After(output, "screen");
+		Assert.True(int.Parse(Text(end, "score")) >= 100);
+		Assert.True(int.Parse(Text(end, "run")) >= 10);
+		Assert.Contains("nothing at \"GMCommon/Prefabs/Pages/MiniGameScoreResultPanel\"", output);
+		Assert.Contains("FE12201", end);
+	}
+
+	// From Home: the 4 s countdown (real time), then swipes left and right move the runner between
+	// lanes while coins, barrels and hurdles come down them; hits cost 10, coins give 100. The time
+	// gauge empties after 125 s of play and everything stops.
+	[Fact]
+	public void RunnerFromHomeSwipesBetweenLanesUntilTheGaugeIsEmpty()
+	{
+		var lines = FromHome(9107);
+		lines.AddRange(new[] { "frames 10", "sleep 4100", "frames 10" });
+		for (int i = 0; i < 20; i++) lines.AddRange(new[] { "drag 375 600 150 600 4", "frames 150", "drag 375 600 600 600 4", "frames 150" });
+		lines.AddRange(new[] { "frames 2000", "screen", "frames 600", "screen", "quit" });
+		string output = PlayerRun.Play(lines.ToArray());
+		string ended = output.Substring(output.IndexOf("> screen", System.StringComparison.Ordinal));
+		string later = PlayerRun.After(output, "screen");
+		Assert.NotEqual("0", Text(ended, "score"));
+		Assert.True(int.Parse(Text(ended, "distance")) > 300);
+		Assert.Equal(Text(ended, "distance"), Text(later, "distance"));
+		Assert.Contains("\nGMRunnerBarrel(Clone)\n", output.Replace("\r", ""));
+	}
+
+	static void Press(string path)
+	{
+		var go = Engine.FindByPath(path);
+		Assert.NotNull(go);
+		go.GetComponent<Button>().OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null) { button = UnityEngine.EventSystems.PointerEventData.InputButton.Left });
+	}
+
+	// From Home: Easy, then the runner goes where the course takes it; a tap on the tap panel turns
+	// it onto the next road when no cube lies ahead (the runner's own ray down finds the cubes). It
+	// runs its 60 s, taking what lies on its road, and the time-up menu's finish ends the game.
+	[Fact]
+	public void ZigZagFromHomeTurnsAtTheRoadsEndUntilTimeUp()
 	{
 		if (OwnProcess.Elsewhere(GetType())) return;
-		using (FromTheStartTo(9103))
+		using (FromTheStartTo(9105))
 		{
-			var game = Object.FindObjectOfType<GMMatchPuzzleGameController>();
-			Object.FindObjectOfType<GMMatchPuzzleTitle>().OnClickEasy();
-			var ctx = game.context;
-			StepUntil(() => ctx.isPlay, 20000);
-			Assert.True(ctx.isPlay);
-			var move = (from x in Enumerable.Range(0, ctx.gridColumnCount) from y in Enumerable.Range(0, ctx.gridRowCount)
-				from dir in Enumerable.Range(0, 4) where ctx.IsRemoveUnit(x, y, dir) select new { x, y, dir }).First();
-			var tile = ctx.puzzleInfoList[move.x, move.y].obj.GetComponent<GMMatchPuzzleTile>();
-			float half = ctx.puzzleBaseSize.x * 0.6f;
-			var delta = new[] { new Vector2(0, half), new Vector2(half, 0), new Vector2(0, -half), new Vector2(-half, 0) }[move.dir];
-			var ped = new UnityEngine.EventSystems.PointerEventData(null) { delta = delta };
-			tile.OnBeginDrag(ped);
-			tile.OnDrag(ped);
-			tile.OnEndDrag(ped);
-			StepUntil(() => ctx.totalScore > 0 && ctx.isPlay, 3000);
-			Assert.True(ctx.totalScore > 0);
-			Assert.Equal(36, game.GetComponentsInChildren<GMMatchPuzzleTile>().Length);
+			const string panel = "Scene_ugui/pageMgr/pageParent/CommonPage_HOME/main2DCamera/GMZigZagMainPanel/";
+			Press(panel + "menu/GMZigZagLevelSelect(Clone)/btnEasy");
+			Engine.Run(3);
+			var ctx = Object.FindObjectOfType<GMZigZagGameMain>().zigzagContext;
+			Press(panel + "tapPanel");
+			int taps = 0, mile = -1, still = 0;
+			var runner = Object.FindObjectOfType<GMZigZagLocomotionPlayer>();
+			for (int i = 0; i < 6000 && ctx.timer > 0; i++) {
+				Engine.Step();
+				if (runner == null) runner = Object.FindObjectOfType<GMZigZagLocomotionPlayer>();
+				still = ctx.mile == mile ? still + 1 : 0;
+				mile = ctx.mile;
+				RaycastHit hit;
+				var ahead = runner.transform.position + runner.transform.forward * 0.6f;
+				if (i % 4 == 0 && (still > 60 || !Physics.Raycast(ahead, Vector3.down, out hit))) { Press(panel + "tapPanel"); taps++; still = 0; }
+			}
+			System.Console.WriteLine("ZIGZAG score " + ctx.score + " mile " + ctx.mile + " taps " + taps);
+			Assert.Equal(0f, ctx.timer);
+			Engine.Run(10);
+			Press(panel + "menu/GMZigZagTimeUp(Clone)/btnFinish");
+			Engine.Run(10);
+			Assert.Null(Engine.FindByPath(panel + "menu/GMZigZagTimeUp(Clone)"));
 		}
 	}
 

@@ -1,7 +1,9 @@
 // The reception (issue 8): each of its three games played from the program's start to the result
-// (paused and given up) and the result panel's reading of the server's reply; a game left in
-// progress resumed from Home in the Player and played to its result; the timing game's score
-// formulas, order memory's miss count.
+// (paused and given up) and the result panel's reading of the server's reply; games left in
+// progress resumed from Home in the Player and played to their results (the timing game for a
+// common customer; order memory and PzTouch, the special customer's games, with the trust panel,
+// the special customer given up or leaving); the timing game's score formulas, order memory's
+// miss count.
 using System;
 using System.IO;
 using System.Linq;
@@ -118,8 +120,13 @@ public class ReceptionTests
 	{
 		var customer = TreeData.Map;
 		customer["customer_param_id"] = (TreeData)customerParamId;
+		PlayReception(customer, DEFINE_APP.RECEPTION.CUSTOMER.COMMON, support);
+	}
+
+	static void PlayReception(AppData customer, DEFINE_APP.RECEPTION.CUSTOMER type, AppData support)
+	{
 		var ctx = new ReceptionContext();
-		ctx.selectedCustomer = new ReceptionCustomerData(customer, DEFINE_APP.RECEPTION.CUSTOMER.COMMON);
+		ctx.selectedCustomer = new ReceptionCustomerData(customer, type);
 		ctx.supportInfo = new ReceptionSupportInfo(support);
 		ctx.deckIndex = Cache.user.param.mainDeck.deckNo;
 		ctx.staminaRate = 1;
@@ -131,19 +138,20 @@ public class ReceptionTests
 		return UnityEngine.Object.FindObjectsOfType<T>().FirstOrDefault(x => x.gameObject.activeInHierarchy);
 	}
 
-	// Each game of the reception (customer 1: timing, 2: order memory, 3: PzTouch) is entered as the
-	// transitioner enters it, played a while (cut-ins end, stage cards tapped, PzTouch units tapped),
-	// paused and given up; the result panel sends the result. The program's caches are static, so
-	// this runs in a test process of its own.
+	// Each game of the reception (common customer 1: timing; special customers 1001: order memory,
+	// 1002: PzTouch) is entered as the transitioner enters it, played a while (cut-ins end, stage
+	// cards tapped, PzTouch units tapped), paused and given up; the result panel sends the result.
+	// The program's caches are static, so this runs in a test process of its own.
 	[Fact]
 	public void EachGameIsPlayedThenGivenUpToTheResult()
 	{
 		if (OwnProcess.Elsewhere(GetType())) return;
 		StartAndLogin();
 		var user = server.Users.Values.First();
-		foreach (int customerParamId in new[] { 1, 2, 3 })
+		foreach (int customerParamId in new[] { 1, 1001, 1002 })
 		{
-			PlayReception(customerParamId, MiniJsonData.Deserialize(server.Supporters(user)["0"].ToJsonString()));
+			if (customerParamId < 1000) PlayReception(customerParamId, MiniJsonData.Deserialize(server.Supporters(user)["0"].ToJsonString()));
+			else SpecialComes(user, customerParamId, DateTime.Now.AddDays(1));
 			Assert.True(RunUntil(() => Find<ReceptionGameBasePanelController>() != null && Find<ReceptionResultTopPanelController>() == null, 3000), "no game panel");
 			RunUntil(() =>
 			{
@@ -203,7 +211,7 @@ public class ReceptionTests
 		script.AddRange(new[] { "frames 60", "call " + game + "/finish FinishShowImgFinish", "frames 300",
 			"click Scene_ugui/pageMgr/pageParent/CommonPage_RECEPTION_GAME/main2DCamera/ReceptionResultTopPanel/trParent/ReceptionResultCommonCustomer/skipButton",
 			"frames 120", "screen", "quit" });
-		string output = PlayerOn(Engine.PersistentDataPath, server.Url, script.ToArray());
+		string output = PlayerRun.PlayIn(Engine.PersistentDataPath, server.Url, script.ToArray());
 		Assert.Contains("タイミングゲームの中断情報があります。", output);
 		Assert.Contains("/battle/start/check", output);
 		Assert.Contains("/battle/result/index", output);
@@ -213,20 +221,103 @@ public class ReceptionTests
 		Assert.True(server.Reception(user).MaxScore[1] > 0);
 	}
 
-	// The Player on a given data folder and server.
-	static string PlayerOn(string data, string url, string[] commands)
+	// A special customer of m_battle_customer_param_special comes in and is served as the
+	// transitioner serves one (the helper first offered).
+	void SpecialComes(GameServerStandIn.UserState user, int customerParamId, DateTime leaveTime)
 	{
-		string script = Path.Combine(data, "script.txt");
-		File.WriteAllLines(script, commands);
-		var start = new System.Diagnostics.ProcessStartInfo("dotnet") { RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false, WorkingDirectory = AppContext.BaseDirectory };
-		foreach (var a in new[] { Path.Combine(AppContext.BaseDirectory, "Player.dll"), "--script", script, "--data", data, "--server", url })
-			start.ArgumentList.Add(a);
-		using (var p = System.Diagnostics.Process.Start(start))
+		server.SpecialArrives(user, customerParamId, leaveTime);
+		var special = MiniJsonData.Deserialize(server.ReceptionJson(user, DateTime.Now)["special"].ToJsonString());
+		PlayReception(special, DEFINE_APP.RECEPTION.CUSTOMER.SPECIAL, MiniJsonData.Deserialize(server.Supporters(user)["0"].ToJsonString()));
+	}
+
+	// Paths of the special customer's games, the result and the room.
+	const string Page = "Scene_ugui/pageMgr/pageParent/CommonPage_RECEPTION_GAME/";
+	const string Result = Page + "main2DCamera/ReceptionResultTopPanel/trParent/ReceptionResultContinueSpecialCustomer/";
+	const string SpecialButton = "Scene_ugui/pageMgr/pageParent/CommonPage_ROOM/mainFreeCamera/RoomPanel/sideMenu/specialCustomerButton/specialCustomerButton";
+	const string Modals = "Scene_ugui/modalMgr/trModal/";
+	static readonly string[] Resume = { "screen", "click " + Modals + "ReceptionBattleBreakDataCheckModal/restartBreakDataBtn", "frames 1200" };
+	// After a special customer's result: the trust panel, the follow request declined, the room, the
+	// special customer's modal.
+	static readonly string[] ResultToSpecialModal = {
+		"click " + Result + "skipButton", "frames 300", "click " + Result + "okButton", "frames 600", "screen",
+		"click " + Page + "main2DCamera/ReceptionResultCharaTrustPanel/okButton", "frames 300",
+		"click " + Modals + "MiniGameFollowConfirmationModal/cancelBtn", "frames 1500", "click " + SpecialButton, "frames 300", "screen" };
+
+	// A special customer's order memory game left in progress (its break data in the KVS) is
+	// resumed from Home in the Player and played to its result by its rules: four groups over two
+	// stages, the cocktail buttons tapped (`call`, as the buttons' wiring calls them), animation
+	// events given by `call`, and `sleep` where the game times itself with the real clock. Then
+	// battle/result/special (the customer satisfied in part), the trust panel, the follow request
+	// declined, the room, and there the special customer given up.
+	[Fact]
+	public void ASpecialCustomersOrderMemoryIsResumedFromHomeAndPlayedToItsResult()
+	{
+		if (OwnProcess.Elsewhere(GetType())) return;
+		StartAndLogin();
+		var user = server.Users.Values.First();
+		const string memory = Page + "mainFreeCamera/GMOrderMemoryMainPanel/";
+
+		SpecialComes(user, 1001, DateTime.Now.AddDays(1));
+		Assert.True(RunUntil(() => Find<GMOrderMain>() != null, 3000), "no order memory");
+		RunUntil(() => { EndCutIns(); ClickIfThere(memory + "stageChangeMgr/btnAdvance"); return false; }, 600);
+		var script = StartTests.ToHome.Concat(Resume).Concat(new[] { "click " + memory + "stageChangeMgr/btnAdvance", "frames 300",
+			"call " + memory + "objBase/right(Clone) FinishSkillCutInAnimation", "frames 300", "call " + memory + "objBase/left(Clone) FinishSkillCutInAnimation" }).ToList();
+		for (int group = 0; group < 4; group++)
 		{
-			var err = p.StandardError.ReadToEndAsync();
-			string output = p.StandardOutput.ReadToEnd();
-			Assert.True(p.WaitForExit(300000), "the Player did not stop");
-			return output + err.Result;
+			if (group == 2) script.AddRange(new[] { "call " + memory + "stageChangeMgr OnFinishAnimation", "click " + memory + "stageChangeMgr/btnAdvance" });
+			script.AddRange(new[] { "frames 5", "sleep 800", "frames 5", "sleep 700", "frames 300", "call " + memory + "animReady FinishAnimation" });
+			for (int tap = 0; tap < 3; tap++) script.AddRange(new[] { "frames 30", "call " + memory + "objCocktailBtnsParent/GMOrderButton(Clone) onClickButton" });
+			script.AddRange(new[] { "frames 5", "sleep 1100", "frames 30", "call " + memory + "resultFail FinishFailAnimation", "frames 30" });
 		}
+		script.AddRange(new[] { "call " + memory + "animResultFinish FinishAnimation", "frames 600", "screen" });
+		script.AddRange(ResultToSpecialModal);
+		script.AddRange(new[] { "click " + Modals + "ReceptionSpecialCustomerModal/giveupButton", "frames 120",
+			"click " + Modals + "TwoBtnModal/btnDone", "frames 600", "screen", "quit" });
+		string output = PlayerRun.PlayIn(Engine.PersistentDataPath, server.Url, script.ToArray());
+		Assert.Contains("オーダーメモリーの中断情報があります。", output);
+		Assert.Contains("/battle/result/special", output);
+		Assert.True(server.Reception(user).MaxScore[1001] > 0);
+		string played = PlayerRun.After(output, "call " + memory + "animResultFinish FinishAnimation");
+		Assert.Contains("txtCustomerComment \"まだまだ飲み足りないな。\"", played);
+		Assert.Contains("ReceptionResultCharaTrustAnimationView", played);
+		Assert.Contains("txtTrustExp \"+6\"", played);
+		Assert.Matches("txtHp \"[0-9]+/3000000\"", PlayerRun.After(output, "click " + SpecialButton));
+		Assert.DoesNotContain("txtHp \"3000000/3000000\"", PlayerRun.After(output, "click " + SpecialButton));
+		Assert.Contains("/battle/giveup/index", output);
+		string gaveUp = PlayerRun.After(output, "screen");
+		Assert.DoesNotContain("ReceptionSpecialCustomerModal", gaveUp);
+		Assert.Contains("objDefault", gaveUp);
+		Assert.Null(server.Reception(user).Special);
+	}
+
+	// A special customer's PzTouch game left in progress is resumed from Home in the Player and
+	// played to its result by its rules: one group of units erased (`#N` picks one of the
+	// same-named clones), then the rising board reaches the top (`sleep`: it rises on the real
+	// clock). After the result, the trust panel and the room, the special customer's leave time
+	// passes while its modal is open.
+	[Fact]
+	public void ASpecialCustomersPzTouchIsResumedFromHomeAndPlayedToItsResultThenTheCustomerLeaves()
+	{
+		if (OwnProcess.Elsewhere(GetType())) return;
+		StartAndLogin();
+		var user = server.Users.Values.First();
+		const string puzzle = Page + "mainFreeCamera/GMPzTouchMainPanel";
+		SpecialComes(user, 1002, DateTime.Now.AddSeconds(150));
+		Assert.True(RunUntil(() => Find<GMPzTouchMain>() != null, 3000), "no PzTouch");
+		Engine.Run(300);
+		var script = StartTests.ToHome.Concat(Resume).Concat(new[] { "frames 300", "call " + puzzle + "/objBase/right(Clone) FinishSkillCutInAnimation", "frames 300",
+			"call " + puzzle + "/objBase/left(Clone) FinishSkillCutInAnimation", "frames 300", "click " + puzzle + "/stageChangeMgr/btnAdvance", "frames 60",
+			"call " + puzzle + "/GMPzTouchUnit(Clone)#3 OnClickUnit", "frames 40" }).ToList();
+		for (int rise = 0; rise < 6; rise++) script.AddRange(new[] { "sleep 3100", "frames 120" });
+		script.AddRange(new[] { "screen", "call " + puzzle + " FinishShowStageResult", "frames 60", "call " + puzzle + " ShowAllSuccessText", "frames 600", "screen" });
+		script.AddRange(ResultToSpecialModal);
+		script.AddRange(new[] { "frames 10000", "screen", "quit" });
+		string output = PlayerRun.PlayIn(Engine.PersistentDataPath, server.Url, script.ToArray());
+		Assert.Contains("パズルタッチの中断情報があります。", output);
+		Assert.Contains("imgFail", PlayerRun.After(output, "sleep 3100"));
+		Assert.Contains("/battle/result/special", output);
+		Assert.True(server.Reception(user).MaxScore[1002] > 0);
+		Assert.Matches("txtLeaveTime \"<color=#[0-9a-f]+>0[0-2]:[0-5][0-9]</color>\"", PlayerRun.After(output, "click " + SpecialButton));
+		Assert.Contains("社長さんは退店してしまいました。", PlayerRun.After(output, "frames 10000"));
 	}
 }

@@ -14,7 +14,10 @@ public static class PlayerRun
 	public static string Play(params string[] commands) => PlayWith(null, commands);
 
 	// The same, pointed at a server the test runs (null: the Player starts its own).
-	public static string PlayWith(string server, params string[] commands)
+	public static string PlayWith(string server, params string[] commands) => PlayIn(null, server, commands);
+
+	// The same on a data folder the test keeps (null: a new one, deleted after).
+	public static string PlayIn(string data, string server, params string[] commands)
 	{
 		string dir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(dir);
@@ -27,7 +30,7 @@ public static class PlayerRun
 			UseShellExecute = false,
 			WorkingDirectory = AppContext.BaseDirectory,
 		};
-		foreach (var a in new[] { Path.Combine(AppContext.BaseDirectory, "Player.dll"), "--script", script, "--data", Path.Combine(dir, "data") })
+		foreach (var a in new[] { Path.Combine(AppContext.BaseDirectory, "Player.dll"), "--script", script, "--data", data ?? Path.Combine(dir, "data") })
 			start.ArgumentList.Add(a);
 		if (server != null) { start.ArgumentList.Add("--server"); start.ArgumentList.Add(server); }
 		using (var p = Process.Start(start))

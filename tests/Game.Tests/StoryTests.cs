@@ -16,15 +16,18 @@ public class StoryTests
 	const string Story = "Scene_ugui/pageMgr/pageParent/CommonPage_STORY/main2DCamera/StoryPanel/";
 	const string ReleasedNotice = "Scene_ugui/modalMgr/trSysModal/OneBtnModal/btnClose";
 
-	// From Home, master transition 9301 opens chapter 1's list; its first episode is read to the end
-	// (the opening's animation events are delivered with call): two taps, then auto mode, and a
-	// last tap on the last line. The list comes back with it read and the next one open.
+	// From Home, master transition 9301 opens chapter 1's list. Episode 2 is locked: tapping it shows
+	// its condition and reads nothing. Episode 1 is read to the end (the opening's animation events
+	// are delivered with call): two taps, then auto mode, and a last tap on the last line. The list
+	// comes back with it read and the next one open.
 	[Fact]
 	public void AMainEpisodeIsReadFromTheListToTheEnd()
 	{
 		var commands = new List<string>(StartTests.ToHome) {
 			"frames 1300", "click Scene_ugui/modalMgr/trModal/LoginBonusModal/btnLoginBonusModal", "frames 600",
 			"call AppMonoManager Transition 9301", "frames 600",
+			"click " + List + "scroll/episodes/UnlockInfoEpisodeDataView_1", "frames 300", "screen",
+			"call Scene_ugui/modalMgr/trModal/UnlockInfoLockModal HideModal", "frames 120",
 			"click " + List + "scroll/episodes/UnlockInfoEpisodeDataView_0", "frames 900",
 			"call " + Story + "openingAnimation AnimFadeOutOpening", "call " + Story + "openingAnimation AnimEndAll", "frames 120",
 			"click " + Story + "viewer/btnScreen", "frames 120", "click " + Story + "viewer/btnScreen", "frames 120", "screen",
@@ -33,10 +36,15 @@ public class StoryTests
 			"click " + ReleasedNotice, "frames 600", "screen", "quit",
 		};
 		string output = PlayerRun.Play(commands.ToArray());
+		string locked = output.Substring(output.IndexOf("> screen", StringComparison.Ordinal));
+		locked = locked.Substring(0, locked.IndexOf("> call", StringComparison.Ordinal));
+		Assert.Contains("txtCondition \"メインストーリー第1章1話を既読\"", locked);
+		Assert.Contains("第2話\\n？？？？？", locked);
+		Assert.DoesNotContain("StoryPanel", locked);
 		// The server's released-episode notice pops up over the list first.
 		string notice = output.Substring(output.LastIndexOf("btnStartAuto", StringComparison.Ordinal));
 		Assert.Contains("第2話\\n最初のお客さんが解放されました。", notice.Substring(0, notice.IndexOf("> click " + ReleasedNotice, StringComparison.Ordinal)));
-		string reading = output.Substring(output.IndexOf("> screen", StringComparison.Ordinal));
+		string reading = output.Substring(output.IndexOf("> screen", output.IndexOf("btnScreen", StringComparison.Ordinal), StringComparison.Ordinal));
 		Assert.Contains("uguiTypeAnimNomal \"いらっしゃいませ、ゲストさん。\"", reading.Substring(0, reading.IndexOf("> click", StringComparison.Ordinal)));
 		string after = PlayerRun.After(output, "screen");
 		Assert.Contains("StoryMainEpisodeListPanel", after);
@@ -48,6 +56,49 @@ public class StoryTests
 		Assert.DoesNotContain("objLock", entry[2]);
 		Assert.Contains("objLock", entry[3]);
 		Assert.DoesNotContain("objReaded", entry[3]);
+	}
+
+	// Master transition 9302 opens event episode 10001 in the viewer from param data
+	// (episode_state=3); read to the end, it releases episode 2 and goes back to the event's list (on
+	// the story top placeholder). Episode 2 is read from the list: full screen hides the message, the
+	// log lists the lines so far, the option modal's speed 5 types the next line at 1/30 s a
+	// character (the default types 3 in 10 frames), and the menu's end (the player's skip) confirms
+	// and reports it read.
+	[Fact]
+	public void AnEventEpisodeListIsReachedFromAnEventEpisodeAndReadWithTheViewersMenu()
+	{
+		const string Home = "Scene_ugui/pageMgr/pageParent/CommonPage_HOME/main2DCamera/StoryPanel/";
+		const string Option = "Scene_ugui/modalMgr/trModal/StoryOptionModal";
+		var commands = new List<string>(StartTests.ToHome) {
+			"frames 1300", "click Scene_ugui/modalMgr/trModal/LoginBonusModal/btnLoginBonusModal", "frames 600",
+			"call AppMonoManager Transition 9302", "frames 900",
+			"call " + Home + "openingAnimation AnimFadeOutOpening", "call " + Home + "openingAnimation AnimEndAll", "frames 120",
+			"click " + Home + "viewer/btnOpenMenu", "frames 60", "click " + Home + "viewer/btnStartAuto", "frames 1500",
+			"click " + Home + "viewer/btnScreen", "frames 900", "screen", "click " + ReleasedNotice, "frames 1200", "screen",
+			"click Scene_ugui/pageMgr/pageParent/CommonPage_EPISODE/main2DCamera/StoryEventEpisodeListPanel/scroll/episodes/UnlockInfoEpisodeDataView_1", "frames 900",
+			"call " + Story + "openingAnimation AnimFadeOutOpening", "call " + Story + "openingAnimation AnimEndAll", "frames 120",
+			"click " + Story + "viewer/btnScreen", "frames 120", "click " + Story + "viewer/btnScreen", "frames 120",
+			"click " + Story + "viewer/btnStartFullScreen", "frames 60", "screen", "click " + Story + "viewer/btnScreen", "frames 60",
+			"click " + Story + "viewer/btnOpenLog", "frames 60", "screen", "click " + Story + "viewer/btnCloseLog", "frames 60",
+			"click " + Story + "viewer/btnOpenOption", "frames 120", "call " + Option + " SelectSwitch 5", "click " + Option + "/btnDecision", "frames 120",
+			"click " + Story + "viewer/btnScreen", "frames 60", "click " + Story + "viewer/btnScreen", "frames 10", "screen", "frames 60",
+			"click " + Story + "viewer/btnOpenMenu", "frames 60", "click " + Story + "viewer/btnStoryEnd", "frames 60",
+			"click Scene_ugui/modalMgr/trModal/TwoBtnModal/btnDone", "frames 900", "screen", "quit",
+		};
+		string output = PlayerRun.Play(commands.ToArray());
+		string[] screens = output.Split(new[] { "> screen" }, StringSplitOptions.None);
+		Assert.Contains("txtMessage \"第2話\\n星祭りのあとが解放されました。\"", screens[1]);
+		string[] entry = screens[2].Split(new[] { "UnlockInfoEpisodeDataView_" }, StringSplitOptions.None);
+		Assert.Contains("lblTitle \"星祭りイベント\"", screens[2]);
+		Assert.Contains("objReaded", entry[1]);
+		Assert.Contains("objNew", entry[2]);
+		Assert.DoesNotContain("uguiTypeAnimNomal", screens[3]);
+		Assert.Contains("AdvMessageDataView_6", screens[4]);
+		Assert.Contains("uguiTypeAnimNomal \"ここが、噂のバー……？\"", screens[4]);
+		Assert.Contains("uguiTypeAnimNomal \"今夜は良い\"", screens[5]);
+		entry = screens[6].Split(new[] { "UnlockInfoEpisodeDataView_" }, StringSplitOptions.None);
+		Assert.Contains("StoryEventEpisodeListPanel", screens[6]);
+		Assert.Contains("objReaded", entry[2]);
 	}
 
 	// Card page → character list → the first character's detail → its episode list (trust tab):

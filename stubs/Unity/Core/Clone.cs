@@ -146,6 +146,13 @@ namespace UnityEngine
 
         // ---- filling empty serialized references ----
         internal const int MaxDepth = 3;
+        // Fields a prefab file set to "none": left empty.
+        internal static readonly HashSet<(object, FieldInfo)> keepNull = new HashSet<(object, FieldInfo)>(new PairEq());
+        sealed class PairEq : IEqualityComparer<(object, FieldInfo)>
+        {
+            public bool Equals((object, FieldInfo) a, (object, FieldInfo) b) => ReferenceEquals(a.Item1, b.Item1) && a.Item2 == b.Item2;
+            public int GetHashCode((object, FieldInfo) p) => RuntimeHelpers.GetHashCode(p.Item1) ^ p.Item2.GetHashCode();
+        }
         internal static void FillTree(GameObject g)
         {
             foreach (var o in g.Subtree(true).ToList()) Fill(o, 0);
@@ -158,7 +165,7 @@ namespace UnityEngine
         {
             foreach (var f in Fields(target.GetType()))
             {
-                if (!IsSerialized(f)) continue;
+                if (!IsSerialized(f) || keepNull.Contains((target, f))) continue;
                 var ft = f.FieldType; var v = f.GetValue(target);
                 if (typeof(Object).IsAssignableFrom(ft))
                 {

@@ -20,8 +20,11 @@ namespace UnityEngine.Events
         public void AddPersistentListener(object target, string method) { persistent.Add(new KeyValuePair<object, string>(target, method)); }
         public void RemoveAllListeners() { calls.Clear(); }
 
+        // The calls a prefab stores (stubs/Unity/Parts/Minigames.cs).
+        partial void InvokeStored(object[] args);
         protected void InvokeAll(object[] args)
         {
+            InvokeStored(args);
             foreach (var p in persistent.ToArray())
             {
                 if (p.Key == null || (p.Key is Object o && o == null)) continue;
