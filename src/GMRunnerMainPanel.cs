@@ -208,8 +208,7 @@ public class GMRunnerMainPanel : MiniGameBasePanelController
         int no = UnityEngine.Random.Range(0, 2);
         crossing.transform.parent = crossingPositionArray[no];
         crossing.transform.transform.localPosition = Vector3.zero;
-        // CreateAvatar makes no avatar in this build, so the crossing may pass without one.
-        crossingAvatar?.SetDirectionNaturally((DEFINE_APP.AVATAR.DIRECTION)(no == 0 ? DEFINE_APP.AVATAR.DIRECTION.RIGHT_FRONT : DEFINE_APP.AVATAR.DIRECTION.LEFT_FRONT));
+        crossingAvatar.SetDirectionNaturally((DEFINE_APP.AVATAR.DIRECTION)(no == 0 ? DEFINE_APP.AVATAR.DIRECTION.RIGHT_FRONT : DEFINE_APP.AVATAR.DIRECTION.LEFT_FRONT));
         crossing.transform.localScale = new Vector3(0.003f, 0.003f, 0.003f);
         crossing.isPlay = true;
     }
@@ -309,6 +308,11 @@ public class GMRunnerMainPanel : MiniGameBasePanelController
     /* アバターの作成 */
     private void CreateAvatar(Transform parent,DEFINE_APP.AVATAR.DIRECTION direction)
     {
+        // The passer-by at the crossing: a character of the master in its first costume.
+        var charaIds = new List<int>(Cache.mst.chara.Keys);
+        int charaId = charaIds[UnityEngine.Random.Range(0, charaIds.Count)];
+        crossingAvatar = AvatarSimpleGenerator.Get(DEFINE_APP.AVATAR.GetCostumeId(charaId, 1), parent,
+            new AvatarModelRoot.Option(direction, 3u), DEFINE_APP.LAYERS.DEFAULT, DEFINE_APP.SORTING_LAYERS.Default.ToString(), 0);
     }
 
     //ゲームスタート
