@@ -924,8 +924,8 @@ public class DEFINE_PREFAB
         /// <summary>
         /// Unlike the outer PANELS table, these values are written as full literal strings.
         /// RECEPTION_TIMING_GAME must stay equal to the outer PANELS entry and to
-        /// RECEPTION_TIMING_GAME.MAIN_PANEL. The two GM entries must stay equal to
-        /// GM_ORDERMEMORY.MAIN_PANEL and GM_PZTOUCH.MAIN_PANEL. Renaming one copy does not update
+        /// RECEPTION_TIMING_GAME.MAIN_PANEL. The GM entries must stay equal to GM_ORDERMEMORY,
+        /// GM_PZTOUCH and GM_FLAPPY's MAIN_PANEL. Renaming one copy does not update
         /// the others.
         /// </summary>
         public static readonly System.Collections.Generic.Dictionary<DEFINE_APP.PANEL_ID, string> PANELS = new System.Collections.Generic.Dictionary<DEFINE_APP.PANEL_ID, string>()
@@ -933,6 +933,7 @@ public class DEFINE_PREFAB
             {DEFINE_APP.PANEL_ID.RECEPTION_TIMING_GAME,                     "Prefabs/Pages/Reception/ReceptionGameTopPanel"},
             {DEFINE_APP.PANEL_ID.MINIGAME_GM_ORDER_MEMORY_MAIN,             "GMOrderMemory/Prefabs/Pages/GMOrderMemoryMainPanel"},
             {DEFINE_APP.PANEL_ID.MINIGAME_GM_PZTOUCH_MAIN,                  "GMPzTouch/Prefabs/Pages/GMPzTouchMainPanel"},
+            {DEFINE_APP.PANEL_ID.MINIGAME_GM_FLAPPY_MAIN,                   "GMFlappy/Prefabs/Pages/GMFlappyMainPanel"},
         };
 
         /// <summary>

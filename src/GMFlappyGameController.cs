@@ -209,6 +209,8 @@ public class GMFlappyGameController : ReceptionGameBasePanelController, MiniGame
     {
         // The context is built in Awake so that views can read gmContext in their Start.
         gmContext = new GMFlappyContext(gameTimer, invinsibleTimer, invinsibleTimeLimit, invinsiblePlusMile);
+        // Init keeps the player's gravity, which the end of a hit's recovery puts back.
+        Init();
         CheckIfTemporaryDataExist();
     }
 

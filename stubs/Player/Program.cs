@@ -91,13 +91,14 @@ static class Program
 	{
 		var list = new List<string>();
 		var sb = new StringBuilder();
-		bool quoted = false;
+		bool quoted = false, word = false;
+		// "" is an empty word (an emptied input field).
 		foreach (char c in line) {
-			if (c == '"') { quoted = !quoted; continue; }
-			if (c == ' ' && !quoted) { if (sb.Length > 0) { list.Add(sb.ToString()); sb.Clear(); } continue; }
+			if (c == '"') { quoted = !quoted; word = true; continue; }
+			if (c == ' ' && !quoted) { if (word || sb.Length > 0) { list.Add(sb.ToString()); sb.Clear(); word = false; } continue; }
 			sb.Append(c);
 		}
-		if (sb.Length > 0) list.Add(sb.ToString());
+		if (word || sb.Length > 0) list.Add(sb.ToString());
 		return list;
 	}
 

@@ -231,7 +231,8 @@ namespace GameServerStandIn
 
         JsonObject ErrorCommon(int status, string message, DateTime now)
         {
-            var c = BaseCommon(status, message, now);
+            // A game's own error code (4 digits, e.g. 6801) comes as a warning (500) carrying that code.
+            var c = BaseCommon(status >= 1000 ? STATUS_WARNING : status, message, now);
             c["code"] = status.ToString();
             c["error_type"] = 1;
             c["retry_flg"] = status == STATUS_WARNING ? 1 : 0;

@@ -67,6 +67,13 @@ namespace GameServerStandIn
             NewUserTutorialStep = Masters.Rows("m_front_tutorial_transition").Select(r => ToInt(r["tutorial_step_id"])).DefaultIfEmpty(NewUserTutorialStep).Min();
         }
 
+        // The episode the tutorial's story step opens (its panel's episode_id in m_front_tutorial_transition):
+        // its scene asks for the user's name.
+        bool IsTutorialEpisode(int episodeId)
+        {
+            return Masters.Rows("m_front_tutorial_transition").Any(r => ((string)r["page"] ?? "").Contains("episode_id=" + episodeId + "\""));
+        }
+
         void RegisterHomeHandlers()
         {
             Handlers["present/list/index"] = HmPresentList;

@@ -167,6 +167,10 @@ namespace GameServerStandIn
                 ("fade_color_back_end", null, 0.3, 1, 0, null, null),
                 ("", null, -1, 0, 2, charaName, "またのお越しをお待ちしております。"),
             };
+            // The tutorial's episode asks for the user's name before it is first spoken (the command
+            // does nothing outside the tutorial).
+            if (kind == MainEpisode && IsTutorialEpisode(ToInt(mst[kind.IdColumn])))
+                script.Insert(5, ("input_user_name", null, -1, 1, 0, null, null));
             var scenes = new JsonObject();
             int seq = 0;
             long baseId = ToInt(mst[kind.IdColumn]) * 100L;

@@ -175,8 +175,10 @@ public class CardsTests
 		Assert.Contains("/gacha/list/index", gacha.Substring(0, gacha.IndexOf("> screen", StringComparison.Ordinal)));
 		Assert.Contains("GachaTopPanel", gacha.Substring(gacha.IndexOf("> screen", StringComparison.Ordinal)));
 		Assert.Contains("/chara/gift/index", output);
-		// Two flowers (50 each) reach rank 2: the next rank is now 200 away.
+		// Two flowers (50 each) reach rank 2: the next rank is now 200 away, and the server's push
+		// pops up the trust rank-up.
 		Assert.Contains("txtTrustRankNext \"200\"", PlayerRun.After(output, "screen"));
+		Assert.Contains("UserCharaTrustRankUpModal", PlayerRun.After(output, "screen"));
 	}
 
 	// The present box (gold, crystals) and a gold ten-draw (materials) pay for the card's road: Lv.1 →

@@ -158,12 +158,13 @@ public class HomeTests
 		Assert.Contains("送信完了しました", PlayerRun.After(output, "screen"));
 	}
 
-	// Shop → stamina recovery with 3 of 30: the large drink gives back its 50 % (15), then crystals
-	// fill it for 5 of them; the complete modal shows each. Then the user's exp reaches rank 2's 100
-	// and a present is half a day from its expiry: back at Home the server pushes a plain notice of
-	// it, then the rank-up popup.
+	// The user's exp reaches rank 2's 100 and a present is half a day from its expiry: back at Home
+	// the server pushes a plain notice of it, then the rank-up popup (stamina cap 32). Then a hard
+	// customer is served at twice its stamina, as the deck select hands it on: 24 spent. The Player,
+	// started on the same data, drops the game left in progress; from the shop's recovery button the
+	// large drink gives back its 50 % (16), then crystals fill it for 5 of them, each shown done.
 	[Fact]
-	public void StaminaComesBackWithADrinkThenWithCrystalsAndAReachedRankPopsUp()
+	public void AReachedRankPopsUpAndStaminaSpentOnACustomerComesBackWithADrinkThenWithCrystals()
 	{
 		if (OwnProcess.Elsewhere(GetType())) return;
 		const string Modal = "Scene_ugui/modalMgr/trModal/";
@@ -171,26 +172,8 @@ public class HomeTests
 		{
 			var user = game.Users.Values.Single();
 			ReceiveTheWholeBox();
-			user.Hp = 3;
-			user.ChangeHpDate = DateTime.Now;
-			int crystals = user.FreePaidCoin;
 			Click("Scene_ugui/footerParent/Footer(Clone)/shopButton");
 			Engine.Run(400);
-			foreach (var (button, hp) in new[] { ("btnLargeDrinkRecovery", 18), ("btnCrystalRecovery", 30) })
-			{
-				Click("Scene_ugui/pageMgr/pageParent/CommonPage_SHOP/main2DCamera/ShopTopPanel/btnRecoveryStamina");
-				Engine.Run(200);
-				Click(Modal + "SelectRecoveryTypeModal/" + button);
-				Engine.Run(200);
-				Click(Modal + "ConsumeItemCommonModal/objTwoBtn/btnDone");
-				Engine.Run(300);
-				Assert.Equal(hp.ToString(), Label(Modal + "CompleteConsumeModal/txtAfterIncrementItemCount"));
-				Assert.Equal(hp, user.Hp);
-				Click(Modal + "CompleteConsumeModal/btnCancel");
-				Engine.Run(200);
-			}
-			Assert.Equal(crystals - 5, user.FreePaidCoin);
-			Assert.DoesNotContain(user.Table("user_item"), i => (int)i["item_id"] == 302 && (long)i["item_count"] > 0);
 			user.Exp = 100;
 			GameServer.HmAddPresent(game.HomeOf(user), 3, 0, 100, "まもなく期限", DateTime.Now.AddDays(-29.5), 30);
 			Click("Scene_ugui/footerParent/Footer(Clone)/homeButton");
@@ -199,18 +182,52 @@ public class HomeTests
 			Click("Scene_ugui/modalMgr/trSysModal/OneBtnModal/btnClose");
 			Engine.Run(200);
 			Assert.Equal(2, user.Rank);
+			Assert.Equal(32, user.Hp);
 			Assert.NotNull(Engine.FindByPath("Scene_ugui/modalMgr/trSysModal/UserRankUpModal"));
+			Click("Scene_ugui/modalMgr/trSysModal/UserRankUpModal/nextButton");
+			Engine.Run(200);
+
+			var customer = TreeData.Map;
+			customer["customer_param_id"] = (TreeData)7;
+			var ctx = new ReceptionContext { staminaRate = 2, deckIndex = Cache.user.param.mainDeck.deckNo };
+			ctx.selectedCustomer = new ReceptionCustomerData(customer, DEFINE_APP.RECEPTION.CUSTOMER.COMMON);
+			ctx.supportInfo = new ReceptionSupportInfo(MiniJsonData.Deserialize(game.Supporters(user)["0"].ToJsonString()));
+			AppMgrs.app.LoadLevel(new MiniGameSceneDisplayOption(new ReceptionGamePageDisplayOption(ctx, false)));
+			for (int i = 0; i < 3000 && user.Hp == 32; i++) Engine.Step();
+			Engine.Run(300);
+			Assert.Equal(8, user.Hp);
+			int crystals = user.FreePaidCoin;
+
+			var commands = new System.Collections.Generic.List<string>(StartTests.ToHome) {
+				"click " + Modal + "ReceptionBattleBreakDataCheckModal/deleteBreakDataBtn", "frames 300",
+				"click Scene_ugui/footerParent/Footer(Clone)/shopButton", "frames 400" };
+			foreach (var button in new[] { "btnLargeDrinkRecovery", "btnCrystalRecovery" })
+				commands.AddRange(new[] {
+					"click Scene_ugui/pageMgr/pageParent/CommonPage_SHOP/main2DCamera/ShopTopPanel/btnRecoveryStamina", "frames 200",
+					"click " + Modal + "SelectRecoveryTypeModal/" + button, "frames 200",
+					"click " + Modal + "ConsumeItemCommonModal/objTwoBtn/btnDone", "frames 300", "screen",
+					"click " + Modal + "CompleteConsumeModal/btnCancel", "frames 200" });
+			commands.Add("quit");
+			string output = PlayerRun.PlayIn(Engine.PersistentDataPath, game.Url, commands.ToArray());
+			string[] screens = output.Split(new[] { "> screen" }, StringSplitOptions.None);
+			Assert.Contains("txtAfterIncrementItemCount \"24\"", screens[1]);
+			Assert.Contains("txtAfterIncrementItemCount \"32\"", screens[2]);
+			Assert.Equal(32, user.Hp);
+			Assert.Equal(crystals - 5, user.FreePaidCoin);
+			Assert.DoesNotContain(user.Table("user_item"), i => (int)i["item_id"] == 302 && (long)i["item_count"] > 0);
 		}
 	}
 
 	// A new user on a server started with the tutorial (the stand-in's --tutorial) meets it after the
-	// first login: the movie, the first download, story 1 read to its end, then Home's guide, tapped
-	// through; its end shows the login bonus held back until then.
+	// first login: the movie, the first download, story 1, where the story asks for the user's name
+	// (an empty one and a banned word are refused) and then speaks it, read to its end, then Home's
+	// guide, tapped through; its end shows the login bonus held back until then.
 	[Fact]
-	public void ANewUserIsGuidedFromTheMovieThroughStoryOneToHome()
+	public void ANewUserIsGuidedFromTheMovieThroughStoryOneAndItsNamingToHome()
 	{
 		const string Story = "Scene_ugui/pageMgr/pageParent/CommonPage_EPISODE/main2DCamera/StoryPanel/";
 		const string Guide = "click Scene_ugui/modalMgr/TutorialViewer/btnExplain";
+		const string Name = "Scene_ugui/modalMgr/trModal/TutorialProfileUserNameChangeModal/";
 		using (var game = new GameServer(Path.Combine(AppContext.BaseDirectory, "Resources")))
 		{
 			game.StartNewUsersAtTutorial();
@@ -218,19 +235,29 @@ public class HomeTests
 			var commands = new System.Collections.Generic.List<string>(StartTests.ToHome) {
 				"frames 1200", "call " + Story + "openingAnimation AnimFadeOutOpening", "call " + Story + "openingAnimation AnimEndAll", "frames 120",
 				"click " + Story + "viewer/btnScreen", "frames 120", "click " + Story + "viewer/btnScreen", "frames 120",
-				"click " + Story + "viewer/btnOpenMenu", "frames 60", "click " + Story + "viewer/btnStartAuto", "frames 1200",
+				"click " + Story + "viewer/btnOpenMenu", "frames 60", "click " + Story + "viewer/btnStartAuto", "frames 600",
+				"call " + Name + "inputUserName set_text \"\"", "click " + Name + "btnConfirm", "frames 100", "screen",
+				"click Scene_ugui/modalMgr/trModal/OneBtnModal/btnClose", "frames 100",
+				"call " + Name + "inputUserName set_text ばかマスター", "click " + Name + "btnConfirm", "frames 200", "screen",
+				"click Scene_ugui/modalMgr/trSysModal/OneBtnModal/btnClose", "frames 100",
+				"call " + Name + "inputUserName set_text アオイ", "call " + Name + "inputStoryName set_text アオイ",
+				"click " + Name + "btnConfirm", "frames 60", "screen", "frames 1200",
 				"click " + Story + "viewer/btnScreen", "frames 600",
 				"click Scene_ugui/modalMgr/trSysModal/OneBtnModal/btnClose", "frames 600", "screen",
 				Guide, "frames 200", Guide, "frames 600", "screen", "quit",
 			};
 			string output = PlayerRun.PlayWith(game.Url, commands.ToArray());
 			Assert.Contains("[Tutorial] 1000:1001:play_movie", output);
-			Assert.Contains("StoryPanel", output);
-			string guide = output.Substring(output.IndexOf("> screen", StringComparison.Ordinal));
-			Assert.Contains("HomeTopPanel", guide);
-			Assert.Contains("txtExplain \"おかえりなさい、マスター。ここがホーム画面です。\"", guide);
-			Assert.Contains("LoginBonusModal", PlayerRun.After(output, "screen"));
-			Assert.Equal(9999, game.Users.Values.Single().TutorialStep);
+			string[] screens = output.Split(new[] { "> screen" }, StringSplitOptions.None);
+			Assert.Contains("txtMessage \"ユーザー名が入力されていません。\"", screens[1]);
+			Assert.Contains("（エラーコード：6801）", screens[2]);
+			Assert.Contains("いらっしゃいませ、アオイさん。", screens[3]);
+			Assert.Contains("HomeTopPanel", screens[4]);
+			Assert.Contains("txtExplain \"おかえりなさい、マスター。ここがホーム画面です。\"", screens[4]);
+			Assert.Contains("LoginBonusModal", screens[5]);
+			var user = game.Users.Values.Single();
+			Assert.Equal(9999, user.TutorialStep);
+			Assert.Equal("アオイ", user.Nickname);
 		}
 	}
 

@@ -8,7 +8,7 @@
 //   child NAME                 a child object; its own lines are indented deeper than this line
 // Values: string (rest of line, \n for a newline), int, float, bool, enum names ("A, B" for flags), Vector2/3/4 and Color as
 // "x, y[, z[, w]]", lists/arrays as items separated by " | ", and for GameObject/Component fields a path from the
-// component's object to an object in the file ("." itself, ".." its parent, "child/grandchild"), giving that object or its component of the field's type,
+// component's object to an object in the file ("." itself, ".." its parent, "../.." and "../sibling" upward, "child/grandchild"), giving that object or its component of the field's type,
 // or "@Resources/path" for another prefab (its root, or its root's component of the field's type).
 // A key may be a path into serialized data: "table.list[0].Key: DONE" (lists grow, structs are written back).
 // An array or list of objects: their paths (or @prefabs) separated by " | ". A field of an art type given
@@ -200,7 +200,9 @@ namespace UnityEngine
                     continue;
                 }
                 if (path == "none" && member is FieldInfo nf) { Cloner.keepNull.Add((target, nf)); continue; }
-                var found = path == "." ? comp.transform : path == ".." ? comp.transform.parent : comp.transform.Find(path);
+                Transform found = comp.transform; string rest = path;
+                for (; found != null && (rest == ".." || rest.StartsWith("../")); rest = rest.Length > 3 ? rest.Substring(3) : ".") found = found.parent;
+                if (found != null && rest != ".") found = found.Find(rest);
                 if (found == null) { Debug.LogWarning(file + ": no object at " + path); continue; }
                 Set(target, member, RefOf(found, type));
             }
