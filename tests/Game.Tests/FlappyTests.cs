@@ -14,28 +14,9 @@ using Xunit;
 
 public class FlappyTests
 {
-	static bool RunUntil(Func<bool> done, int frames)
-	{
-		for (int i = 0; i < frames; i++) { if (done()) return true; Engine.Step(); }
-		return done();
-	}
-
-	static void Click(GameObject go)
-	{
-		var data = new PointerEventData(EventSystem.current) { position = go.transform.position, clickCount = 1, pointerPress = go };
-		foreach (var h in go.GetComponents<IPointerClickHandler>()) h.OnPointerClick(data);
-	}
-
-	static void ClickIfThere(string path)
-	{
-		var go = Engine.FindByPath(path);
-		if (go != null && go.activeInHierarchy) Click(go);
-	}
-
-	static T Find<T>() where T : Component
-	{
-		return UnityEngine.Object.FindObjectsOfType<T>().FirstOrDefault(x => x.gameObject.activeInHierarchy);
-	}
+	static bool RunUntil(Func<bool> done, int frames) => ReceptionTests.RunUntil(done, frames);
+	static void Click(GameObject go) => ReceptionTests.Click(go);
+	static T Find<T>() where T : Component => ReceptionTests.Find<T>();
 
 	// The program's start to Home, as the Player plays it; then special customer 1003 (Flappy)
 	// comes in and is served as ReceptionTransitioner serves one once a helper and a deck are
@@ -44,32 +25,9 @@ public class FlappyTests
 	public void FlappyForASpecialCustomerIsFlownUntilTimeUpToTheReceptionResult()
 	{
 		if (OwnProcess.Elsewhere(GetType())) return;
-		Engine.Reset();
-		Engine.PersistentDataPath = Path.Combine(Path.GetTempPath(), "flappy-test-" + Guid.NewGuid().ToString("N").Substring(0, 8));
-		Directory.CreateDirectory(Engine.PersistentDataPath);
-		var server = new GameServer(Engine.ResourcesRoot);
-		server.Start();
-		PlayerPrefs.SetInt("SERVER_TYPE", (int)DEFINE_APP.ACCESS.SERVER_TYPE.CUSTOM);
-		PlayerPrefs.SetString("SERVER_URL", server.Url);
-		Engine.CreateStartObject("AppMonoManager", typeof(AppMonoManager));
-		Assert.True(RunUntil(() =>
-		{
-			if (Time.frameCount % 300 == 0) Engine.Tap(100, 100);
-			ClickIfThere("Scene_ugui/modalMgr/trModal/ProtocolModal/btnAgree");
-			if (Time.frameCount % 300 == 150) ClickIfThere("Scene_ugui/pageMgr/pageParent/CommonPage_TITLE/main2DCamera/TitleTopPanel/btnGoMainScene");
-			if (Find<PrepareTopPanelController>() != null) ClickIfThere("Scene_ugui/modalMgr/trSysModal/OneBtnModal/btnClose");
-			return Find<HomeTopPanelController>() != null;
-		}, 9000), "no Home");
-		Engine.Run(300);
-
+		var server = ReceptionTests.StartAndLogin();
 		var user = server.Users.Values.First();
-		server.SpecialArrives(user, 1003, DateTime.Now.AddDays(1));
-		var served = new ReceptionContext();
-		served.selectedCustomer = new ReceptionCustomerData(MiniJsonData.Deserialize(server.ReceptionJson(user, DateTime.Now)["special"].ToJsonString()), DEFINE_APP.RECEPTION.CUSTOMER.SPECIAL);
-		served.supportInfo = new ReceptionSupportInfo(MiniJsonData.Deserialize(server.Supporters(user)["0"].ToJsonString()));
-		served.deckIndex = Cache.user.param.mainDeck.deckNo;
-		served.staminaRate = 1;
-		AppMgrs.app.LoadLevel(new MiniGameSceneDisplayOption(new ReceptionGamePageDisplayOption(served, false)));
+		ReceptionTests.SpecialComes(server, user, 1003, DateTime.Now.AddDays(1));
 
 		GMFlappyGameController game = null;
 		Assert.True(RunUntil(() => (game = Find<GMFlappyGameController>()) != null && Find<GMFlappyDataView>() != null, 3000), "no Flappy");

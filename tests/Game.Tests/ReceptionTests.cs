@@ -57,7 +57,7 @@ public class ReceptionTests
 		Click(go);
 	}
 
-	static void Click(GameObject go)
+	internal static void Click(GameObject go)
 	{
 		var data = new PointerEventData(EventSystem.current) { position = go.transform.position, clickCount = 1, pointerPress = go };
 		foreach (var h in go.GetComponents<IPointerDownHandler>()) h.OnPointerDown(data);
@@ -65,25 +65,25 @@ public class ReceptionTests
 		foreach (var h in go.GetComponents<IPointerClickHandler>()) h.OnPointerClick(data);
 	}
 
-	static bool RunUntil(Func<bool> done, int frames)
+	internal static bool RunUntil(Func<bool> done, int frames)
 	{
 		for (int i = 0; i < frames; i++) { if (done()) return true; Engine.Step(); }
 		return done();
 	}
 
-	static void ClickIfThere(string path)
+	internal static void ClickIfThere(string path)
 	{
 		var go = Engine.FindByPath(path);
 		if (go != null && go.activeInHierarchy) Click(go);
 	}
 
 	// The start as the Player plays it: splash, terms, title, login, download, Home.
-	void StartAndLogin()
+	internal static GameServer StartAndLogin()
 	{
 		Engine.Reset();
 		Engine.PersistentDataPath = Path.Combine(Path.GetTempPath(), "reception-test-" + Guid.NewGuid().ToString("N").Substring(0, 8));
 		Directory.CreateDirectory(Engine.PersistentDataPath);
-		server = new GameServer(Engine.ResourcesRoot);
+		var server = new GameServer(Engine.ResourcesRoot);
 		server.Start();
 		PlayerPrefs.SetInt("SERVER_TYPE", (int)DEFINE_APP.ACCESS.SERVER_TYPE.CUSTOM);
 		PlayerPrefs.SetString("SERVER_URL", server.Url);
@@ -97,6 +97,7 @@ public class ReceptionTests
 			return Find<HomeTopPanelController>() != null;
 		}, 9000), "no Home" + Dump());
 		Engine.Run(300);
+		return server;
 	}
 
 	// The end event of a cut-in's animation (no clips play here).
@@ -123,7 +124,7 @@ public class ReceptionTests
 		PlayReception(customer, DEFINE_APP.RECEPTION.CUSTOMER.COMMON, support);
 	}
 
-	static void PlayReception(AppData customer, DEFINE_APP.RECEPTION.CUSTOMER type, AppData support)
+	internal static void PlayReception(AppData customer, DEFINE_APP.RECEPTION.CUSTOMER type, AppData support)
 	{
 		var ctx = new ReceptionContext();
 		ctx.selectedCustomer = new ReceptionCustomerData(customer, type);
@@ -133,7 +134,7 @@ public class ReceptionTests
 		AppMgrs.app.LoadLevel(new MiniGameSceneDisplayOption(new ReceptionGamePageDisplayOption(ctx, false)));
 	}
 
-	static T Find<T>() where T : Component
+	internal static T Find<T>() where T : Component
 	{
 		return UnityEngine.Object.FindObjectsOfType<T>().FirstOrDefault(x => x.gameObject.activeInHierarchy);
 	}
@@ -146,7 +147,7 @@ public class ReceptionTests
 	public void EachGameIsPlayedThenGivenUpToTheResult()
 	{
 		if (OwnProcess.Elsewhere(GetType())) return;
-		StartAndLogin();
+		server = StartAndLogin();
 		var user = server.Users.Values.First();
 		foreach (int customerParamId in new[] { 1, 1001, 1002 })
 		{
@@ -192,7 +193,7 @@ public class ReceptionTests
 	public void AGameLeftInProgressIsResumedFromHomeAndPlayedToItsResult()
 	{
 		if (OwnProcess.Elsewhere(GetType())) return;
-		StartAndLogin();
+		server = StartAndLogin();
 		var user = server.Users.Values.First();
 		PlayReception(1, MiniJsonData.Deserialize(server.Supporters(user)["0"].ToJsonString()));
 		Assert.True(RunUntil(() => Find<ReceptionGameTopPanelController>() != null, 3000), "no game panel");
@@ -223,7 +224,8 @@ public class ReceptionTests
 
 	// A special customer of m_battle_customer_param_special comes in and is served as the
 	// transitioner serves one (the helper first offered).
-	void SpecialComes(GameServerStandIn.UserState user, int customerParamId, DateTime leaveTime)
+	void SpecialComes(GameServerStandIn.UserState user, int customerParamId, DateTime leaveTime) => SpecialComes(server, user, customerParamId, leaveTime);
+	internal static void SpecialComes(GameServer server, GameServerStandIn.UserState user, int customerParamId, DateTime leaveTime)
 	{
 		server.SpecialArrives(user, customerParamId, leaveTime);
 		var special = MiniJsonData.Deserialize(server.ReceptionJson(user, DateTime.Now)["special"].ToJsonString());
@@ -253,7 +255,7 @@ public class ReceptionTests
 	public void ASpecialCustomersOrderMemoryIsResumedFromHomeAndPlayedToItsResult()
 	{
 		if (OwnProcess.Elsewhere(GetType())) return;
-		StartAndLogin();
+		server = StartAndLogin();
 		var user = server.Users.Values.First();
 		const string memory = Page + "mainFreeCamera/GMOrderMemoryMainPanel/";
 
@@ -299,7 +301,7 @@ public class ReceptionTests
 	public void ASpecialCustomersPzTouchIsResumedFromHomeAndPlayedToItsResultThenTheCustomerLeaves()
 	{
 		if (OwnProcess.Elsewhere(GetType())) return;
-		StartAndLogin();
+		server = StartAndLogin();
 		var user = server.Users.Values.First();
 		const string puzzle = Page + "mainFreeCamera/GMPzTouchMainPanel";
 		SpecialComes(user, 1002, DateTime.Now.AddSeconds(150));
