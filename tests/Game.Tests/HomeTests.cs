@@ -158,7 +158,7 @@ public class HomeTests
 		Assert.Contains("送信完了しました", PlayerRun.After(output, "screen"));
 	}
 
-	// The user's exp reaches rank 2's 100 and a present is half a day from its expiry: back at Home
+	// The user's exp reaches rank 2's 5 and a present is half a day from its expiry: back at Home
 	// the server pushes a plain notice of it, then the rank-up popup (stamina cap 32). Then a hard
 	// customer is served at twice its stamina, as the deck select hands it on: 24 spent. The Player,
 	// started on the same data, drops the game left in progress; from the shop's recovery button the
@@ -174,7 +174,7 @@ public class HomeTests
 			ReceiveTheWholeBox();
 			Click("Scene_ugui/footerParent/Footer(Clone)/shopButton");
 			Engine.Run(400);
-			user.Exp = 100;
+			user.Exp = 5;
 			GameServer.HmAddPresent(game.HomeOf(user), 3, 0, 100, "まもなく期限", DateTime.Now.AddDays(-29.5), 30);
 			Click("Scene_ugui/footerParent/Footer(Clone)/homeButton");
 			Engine.Run(400);

@@ -209,13 +209,16 @@ public class ReceptionTests
 			script.AddRange(new[] { "frames 136", "click " + game, "frames 400", "call " + game + "/" + mark, "frames 10" });
 			if (turn < 5) script.Add("call " + game + "/cardChara FinishAnimation");
 		}
-		script.AddRange(new[] { "frames 60", "call " + game + "/finish FinishShowImgFinish", "frames 300",
+		// The result's exp (the 5 stamina spent) reaches rank 2: the server pushes the rank-up with it.
+		script.AddRange(new[] { "frames 60", "call " + game + "/finish FinishShowImgFinish", "frames 300", "screen",
+			"click Scene_ugui/modalMgr/trSysModal/UserRankUpModal/nextButton", "frames 120",
 			"click Scene_ugui/pageMgr/pageParent/CommonPage_RECEPTION_GAME/main2DCamera/ReceptionResultTopPanel/trParent/ReceptionResultCommonCustomer/skipButton",
 			"frames 120", "screen", "quit" });
 		string output = PlayerRun.PlayIn(Engine.PersistentDataPath, server.Url, script.ToArray());
 		Assert.Contains("タイミングゲームの中断情報があります。", output);
 		Assert.Contains("/battle/start/check", output);
 		Assert.Contains("/battle/result/index", output);
+		Assert.Matches("UserRankUpModal(.|\n)*beforeRankTxt \"1\"\n *afterRankTxt \"2\"", PlayerRun.After(output, "frames 300"));
 		string result = PlayerRun.After(output, "screen");
 		Assert.Contains("ReceptionResultTopPanel", result);
 		Assert.Matches("txtScore \"[1-9][0-9,]*\"", result);
