@@ -135,7 +135,7 @@ public class HomeTests
 		Assert.Contains("ゲスト", after.Substring(0, after.IndexOf("modalMgr", StringComparison.Ordinal)));
 	}
 
-	// Menu → support (via the FAQ help page) → fill the form → confirm → send: the game posts the
+	// Menu → support (via the FAQ help page, one answer opened) → fill the form → confirm → send: the game posts the
 	// inquiry and shows its done dialog.
 	[Fact]
 	public void AnInquiryToSupportIsSentFromTheMenu()
@@ -147,6 +147,8 @@ public class HomeTests
 			"click Scene_ugui/modalMgr/trModal/LoginBonusModal/btnLoginBonusModal", "frames 300",
 			"click Scene_ugui/headerParent/Header(Clone)/headerSimple/menuButton", "frames 200",
 			"click Scene_ugui/modalMgr/trMenuModal/MenuModal/btnSupport", "frames 400",
+			"click " + Page + "HelpSubPanel/parent/HelpCategoryParent/HelpCategoryDataView/btn", "frames 300", "screen",
+			"click Scene_ugui/modalMgr/trModal/HelpDetailModal/btnCancel", "frames 300",
 			"click " + Page + "HelpSubPanel/parent/SupportBtn", "frames 400",
 			Form + "GetType 0", Form + "GetMail a@b.jp", Form + "GetInquiry hello", Form + "GetYear 2026",
 			Form + "GetMonth 12", Form + "GetDay 13", Form + "GetHour 10", Form + "GetMinute 5",
@@ -155,6 +157,7 @@ public class HomeTests
 		};
 		string output = PlayerRun.Play(commands.ToArray());
 		Assert.Contains("/menu/inquiry/index", output);
+		Assert.Matches("HelpDetailModal(.|\n)*HelpDetailDataView\n *txt0 \"[^\"]+\"", output);
 		Assert.Contains("送信完了しました", PlayerRun.After(output, "screen"));
 	}
 
