@@ -1,20 +1,11 @@
 using UnityEngine;
 
 /// <summary>
-/// Drives the ZigZag runner's animator from its speed and turn (degrees).
+/// The ZigZag runner's locomotion: Locomotion's speed and turn, under the name its player uses.
 /// </summary>
-public class GMZigZagLocomotion
+public class GMZigZagLocomotion : Locomotion
 {
-	private Animator animator;
-
-	public GMZigZagLocomotion(Animator animator)
+	public GMZigZagLocomotion(Animator animator) : base(animator)
 	{
-		this.animator = animator;
-	}
-
-	public void Do(float speed, float direction)
-	{
-		animator.SetFloat("Speed", speed);
-		animator.SetFloat("Direction", direction);
 	}
 }

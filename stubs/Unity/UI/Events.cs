@@ -10,30 +10,38 @@ namespace UnityEngine.Events
     public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
     public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
 
+    // A persistent call as a prefab stores it: target object, method name, one bool argument.
+    [Serializable]
+    public partial class PersistentCall
+    {
+        public GameObject m_Target;
+        public string m_MethodName;
+        public bool m_BoolArgument;
+    }
+
     [Serializable]
     public abstract partial class UnityEventBase
     {
-        readonly List<KeyValuePair<object, string>> persistent = new List<KeyValuePair<object, string>>();
+        [SerializeField] List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
         protected readonly List<Delegate> calls = new List<Delegate>();
 
-        // What a prefab wires in the editor: a target object and a method name, called by reflection.
-        public void AddPersistentListener(object target, string method) { persistent.Add(new KeyValuePair<object, string>(target, method)); }
         public void RemoveAllListeners() { calls.Clear(); }
 
-        // The calls a prefab stores (stubs/Unity/Parts/Minigames.cs).
-        partial void InvokeStored(object[] args);
+        // The prefab's calls first (by name on the target's scripts, with the bool or no argument), then the runtime listeners.
         protected void InvokeAll(object[] args)
         {
-            InvokeStored(args);
-            foreach (var p in persistent.ToArray())
+            foreach (var c in m_PersistentCalls.ToArray())
             {
-                if (p.Key == null || (p.Key is Object o && o == null)) continue;
-                var m = FindMethod(p.Key.GetType(), p.Value, args);
-                if (m == null) { Debug.LogWarning("UnityEvent: no method " + p.Value + " on " + p.Key.GetType().Name); continue; }
-                var ps = m.GetParameters();
-                var a = new object[ps.Length];
-                for (int i = 0; i < ps.Length && i < args.Length; i++) a[i] = args[i];
-                Call(() => m.Invoke(p.Key, a));
+                if (c.m_Target == null) continue;
+                foreach (var mb in c.m_Target.GetComponents<MonoBehaviour>())
+                {
+                    var m = mb.GetType().GetMethod(c.m_MethodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new[] { typeof(bool) }, null);
+                    var a = new object[] { c.m_BoolArgument };
+                    if (m == null) { m = mb.GetType().GetMethod(c.m_MethodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null); a = null; }
+                    if (m == null) continue;
+                    Call(() => m.Invoke(mb, a));
+                    break;
+                }
             }
             foreach (var d in calls.ToArray()) Call(() => d.DynamicInvoke(args));
         }
@@ -43,20 +51,6 @@ namespace UnityEngine.Events
         {
             try { f(); }
             catch (TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
-        }
-
-        static MethodInfo FindMethod(Type t, string name, object[] args)
-        {
-            MethodInfo best = null;
-            for (; t != null; t = t.BaseType)
-                foreach (var m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                {
-                    if (m.Name != name) continue;
-                    int n = m.GetParameters().Length;
-                    if (n == args.Length) return m;
-                    if (n == 0 && best == null) best = m;
-                }
-            return best;
         }
     }
 
