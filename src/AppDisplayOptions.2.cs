@@ -64,6 +64,7 @@ public static class AppDisplayOptions {
 			case DEFINE_APP.PANEL_ID.CHARA_GALLERY		: 			return new CharaGalleryPanelDisplayOption(param);
 			case DEFINE_APP.PANEL_ID.CHARA_COSTUME		: 			return new CharaCostumePanelDisplayOption(param);
 			case DEFINE_APP.PANEL_ID.CHARA_TRUST_DETAIL	: 			return new CharaTrustDetailPanelDisplayOption(param);
+			case DEFINE_APP.PANEL_ID.CHARA_SHIFT_TOP		: 			return new CharaShiftTopPanelDisplayOption();
 			case DEFINE_APP.PANEL_ID.DECK_LIST 			: 			return new DeckListPanelDisplayOption(param);
 			case DEFINE_APP.PANEL_ID.CARD_LIST 			: 			return new CardListPanelDisplayOption(param);
 			case DEFINE_APP.PANEL_ID.CARD_DETAIL 		: 			return new CardDetailPanelDisplayOption(param);

@@ -450,7 +450,19 @@ namespace GameServerStandIn
                 card[col] = ToInt(card[col]) + ToInt(effect["panel_effect_value"]);
             }
             else if (effectType == 8) card["is_evolved"] = 1;
+            else if (effectType == 7) GrantCostume(u, ToInt(card["chara_id"]), ToInt(CdRow("m_card", "card_id", ToInt(card["card_id"]))["costume_id" + ToInt(effect["panel_effect_value"])]));
             return SheetReply(r, null);
+        }
+
+        // A costume panel gives the character the card's costume in that slot (costume_id1, costume_id2).
+        void GrantCostume(UserState u, int charaId, int costumeId)
+        {
+            var costumes = u.Table("user_chara_costume");
+            if (costumeId <= 0 || costumes.Any(c => ToInt(c["costume_id"]) == costumeId)) return;
+            costumes.Add(new JsonObject
+            {
+                ["user_chara_costume_id"] = u.NextUniqueId++, ["user_id"] = u.UserId, ["chara_id"] = charaId, ["costume_id"] = costumeId, ["badge_flg"] = 1,
+            });
         }
 
         // ---- shop ----

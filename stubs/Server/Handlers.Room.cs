@@ -32,6 +32,7 @@ namespace GameServerStandIn
             Room("room/status/create_default_set", CreateDefaultSet);
             Room("room/status/save_job_object", SaveJobObject);
             Room("room/status/up_chara_trust", UpCharaTrust);
+            Room("room/status/change_avatar", ChangeAvatar);
             Room("room/status/act_order", ActOrder);
             Room("room/status/get_ordered_history", OrderedHistory);
             Room("room/status/collect_order_sales", CollectOrderSales);
@@ -494,6 +495,17 @@ namespace GameServerStandIn
             if (ranks.Count > 0) total = Math.Min(total, ranks.Max(m => ToInt(m["trust_exp"])));
             chara["trust_exp"] = total;
             chara["trust_rank"] = ranks.Where(m => ToInt(m["trust_exp"]) <= total).Select(m => ToInt(m["trust_rank"])).DefaultIfEmpty(1).Max();
+            return new ApiReply();
+        }
+
+        // A character changes into one of the costumes it owns (user_chara_costume).
+        ApiReply ChangeAvatar(ApiRequest r)
+        {
+            int charaId = ToInt(r.Action["chara_id"]), costumeId = ToInt(r.Action["costume_id"]);
+            var chara = r.User.Table("user_chara").FirstOrDefault(c => ToInt(c["chara_id"]) == charaId);
+            if (chara == null || !r.User.Table("user_chara_costume").Any(c => ToInt(c["chara_id"]) == charaId && ToInt(c["costume_id"]) == costumeId))
+                return ApiReply.Error(STATUS_WARNING, "この衣装は持っていません。");
+            chara["costume_id"] = costumeId;
             return new ApiReply();
         }
 

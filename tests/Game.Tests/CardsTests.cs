@@ -185,7 +185,8 @@ public class CardsTests
 	// 10, panels 1-2 released with materials, 3-4 with crystals (the sheet completes), then the
 	// awakening panel of sheet 2; a released panel shows its detail, and the awakened card's detail
 	// switches to the evolved illustration. The placeholders have no animation clips: `call` does
-	// what their clip events would (the release effect's end, the result view's buttons).
+	// what their clip events would (the release effect's end, the result view's buttons; panel 2, a
+	// costume, has two).
 	[Fact]
 	public void ACardAwakenedOnItsCocktailRoadSwitchesToItsEvolvedIllustration()
 	{
@@ -214,10 +215,10 @@ public class CardsTests
 			: new[] { "click " + Modal + "CocktailRoadPanelReleaseModal/releaseBtn" }).Concat(new[] {
 			"frames 600", "call " + road + "grid/panel" + panel + " ShowReleaseModal", "frames 300",
 		}));
-		Action close = () => commands.AddRange(new[] { "call " + result + " SetButtonStatus", "click " + result + "/btnClose1", "frames 300" });
-		release(1, false); close();
+		Action<int> close = button => commands.AddRange(new[] { "call " + result + " SetButtonStatus", "click " + result + "/btnClose" + button, "frames 300" });
+		release(1, false); close(1);
 		commands.AddRange(new[] { "click " + road + "grid/panel1/btnComp", "frames 300", "screen", "click " + Modal + "CocktailRoadReleasedPanelDetailModal/btnCancel", "frames 300" });
-		release(2, false); close(); release(3, true); close(); release(4, true); close();
+		release(2, false); close(2); release(3, true); close(1); release(4, true); close(1);
 		commands.AddRange(new[] { "click " + road + "animationParent/SheetComplete/btnNext", "frames 300" });
 		release(1, true);
 		commands.AddRange(new[] {
@@ -239,6 +240,39 @@ public class CardsTests
 		Assert.DoesNotContain("btnCardIllustTypeDefault", card);
 		Assert.Contains("txtBoardOpenRate \"5/6\"", card);
 		Assert.Contains("card_100101_2_icon", output.Substring(output.LastIndexOf("/card/illust/change/index", StringComparison.Ordinal)));
+	}
+
+	// The card's costume panel released with crystals: the result leads to the character's costumes,
+	// now two. Home's shift banner opens the shift, where アオイ is changed into the new costume.
+	[Fact]
+	public void ACostumeFromTheCocktailRoadIsPutOnInTheShift()
+	{
+		const string road = CardPage + "CocktailRoadTopPanelController/";
+		const string costumes = Modal + "CharaCostumeSelectModal/";
+		using (var game = new GameServer(Path.Combine(AppContext.BaseDirectory, "Resources")))
+		{
+			game.Start();
+			string output = PlayerRun.PlayWith(game.Url, StartTests.ToHome.Concat(new[] {
+				"click " + Modal + "LoginBonusModal/btnGetItemModal", "frames 400", "click " + Modal + "LoginBonusModal/btnLoginBonusModal", "frames 300",
+				"click Scene_ugui/footerParent/Footer(Clone)/cardButton", "frames 600", "click " + CardPage + "CardTopPanel/btnCardList", "frames 600",
+				"click " + CardPage + "CardListPanel/list/parentList/CardListDataView_0000000004/selectBtn", "frames 600",
+				"click " + CardPage + "CardDetailPanel/btnGrowthBoardPanel", "frames 900", "click " + road + "grid/panel2/btnComp", "frames 300",
+				"click " + Modal + "CocktailRoadPanelReleaseModal/releaseBtnByStone", "frames 300", "click " + Modal + "CocktailRoadCrystalUseModal/releaseBtn", "frames 600",
+				"call " + road + "grid/panel2 ShowReleaseModal", "frames 300", "call " + road + "CocktailRoadPanelReleaseResultView SetButtonStatus", "screen",
+				"click " + road + "CocktailRoadPanelReleaseResultView/btnOther", "frames 900", "screen",
+				"click Scene_ugui/footerParent/Footer(Clone)/homeButton", "frames 900",
+				"click Scene_ugui/pageMgr/pageParent/CommonPage_HOME/main2DCamera/HomeTopPanel/banner/parentBanner/6/btnClick", "frames 900",
+				"click Scene_ugui/pageMgr/pageParent/CommonPage_HOME/main2DCamera/CharaShiftTopPanel/trParent/CharaShiftComponent/costumeSelectButton", "frames 600",
+				"click " + costumes + "trParentCostume/CharaCostumeDataView#1/selectButton", "frames 300", "click " + costumes + "changeButton", "frames 600", "quit",
+			}).ToArray());
+			string[] screens = output.Split(new[] { "> screen" }, StringSplitOptions.None);
+			Assert.Contains("txtPanelEffectDescription \"アオイの私服が解放される\"", screens[1]);
+			Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(screens[2].Substring(screens[2].IndexOf("CharaCostumePanel", StringComparison.Ordinal)), "UnlockInfoCostumeDataView").Count);
+			Assert.Contains("/room/status/change_avatar", output);
+			Assert.DoesNotContain("[ErrorResult]", output);
+			var aoi = game.Users.Values.Single().Table("user_chara").First(c => GameServer.ToInt(c["chara_id"]) == 1);
+			Assert.Equal(1001002, GameServer.ToInt(aoi["costume_id"]));
+		}
 	}
 
 	// Ten crystal draws with 100 crystals: the check offers crystals instead, and buying them starts
