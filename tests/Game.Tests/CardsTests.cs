@@ -367,6 +367,8 @@ public class CardsTests
 			Click(page + "CardTopPanel/btnCardList");
 			Assert.NotNull(RunUntilFound<CardListPanelController>(1200));
 			Engine.Run(600);
+			// All five cards are listed, not only the list's two ends.
+			Assert.Equal(5, Engine.FindByPath(page + "CardListPanel/list/parentList").GetComponentsInChildren<CardListDataView>().Length);
 			Click(page + "CardListPanel/btnMainSortAndFilter");
 			var modal = RunUntilFound<CardMainSortAndFilterModalController>(300);
 			Engine.Run(300);

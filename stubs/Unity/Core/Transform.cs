@@ -211,7 +211,8 @@ namespace UnityEngine
     {
         public static Bounds CalculateRelativeRectTransformBounds(Transform root, Transform child)
         {
-            var rts = child.GetComponentsInChildren<RectTransform>(false);
+            // Inactive ones count too: the game's lists measure their preload area while their panel is still hidden.
+            var rts = child.GetComponentsInChildren<RectTransform>(true);
             if (rts.Length == 0) return new Bounds(Vector3.zero, Vector3.zero);
             var toLocal = root.worldToLocalMatrix; var corners = new Vector3[4]; bool first = true; var b = new Bounds();
             foreach (var rt in rts)
