@@ -455,14 +455,9 @@ namespace GameServerStandIn
         }
 
         // A costume panel gives the character the card's costume in that slot (costume_id1, costume_id2).
-        void GrantCostume(UserState u, int charaId, int costumeId)
+        static void GrantCostume(UserState u, int charaId, int costumeId)
         {
-            var costumes = u.Table("user_chara_costume");
-            if (costumeId <= 0 || costumes.Any(c => ToInt(c["costume_id"]) == costumeId)) return;
-            costumes.Add(new JsonObject
-            {
-                ["user_chara_costume_id"] = u.NextUniqueId++, ["user_id"] = u.UserId, ["chara_id"] = charaId, ["costume_id"] = costumeId, ["badge_flg"] = 1,
-            });
+            if (costumeId > 0 && !u.Table("user_chara_costume").Any(c => ToInt(c["costume_id"]) == costumeId)) u.AddCostume(charaId, costumeId, 1);
         }
 
         // ---- shop ----

@@ -48,11 +48,7 @@ namespace GameServerStandIn
                     ["costume_id"] = FirstCostume(masters, GameServer.ToInt(m["chara_id"])), ["trust_exp"] = 0, ["trust_rank"] = 1,
                 });
                 // Each character owns its first costume.
-                u.Table("user_chara_costume").Add(new JsonObject
-                {
-                    ["user_chara_costume_id"] = u.NextUniqueId++, ["user_id"] = u.UserId, ["chara_id"] = GameServer.ToInt(m["chara_id"]),
-                    ["costume_id"] = FirstCostume(masters, GameServer.ToInt(m["chara_id"])), ["badge_flg"] = 0,
-                });
+                u.AddCostume(GameServer.ToInt(m["chara_id"]), FirstCostume(masters, GameServer.ToInt(m["chara_id"])), 0);
             }
             // A starting hand: the first five cards of the master, all in deck 1.
             var starter = new List<long>();
@@ -85,6 +81,15 @@ namespace GameServerStandIn
                                       "user_story_chara_episode", "user_story_event_episode", "user_photo" })
                 u.Table(t);
             return u;
+        }
+
+        // A costume the character owns (user_chara_costume); badge 1 marks it as new.
+        public void AddCostume(int charaId, int costumeId, int badge)
+        {
+            Table("user_chara_costume").Add(new JsonObject
+            {
+                ["user_chara_costume_id"] = NextUniqueId++, ["user_id"] = UserId, ["chara_id"] = charaId, ["costume_id"] = costumeId, ["badge_flg"] = badge,
+            });
         }
 
         // A character starts in its first costume (the lowest m_chara_costume id of that character).
