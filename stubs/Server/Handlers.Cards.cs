@@ -1,5 +1,5 @@
 // Stand-in for the game's server: the card, character, cocktail road, deck, gacha and shop calls
-// (level-up, illustration, gift, deck edit, gacha list/odds/draw, growth sheet, store purchase),
+// (level-up, illustration, gift, deck and room staff edit, gacha list/odds/draw, growth sheet, store purchase),
 // each computed from the request, the master tables and the user's state.
 using System;
 using System.Collections.Generic;
@@ -22,6 +22,7 @@ namespace GameServerStandIn
             Handlers["card/illust/change/index"] = CardIllustChange;
             Handlers["chara/gift/index"] = CharaGift;
             Handlers["deck/edit/index"] = DeckEdit;
+            Handlers["room/status/change_room_deck"] = RoomDeckChange;
             Handlers["gacha/list/index"] = GachaList;
             Handlers["gacha/list/detail"] = GachaDetail;
             Handlers["gacha/exec/index"] = GachaExec;
@@ -148,6 +149,21 @@ namespace GameServerStandIn
                 var decks = u.Table("user_deck").Where(d => Enumerable.Range(1, 5).Any(s => ToLong(d["slot_no" + s]) == uid)).Select(d => ToInt(d["deck_no"])).ToList();
                 card["deck_no"] = decks.Count > 0 ? string.Join(",", decks) : "0";
             }
+            return new ApiReply();
+        }
+
+        // The room's staff (user_room_deck of room_id): card_ids as for a deck.
+        ApiReply RoomDeckChange(ApiRequest r)
+        {
+            var u = r.User;
+            int roomId = ToInt(r.Action["room_id"]);
+            var deck = u.Table("user_room_deck").FirstOrDefault(d => ToInt(d["room_id"]) == roomId);
+            var ids = r.Action["card_ids"] as JsonObject;
+            if (deck == null || ids == null) return ApiReply.Error(STATUS_WARNING, "シフトを編集できません。");
+            var slots = ids.ToDictionary(kv => int.Parse(kv.Key), kv => ToLong(kv.Value));
+            if (slots.Values.Any(v => v > 0 && CdUserCard(u, v) == null)) return ApiReply.Error(STATUS_WARNING, "カードがありません。");
+            if (slots.Values.Where(v => v > 0).GroupBy(v => v).Any(g => g.Count() > 1)) return ApiReply.Error(STATUS_WARNING, "同じカードは編成できません。");
+            foreach (var kv in slots) deck["slot_no" + kv.Key] = kv.Value > 0 ? JsonValue.Create(kv.Value) : null;
             return new ApiReply();
         }
 
