@@ -1,4 +1,4 @@
-// Cards, characters, gacha, items and shop (issue 5): the jobs from the program's start (card list,
+// Cards, characters, gacha, items and shop (issue 5), the deck list (issue 15): the jobs from the program's start (card list,
 // characters, gacha draws, the item list and a ticket's link to the gacha, a card awakened on its
 // cocktail road and its illustration switched, the purchase path), card sort and filter, level-up
 // cost, and the purchase refused when the store answers unpaid.
@@ -273,6 +273,32 @@ public class CardsTests
 			var aoi = game.Users.Values.Single().Table("user_chara").First(c => GameServer.ToInt(c["chara_id"]) == 1);
 			Assert.Equal(1001002, GameServer.ToInt(aoi["costume_id"]));
 		}
+	}
+
+	// Card top's deck button opens the room's staff: アカネ's card taken out of slot 3, slots 4 and 5
+	// swapped through the change-confirm modal, the leader refused. The room has lost アカネ; its shift
+	// edit puts her card into the empty slot, and she is back in the room.
+	[Fact]
+	public void TheDeckListTakesOutSwapsAndPutsBackTheRoomsStaff()
+	{
+		const string deck = CardPage + "DeckListPanel/", room = "Scene_ugui/pageMgr/pageParent/CommonPage_ROOM/";
+		Func<string, int, int, string[]> edit = (page, slot, card) => new[] {
+			"click " + page + "DeckListPanel/slot" + slot, "frames 600",
+			"click " + page + "CardListPanel/list/parentList/CardListDataView_000000000" + card + "/selectBtn", "frames 600" };
+		string output = Play(new[] { "click Scene_ugui/footerParent/Footer(Clone)/cardButton", "frames 600", "click " + CardPage + "CardTopPanel/btnDeckList", "frames 600" }
+			.Concat(edit(CardPage, 3, 2)).Concat(edit(CardPage, 4, 3)).Concat(new[] { "click " + Modal + "DeckCardChangeConfirmModal/btnDone", "frames 600", "screen" })
+			.Concat(edit(CardPage, 2, 0)).Concat(new[] { "screen", "click " + Modal + "OneBtnModal/btnClose", "frames 300",
+				"click Scene_ugui/footerParent/Footer(Clone)/roomButton", "frames 1500", "screen",
+				"click " + room + "mainFreeCamera/RoomPanel/sideMenu/mainMenu/btnShiftEdit", "frames 900" })
+			.Concat(edit(room + "main2DCamera/", 3, 4)).Concat(new[] { Back, "frames 900", "screen" }).ToArray());
+		string[] screens = output.Split(new[] { "> screen" }, StringSplitOptions.None);
+		Assert.True(screens[1].IndexOf("カード100202", StringComparison.Ordinal) < screens[1].IndexOf("カード100102", StringComparison.Ordinal));
+		Assert.DoesNotContain("カード100301", screens[1].Substring(0, screens[1].IndexOf("modalMgr", StringComparison.Ordinal)));
+		Assert.Contains("デッキ1のリーダカードは外すことができません", screens[2]);
+		Assert.DoesNotContain("Avatar_1003001", screens[3]);
+		Assert.Contains("Avatar_1003001", screens[4]);
+		Assert.Equal(3, System.Text.RegularExpressions.Regex.Matches(output, @"\[AccessStart\] \S*/room/status/change_room_deck").Count);
+		Assert.DoesNotContain("[ErrorResult]", output);
 	}
 
 	// Ten crystal draws with 100 crystals: the check offers crystals instead, and buying them starts
