@@ -1,7 +1,8 @@
 // Stand-in for CRIWARE ADX2 (CriAtom, CriAtomEx, CriAtomExAcb, CriAtomSource): no sound here. Cue
 // sheets are registered by name from their ACB files (an absent file gives a sheet without ACB, as
-// the library does); a cue lasts 0 ms, so a played cue ends at once, except that a looping source
-// keeps playing until it is stopped.
+// the library does); no sound files are served here, so a cue sheet the game asks for that was never
+// registered answers as a loaded one does; a cue lasts 0 ms, so a played cue ends at once, except
+// that a looping source keeps playing until it is stopped.
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
@@ -73,8 +74,7 @@ public partial class CriAtom : MonoBehaviour
     {
         CriAtomCueSheet sheet;
         if (cueSheetName != null && cueSheets.TryGetValue(cueSheetName, out sheet)) return sheet.acb;
-        Debug.LogWarning("[CRIWARE] Cue sheet not found: " + cueSheetName);
-        return null;
+        return cueSheetName == null ? null : new CriAtomExAcb(cueSheetName);
     }
 }
 
