@@ -397,6 +397,8 @@ namespace GameServerStandIn
             int setId = ToInt(r.Action["set_id"]);
             if (!Masters.Rows("m_room_default_set").Any(s => ToInt(s["room_default_set_id"]) == setId)) return ApiReply.Error(STATUS_WARNING, "セットがありません。");
             var furniture = Masters.Rows("m_room_item").Where(m => ToInt(m["content_type"]) == 100).Select(m => ToLong(m["room_item_id"])).ToList();
+            u.Table("user_room_item").RemoveAll(i => ToInt(i["room_id"]) == u.MainRoomId);
+            foreach (var id in FIRST_ROOM_ITEMS) AddRoomItem(u, id, u.MainRoomId, 0, 0, 0, 0, r.Now);
             int x = 0;
             foreach (var id in furniture.Skip(setId - 1).Take(2))
             {

@@ -60,10 +60,13 @@ namespace GameServerStandIn
 
         // On the first home call of a day each login bonus moves one day on; the entries list the
         // days given so far in its current round (repeat_flg starts a new round after the last item).
+        // In the tutorial the day's bonus waits for the home call of its last step (LAST), whose end
+        // shows it.
         JsonArray LoginBonus(UserState user, DateTime today)
         {
             var list = new JsonArray();
             if (user.LastLoginBonusDay == today) return list;
+            if (user.TutorialStep < Masters.Rows("m_front_tutorial_transition").Where(t => (string)t["tutorial_step_key"] == "LAST").Select(t => ToInt(t["tutorial_step_id"])).DefaultIfEmpty(0).First()) return list;
             user.LastLoginBonusDay = today;
             var items = Masters.Rows("m_login_bonus_item");
             foreach (var bonus in Masters.Rows("m_login_bonus"))
