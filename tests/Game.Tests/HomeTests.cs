@@ -224,7 +224,7 @@ public class HomeTests
 	// A new user on a server started with the tutorial (the stand-in's --tutorial) meets it after the
 	// first login: the movie, the first download, story 1, where the story asks for the user's name
 	// (an empty one and a banned word are refused) and then speaks it, read to its end, then Home's
-	// guide, tapped through; its end shows the login bonus held back until then.
+	// guide, tapped through, points to the room (RoomTutorialTests goes on from there).
 	[Fact]
 	public void ANewUserIsGuidedFromTheMovieThroughStoryOneAndItsNamingToHome()
 	{
@@ -257,9 +257,9 @@ public class HomeTests
 			Assert.Contains("いらっしゃいませ、アオイさん。", screens[3]);
 			Assert.Contains("HomeTopPanel", screens[4]);
 			Assert.Contains("txtExplain \"おかえりなさい、マスター。ここがホーム画面です。\"", screens[4]);
-			Assert.Contains("LoginBonusModal", screens[5]);
+			Assert.Contains("roomButton(Clone)", screens[5]);
 			var user = game.Users.Values.Single();
-			Assert.Equal(9999, user.TutorialStep);
+			Assert.Equal(1300, user.TutorialStep);
 			Assert.Equal("アオイ", user.Nickname);
 		}
 	}
