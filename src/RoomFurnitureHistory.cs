@@ -114,6 +114,7 @@ public class RoomFurnitureHistory {
                 updateItem.Add("y", updateItemData.y);
                 updateItem.Add("z", updateItemData.z);
                 updateItem.Add("item_direction", updateItemData.item_direction);
+                updateItem.Add("is_locked", updateItemData.is_locked ? 1 : 0);
 
                 updateList.Add(updateItem);
             }

@@ -37,6 +37,7 @@ public class RoomItemInfoModalDisplayOption : RoomModalDisplayOptionBase
     {
         // This form is tested first by RoomItemInfoModal and takes priority over the others.
         this.mstShopItemData = mstShopItemData;
+        this.saleData = saleData;
     }
 
     /// <summary>

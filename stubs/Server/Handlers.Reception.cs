@@ -232,6 +232,7 @@ namespace GameServerStandIn
             int beforeRank = u.Rank;
             u.Exp += spent;
             u.GameCoin += score / 10;
+            u.Sales.Add(new KeyValuePair<DateTime, int>(r.Now, score / 10));
             foreach (var rank in Masters.Rows("m_user_rank").OrderBy(x => ToInt(x["rank"])))
                 if (ToInt(rank["rank"]) > u.Rank && u.Exp >= ToInt(rank["exp"])) { u.Rank = ToInt(rank["rank"]); u.HpMax = ToInt(rank["hp_max"]); u.Hp = Math.Max(u.Hp, u.HpMax); }
             a["now_exp"] = u.Exp;

@@ -22,7 +22,7 @@ namespace GameServerStandIn
 
         void RegisterRoomHandlers()
         {
-            Room("room/status/get_user_room", r => RoomData(r.User, r.User, r.Now));
+            Room("room/status/get_user_room", r => DailySales(r.User, r.Now, RoomData(r.User, r.User, r.Now)));
             Room("room/status/update_room", r => new ApiReply());
             Room("room/status/visit_other_room", VisitOtherRoom);
             Room("room/status/get_visit_list", VisitList);
@@ -153,7 +153,7 @@ namespace GameServerStandIn
             return ConfigInt("INITIAL_STORAGE", 100) + ToInt(RoomStatus(u)["box_count"]) * ConfigInt("EXTENSION_COUNT_REPOSITORY", 10);
         }
 
-        // room_change: [{user_room_item_id, room_id, room_item_id, x, y, z, item_direction}]; rows of
+        // room_change: [{user_room_item_id, room_id, room_item_id, x, y, z, item_direction, is_locked}]; rows of
         // items the user does not own are skipped. radio_color: "#RRGGBB".
         bool ApplyRoomChange(ApiRequest r)
         {
@@ -170,7 +170,7 @@ namespace GameServerStandIn
                     int roomId = ToInt(node["room_id"]);
                     row["room_id"] = roomId;
                     row["is_storaged"] = roomId == -1 ? 1 : 0;
-                    foreach (var k in new[] { "x", "y", "z", "item_direction" }) row[k] = ToInt(node[k]);
+                    foreach (var k in new[] { "x", "y", "z", "item_direction", "is_locked" }) row[k] = ToInt(node[k]);
                     row["updated_at"] = r.Now.ToString("yyyy-MM-dd HH:mm:ss");
                 }
                 changed = true;
@@ -215,6 +215,21 @@ namespace GameServerStandIn
                 data["user_room_status"][0]["is_already_ordered"] = ordered ? 1 : 0;
             }
             reply.Action["user_data"] = data;
+            return reply;
+        }
+
+        // The day's sales (daily_sales), given on entering the own room when it was last entered on
+        // an earlier day: what the bar made since then; above the best day so far it is a new record.
+        ApiReply DailySales(UserState u, DateTime now, ApiReply reply)
+        {
+            var last = u.LastRoomEntry;
+            u.LastRoomEntry = now;
+            if (last == null || last.Value.Date >= now.Date) return reply;
+            int total = u.Sales.Where(s => s.Key > last.Value).Sum(s => s.Value);
+            var status = RoomStatus(u);
+            bool record = total > ToInt(status["daily_sales_max"]);
+            if (record) status["daily_sales_max"] = total;
+            reply.Action["user_data"]["daily_sales"] = new JsonObject { ["new_record_flg"] = record ? 1 : 0, ["total_sales"] = total };
             return reply;
         }
 
@@ -555,6 +570,7 @@ namespace GameServerStandIn
             int sales = ToInt(status["order_sales"]);
             status["order_sales"] = 0;
             r.User.GameCoin += sales;
+            if (sales > 0) r.User.Sales.Add(new KeyValuePair<DateTime, int>(r.Now, sales));
             var reply = new ApiReply();
             reply.Action["order_sales"] = sales;
             return reply;

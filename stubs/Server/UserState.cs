@@ -22,6 +22,10 @@ namespace GameServerStandIn
         // Login bonus progress: days counted per login bonus id, and the last day a bonus was given.
         public readonly Dictionary<int, int> LoginBonusDays = new Dictionary<int, int>();
         public DateTime? LastLoginBonusDay;
+        // The bar's sales (reception results, collected orders) as they were made, and when the own
+        // room was last entered (the day's sales are reckoned from it).
+        public readonly List<KeyValuePair<DateTime, int>> Sales = new List<KeyValuePair<DateTime, int>>();
+        public DateTime? LastRoomEntry;
         // The user_* tables as rows (column name -> value), by table name.
         public readonly Dictionary<string, List<JsonObject>> Tables = new Dictionary<string, List<JsonObject>>();
 
