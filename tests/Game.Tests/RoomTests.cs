@@ -4,8 +4,10 @@
 // furniture, putting it away at once, the storage's sort and sub-category, a new floor and a bulk
 // purchase, presets renamed and loaded with an item missing, staff hearts, job objects, the room
 // extension, a full storage, order coins and history, the radio, and the furniture footprint
-// across rotations. A room content is named after its user_room_item_id and room_item_id.
+// across rotations; an item's info (issue 16) from the room, the shop and storage, the furniture
+// skills, the day's sales on the next day's first entry, and a lock kept by the server. A room content is named after its user_room_item_id and room_item_id.
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -547,6 +549,114 @@ public class RoomTests
 			}
 			return false;
 		}
+	}
+
+	[Fact]
+	public void AnItemsInfoOpensFromThePlacedStoolFromTheShopAtItsPriceAndFromStorage()
+	{
+		const string info = Modals + "RoomItemInfoModal/";
+		var commands = ToRoom();
+		commands.AddRange(new[] {
+			"click " + Panel + "furnitureManager/Floor_5_1003", "frames 60",
+			"click " + Menu + "MenuItem_INFORMATION/btnPush", "frames 120", "screen",
+			"click " + info + "btnClose", "frames 120",
+			"click " + Panel + "furnitureManager/Floor_5_1003", "frames 60",
+			"click " + Menu + "MenuItem_STORAGE/btnPush", "frames 120",
+		});
+		commands.AddRange(ShopsFirstItem.Take(6));
+		commands.AddRange(new[] {
+			"click " + Modals + "RoomShopItemModal/list/parentList/RoomShopItemDataView_0000000000/btnBulkPurchaseInfo", "frames 120", "screen",
+			"click " + info + "btnClose", "frames 120",
+			"click " + Modals + "RoomShopItemModal/btnCancel", "frames 120",
+			"click " + Panel + "sideMenu/mainMenu/btnStorage", "frames 300",
+			"click " + Modals + "RoomStorageItemModal/list/parentList/RoomStorageItemDataView_0000000000/btnBulkPurchaseInfo", "frames 120", "screen", "quit",
+		});
+		string output = PlayerRun.Play(commands.ToArray());
+		// The owner's stool, its lock to be set, in the room and in storage.
+		foreach (var from in new[] { "click " + Menu + "MenuItem_INFORMATION/btnPush", "click " + Modals + "RoomStorageItemModal/list" })
+		{
+			string stool = Between(output, from, "click");
+			stool = stool.Substring(stool.IndexOf("RoomItemInfoModal", System.StringComparison.Ordinal));
+			Assert.Contains("txtItemName \"スツール\"", stool);
+			Assert.Contains("btnLock", stool);
+		}
+		// The shop's counter at the price its list shows (the day's sale included).
+		string shop = Between(output, "click " + Modals + "RoomShopItemModal/list", "click");
+		string listed = System.Text.RegularExpressions.Regex.Match(shop, "txtPrice \"(\\d+)\"").Groups[1].Value;
+		shop = shop.Substring(shop.IndexOf("RoomItemInfoModal", System.StringComparison.Ordinal));
+		Assert.Contains("txtItemName \"バーカウンター\"", shop);
+		Assert.Contains("txtPrice \"" + listed + "\"", shop);
+	}
+
+	[Fact]
+	public void TheSkillsOfTheFurnitureInTheRoomAreListed()
+	{
+		var commands = ToRoom();
+		commands.AddRange(new[] {
+			"click " + Panel + "sideMenu/mainMenu/menuButton", "frames 60",
+			"click " + Panel + "sideMenu/mainMenu/btnSkill", "frames 120", "screen", "quit",
+		});
+		string skills = PlayerRun.After(PlayerRun.Play(commands.ToArray()), "screen");
+		Assert.Contains("skillText \"バーカウンター：お店の売上が5%アップ\"", skills);
+		Assert.DoesNotContain("notExistSkillObject", skills);
+	}
+
+	[Fact]
+	public void TheDaysSalesAreShownOnTheFirstEntryOfTheNextDay()
+	{
+		using (var server = new GameServerStandIn.GameServer(System.IO.Path.Combine(System.AppContext.BaseDirectory, "Resources")))
+		{
+			server.Start();
+			// The next day begins once the bar has made a sale: a neighbour's order, collected.
+			server.Clock = () => System.Linq.Enumerable.Any(server.Users.Values, u => u.Sales.Count > 0) ? System.DateTime.Now.AddDays(1) : System.DateTime.Now;
+			var neighbour = System.Threading.Tasks.Task.Run(() => OrderAtTheFirstOtherBar(server.Url));
+			var commands = ToRoom();
+			commands.AddRange(new[] {
+				"click " + Panel + "sideMenu/orderSales/btnClick", "frames 600",
+				// Home on the new day gives its login bonus.
+				"click " + Footer + "homeButton", "frames 2500",
+				"click " + Modals + "LoginBonusModal/btnLoginBonusModal", "frames 600",
+				"click " + Footer + "roomButton", "frames 900", "screen",
+				"click " + Modals + "RoomSalesModal/nextButton", "frames 300", "screen", "quit",
+			});
+			string output = PlayerRun.PlayWith(server.Url, commands.ToArray());
+			Assert.True(neighbour.Result, "the neighbour did not order");
+			Assert.DoesNotContain("RoomSalesModal", output.Substring(0, output.IndexOf("> click " + Panel + "sideMenu/orderSales", System.StringComparison.Ordinal)));
+			// The 100 G the order brought: three digits, the bar's best day.
+			string sales = Between(output, "click " + Footer + "roomButton", "click");
+			Assert.Contains("RoomSalesModal", sales);
+			Assert.Contains("digit2", sales);
+			Assert.DoesNotContain("digit3", sales);
+			var player = System.Linq.Enumerable.First(server.Users.Values, u => u.Uuid != "neighbour");
+			Assert.Equal(100, (int)player.Table("user_room_status")[0]["daily_sales_max"]);
+			Assert.DoesNotContain("RoomSalesModal", PlayerRun.After(output, "screen"));
+		}
+	}
+
+	[Fact]
+	public void AStoolLockedInStorageIsStillLockedAfterComingBackAndIsNotSold()
+	{
+		const string storage = Modals + "RoomStorageItemModal/";
+		const string stool = storage + "list/parentList/RoomStorageItemDataView_0000000000/";
+		var commands = ToRoom();
+		commands.AddRange(new[] {
+			"click " + Panel + "furnitureManager/Floor_5_1003", "frames 60",
+			"click " + Menu + "MenuItem_STORAGE/btnPush", "frames 120",
+			"click " + Panel + "sideMenu/mainMenu/menuButton", "frames 60",
+			"click " + Panel + "sideMenu/mainMenu/btnStorage", "frames 300",
+			"click " + stool + "btnLock", "frames 30",
+			"click " + storage + "btnCancel", "frames 120",
+			"click " + Footer + "homeButton", "frames 900",
+			"click " + Footer + "roomButton", "frames 900",
+			"click " + Panel + "sideMenu/mainMenu/btnStorage", "frames 300", "screen",
+			"click " + storage + "btnSellMode", "frames 30",
+			"click " + stool + "btnItemIncrease", "frames 30",
+			"click " + storage + "btnSell", "frames 300", "screen", "quit",
+		});
+		string output = PlayerRun.Play(commands.ToArray());
+		Assert.Contains("objLock", Between(output, "click " + Panel + "sideMenu/mainMenu/btnStorage", "click"));
+		Assert.DoesNotContain("/room/shop/sell_shop_item", output);
+		Assert.DoesNotContain("RoomStorageSaleFurnitureConfirmModal", PlayerRun.After(output, "screen"));
 	}
 
 	[Fact]
