@@ -5,7 +5,8 @@
 // purchase, presets renamed and loaded with an item missing, staff hearts, job objects, the room
 // extension, a full storage, order coins and history, the radio, and the furniture footprint
 // across rotations; an item's info (issue 16) from the room, the shop and storage, the furniture
-// skills, the day's sales on the next day's first entry, and a lock kept by the server. A room content is named after its user_room_item_id and room_item_id.
+// skills, the day's sales on the next day's first entry, and a lock kept by the server. A room
+// content is named after its user_room_item_id and room_item_id.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
