@@ -152,6 +152,21 @@ public class StoryTests
 		Assert.DoesNotContain("RoomBalloonIndicator", after);
 	}
 
+	// Home's news button → the third notice: its detail shows the body text under the title.
+	[Fact]
+	public void ANewsItemsDetailShowsItsBody()
+	{
+		var commands = new List<string>(StartTests.ToHome) {
+			"frames 1300", "click Scene_ugui/modalMgr/trModal/LoginBonusModal/btnLoginBonusModal", "frames 600",
+			"click Scene_ugui/pageMgr/pageParent/CommonPage_HOME/main2DCamera/HomeTopPanel/btnInfo", "frames 300",
+			"click Scene_ugui/modalMgr/trModal/InfoTopModal/infoParent/InfoCategoryDataView#2/buttonComponent", "frames 300",
+			"screen", "quit",
+		};
+		string detail = PlayerRun.After(PlayerRun.Play(commands.ToArray()), "screen");
+		Assert.Matches("InfoDetailDataView\n *txt0 \"パズルシュートで遊ぼう。\"", detail);
+		Assert.Contains("headingTxt \"ミニゲーム開催中\"", detail);
+	}
+
 	static GameServer NewServer(out UserState user)
 	{
 		var server = new GameServer(Path.Combine(AppContext.BaseDirectory, "Resources"));
