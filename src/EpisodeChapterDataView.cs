@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -8,8 +9,16 @@ public class EpisodeChapterDataView : BaseDataView
 {
     [SerializeField] GameImageView imgChapter;
     [SerializeField] Text lblChapterName;
+    [SerializeField] ButtonComponent btnSelect;
 
     public int chapterId { get; private set; }
+
+    /// <summary>Shows the chapter; a tap calls callbackOnTap with this view.</summary>
+    public void Init(int chapterId, Action<BaseDataView> callbackOnTap)
+    {
+        InitNoStatus(chapterId);
+        InitBtn(btnSelect, callbackOnTap);
+    }
 
     /// <summary>Shows the chapter without a read status.</summary>
     public void InitNoStatus(int chapterId)

@@ -152,6 +152,44 @@ public class StoryTests
 		Assert.DoesNotContain("RoomBalloonIndicator", after);
 	}
 
+	// The footer's episode button opens the story top: its chapter opens the chapter's list, where
+	// episode 1 is read and the list comes back with it read; back leads to the top. The same
+	// through the event.
+	[Fact]
+	public void TheStoryTopOpensAChaptersAndAnEventsListsAndBackLeadsToIt()
+	{
+		const string Page = "Scene_ugui/pageMgr/pageParent/CommonPage_EPISODE/main2DCamera/";
+		var commands = new List<string>(StartTests.ToHome) {
+			"frames 1300", "click Scene_ugui/modalMgr/trModal/LoginBonusModal/btnLoginBonusModal", "frames 600",
+			"click Scene_ugui/footerParent/Footer(Clone)/episodeButton", "frames 900",
+		};
+		foreach (var entry in new[] { "chapters/EpisodeChapterDataView_1", "events/EpisodeEventDataView_1" })
+		{
+			string list = entry.StartsWith("chapters") ? "StoryMainEpisodeListPanel" : "StoryEventEpisodeListPanel";
+			commands.AddRange(new[] {
+				"click " + Page + "StoryTopPanel/" + entry + "/btnSelect", "frames 900",
+				"click " + Page + list + "/scroll/episodes/UnlockInfoEpisodeDataView_0", "frames 900",
+				"call " + Story + "openingAnimation AnimFadeOutOpening", "call " + Story + "openingAnimation AnimEndAll", "frames 120",
+				"click " + Story + "viewer/btnOpenMenu", "frames 60", "click " + Story + "viewer/btnStartAuto", "frames 1500",
+				"click " + Story + "viewer/btnScreen", "frames 900", "click " + ReleasedNotice, "frames 600", "screen",
+				"click Scene_ugui/headerParent/Header(Clone)/headerSimple/btnBack", "frames 600", "screen",
+			});
+		}
+		commands.Add("quit");
+		string[] screens = Array.ConvertAll(PlayerRun.Play(commands.ToArray()).Split(new[] { "> screen" }, StringSplitOptions.None),
+			s => s.Split(new[] { "\n> " }, StringSplitOptions.None)[0]);
+		Assert.Contains("StoryMainEpisodeListPanel", screens[1]);
+		Assert.Contains("StoryEventEpisodeListPanel", screens[3]);
+		foreach (int i in new[] { 1, 3 })
+			Assert.Contains("objReaded", screens[i].Split(new[] { "UnlockInfoEpisodeDataView_" }, StringSplitOptions.None)[1]);
+		foreach (int i in new[] { 2, 4 })
+		{
+			Assert.Contains("StoryTopPanel", screens[i]);
+			Assert.Contains("lblChapterName \"第1章 はじまりの夜\"", screens[i]);
+			Assert.Contains("lblTitle \"星祭りイベント\"", screens[i]);
+		}
+	}
+
 	// Home's news button → the third notice: its detail shows the body text under the title.
 	[Fact]
 	public void ANewsItemsDetailShowsItsBody()
