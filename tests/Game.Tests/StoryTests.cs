@@ -205,6 +205,34 @@ public class StoryTests
 		Assert.Contains("headingTxt \"ミニゲーム開催中\"", detail);
 	}
 
+	// A new user's first visit to the settings (menu → config) shows its explanation page by page;
+	// after the last page it closes, and the next visit shows none.
+	[Fact]
+	public void TheSettingsExplanationShowsPageByPageOnTheFirstVisitOnly()
+	{
+		const string Next = "click Scene_ugui/modalMgr/trModal/ExplainModal/btnNext";
+		string[] toConfig = {
+			"click Scene_ugui/headerParent/Header(Clone)/headerSimple/menuButton", "frames 200",
+			"click Scene_ugui/modalMgr/trMenuModal/MenuModal/btnConfig", "frames 600",
+		};
+		var commands = new List<string>(StartTests.ToHome) {
+			"frames 1300", "click Scene_ugui/modalMgr/trModal/LoginBonusModal/btnLoginBonusModal", "frames 600",
+		};
+		commands.AddRange(toConfig);
+		commands.AddRange(new[] { "screen", Next, "frames 60", "screen", Next, "frames 300", "screen",
+			"click Scene_ugui/footerParent/Footer(Clone)/homeButton", "frames 600" });
+		commands.AddRange(toConfig);
+		commands.AddRange(new[] { "screen", "quit" });
+		string[] screens = PlayerRun.Play(commands.ToArray()).Split(new[] { "> screen" }, StringSplitOptions.None);
+		Assert.Matches("ExplainModal\n *explain\n *txtTitle \"設定\"", screens[1]);
+		Assert.Contains("txtDetail \"接客の演出もここで切り替えられます。\"", screens[2]);
+		foreach (int i in new[] { 3, 4 })
+		{
+			Assert.Contains("ConfigTopPanel", screens[i]);
+			Assert.DoesNotContain("ExplainModal\n", screens[i]);
+		}
+	}
+
 	static GameServer NewServer(out UserState user)
 	{
 		var server = new GameServer(Path.Combine(AppContext.BaseDirectory, "Resources"));
