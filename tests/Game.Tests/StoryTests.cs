@@ -60,7 +60,7 @@ public class StoryTests
 
 	// Master transition 9302 opens event episode 10001 in the viewer from param data
 	// (episode_state=3); read to the end, it releases episode 2 and goes back to the event's list (on
-	// the story top placeholder). Episode 2 is read from the list: full screen hides the message, the
+	// the story top). Episode 2 is read from the list: full screen hides the message, the
 	// log lists the lines so far, the option modal's speed 5 types the next line at 1/30 s a
 	// character (the default types 3 in 10 frames), and the menu's end (the player's skip) confirms
 	// and reports it read.
