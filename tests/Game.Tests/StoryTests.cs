@@ -60,7 +60,7 @@ public class StoryTests
 
 	// Master transition 9302 opens event episode 10001 in the viewer from param data
 	// (episode_state=3); read to the end, it releases episode 2 and goes back to the event's list (on
-	// the story top placeholder). Episode 2 is read from the list: full screen hides the message, the
+	// the story top). Episode 2 is read from the list: full screen hides the message, the
 	// log lists the lines so far, the option modal's speed 5 types the next line at 1/30 s a
 	// character (the default types 3 in 10 frames), and the menu's end (the player's skip) confirms
 	// and reports it read.
@@ -150,6 +150,87 @@ public class StoryTests
 		string after = PlayerRun.After(output, "screen");
 		Assert.Contains("CommonPage_ROOM", after);
 		Assert.DoesNotContain("RoomBalloonIndicator", after);
+	}
+
+	// The footer's episode button opens the story top: its chapter opens the chapter's list, where
+	// episode 1 is read and the list comes back with it read; back leads to the top. The same
+	// through the event.
+	[Fact]
+	public void TheStoryTopOpensAChaptersAndAnEventsListsAndBackLeadsToIt()
+	{
+		const string Page = "Scene_ugui/pageMgr/pageParent/CommonPage_EPISODE/main2DCamera/";
+		var commands = new List<string>(StartTests.ToHome) {
+			"frames 1300", "click Scene_ugui/modalMgr/trModal/LoginBonusModal/btnLoginBonusModal", "frames 600",
+			"click Scene_ugui/footerParent/Footer(Clone)/episodeButton", "frames 900",
+		};
+		foreach (var entry in new[] { "chapters/EpisodeChapterDataView_1", "events/EpisodeEventDataView_1" })
+		{
+			string list = entry.StartsWith("chapters") ? "StoryMainEpisodeListPanel" : "StoryEventEpisodeListPanel";
+			commands.AddRange(new[] {
+				"click " + Page + "StoryTopPanel/" + entry + "/btnSelect", "frames 900",
+				"click " + Page + list + "/scroll/episodes/UnlockInfoEpisodeDataView_0", "frames 900",
+				"call " + Story + "openingAnimation AnimFadeOutOpening", "call " + Story + "openingAnimation AnimEndAll", "frames 120",
+				"click " + Story + "viewer/btnOpenMenu", "frames 60", "click " + Story + "viewer/btnStartAuto", "frames 1500",
+				"click " + Story + "viewer/btnScreen", "frames 900", "click " + ReleasedNotice, "frames 600", "screen",
+				"click Scene_ugui/headerParent/Header(Clone)/headerSimple/btnBack", "frames 600", "screen",
+			});
+		}
+		commands.Add("quit");
+		string[] screens = Array.ConvertAll(PlayerRun.Play(commands.ToArray()).Split(new[] { "> screen" }, StringSplitOptions.None),
+			s => s.Split(new[] { "\n> " }, StringSplitOptions.None)[0]);
+		Assert.Contains("StoryMainEpisodeListPanel", screens[1]);
+		Assert.Contains("StoryEventEpisodeListPanel", screens[3]);
+		foreach (int i in new[] { 1, 3 })
+			Assert.Contains("objReaded", screens[i].Split(new[] { "UnlockInfoEpisodeDataView_" }, StringSplitOptions.None)[1]);
+		foreach (int i in new[] { 2, 4 })
+		{
+			Assert.Contains("StoryTopPanel", screens[i]);
+			Assert.Contains("lblChapterName \"第1章 はじまりの夜\"", screens[i]);
+			Assert.Contains("lblTitle \"星祭りイベント\"", screens[i]);
+		}
+	}
+
+	// Home's news button → the third notice: its detail shows the body text under the title.
+	[Fact]
+	public void ANewsItemsDetailShowsItsBody()
+	{
+		var commands = new List<string>(StartTests.ToHome) {
+			"frames 1300", "click Scene_ugui/modalMgr/trModal/LoginBonusModal/btnLoginBonusModal", "frames 600",
+			"click Scene_ugui/pageMgr/pageParent/CommonPage_HOME/main2DCamera/HomeTopPanel/btnInfo", "frames 300",
+			"click Scene_ugui/modalMgr/trModal/InfoTopModal/infoParent/InfoCategoryDataView#2/buttonComponent", "frames 300",
+			"screen", "quit",
+		};
+		string detail = PlayerRun.After(PlayerRun.Play(commands.ToArray()), "screen");
+		Assert.Matches("InfoDetailDataView\n *txt0 \"パズルシュートで遊ぼう。\"", detail);
+		Assert.Contains("headingTxt \"ミニゲーム開催中\"", detail);
+	}
+
+	// A new user's first visit to the settings (menu → config) shows its explanation page by page;
+	// after the last page it closes, and the next visit shows none.
+	[Fact]
+	public void TheSettingsExplanationShowsPageByPageOnTheFirstVisitOnly()
+	{
+		const string Next = "click Scene_ugui/modalMgr/trModal/ExplainModal/btnNext";
+		string[] toConfig = {
+			"click Scene_ugui/headerParent/Header(Clone)/headerSimple/menuButton", "frames 200",
+			"click Scene_ugui/modalMgr/trMenuModal/MenuModal/btnConfig", "frames 600",
+		};
+		var commands = new List<string>(StartTests.ToHome) {
+			"frames 1300", "click Scene_ugui/modalMgr/trModal/LoginBonusModal/btnLoginBonusModal", "frames 600",
+		};
+		commands.AddRange(toConfig);
+		commands.AddRange(new[] { "screen", Next, "frames 60", "screen", Next, "frames 300", "screen",
+			"click Scene_ugui/footerParent/Footer(Clone)/homeButton", "frames 600" });
+		commands.AddRange(toConfig);
+		commands.AddRange(new[] { "screen", "quit" });
+		string[] screens = PlayerRun.Play(commands.ToArray()).Split(new[] { "> screen" }, StringSplitOptions.None);
+		Assert.Matches("ExplainModal\n *explain\n *txtTitle \"設定\"", screens[1]);
+		Assert.Contains("txtDetail \"接客の演出もここで切り替えられます。\"", screens[2]);
+		foreach (int i in new[] { 3, 4 })
+		{
+			Assert.Contains("ConfigTopPanel", screens[i]);
+			Assert.DoesNotContain("ExplainModal\n", screens[i]);
+		}
 	}
 
 	static GameServer NewServer(out UserState user)
