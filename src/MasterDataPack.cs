@@ -1004,7 +1004,7 @@ public class MasterDataPack : DataPack
 		{
 			MstFrontExplainPanelData data = frontExplainPanel[key][i];
 
-			if(!isIgnoreRead && Cache.kvsLocal.readExplainPanelIds.Contains(data.explainId))
+			if(!isIgnoreRead && Cache.kvsLocal.readExplainPanelIds.Contains(data.frontExplainPanelId))
 			{	// 読まれていれば読まない
 				continue;
 			}
