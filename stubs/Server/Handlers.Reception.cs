@@ -2,9 +2,10 @@
 // from m_battle_customer_param(_special); a battle spends stamina (lost_hp x lost_hp_times) when it
 // starts, and its result is checked against the battle in progress, graded by the master's score
 // thresholds and rewarded: exp = stamina spent, game coin = score / 10, deck characters' trust +1 a
-// grade step. Each common result fills the special-customer gauge by 25 (of 100); when full, a
-// special customer (weighted pick from m_battle_customer_param_special) stays for a day, its HP
-// worn down by the scores of the battles against it.
+// grade step. Each common result fills the special-customer gauge by 25 (of 100); when full (the
+// result reports it full, the room's next reception data the first encounter), a special customer
+// (weighted pick from m_battle_customer_param_special) stays for a day, its HP worn down by the
+// scores of the battles against it.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -222,10 +223,9 @@ namespace GameServerStandIn
             if (!special && !giveUp && s.Special == null)
             {
                 s.Gauge += RECEPTION_GAUGE_STEP;
-                if (s.Gauge >= RECEPTION_GAUGE_MAX) AppearSpecial(s, r.Now, u);
             }
             a["after_encount_gauge"] = s.Gauge;
-            a["reception"] = ReceptionJson(u, r.Now);
+            if (s.Gauge >= RECEPTION_GAUGE_MAX) AppearSpecial(s, r.Now, u);
             if (giveUp) return new ApiReply { Action = a };
 
             // Rewards: exp for the stamina spent, coins for the score, rank-ups by m_user_rank.
