@@ -1,8 +1,8 @@
 // Flappy (issue 9): a reception game (its controller is built on the reception game's base), reached
-// as the code reaches one: a customer whose minigame_id is 200022 (special customer 1003), through
-// ReceptionGameMainPanelDisplayOption. The Player cannot get there (the reception flow stops at the
-// deck step, which has no screen in src), so the game runs from the program's start in a process of
-// its own, to its end (time up) and the reception result. Its rules: speed-ups, hits, items.
+// as the code reaches one: a customer whose minigame_id is 200022 (special customer 1003), served
+// from the room through the helper, the deck and the stamina choice. The game runs from the
+// program's start in a process of its own (the test steers by the player's position), to its end
+// (time up) and the reception result. Its rules: speed-ups, hits, items.
 using System;
 using System.IO;
 using System.Linq;
@@ -19,8 +19,7 @@ public class FlappyTests
 	static T Find<T>() where T : Component => ReceptionTests.Find<T>();
 
 	// The program's start to Home, as the Player plays it; then special customer 1003 (Flappy)
-	// comes in and is served as ReceptionTransitioner serves one once a helper and a deck are
-	// picked (the deck step has no screen in src).
+	// comes in and is served from the room.
 	[Fact]
 	public void FlappyForASpecialCustomerIsFlownUntilTimeUpToTheReceptionResult()
 	{
@@ -36,13 +35,15 @@ public class FlappyTests
 		var ctx = game.gmContext;
 		var stage = game.transform.Find("obstacles");
 		bool invincible = false;
-		// The finger: float (key A) while below the next thing coming, to meet it.
+		// The finger: float (key A) while a quarter second on it would be below the next thing coming
+		// (and not rising fast), to meet it.
 		Assert.True(RunUntil(() =>
 		{
 			if (Find<ReceptionResultTopPanelController>() != null) return true;
 			if (game == null) return false;
 			var ahead = stage.Cast<Transform>().Where(t => t.position.x > game.player.transform.position.x - 0.5f).OrderBy(t => t.position.x).FirstOrDefault();
-			if (game.player.transform.position.y < (ahead != null ? ahead.position.y : 0) && game.player.GetComponent<Rigidbody2D>().velocity.y < 5) Engine.PressKey(KeyCode.A);
+			var body = game.player.GetComponent<Rigidbody2D>();
+			if (game.player.transform.position.y + 0.25f * body.velocity.y < (ahead != null ? ahead.position.y : 0) && body.velocity.y < 3) Engine.PressKey(KeyCode.A);
 			invincible |= game.player.GetComponent<GMFlappyPlayer>().playerStatus == GMFlappyPlayer.PLAYER_STATUS.INVINSIBLE;
 			return false;
 		}, 6000), "no result");

@@ -163,7 +163,7 @@ public class HomeTests
 
 	// The user's exp reaches rank 2's 5 and a present is half a day from its expiry: back at Home
 	// the server pushes a plain notice of it, then the rank-up popup (stamina cap 32). Then a hard
-	// customer is served at twice its stamina, as the deck select hands it on: 24 spent. The Player,
+	// customer is served from the room at twice its stamina (the deck's stamina choice): 24 spent. The Player,
 	// started on the same data, drops the game left in progress; from the shop's recovery button the
 	// large drink gives back its 50 % (16), then crystals fill it for 5 of them, each shown done.
 	[Fact]
@@ -190,12 +190,7 @@ public class HomeTests
 			Click("Scene_ugui/modalMgr/trSysModal/UserRankUpModal/nextButton");
 			Engine.Run(200);
 
-			var customer = TreeData.Map;
-			customer["customer_param_id"] = (TreeData)7;
-			var ctx = new ReceptionContext { staminaRate = 2, deckIndex = Cache.user.param.mainDeck.deckNo };
-			ctx.selectedCustomer = new ReceptionCustomerData(customer, DEFINE_APP.RECEPTION.CUSTOMER.COMMON);
-			ctx.supportInfo = new ReceptionSupportInfo(MiniJsonData.Deserialize(game.Supporters(user)["0"].ToJsonString()));
-			AppMgrs.app.LoadLevel(new MiniGameSceneDisplayOption(new ReceptionGamePageDisplayOption(ctx, false)));
+			ReceptionTests.Serve("hard", "doubleMagnificationBtn");
 			for (int i = 0; i < 3000 && user.Hp == 32; i++) Engine.Step();
 			Engine.Run(300);
 			Assert.Equal(8, user.Hp);

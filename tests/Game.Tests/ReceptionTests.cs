@@ -116,22 +116,44 @@ public class ReceptionTests
 		return sb.ToString();
 	}
 
-	// What ReceptionTransitioner does once a customer, a helper and a deck are chosen.
-	static void PlayReception(int customerParamId, AppData support)
+	// From Home or a result, the room as a player reaches it (the login bonus closed, the result's
+	// skip and OK, the follow request declined), then a customer served from there: the side menu's
+	// customer (the first of the list named) or, with no list, the special customer's button; the
+	// first helper; the deck panel.
+	internal static void ToDeck(string list)
 	{
-		var customer = TreeData.Map;
-		customer["customer_param_id"] = (TreeData)customerParamId;
-		PlayReception(customer, DEFINE_APP.RECEPTION.CUSTOMER.COMMON, support);
+		Assert.True(RunUntil(() =>
+		{
+			if (Time.frameCount % 60 == 0)
+			{
+				foreach (var b in UnityEngine.Object.FindObjectsOfType<ButtonComponent>())
+					if (new[] { "btnGetItemModal", "btnLoginBonusModal", "skipButton", "okButton", "cancelBtn" }.Contains(b.name) && b.gameObject.activeInHierarchy) Click(b.gameObject);
+				if (Find<HomeTopPanelController>() != null) ClickIfThere("Scene_ugui/footerParent/Footer(Clone)/roomButton");
+			}
+			return Find<RoomPanelController>() != null;
+		}, 6000), "no room" + Dump());
+		Engine.Run(600);
+		var steps = list == null ? new[] { SpecialButton, Modals + "ReceptionSpecialCustomerModal/selectCustomerButton" }
+			: new[] { Room + "mainFreeCamera/RoomPanel/sideMenu/btnObjCommonCustomer", Modals + "ReceptionCommonCustomerSelectModal/" + list + "Button", Modals + "ReceptionCommonCustomerSelectModal/confirmButton" };
+		ClickInTurn(steps.Concat(new[] { Modals + "ReceptionSupportSelectModal/trParent/ReceptionSupportDataView/selectBtn" }).ToArray());
+		Assert.True(RunUntil(() => Find<ReceptionDeckSelectPanelController>() != null, 600), "no deck panel");
 	}
 
-	internal static void PlayReception(AppData customer, DEFINE_APP.RECEPTION.CUSTOMER type, AppData support)
+	// The deck's start, the stamina choice (a rate's button if named) and the game.
+	internal static void Serve(string list, string rate = null)
 	{
-		var ctx = new ReceptionContext();
-		ctx.selectedCustomer = new ReceptionCustomerData(customer, type);
-		ctx.supportInfo = new ReceptionSupportInfo(support);
-		ctx.deckIndex = Cache.user.param.mainDeck.deckNo;
-		ctx.staminaRate = 1;
-		AppMgrs.app.LoadLevel(new MiniGameSceneDisplayOption(new ReceptionGamePageDisplayOption(ctx, false)));
+		ToDeck(list);
+		ClickInTurn(new[] { Deck + "btnStart" }.Concat(rate == null ? new string[0] : new[] { Stamina + rate }).Concat(new[] { Stamina + "decisionBtn" }).ToArray());
+	}
+
+	static void ClickInTurn(string[] paths)
+	{
+		foreach (var path in paths)
+		{
+			Assert.True(RunUntil(() => Engine.FindByPath(path) is GameObject go && go.activeInHierarchy, 600), "no " + path + Dump());
+			Engine.Run(60);
+			Click(path);
+		}
 	}
 
 	internal static T Find<T>() where T : Component
@@ -140,7 +162,7 @@ public class ReceptionTests
 	}
 
 	// Each game of the reception (common customer 1: timing; special customers 1001: order memory,
-	// 1002: PzTouch) is entered as the transitioner enters it, played a while (cut-ins end, stage
+	// 1002: PzTouch) is served from the room through the deck step, played a while (cut-ins end, stage
 	// cards tapped, PzTouch units tapped), paused and given up; the result panel sends the result.
 	// The program's caches are static, so this runs in a test process of its own.
 	[Fact]
@@ -151,7 +173,7 @@ public class ReceptionTests
 		var user = server.Users.Values.First();
 		foreach (int customerParamId in new[] { 1, 1001, 1002 })
 		{
-			if (customerParamId < 1000) PlayReception(customerParamId, MiniJsonData.Deserialize(server.Supporters(user)["0"].ToJsonString()));
+			if (customerParamId < 1000) Serve("easy");
 			else SpecialComes(user, customerParamId, DateTime.Now.AddDays(1));
 			Assert.True(RunUntil(() => Find<ReceptionGameBasePanelController>() != null && Find<ReceptionResultTopPanelController>() == null, 3000), "no game panel");
 			RunUntil(() =>
@@ -195,7 +217,7 @@ public class ReceptionTests
 		if (OwnProcess.Elsewhere(GetType())) return;
 		server = StartAndLogin();
 		var user = server.Users.Values.First();
-		PlayReception(1, MiniJsonData.Deserialize(server.Supporters(user)["0"].ToJsonString()));
+		Serve("easy");
 		Assert.True(RunUntil(() => Find<ReceptionGameTopPanelController>() != null, 3000), "no game panel");
 		Engine.Run(300);
 
@@ -225,14 +247,12 @@ public class ReceptionTests
 		Assert.True(server.Reception(user).MaxScore[1] > 0);
 	}
 
-	// A special customer of m_battle_customer_param_special comes in and is served as the
-	// transitioner serves one (the helper first offered).
+	// A special customer of m_battle_customer_param_special comes in and is served from the room.
 	void SpecialComes(GameServerStandIn.UserState user, int customerParamId, DateTime leaveTime) => SpecialComes(server, user, customerParamId, leaveTime);
 	internal static void SpecialComes(GameServer server, GameServerStandIn.UserState user, int customerParamId, DateTime leaveTime)
 	{
 		server.SpecialArrives(user, customerParamId, leaveTime);
-		var special = MiniJsonData.Deserialize(server.ReceptionJson(user, DateTime.Now)["special"].ToJsonString());
-		PlayReception(special, DEFINE_APP.RECEPTION.CUSTOMER.SPECIAL, MiniJsonData.Deserialize(server.Supporters(user)["0"].ToJsonString()));
+		Serve(null);
 	}
 
 	// Paths of the special customer's games, the result and the room.
@@ -240,6 +260,9 @@ public class ReceptionTests
 	const string Result = Page + "main2DCamera/ReceptionResultTopPanel/trParent/ReceptionResultContinueSpecialCustomer/";
 	const string SpecialButton = "Scene_ugui/pageMgr/pageParent/CommonPage_ROOM/mainFreeCamera/RoomPanel/sideMenu/specialCustomerButton/specialCustomerButton";
 	const string Modals = "Scene_ugui/modalMgr/trModal/";
+	const string Room = "Scene_ugui/pageMgr/pageParent/CommonPage_ROOM/";
+	const string Deck = Room + "main2DCamera/ReceptionDeckSelectPanel/";
+	const string Stamina = Modals + "ReceptionSelectStaminaModal/";
 	static readonly string[] Resume = { "screen", "click " + Modals + "ReceptionBattleBreakDataCheckModal/restartBreakDataBtn", "frames 1200" };
 	// After a special customer's result: the trust panel, the follow request declined, the room, the
 	// special customer's modal.
