@@ -91,6 +91,8 @@ public class ReceptionTransitioner
                 // 退店タイムアップの場合はSpecialCustomerButtonComponentが更新している。
                 // AppDataからデータを引っ張っているので、接客リザルト直後はfalseを返してくれない。挙動上ボタン消すだけだったりで、EntryDataを更新してないだけでも浅いネタバレになるのでここでもremove
                 Cache.user.room.LeaveSpecialCustomer();
+                // 退店した客のモーダルはルーム復帰時に開かない
+                this.roomContext.isKeepSpecialCustomerModal = false;
                 this.BackToRoomTop();
             },
             ModalDisplayOption.MODAL_TYPE.NORMAL

@@ -5,6 +5,7 @@
 // the special customer given up or leaving); the timing game's score formulas, order memory's
 // miss count.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine.EventSystems;
@@ -221,21 +222,11 @@ public class ReceptionTests
 		Assert.True(RunUntil(() => Find<ReceptionGameTopPanelController>() != null, 3000), "no game panel");
 		Engine.Run(300);
 
-		const string game = "Scene_ugui/pageMgr/pageParent/CommonPage_RECEPTION_GAME/mainFreeCamera/ReceptionGameTopPanel";
 		var script = StartTests.ToHome.Concat(new[] { "screen",
-			"click Scene_ugui/modalMgr/trModal/ReceptionBattleBreakDataCheckModal/restartBreakDataBtn", "frames 1200",
-			"call " + game + "/objBase/right(Clone) FinishSkillCutInAnimation", "call " + game + "/objBase/left(Clone) FinishSkillCutInAnimation" }).ToList();
-		for (int turn = 0; turn < 6; turn++)
-		{
-			string mark = turn < 3 ? "fail FinishShowFailResult" : "success FinishShowSuccessResult";
-			script.AddRange(new[] { "frames 136", "click " + game, "frames 400", "call " + game + "/" + mark, "frames 10" });
-			if (turn < 5) script.Add("call " + game + "/cardChara FinishAnimation");
-		}
+			"click Scene_ugui/modalMgr/trModal/ReceptionBattleBreakDataCheckModal/restartBreakDataBtn", "frames 1200" }).Concat(TimingGame()).ToList();
 		// The result's exp (the 5 stamina spent) reaches rank 2: the server pushes the rank-up with it.
-		script.AddRange(new[] { "frames 60", "call " + game + "/finish FinishShowImgFinish", "frames 300", "screen",
-			"click Scene_ugui/modalMgr/trSysModal/UserRankUpModal/nextButton", "frames 120",
-			"click Scene_ugui/pageMgr/pageParent/CommonPage_RECEPTION_GAME/main2DCamera/ReceptionResultTopPanel/trParent/ReceptionResultCommonCustomer/skipButton",
-			"frames 120", "screen", "quit" });
+		script.AddRange(new[] { "screen", "click Scene_ugui/modalMgr/trSysModal/UserRankUpModal/nextButton", "frames 120",
+			"click " + ResultCommon + "skipButton", "frames 120", "screen", "quit" });
 		string output = PlayerRun.PlayIn(Engine.PersistentDataPath, server.Url, script.ToArray());
 		Assert.Contains("タイミングゲームの中断情報があります。", output);
 		Assert.Contains("/battle/start/check", output);
@@ -245,6 +236,84 @@ public class ReceptionTests
 		Assert.Contains("ReceptionResultTopPanel", result);
 		Assert.Matches("txtScore \"[1-9][0-9,]*\"", result);
 		Assert.True(server.Reception(user).MaxScore[1] > 0);
+	}
+
+	// The timing game played to its end by its rules: the leader-skill cut-ins ended, six turns (the
+	// first three left to time out, the last three tapped and hit), the animation events by `call`.
+	static List<string> TimingGame()
+	{
+		const string game = Page + "mainFreeCamera/ReceptionGameTopPanel";
+		var script = new List<string> { "call " + game + "/objBase/right(Clone) FinishSkillCutInAnimation", "call " + game + "/objBase/left(Clone) FinishSkillCutInAnimation" };
+		for (int turn = 0; turn < 6; turn++)
+		{
+			string mark = turn < 3 ? "fail FinishShowFailResult" : "success FinishShowSuccessResult";
+			script.AddRange(new[] { "frames 136", turn < 3 ? "frames 1" : "click " + game, "frames 400", "call " + game + "/" + mark, "frames 10" });
+			if (turn < 5) script.Add("call " + game + "/cardChara FinishAnimation");
+		}
+		script.AddRange(new[] { "frames 60", "call " + game + "/finish FinishShowImgFinish", "frames 300" });
+		return script;
+	}
+
+	// From the start, common customers served from the room's side menu as a player serves them: the
+	// helper, the deck panel (deck 1's five cards, the next deck empty, back to deck 1), the stamina
+	// choice: four times the hard customer's 12 is more than the 30 there are (recovery opens, no
+	// game starts), twice is 24. Four results fill the server's special-customer gauge: back in the
+	// room the gauge fills, the special customer appears, and its animation's end asks it in.
+	[Fact]
+	public void CustomersServedThroughTheDeckAndTheStaminaChoiceFillTheGaugeAndASpecialCustomerAppears()
+	{
+		const string Common = Modals + "ReceptionCommonCustomerSelectModal/";
+		using (var game = new GameServer(Path.Combine(AppContext.BaseDirectory, "Resources")))
+		{
+			game.Start();
+			var script = RoomTests.ToRoom();
+			for (int i = 0; i < 4; i++)
+			{
+				script.AddRange(new[] { "click " + RoomTests.Panel + "sideMenu/btnObjCommonCustomer", "frames 300", "click " + Common + (i == 0 ? "hard" : "easy") + "Button", "frames 30",
+					"click " + Common + "confirmButton", "frames 300", "click " + Modals + "ReceptionSupportSelectModal/trParent/ReceptionSupportDataView/selectBtn", "frames 300" });
+				if (i == 0) script.AddRange(new[] { "screen", "click " + Deck + "btnNextDeck", "frames 30", "screen", "click " + Deck + "btnPrevDeck", "frames 30",
+					"click " + Deck + "btnStart", "frames 200", "click " + Stamina + "quadMagnificationBtn", "frames 10", "click " + Stamina + "decisionBtn", "frames 300", "screen",
+					"click " + Modals + "SelectRecoveryTypeModal/btnCancel", "frames 200", "click " + Deck + "btnStart", "frames 200", "click " + Stamina + "doubleMagnificationBtn", "frames 10" });
+				else script.AddRange(new[] { "click " + Deck + "btnStart", "frames 200" });
+				script.AddRange(new[] { "click " + Stamina + "decisionBtn", "frames 1200" });
+				script.AddRange(TimingGame());
+				if (i == 0) script.AddRange(new[] { "click Scene_ugui/modalMgr/trSysModal/UserRankUpModal/nextButton", "frames 120" });
+				script.AddRange(new[] { "click " + ResultCommon + "skipButton", "frames 120", "click " + ResultCommon + "okButton", "frames 600",
+					"click " + Page + "main2DCamera/ReceptionResultCharaTrustPanel/okButton", "frames 300", "click " + Modals + "MiniGameFollowConfirmationModal/cancelBtn", "frames 1500" });
+			}
+			script.AddRange(new[] { "frames 600", "screen", "call " + Modals + "SpecialCustomerAnimation FinishAnimation", "frames 300", "screen", "quit" });
+			string output = PlayerRun.PlayWith(game.Url, script.ToArray());
+			string[] screens = output.Split(new[] { "> screen" }, StringSplitOptions.None);
+			Assert.Contains("txtDeckName \"デッキ1\"", screens[1]);
+			Assert.Equal(5, System.Text.RegularExpressions.Regex.Matches(screens[1], "CardListDataView").Count);
+			Assert.Contains("txtDeckName \"デッキ2\"", screens[2]);
+			Assert.DoesNotContain("CardListDataView", screens[2]);
+			Assert.Contains("SelectRecoveryTypeModal", screens[3]);
+			Assert.DoesNotContain("/battle/start", output.Substring(0, output.IndexOf("> click " + Modals + "SelectRecoveryTypeModal/btnCancel")));
+			// The exp gained is the stamina spent: 24, then 5 three times.
+			Assert.Equal(39, game.Users.Values.Single().Exp);
+			Assert.Contains("SpecialCustomerAnimation", screens[4]);
+			Assert.Contains("txtCustomerName \"社長さん\"", screens[4]);
+			Assert.Contains("ReceptionSpecialCustomerModal", screens[5]);
+			Assert.DoesNotContain("SpecialCustomerAnimation", screens[5]);
+		}
+	}
+
+	// A special customer whose leave time passes while its deck is chosen leaves as the transitioner
+	// says: its message, then the room, and no game started.
+	[Fact]
+	public void ASpecialCustomerWhoseLeaveTimePassesOnTheDeckPanelLeaves()
+	{
+		if (OwnProcess.Elsewhere(GetType())) return;
+		server = StartAndLogin();
+		var user = server.Users.Values.First();
+		server.SpecialArrives(user, 1001, DateTime.Now.AddSeconds(150));
+		ToDeck(null);
+		Assert.True(RunUntil(() => Engine.FindByPath(Modals + "OneBtnModal/btnClose") != null, 150 * 60), "the customer did not leave");
+		Assert.Equal("社長さんは退店してしまいました。", Engine.FindByPath(Modals + "OneBtnModal/txtMessage").GetComponent<UnityEngine.UI.Text>().text);
+		ClickInTurn(new[] { Modals + "OneBtnModal/btnClose" });
+		Assert.True(RunUntil(() => Find<ReceptionDeckSelectPanelController>() == null && Find<RoomPanelController>() != null, 600), "not back in the room");
+		Assert.Null(server.Reception(user).Battle);
 	}
 
 	// A special customer of m_battle_customer_param_special comes in and is served from the room.
@@ -263,6 +332,7 @@ public class ReceptionTests
 	const string Room = "Scene_ugui/pageMgr/pageParent/CommonPage_ROOM/";
 	const string Deck = Room + "main2DCamera/ReceptionDeckSelectPanel/";
 	const string Stamina = Modals + "ReceptionSelectStaminaModal/";
+	const string ResultCommon = Page + "main2DCamera/ReceptionResultTopPanel/trParent/ReceptionResultCommonCustomer/";
 	static readonly string[] Resume = { "screen", "click " + Modals + "ReceptionBattleBreakDataCheckModal/restartBreakDataBtn", "frames 1200" };
 	// After a special customer's result: the trust panel, the follow request declined, the room, the
 	// special customer's modal.
