@@ -3,7 +3,9 @@
 // progress resumed from Home in the Player and played to their results (the timing game for a
 // common customer; order memory and PzTouch, the special customer's games, with the trust panel,
 // the special customer given up or leaving); the timing game's score formulas, order memory's
-// miss count.
+// miss count. Customers are served from the room through the deck step (issue 14): the deck and
+// the stamina choice in the Player, the gauge filled by results and the special customer's
+// appearance (issue 16), a special customer leaving while its deck is chosen.
 using System;
 using System.Collections.Generic;
 using System.IO;
