@@ -133,16 +133,10 @@ namespace GameServerStandIn
             var deck = u.Table("user_deck").FirstOrDefault(d => ToInt(d["deck_no"]) == deckNo);
             var ids = r.Action["card_ids"] as JsonObject;
             if (deck == null || ids == null) return ApiReply.Error(STATUS_WARNING, "デッキを編集できません。");
-            var slots = new Dictionary<int, long>();
-            foreach (var kv in ids)
-            {
-                long uid = ToLong(kv.Value);
-                if (uid > 0 && CdUserCard(u, uid) == null) return ApiReply.Error(STATUS_WARNING, "カードがありません。");
-                slots[int.Parse(kv.Key)] = uid;
-            }
-            if (slots.Values.Where(v => v > 0).GroupBy(v => v).Any(g => g.Count() > 1)) return ApiReply.Error(STATUS_WARNING, "同じカードは編成できません。");
+            var slots = ids.ToDictionary(kv => int.Parse(kv.Key), kv => ToLong(kv.Value));
             if (deckNo == u.MainDeckNo && slots.ContainsKey(1) && slots[1] <= 0) return ApiReply.Error(STATUS_WARNING, "リーダーは外せません。");
-            foreach (var kv in slots) deck["slot_no" + kv.Key] = kv.Value > 0 ? JsonValue.Create(kv.Value) : null;
+            var refused = SetSlots(u, deck, slots);
+            if (refused != null) return refused;
             foreach (var card in u.Table("user_card"))
             {
                 long uid = ToLong(card["card_unique_id"]);
@@ -160,11 +154,17 @@ namespace GameServerStandIn
             var deck = u.Table("user_room_deck").FirstOrDefault(d => ToInt(d["room_id"]) == roomId);
             var ids = r.Action["card_ids"] as JsonObject;
             if (deck == null || ids == null) return ApiReply.Error(STATUS_WARNING, "シフトを編集できません。");
-            var slots = ids.ToDictionary(kv => int.Parse(kv.Key), kv => ToLong(kv.Value));
+            return SetSlots(u, deck, ids.ToDictionary(kv => int.Parse(kv.Key), kv => ToLong(kv.Value))) ?? new ApiReply();
+        }
+
+        // Puts the cards (slot number -> card unique id, 0 or less = empty) in the deck's slots; a card
+        // the user lacks, or one card twice, is refused (the error) and nothing changes.
+        ApiReply SetSlots(UserState u, JsonObject deck, Dictionary<int, long> slots)
+        {
             if (slots.Values.Any(v => v > 0 && CdUserCard(u, v) == null)) return ApiReply.Error(STATUS_WARNING, "カードがありません。");
             if (slots.Values.Where(v => v > 0).GroupBy(v => v).Any(g => g.Count() > 1)) return ApiReply.Error(STATUS_WARNING, "同じカードは編成できません。");
             foreach (var kv in slots) deck["slot_no" + kv.Key] = kv.Value > 0 ? JsonValue.Create(kv.Value) : null;
-            return new ApiReply();
+            return null;
         }
 
         // ---- gacha ----
