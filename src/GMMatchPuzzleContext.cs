@@ -724,6 +724,7 @@ public class GMMatchPuzzleContext
         }
         PuzzleInfo puzzleInfo = puzzleInfoList[x, y];
         cntMove = 2;
+        isPlay = false;
         puzzleInfo.SwapTo(tx, ty);
         return true;
     }

@@ -135,6 +135,33 @@ public class MinigamesTests
 		Assert.True(int.Parse(Text(PlayerRun.After(output, "screen"), "label")) > first);
 	}
 
+	// From Home: Easy, a swap dragged, then a drag begun on the swapped tile while it still moves
+	// and carried on once its line is erased: the board takes no swap until it is whole again, so
+	// it refills and play comes back.
+	[Fact]
+	public void MatchPuzzleADragBegunWhileASwapMovesLeavesTheBoardWhole()
+	{
+		if (OwnProcess.Elsewhere(GetType())) return;
+		using (FromTheStartTo(9103))
+		{
+			Object.FindObjectOfType<GMMatchPuzzleTitle>().OnClickEasy();
+			var ctx = Object.FindObjectOfType<GMMatchPuzzleGameController>().context;
+			StepUntil(() => ctx.isPlay, 20000);
+			var cells = Enumerable.Range(0, 36).Select(i => new { x = i % 6, y = i / 6 }).ToList();
+			var swap = cells.SelectMany(c => Enumerable.Range(0, 4).Select(d => new { c.x, c.y, d })).First(s => ctx.IsRemoveUnit(s.x, s.y, s.d));
+			var tile = ctx.puzzleInfoList[swap.x, swap.y].obj.GetComponent<GMMatchPuzzleTile>();
+			var step = new[] { new Vector2(0, 60), new Vector2(60, 0), new Vector2(0, -60), new Vector2(-60, 0) }[swap.d];
+			var drag = new UnityEngine.EventSystems.PointerEventData(null) { delta = step };
+			tile.OnBeginDrag(drag); tile.OnDrag(drag); tile.OnEndDrag(drag);
+			tile.OnBeginDrag(drag);
+			StepUntil(() => cells.Any(c => ctx.puzzleInfoList[c.x, c.y] == null), 100);
+			drag.delta = -step;
+			tile.OnDrag(drag);
+			StepUntil(() => ctx.isPlay, 20000);
+			Assert.All(cells, c => Assert.Equal(c.x * 10 + c.y, ctx.puzzleInfoList[c.x, c.y].posX * 10 + ctx.puzzleInfoList[c.x, c.y].posY));
+		}
+	}
+
 	// From Home: Novice, then each face-up slot of the tri-peaks tapped on the card camera's view
 	// (a card one rank off the open card goes onto the pile and scores) and the deck tapped for the
 	// next card; when the deck is out and no card fits, the game ends and goes to the score result
