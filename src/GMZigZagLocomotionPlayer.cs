@@ -336,11 +336,12 @@ public class GMZigZagLocomotionPlayer : MonoBehaviour {
 
 	void UpdateRun() {
 		SetLocomotion();
-		Vector3 posBlock = zigzagContext.courseBuilder.GetPosition(maxBlockId);
+		Vector3 posBlock = zigzagContext.courseBuilder.GetPosition(lastBlockId);
 		GMZigZagPlayLog.EventLog log = zigzagContext.playLog.GetItem();
 		GMZigZagPlayLog.TurnLog turnLog = log as GMZigZagPlayLog.TurnLog;
-		// Replay turn: once the farthest block has reached the logged turn point, the course is
-		// snapped by the offset, the logged position is used, and one tap is injected.
+		// Replay turn: once the block under the runner (the logged one, the start pad too) has
+		// reached the logged turn point, the course is snapped by the offset, the logged position
+		// is used, and one tap is injected.
 		if (turnLog != null && lastBlockId == turnLog.blockId) {
 			Vector3 distance = posBlock - turnLog.localpos;
 			if (Vector3.Dot(distance, turnLog.dir) <= 0) {
@@ -361,7 +362,7 @@ public class GMZigZagLocomotionPlayer : MonoBehaviour {
 		// position.
 		if (cntTap-- > 0) {
 			// Log turn point
-			zigzagContext.playLog.Turn(maxBlockId, posBlock, vecForward);
+			zigzagContext.playLog.Turn(lastBlockId, posBlock, vecForward);
 			ChangeDirection();
 		}
 	}

@@ -250,6 +250,33 @@ public class MinigamesTests
 		}
 	}
 
+	// From Home: Easy, a tap to start and one every half second, the second while still on the
+	// start pad (the runner turns there). At time-up the replay plays the run back, the turn on the
+	// pad too, and the time-up menu comes back. (A fallen runner waits 100 ms of real time: the
+	// test lets it pass.)
+	[Fact]
+	public void ZigZagReplayPlaysTheRunBackToTheTimeUpMenu()
+	{
+		if (OwnProcess.Elsewhere(GetType())) return;
+		using (FromTheStartTo(9105))
+		{
+			const string panel = "Scene_ugui/pageMgr/pageParent/CommonPage_HOME/main2DCamera/GMZigZagMainPanel/";
+			Press(panel + "menu/GMZigZagLevelSelect(Clone)/btnEasy");
+			Engine.Run(3);
+			var ctx = Object.FindObjectOfType<GMZigZagGameMain>().zigzagContext;
+			for (int i = 0; ctx.timer > 0; i++) {
+				if (i % 33 == 0) Press(panel + "tapPanel");
+				Engine.Step();
+				if (Private<object>(Object.FindObjectOfType<GMZigZagLocomotionPlayer>(), "playerStatus").ToString() == "FALLWAIT") System.Threading.Thread.Sleep(101);
+			}
+			Engine.Run(10);
+			Press(panel + "menu/GMZigZagTimeUp(Clone)/btnReplay");
+			Engine.Run(10);
+			StepUntil(() => Engine.FindByPath(panel + "menu/GMZigZagTimeUp(Clone)") != null, 8000);
+			Assert.NotNull(Engine.FindByPath(panel + "menu/GMZigZagTimeUp(Clone)"));
+		}
+	}
+
 	readonly List<GameObject> made = new List<GameObject>();
 
 	GameObject NewUnit()
