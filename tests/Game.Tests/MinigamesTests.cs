@@ -190,6 +190,29 @@ public class MinigamesTests
 		Assert.Contains("FE12201", end);
 	}
 
+	// From Home: Medium, each row tapped twice and then the deck (at its top card) until it is out;
+	// a top-row card is cleared and its chest flies to its slot (an iTween the chest repeats each
+	// frame), so the run goes on to the bonus stage, whose end goes to the score result panel.
+	[Fact]
+	public void SolitaireChestOpenedLeadsToTheBonusStageWhenTheDeckIsOut()
+	{
+		const string P = Page + "GMSolitaireMainPanel/";
+		var lines = FromHome(9104);
+		lines.AddRange(new[] { "frames 120", "click " + P + "window/GMSolitaireStartWindow(Clone)/btnMedium", "frames 120" });
+		var rows = new[] { -1.8f, -0.6f, 0.6f, 1.8f }.Zip(new[] { Enumerable.Range(0, 10).Select(i => -5.4f + 1.2f * i), Enumerable.Range(0, 9).Select(i => -4.8f + 1.2f * i),
+			new[] { -4.2f, -3.0f, -0.6f, 0.6f, 3.0f, 4.2f }, new[] { -3.6f, 0f, 3.6f } }, (y, xs) => xs.Select(x => "tap " + (int)(375 + 66.7f * x) + " " + (int)(667 + 66.7f * y)));
+		for (int round = 0; round < 30; round++) {
+			foreach (var tap in rows.SelectMany(r => r).Concat(rows.SelectMany(r => r)))
+				lines.AddRange(new[] { tap, "frames 3" });
+			lines.AddRange(new[] { "tap 415 434", "frames 30" });
+		}
+		lines.AddRange(new[] { "screen", "frames 3000", "quit" });
+		string output = PlayerRun.Play(lines.ToArray());
+		string end = PlayerRun.After(output, "screen");
+		Assert.Contains("GMSolitaireBonusStage(Clone)", end);
+		Assert.Contains("nothing at \"GMCommon/Prefabs/Pages/MiniGameScoreResultPanel\"", end);
+	}
+
 	// From Home: the 4 s countdown (real time), then swipes left and right move the runner between
 	// lanes while coins, barrels and hurdles come down them; hits cost 10, coins give 100. The time
 	// gauge empties after 125 s of play and everything stops.

@@ -2,10 +2,12 @@
 // target that tweens over "time" after "delay" with "easetype" and "looptype" ("islocal",
 // "ignoretimescale"), then calls "oncomplete" by name on "oncompletetarget" (or the target) with
 // "oncompleteparams"; ValueTo calls "onupdate" on "onupdatetarget" with the value each frame.
-// Hash keys are read without regard to case. A new tween of a kind stops the older one of that kind.
+// Hash keys are read without regard to case. A new tween of a kind stops the older one of that kind;
+// the same tween again (equal hash but for "id", as a script's Update repeats it) leaves the older one running.
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using PluginsShared;
 using UnityEngine;
 
@@ -91,11 +93,16 @@ public partial class iTween : MonoBehaviour
     static void Launch(GameObject target, Hashtable args, Kind kind)
     {
         if (target == null) return;
+        Hashtable clean = Clean(args);
         foreach (iTween old in target.GetComponents<iTween>())
-            if (old.kind == kind && !old.done) old.Dispose();
+            if (old.kind == kind && !old.done)
+            {
+                if (old.args.Count == clean.Count && clean.Keys.Cast<object>().All(k => "id".Equals(k) || Equals(clean[k], old.args[k]))) return;
+                old.Dispose();
+            }
         iTween t = target.AddComponent<iTween>();
         t.kind = kind;
-        t.args = Clean(args);
+        t.args = clean;
         t.Configure();
         running.Add(t);
     }
