@@ -135,6 +135,33 @@ public class MinigamesTests
 		Assert.True(int.Parse(Text(PlayerRun.After(output, "screen"), "label")) > first);
 	}
 
+	// From Home: Easy, a swap dragged, then a drag begun on the swapped tile while it still moves
+	// and carried on once its line is erased: the board takes no swap until it is whole again, so
+	// it refills and play comes back.
+	[Fact]
+	public void MatchPuzzleADragBegunWhileASwapMovesLeavesTheBoardWhole()
+	{
+		if (OwnProcess.Elsewhere(GetType())) return;
+		using (FromTheStartTo(9103))
+		{
+			Object.FindObjectOfType<GMMatchPuzzleTitle>().OnClickEasy();
+			var ctx = Object.FindObjectOfType<GMMatchPuzzleGameController>().context;
+			StepUntil(() => ctx.isPlay, 20000);
+			var cells = Enumerable.Range(0, 36).Select(i => new { x = i % 6, y = i / 6 }).ToList();
+			var swap = cells.SelectMany(c => Enumerable.Range(0, 4).Select(d => new { c.x, c.y, d })).First(s => ctx.IsRemoveUnit(s.x, s.y, s.d));
+			var tile = ctx.puzzleInfoList[swap.x, swap.y].obj.GetComponent<GMMatchPuzzleTile>();
+			var step = new[] { new Vector2(0, 60), new Vector2(60, 0), new Vector2(0, -60), new Vector2(-60, 0) }[swap.d];
+			var drag = new UnityEngine.EventSystems.PointerEventData(null) { delta = step };
+			tile.OnBeginDrag(drag); tile.OnDrag(drag); tile.OnEndDrag(drag);
+			tile.OnBeginDrag(drag);
+			StepUntil(() => cells.Any(c => ctx.puzzleInfoList[c.x, c.y] == null), 100);
+			drag.delta = -step;
+			tile.OnDrag(drag);
+			StepUntil(() => ctx.isPlay, 20000);
+			Assert.All(cells, c => Assert.Equal(c.x * 10 + c.y, ctx.puzzleInfoList[c.x, c.y].posX * 10 + ctx.puzzleInfoList[c.x, c.y].posY));
+		}
+	}
+
 	// From Home: Novice, then each face-up slot of the tri-peaks tapped on the card camera's view
 	// (a card one rank off the open card goes onto the pile and scores) and the deck tapped for the
 	// next card; when the deck is out and no card fits, the game ends and goes to the score result
@@ -161,6 +188,29 @@ public class MinigamesTests
 		Assert.True(int.Parse(Text(end, "run")) >= 10);
 		Assert.Contains("nothing at \"GMCommon/Prefabs/Pages/MiniGameScoreResultPanel\"", output);
 		Assert.Contains("FE12201", end);
+	}
+
+	// From Home: Medium, each row tapped twice and then the deck (at its top card) until it is out;
+	// a top-row card is cleared and its chest flies to its slot (an iTween the chest repeats each
+	// frame), so the run goes on to the bonus stage, whose end goes to the score result panel.
+	[Fact]
+	public void SolitaireChestOpenedLeadsToTheBonusStageWhenTheDeckIsOut()
+	{
+		const string P = Page + "GMSolitaireMainPanel/";
+		var lines = FromHome(9104);
+		lines.AddRange(new[] { "frames 120", "click " + P + "window/GMSolitaireStartWindow(Clone)/btnMedium", "frames 120" });
+		var rows = new[] { -1.8f, -0.6f, 0.6f, 1.8f }.Zip(new[] { Enumerable.Range(0, 10).Select(i => -5.4f + 1.2f * i), Enumerable.Range(0, 9).Select(i => -4.8f + 1.2f * i),
+			new[] { -4.2f, -3.0f, -0.6f, 0.6f, 3.0f, 4.2f }, new[] { -3.6f, 0f, 3.6f } }, (y, xs) => xs.Select(x => "tap " + (int)(375 + 66.7f * x) + " " + (int)(667 + 66.7f * y)));
+		for (int round = 0; round < 30; round++) {
+			foreach (var tap in rows.SelectMany(r => r).Concat(rows.SelectMany(r => r)))
+				lines.AddRange(new[] { tap, "frames 3" });
+			lines.AddRange(new[] { "tap 415 434", "frames 30" });
+		}
+		lines.AddRange(new[] { "screen", "frames 3000", "quit" });
+		string output = PlayerRun.Play(lines.ToArray());
+		string end = PlayerRun.After(output, "screen");
+		Assert.Contains("GMSolitaireBonusStage(Clone)", end);
+		Assert.Contains("nothing at \"GMCommon/Prefabs/Pages/MiniGameScoreResultPanel\"", end);
 	}
 
 	// From Home: the 4 s countdown (real time), then swipes left and right move the runner between
@@ -220,6 +270,33 @@ public class MinigamesTests
 			Press(panel + "menu/GMZigZagTimeUp(Clone)/btnFinish");
 			Engine.Run(10);
 			Assert.Null(Engine.FindByPath(panel + "menu/GMZigZagTimeUp(Clone)"));
+		}
+	}
+
+	// From Home: Easy, a tap to start and one every half second, the second while still on the
+	// start pad (the runner turns there). At time-up the replay plays the run back, the turn on the
+	// pad too, and the time-up menu comes back. (A fallen runner waits 100 ms of real time: the
+	// test lets it pass.)
+	[Fact]
+	public void ZigZagReplayPlaysTheRunBackToTheTimeUpMenu()
+	{
+		if (OwnProcess.Elsewhere(GetType())) return;
+		using (FromTheStartTo(9105))
+		{
+			const string panel = "Scene_ugui/pageMgr/pageParent/CommonPage_HOME/main2DCamera/GMZigZagMainPanel/";
+			Press(panel + "menu/GMZigZagLevelSelect(Clone)/btnEasy");
+			Engine.Run(3);
+			var ctx = Object.FindObjectOfType<GMZigZagGameMain>().zigzagContext;
+			for (int i = 0; ctx.timer > 0; i++) {
+				if (i % 33 == 0) Press(panel + "tapPanel");
+				Engine.Step();
+				if (Private<object>(Object.FindObjectOfType<GMZigZagLocomotionPlayer>(), "playerStatus").ToString() == "FALLWAIT") System.Threading.Thread.Sleep(101);
+			}
+			Engine.Run(10);
+			Press(panel + "menu/GMZigZagTimeUp(Clone)/btnReplay");
+			Engine.Run(10);
+			StepUntil(() => Engine.FindByPath(panel + "menu/GMZigZagTimeUp(Clone)") != null, 8000);
+			Assert.NotNull(Engine.FindByPath(panel + "menu/GMZigZagTimeUp(Clone)"));
 		}
 	}
 
