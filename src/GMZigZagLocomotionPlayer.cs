@@ -694,7 +694,7 @@ public class GMZigZagLocomotionPlayer : MonoBehaviour {
 
 			Vector3 posBlock = zigzagContext.courseBuilder.GetPosition(lastBlockId);
 			GMZigZagPlayLog.EventLog log = zigzagContext.playLog.GetItem();
-			if (log != null && log is GMZigZagPlayLog.TermLog) {
+			if (log != null && log is GMZigZagPlayLog.TermLog && !zigzagContext.playLog.NextItem()) {
 				zigzagContext.playLog.NextTL();
 			}
 			zigzagContext.playLog.Term(posBlock, vecForward);
@@ -711,7 +711,9 @@ public class GMZigZagLocomotionPlayer : MonoBehaviour {
 		}
 		Vector3 posBlock = zigzagContext.courseBuilder.GetPosition(lastBlockId);
 		GMZigZagPlayLog.EventLog log = zigzagContext.playLog.GetItem();
-		if (log != null && log is GMZigZagPlayLog.TermLog) {
+		// A run's termination entry ends its timeline, unless the time-up came while down: its
+		// finish entry follows in the same timeline.
+		if (log != null && log is GMZigZagPlayLog.TermLog && !zigzagContext.playLog.NextItem()) {
 			zigzagContext.playLog.NextTL();
 		}
 		zigzagContext.playLog.Term(posBlock, vecForward);

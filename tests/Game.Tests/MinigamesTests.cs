@@ -274,9 +274,9 @@ public class MinigamesTests
 	}
 
 	// From Home: Easy, a tap to start and one every half second, the second while still on the
-	// start pad (the runner turns there). At time-up the replay plays the run back, the turn on the
-	// pad too, and the time-up menu comes back. (A fallen runner waits 100 ms of real time: the
-	// test lets it pass.)
+	// start pad (the runner turns there), none in the last 12 s, so time-up finds the runner down.
+	// The replay plays the run back, the turn on the pad and the finish after the fall too, and the
+	// time-up menu comes back. (A fallen runner waits 100 ms of real time: the test lets it pass.)
 	[Fact]
 	public void ZigZagReplayPlaysTheRunBackToTheTimeUpMenu()
 	{
@@ -288,7 +288,7 @@ public class MinigamesTests
 			Engine.Run(3);
 			var ctx = Object.FindObjectOfType<GMZigZagGameMain>().zigzagContext;
 			for (int i = 0; ctx.timer > 0; i++) {
-				if (i % 33 == 0) Press(panel + "tapPanel");
+				if (i % 33 == 0 && ctx.timer > 12) Press(panel + "tapPanel");
 				Engine.Step();
 				if (Private<object>(Object.FindObjectOfType<GMZigZagLocomotionPlayer>(), "playerStatus").ToString() == "FALLWAIT") System.Threading.Thread.Sleep(101);
 			}
