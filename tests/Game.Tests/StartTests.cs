@@ -122,6 +122,8 @@ public class StartTests
 		string home = PlayerRun.After(output, "screen");
 		Assert.Contains("HomeTopPanel", home);
 		Assert.Contains("Footer(Clone)", home);
+		// The header shows the user's figures the server sent: rank, gold, crystals, stamina of its maximum.
+		Assert.Matches("headerSimple\n *userParam\n *txtRank \"1\"\n *txtMoney \"1,000\"\n *txtStone \"100\"\n *txtStamina \"30\"\n *txtStaminaMax \"30\"", home);
 	}
 
 	[Fact]
