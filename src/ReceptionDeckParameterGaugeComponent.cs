@@ -46,7 +46,8 @@ public class ReceptionDeckParameterGaugeComponent : ContentsBehaviour
     }
 
     /// <summary>
-    /// Totals and bonus reset to zero; the labels and gauge are not refreshed here.
+    /// The bonus resets to zero; the total is read from the user's deck at deckIndex, then the labels
+    /// and gauge are refreshed.
     /// </summary>
     public void Init(int deckIndex, int recommendValue, ReceptionSupportInfo support, DEFINE_APP.COMMON.ATTRIBUTE attribute)
     {
@@ -56,7 +57,10 @@ public class ReceptionDeckParameterGaugeComponent : ContentsBehaviour
         this.attribute = attribute;
 
         this.attributeBonus = 0;
-        this.deckTotalValue = 0;
+        this.deckTotalValue = Cache.user.userDeck[deckIndex].totalAttributeValueAll;
+
+        UpdateLabel();
+        UpdateGauge();
     }
 
     private void UpdateLabel()

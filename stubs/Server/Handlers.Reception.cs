@@ -155,6 +155,10 @@ namespace GameServerStandIn
             if (row == null) return ApiReply.Error(STATUS_WARNING, "お客さまがいません。");
             if (special && (s.Special == null || ToInt(s.Special["customer_param_id"]) != id || DateTime.Parse((string)s.Special["time_limit"]) < r.Now))
                 return ApiReply.Error(STATUS_WARNING, "お客さまは退店しました。");
+            // A deck with no card is refused before anything is spent.
+            var deck = r.User.Table("user_deck").FirstOrDefault(d => ToInt(d["deck_no"]) == ToInt(r.Action["deck_no"]));
+            if (deck == null || Enumerable.Range(1, 5).All(i => ToLong(deck["slot_no" + i]) <= 0))
+                return ApiReply.Error(STATUS_WARNING, "デッキにカードがセットされていません。");
             int times = Math.Max(1, ToInt(r.Action["lost_hp_times"]));
             int cost = ToInt(row["lost_hp"]) * times;
             bool firstSpecial = special && ToInt(s.Special["battle_count"]) == 0;

@@ -301,6 +301,32 @@ public class ReceptionTests
 		}
 	}
 
+	// The deck step's gauge: deck 1's cards (13800) with the helper's leader (2700), an empty deck the
+	// helper's values alone. Started anyway after the deck-count confirmation, the empty deck is
+	// refused by the server with its warning shown, no stamina spent and no battle begun.
+	[Fact]
+	public void TheDeckGaugeShowsEachDecksFiguresAndAnEmptyDeckIsRefusedWithNothingSpent()
+	{
+		using (var game = new GameServer(Path.Combine(AppContext.BaseDirectory, "Resources")))
+		{
+			game.Start();
+			var script = RoomTests.ToRoom();
+			script.AddRange(new[] { "click " + RoomTests.Panel + "sideMenu/btnObjCommonCustomer", "frames 300", "click " + Modals + "ReceptionCommonCustomerSelectModal/easyButton", "frames 30",
+				"click " + Modals + "ReceptionCommonCustomerSelectModal/confirmButton", "frames 300", "click " + Modals + "ReceptionSupportSelectModal/trParent/ReceptionSupportDataView/selectBtn", "frames 300",
+				"screen", "click " + Deck + "btnNextDeck", "frames 30", "screen", "click " + Deck + "btnStart", "frames 200", "click " + Stamina + "decisionBtn", "frames 300",
+				"click " + Modals + "TwoBtnModal/btnDone", "frames 600", "screen", "quit" });
+			string output = PlayerRun.PlayWith(game.Url, script.ToArray());
+			string[] screens = output.Split(new[] { "> screen" }, StringSplitOptions.None);
+			Assert.Matches("txtTotalValue \"16500\"(.|\n)*txtSweetValue \"6100\"(.|\n)*txtBitterValue \"5500\"(.|\n)*txtFreshValue \"4900\"(.|\n)*txtDeckName \"デッキ1\"", screens[1]);
+			Assert.Matches("txtTotalValue \"2700\"(.|\n)*txtSweetValue \"1000\"(.|\n)*txtBitterValue \"900\"(.|\n)*txtFreshValue \"800\"(.|\n)*txtDeckName \"デッキ2\"", screens[2]);
+			Assert.Contains("txtMessage \"デッキにカードがセットされていません。", screens[3]);
+			Assert.DoesNotContain("Exception", PlayerRun.After(output, "click " + Modals + "TwoBtnModal/btnDone"));
+			var user = game.Users.Values.Single();
+			Assert.Equal(30, user.Hp);
+			Assert.Null(game.Reception(user).Battle);
+		}
+	}
+
 	// A special customer whose leave time passes while its deck is chosen leaves as the transitioner
 	// says: its message, then the room, and no game started.
 	[Fact]
