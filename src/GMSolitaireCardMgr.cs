@@ -52,8 +52,7 @@ public class GMSolitaireCardMgr {
 			stDeck.DeckCardRemove(target);
 		}else if(stField.FieldCardSearch(target) != -1){
 			stField.FieldCardRemove(target);
-		}else{
-			// A target in neither list is treated as a bonus card, whether or not it is one.
+		}else if(stBonusCard.getBonusCardList.Contains(target)){
 			stBonusCard.BonusCardRemove();
 		}
 	}

@@ -473,4 +473,30 @@ public class MinigamesTests
 		Assert.Equal(1.5f, Mathf.Abs(pos.x), 3);
 		Assert.Equal(0f, pos.z, 3);
 	}
+
+	// From Home: Medium played to the bonus stage as above, then each of its five dealt cards tapped
+	// in turn: a fitting one goes onto the open card and scores, as on the main field.
+	[Fact]
+	public void SolitaireBonusStageCardsArePlayedAndScored()
+	{
+		var lines = FromHome(9104);
+		lines.AddRange(new[] { "frames 120", "click " + Page + "GMSolitaireMainPanel/window/GMSolitaireStartWindow(Clone)/btnMedium", "frames 120" });
+		var rows = new[] { -1.8f, -0.6f, 0.6f, 1.8f }.Zip(new[] { Enumerable.Range(0, 10).Select(i => -5.4f + 1.2f * i), Enumerable.Range(0, 9).Select(i => -4.8f + 1.2f * i),
+			new[] { -4.2f, -3.0f, -0.6f, 0.6f, 3.0f, 4.2f }, new[] { -3.6f, 0f, 3.6f } }, (y, xs) => xs.Select(x => "tap " + (int)(375 + 66.7f * x) + " " + (int)(667 + 66.7f * y)));
+		for (int round = 0; round < 30; round++) {
+			foreach (var tap in rows.SelectMany(r => r).Concat(rows.SelectMany(r => r)))
+				lines.AddRange(new[] { tap, "frames 3" });
+			lines.AddRange(new[] { "tap 415 434", "frames 30" });
+		}
+		lines.AddRange(new[] { "frames 300", "screen" });
+		for (int round = 0; round < 3; round++)
+			foreach (var x in new[] { -4.8f, -2.4f, 0f, 2.4f, 4.8f })
+				lines.AddRange(new[] { "tap " + (int)(375 + 66.7f * x) + " 700", "frames 30" });
+		lines.AddRange(new[] { "screen", "quit" });
+		string output = PlayerRun.Play(lines.ToArray());
+		string bonus = output.Substring(output.IndexOf("> screen", System.StringComparison.Ordinal));
+		Assert.Contains("GMSolitaireBonusStage(Clone)", bonus);
+		Assert.True(int.Parse(Text(PlayerRun.After(output, "screen"), "score")) > int.Parse(Text(bonus, "score")));
+	}
+
 }
