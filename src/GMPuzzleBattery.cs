@@ -45,6 +45,7 @@ public class GMPuzzleBattery : MonoBehaviour ,GMPuzzleShot.SlingListener
 	private GameObject	objSkillEffect;
 
 	private bool is_skill_prev;
+	private GMPuzzleContext.SKILL skill_prev;
 
 	public GMPuzzleBattery()
 	{
@@ -61,8 +62,8 @@ public class GMPuzzleBattery : MonoBehaviour ,GMPuzzleShot.SlingListener
 	}
 
 	/// <summary>
-	/// Sprites are refreshed every frame from the context, and the skill visuals change only when
-	/// isBatterySkill flips between frames.
+	/// Sprites are refreshed every frame from the context, and the skill visuals change when
+	/// isBatterySkill flips or one battery skill follows another between frames.
 	/// </summary>
 	void Update()
 	{
@@ -75,8 +76,9 @@ public class GMPuzzleBattery : MonoBehaviour ,GMPuzzleShot.SlingListener
 		context.UpdateSkill();
 
 		bool is_skill = context.isBatterySkill;
-		if( is_skill_prev != is_skill ){ SkillBattery( is_skill ); }
+		if( is_skill_prev != is_skill || skill_prev != context.nowBatterySkill ){ SkillBattery( is_skill ); }
 		is_skill_prev = is_skill;
+		skill_prev = context.nowBatterySkill;
 	}
 
 	private Quaternion rotBase = Quaternion.identity;
@@ -87,7 +89,8 @@ public class GMPuzzleBattery : MonoBehaviour ,GMPuzzleShot.SlingListener
 	/// </summary>
 	private void SkillBattery( bool is_skill )
 	{
-		if(!is_skill){ skillNormal(); return; }
+		skillNormal();
+		if(!is_skill){ return; }
 
 		objNowBullet.SetActive( false );
 

@@ -499,4 +499,25 @@ public class MinigamesTests
 		Assert.True(int.Parse(Text(PlayerRun.After(output, "screen"), "score")) > int.Parse(Text(bonus, "score")));
 	}
 
+	// From Home: the thunder skill on (what an erased skill unit runs), then the virus skill while it
+	// is still on: the battery loads the virus shot in place of the thunder mark and a tap fires it.
+	[Fact]
+	public void PuzzleShootASkillFollowingAnotherLoadsAndFiresItsOwnShot()
+	{
+		if (OwnProcess.Elsewhere(GetType())) return;
+		using (FromTheStartTo(9101))
+		{
+			var ctx = Private<GMPuzzleContext>(Object.FindObjectOfType<GMPuzzleMain>(), "context");
+			StepUntil(() => ctx.isShoot, 20000);
+			ctx.ExecSkill(GMPuzzleContext.SKILL.BURST, 1);
+			Engine.Run(2);
+			ctx.ExecSkill(GMPuzzleContext.SKILL.VIRUS, 1);
+			Engine.Run(2);
+			Engine.Tap(Screen.width / 2, Screen.height / 2 - 200);
+			Engine.Run(2);
+			var shot = Object.FindObjectOfType<GMPuzzleVirusBullet>();
+			Assert.NotNull(shot);
+			Assert.NotEqual(Vector2.zero, shot.GetComponent<Rigidbody2D>().velocity);
+		}
+	}
 }
