@@ -74,7 +74,7 @@ public class GMMatchPuzzleGameController : MiniGameBasePanelController , MiniGam
 	}
 	protected override void GiveUp()
 	{
-		GoResult(null, null, 1000);
+		GoResult(null, null, context.totalScore);
 	}
 
 	private bool canPuzzleBeMoved;
@@ -252,7 +252,7 @@ public class GMMatchPuzzleGameController : MiniGameBasePanelController , MiniGam
 	private void StepFinish()
 	{
 		// The state moves to WAIT so GoResult is called only once.
-		GoResult(null, null, 1000);
+		GoResult(null, null, context.totalScore);
 		gameStatus = GAMESTATUS.WAIT;
 	}
 	private GameObject OnCreateUnit( GMMatchPuzzleContext context, int attribute )

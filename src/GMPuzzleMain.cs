@@ -116,7 +116,7 @@ public class GMPuzzleMain : MiniGameBasePanelController, MiniGameStorage.IMiniGa
 
 	override protected void GiveUp()
 	{
-		GoResult(null, null, 1000);
+		GoResult(null, null, context.Score);
 	}
 
 	/// <summary>
@@ -390,7 +390,7 @@ public class GMPuzzleMain : MiniGameBasePanelController, MiniGameStorage.IMiniGa
 		{
 			// If leaving for the results fails, the game goes back to setup rather than staying
 			// stuck on the result step.
-			GoResult(null, null, 1000);
+			GoResult(null, null, context.Score);
 		}
 		catch (Exception e)
 		{

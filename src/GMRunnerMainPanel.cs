@@ -72,7 +72,7 @@ public class GMRunnerMainPanel : MiniGameBasePanelController
 
     protected override void GiveUp()
     {
-        GoResult(null, null, 1000);
+        GoResult(null, null, runnerContext.gameStatus.score);
     }
     // Use this for initialization
     public override void Start()
@@ -103,6 +103,8 @@ public class GMRunnerMainPanel : MiniGameBasePanelController
         case STEP.WAIT:
             break;
         case STEP.END:
+            GoResult(null, null, runnerContext.gameStatus.score);
+            this.mainStepStatus = STEP.RESULT;
             break;
         default:
             break;

@@ -119,7 +119,7 @@ public class GMSolitaireMainPanel : MiniGameBasePanelController {
 	protected override void GiveUp(){
 		iTween.Stop();
 		// Ends the game at once and goes to the result screen, stopping every iTween first.
-		base.GoResult(null, null, 1000);
+		base.GoResult(null, null, mainContext.Score);
 	}
 
 	public override void Awake(){
@@ -236,7 +236,7 @@ public class GMSolitaireMainPanel : MiniGameBasePanelController {
 				BinusStargeSetup();
 			}else{
 				// When no chest was opened, this is the only path to the result screen.
-				AppMgrs.scene.Next(new MiniGameScoreResultPanelDisplayOption());
+				AppMgrs.scene.Next(new MiniGameScoreResultPanelDisplayOption(mainContext.Score));
 			}
 		}
 	}
@@ -290,7 +290,7 @@ public class GMSolitaireMainPanel : MiniGameBasePanelController {
 				Destroy(difficultyPosition);
 				BinusStargeSetup();
 			}else{
-				AppMgrs.scene.Next(new MiniGameScoreResultPanelDisplayOption());
+				AppMgrs.scene.Next(new MiniGameScoreResultPanelDisplayOption(mainContext.Score));
 			}
 		}
 	}

@@ -135,7 +135,7 @@ public class GMSortMainPanel : MiniGameBasePanelController, IMiniGameStorage {
     protected override void GiveUp()
     {
 		// Giving up leaves the panel the same way a finished result does.
-		GoResult(null, null, 1000);
+		GoResult(null, null, context.Score);
     }
 	
     public override void Awake()
@@ -303,7 +303,7 @@ public class GMSortMainPanel : MiniGameBasePanelController, IMiniGameStorage {
 
     private void stepRestart()
     {
-        GoResult(null, null, 1000);
+        GoResult(null, null, context.Score);
     }
 
     private void OnFinishResult()

@@ -58,7 +58,7 @@ public class GMZigZagGameMain : MiniGameBasePanelController {
 	}
 
 	override protected void GiveUp(){
-		GoResult( null, null, 1000 );
+		GoResult( null, null, zigzagContext.score );
 	}
 
 	/// <summary>
@@ -225,7 +225,7 @@ public class GMZigZagGameMain : MiniGameBasePanelController {
 	}
 
 	private void StepFinish() {
-		this.GoResult( null, null, 1000 );
+		this.GoResult( null, null, zigzagContext.score );
 	}
 
 	private void StepReplayStart() {
@@ -298,7 +298,7 @@ public class GMZigZagGameMain : MiniGameBasePanelController {
 
 	// 終了ボタン
 	public void TapGoResultButton() {
-		GoResult( null, null, 1000 );
+		GoResult( null, null, zigzagContext.score );
 	}
 
 	private GameObject PrefabInstantiate( GameObject parent, GameObject prefab ) {

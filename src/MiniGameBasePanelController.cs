@@ -241,6 +241,7 @@ public abstract class MiniGameBasePanelController : PanelController
 
     protected void GoResult(int score)
     {
+        AppMgrs.scene.Next(new MiniGameScoreResultPanelDisplayOption(score));
     }
 
 }

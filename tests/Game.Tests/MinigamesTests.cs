@@ -49,9 +49,29 @@ public class MinigamesTests
 		for (int i = 0; i < steps && !done(); i++) { Engine.Step(); System.Threading.Thread.Sleep(1); }
 	}
 
+	// The result panel's score, then its button back to Home.
+	static string ResultThenHome()
+	{
+		Engine.Run(120);
+		string score = Engine.FindByPath(Page + "MiniGameScoreResultPanel/txtScore").GetComponent<Text>().text;
+		ReceptionTests.Click(Engine.FindByPath(Page + "MiniGameScoreResultPanel/btnHome"));
+		Engine.Run(300);
+		Assert.NotNull(Engine.FindByPath(Page + "HomeTopPanel"));
+		return score;
+	}
+
+	// The app sent to the background opens the pause modal; its give-up ends the game.
+	static string GiveUpThenHome()
+	{
+		Engine.ApplicationPause(true);
+		Engine.Run(60);
+		ReceptionTests.Click(Engine.FindByPath("Scene_ugui/modalMgr/trModal/MiniGamePauseModal/normal/btnGiveUp"));
+		return ResultThenHome();
+	}
+
 	// From Home through its banner transition: the stream runs, and shots aimed at two units of
 	// the loaded colour (a tap on the far side of the screen's centre, as the slingshot reads it)
-	// make three in a row and score.
+	// make three in a row and score. A give-up from the pause shows that score on the result.
 	[Fact]
 	public void PuzzleShootFromHomeScoresByShootingThreeInARow()
 	{
@@ -71,11 +91,14 @@ public class MinigamesTests
 			}
 			Assert.True(ctx.Score >= 300, "score " + ctx.Score);
 			Assert.Equal(ctx.Score.ToString(), Engine.FindByPath("Scene_ugui/pageMgr/pageParent/CommonPage_HOME/main2DCamera/GMPuzzleShootMainPanel/objScoreBoard/objScore").GetComponent<Text>().text);
+			string shown = GiveUpThenHome();
+			Assert.Equal(ctx.Score.ToString(), shown);
 		}
 	}
 
 	// From Home: the title's Easy, the countdown, then each front bottle swiped to its colour's
-	// side until the stage quota (5 of each) is met and the second stage counts down.
+	// side until the stage quota (5 of each) is met and the second stage counts down; then a
+	// give-up from the pause shows the score on the result.
 	[Fact]
 	public void SortFromHomeSwipesEachBottleToItsSideUntilTheStageQuotaIsMet()
 	{
@@ -95,6 +118,9 @@ public class MinigamesTests
 			}
 			Assert.True(second);
 			Assert.True(int.Parse(panel.transform.Find("uiInfo/score").GetComponent<Text>().text) >= 100);
+			var ctx = Private<GMSortContext>(panel.GetComponent<GMSortMainPanel>(), "context");
+			string shown = GiveUpThenHome();
+			Assert.Equal(ctx.Score.ToString(), shown);
 		}
 	}
 
@@ -108,6 +134,26 @@ public class MinigamesTests
 		return lines;
 	}
 
+	// The result panel's button back to Home, then the screen.
+	static string[] ToHome()
+	{
+		return new[] { "click " + Page + "MiniGameScoreResultPanel/btnHome", "frames 300", "screen", "quit" };
+	}
+
+	// The score on the result panel, on the screen before its button was clicked; Home after it.
+	static string Result(string output)
+	{
+		Assert.Contains("HomeTopPanel", PlayerRun.After(output, "screen"));
+		int click = output.LastIndexOf("> click", System.StringComparison.Ordinal);
+		return Text(PlayerRun.After(output.Substring(0, click), "screen"), "txtScore");
+	}
+
+	// From the last screen that shows the text named.
+	static string LastScreenWith(string output, string name)
+	{
+		return output.Substring(output.LastIndexOf("> screen", output.LastIndexOf(" " + name + " \"", System.StringComparison.Ordinal), System.StringComparison.Ordinal));
+	}
+
 	static string Text(string screen, string name)
 	{
 		var m = System.Text.RegularExpressions.Regex.Match(screen, " " + name + " \"([^\"]*)\"");
@@ -117,7 +163,8 @@ public class MinigamesTests
 
 	// From Home: Easy, the countdown (it and the board's falls run on real time), then the Player's
 	// own drags: each tile dragged 70 (of 100) right and up in turn; the board takes a swap only
-	// where it makes a line, and the line is erased and scored.
+	// where it makes a line, and the line is erased and scored. Paused (as the app going to the
+	// background does) and given up, the game shows its score on the result, and Home follows.
 	[Fact]
 	public void MatchPuzzleFromHomeScoresByThePlayersDrags()
 	{
@@ -128,11 +175,15 @@ public class MinigamesTests
 			for (int i = 0; i < 12; i++)
 				foreach (var d in new[] { "70 0", "0 70" })
 					lines.AddRange(new[] { "dragui " + P + "grid/GMMatchPuzzleTile" + k + "(Clone)#" + i + " " + d + " 6", "sleep 20", "frames 10" });
-		lines.AddRange(new[] { "sleep 2000", "frames 60", "screen", "quit" });
+		lines.AddRange(new[] { "sleep 2000", "frames 60", "screen", "call " + P.TrimEnd('/') + " OnPause", "frames 30",
+			"click Scene_ugui/modalMgr/trModal/MiniGamePauseModal/normal/btnGiveUp", "frames 120", "screen" });
+		lines.AddRange(ToHome());
 		string output = PlayerRun.Play(lines.ToArray());
 		string before = output.Substring(output.IndexOf("> screen", System.StringComparison.Ordinal));
 		int first = int.Parse(Text(before.Substring(0, before.IndexOf("> dragui", System.StringComparison.Ordinal)), "label"));
-		Assert.True(int.Parse(Text(PlayerRun.After(output, "screen"), "label")) > first);
+		string played = PlayerRun.After(output.Substring(0, output.LastIndexOf("> call", System.StringComparison.Ordinal)), "screen");
+		Assert.True(int.Parse(Text(played, "label")) > first);
+		Assert.Equal(Text(played, "label"), Result(output));
 	}
 
 	// From Home: Easy, a swap dragged, then a drag begun on the swapped tile while it still moves
@@ -164,8 +215,8 @@ public class MinigamesTests
 
 	// From Home: Novice, then each face-up slot of the tri-peaks tapped on the card camera's view
 	// (a card one rank off the open card goes onto the pile and scores) and the deck tapped for the
-	// next card; when the deck is out and no card fits, the game ends and goes to the score result
-	// panel, which has no controller in src: the system error follows.
+	// next card; when the deck is out and no card fits, the game ends and the score result panel
+	// shows its score (at least the last seen), then Home.
 	[Fact]
 	public void SolitaireFromHomeIsPlayedByTapsUntilTheDeckIsOut()
 	{
@@ -179,20 +230,20 @@ public class MinigamesTests
 			foreach (var row in rows)
 				foreach (var x in row.xs)
 					lines.AddRange(new[] { "tap " + (int)(375 + 66.7f * x) + " " + (int)(667 + 66.7f * row.y), "frames 8" });
-			lines.AddRange(new[] { "tap 575 434", "frames 30" });
+			lines.AddRange(new[] { "tap 575 434", "frames 30", "screen" });
 		}
-		lines.AddRange(new[] { "frames 6000", "screen", "quit" });
+		lines.AddRange(new[] { "frames 6000", "screen" });
+		lines.AddRange(ToHome());
 		string output = PlayerRun.Play(lines.ToArray());
-		string end = PlayerRun.After(output, "screen");
+		string end = LastScreenWith(output, "run");
 		Assert.True(int.Parse(Text(end, "score")) >= 100);
 		Assert.True(int.Parse(Text(end, "run")) >= 10);
-		Assert.Contains("nothing at \"GMCommon/Prefabs/Pages/MiniGameScoreResultPanel\"", output);
-		Assert.Contains("FE12201", end);
+		Assert.True(int.Parse(Result(output)) >= int.Parse(Text(end, "score")));
 	}
 
 	// From Home: Medium, each row tapped twice and then the deck (at its top card) until it is out;
 	// a top-row card is cleared and its chest flies to its slot (an iTween the chest repeats each
-	// frame), so the run goes on to the bonus stage, whose end goes to the score result panel.
+	// frame), so the run goes on to the bonus stage, whose end shows the score on the result panel.
 	[Fact]
 	public void SolitaireChestOpenedLeadsToTheBonusStageWhenTheDeckIsOut()
 	{
@@ -206,29 +257,32 @@ public class MinigamesTests
 				lines.AddRange(new[] { tap, "frames 3" });
 			lines.AddRange(new[] { "tap 415 434", "frames 30" });
 		}
-		lines.AddRange(new[] { "screen", "frames 3000", "quit" });
+		lines.AddRange(new[] { "screen", "frames 3000", "screen" });
+		lines.AddRange(ToHome());
 		string output = PlayerRun.Play(lines.ToArray());
-		string end = PlayerRun.After(output, "screen");
-		Assert.Contains("GMSolitaireBonusStage(Clone)", end);
-		Assert.Contains("nothing at \"GMCommon/Prefabs/Pages/MiniGameScoreResultPanel\"", end);
+		string bonus = LastScreenWith(output, "run");
+		Assert.Contains("GMSolitaireBonusStage(Clone)", bonus);
+		Assert.True(int.Parse(Result(output)) >= int.Parse(Text(bonus, "score")));
 	}
 
 	// From Home: the 4 s countdown (real time), then swipes left and right move the runner between
 	// lanes while coins, barrels and hurdles come down them; hits cost 10, coins give 100. The time
-	// gauge empties after 125 s of play and everything stops.
+	// gauge empties after 125 s of play, everything stops and the result shows the score, then Home.
 	[Fact]
 	public void RunnerFromHomeSwipesBetweenLanesUntilTheGaugeIsEmpty()
 	{
 		var lines = FromHome(9107);
 		lines.AddRange(new[] { "frames 10", "sleep 4100", "frames 10" });
 		for (int i = 0; i < 20; i++) lines.AddRange(new[] { "drag 375 600 150 600 4", "frames 150", "drag 375 600 600 600 4", "frames 150" });
-		lines.AddRange(new[] { "frames 2000", "screen", "frames 600", "screen", "quit" });
+		// A screen every 2 frames around the time-up: the stopped runner shows for 4 before the result.
+		lines.Add("frames 1500");
+		for (int i = 0; i < 100; i++) lines.AddRange(new[] { "frames 2", "screen" });
+		lines.AddRange(ToHome());
 		string output = PlayerRun.Play(lines.ToArray());
-		string ended = output.Substring(output.IndexOf("> screen", System.StringComparison.Ordinal));
-		string later = PlayerRun.After(output, "screen");
+		string ended = LastScreenWith(output, "distance");
 		Assert.NotEqual("0", Text(ended, "score"));
 		Assert.True(int.Parse(Text(ended, "distance")) > 300);
-		Assert.Equal(Text(ended, "distance"), Text(later, "distance"));
+		Assert.Equal(Text(ended, "score"), Result(output));
 		Assert.Contains("\nGMRunnerBarrel(Clone)\n", output.Replace("\r", ""));
 	}
 
@@ -241,7 +295,8 @@ public class MinigamesTests
 
 	// From Home: Easy, then the runner goes where the course takes it; a tap on the tap panel turns
 	// it onto the next road when no cube lies ahead (the runner's own ray down finds the cubes). It
-	// runs its 60 s, taking what lies on its road, and the time-up menu's finish ends the game.
+	// runs its 60 s, taking what lies on its road, and the time-up menu's finish ends the game: the
+	// result shows what it took, then Home.
 	[Fact]
 	public void ZigZagFromHomeTurnsAtTheRoadsEndUntilTimeUp()
 	{
@@ -268,8 +323,7 @@ public class MinigamesTests
 			Assert.Equal(0f, ctx.timer);
 			Engine.Run(10);
 			Press(panel + "menu/GMZigZagTimeUp(Clone)/btnFinish");
-			Engine.Run(10);
-			Assert.Null(Engine.FindByPath(panel + "menu/GMZigZagTimeUp(Clone)"));
+			Assert.Equal(ctx.score.ToString(), ResultThenHome());
 		}
 	}
 
