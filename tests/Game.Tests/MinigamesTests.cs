@@ -243,7 +243,8 @@ public class MinigamesTests
 
 	// From Home: Medium, each row tapped twice and then the deck (at its top card) until it is out;
 	// a top-row card is cleared and its chest flies to its slot (an iTween the chest repeats each
-	// frame), so the run goes on to the bonus stage, whose end shows the score on the result panel.
+	// frame), so the run goes on to the bonus stage; its five dealt cards tapped in turn score as on
+	// the main field (a fitting one goes onto the open card), and its end shows the score on the result panel.
 	[Fact]
 	public void SolitaireChestOpenedLeadsToTheBonusStageWhenTheDeckIsOut()
 	{
@@ -257,12 +258,18 @@ public class MinigamesTests
 				lines.AddRange(new[] { tap, "frames 3" });
 			lines.AddRange(new[] { "tap 415 434", "frames 30" });
 		}
+		lines.AddRange(new[] { "frames 300", "screen" });
+		for (int round = 0; round < 3; round++)
+			foreach (var x in new[] { -4.8f, -2.4f, 0f, 2.4f, 4.8f })
+				lines.AddRange(new[] { "tap " + (int)(375 + 66.7f * x) + " 700", "frames 30" });
 		lines.AddRange(new[] { "screen", "frames 3000", "screen" });
 		lines.AddRange(ToHome());
 		string output = PlayerRun.Play(lines.ToArray());
-		string bonus = LastScreenWith(output, "run");
+		string bonus = output.Substring(output.IndexOf("> screen", output.LastIndexOf("> tap 415 434", System.StringComparison.Ordinal), System.StringComparison.Ordinal));
 		Assert.Contains("GMSolitaireBonusStage(Clone)", bonus);
-		Assert.True(int.Parse(Result(output)) >= int.Parse(Text(bonus, "score")));
+		string played = LastScreenWith(output, "run");
+		Assert.True(int.Parse(Text(played, "score")) > int.Parse(Text(bonus, "score")), "no bonus card scored");
+		Assert.True(int.Parse(Result(output)) >= int.Parse(Text(played, "score")));
 	}
 
 	// From Home: the 4 s countdown (real time), then swipes left and right move the runner between
@@ -526,31 +533,6 @@ public class MinigamesTests
 		loop.GetPositionOnLoop(2f * Mathf.PI * 2.7f, out pos, out rot, out angle);
 		Assert.Equal(1.5f, Mathf.Abs(pos.x), 3);
 		Assert.Equal(0f, pos.z, 3);
-	}
-
-	// From Home: Medium played to the bonus stage as above, then each of its five dealt cards tapped
-	// in turn: a fitting one goes onto the open card and scores, as on the main field.
-	[Fact]
-	public void SolitaireBonusStageCardsArePlayedAndScored()
-	{
-		var lines = FromHome(9104);
-		lines.AddRange(new[] { "frames 120", "click " + Page + "GMSolitaireMainPanel/window/GMSolitaireStartWindow(Clone)/btnMedium", "frames 120" });
-		var rows = new[] { -1.8f, -0.6f, 0.6f, 1.8f }.Zip(new[] { Enumerable.Range(0, 10).Select(i => -5.4f + 1.2f * i), Enumerable.Range(0, 9).Select(i => -4.8f + 1.2f * i),
-			new[] { -4.2f, -3.0f, -0.6f, 0.6f, 3.0f, 4.2f }, new[] { -3.6f, 0f, 3.6f } }, (y, xs) => xs.Select(x => "tap " + (int)(375 + 66.7f * x) + " " + (int)(667 + 66.7f * y)));
-		for (int round = 0; round < 30; round++) {
-			foreach (var tap in rows.SelectMany(r => r).Concat(rows.SelectMany(r => r)))
-				lines.AddRange(new[] { tap, "frames 3" });
-			lines.AddRange(new[] { "tap 415 434", "frames 30" });
-		}
-		lines.AddRange(new[] { "frames 300", "screen" });
-		for (int round = 0; round < 3; round++)
-			foreach (var x in new[] { -4.8f, -2.4f, 0f, 2.4f, 4.8f })
-				lines.AddRange(new[] { "tap " + (int)(375 + 66.7f * x) + " 700", "frames 30" });
-		lines.AddRange(new[] { "screen", "quit" });
-		string output = PlayerRun.Play(lines.ToArray());
-		string bonus = output.Substring(output.IndexOf("> screen", System.StringComparison.Ordinal));
-		Assert.Contains("GMSolitaireBonusStage(Clone)", bonus);
-		Assert.True(int.Parse(Text(PlayerRun.After(output, "screen"), "score")) > int.Parse(Text(bonus, "score")));
 	}
 
 	// From Home: the thunder skill on (what an erased skill unit runs), then the virus skill while it
