@@ -100,7 +100,7 @@ public class ReceptionCustomerData
 		leaveTime = data.ContainsKey("time_limit") ? (DateTime)data["time_limit"] : DateTime.MaxValue;
 		receptionCount = data.ContainsKey("battle_count") ? (int)data["battle_count"] : 0;
 		customerMaxHp = data.ContainsKey("max_hp") ? (int)data["max_hp"] : (mstCustomerParamSpecial != null ? mstCustomerParamSpecial.customerHp : 0);
-		customerCurrentHp = data.ContainsKey("current_hp") ? (int)data["current_hp"] : customerMaxHp;
+		customerCurrentHp = data.ContainsKey("current_hp") ? (int)data["current_hp"] : 0;
 	}
 
 	public void SetMiniGameId(int minigameId)

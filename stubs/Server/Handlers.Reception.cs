@@ -4,8 +4,8 @@
 // thresholds and rewarded: exp = stamina spent, game coin = score / 10, deck characters' trust +1 a
 // grade step. Each common result fills the special-customer gauge by 25 (of 100); when full (the
 // result reports it full, the room's next reception data the first encounter), a special customer
-// (weighted pick from m_battle_customer_param_special) stays for a day, its HP worn down by the
-// scores of the battles against it.
+// (weighted pick from m_battle_customer_param_special) stays for a day, its satisfaction (current_hp,
+// from 0) raised by the scores of the battles against it until it reaches max_hp.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -16,7 +16,7 @@ namespace GameServerStandIn
     public sealed partial class GameServer
     {
         public const int RECEPTION_GAUGE_STEP = 25, RECEPTION_GAUGE_MAX = 100, RECEPTION_SUPPORTERS = 3;
-        static readonly string[] GRADES = { "SS", "S", "A", "B", "C", "D", "E" };
+        static readonly string[] GRADES = { "ss", "s", "a", "b", "c", "d", "e" };
 
         public sealed class ReceptionState
         {
@@ -175,10 +175,10 @@ namespace GameServerStandIn
         {
             foreach (string g in GRADES)
             {
-                string col = "score_grade_" + g.ToLowerInvariant();
+                string col = "score_grade_" + g;
                 if (row.ContainsKey(col) && score >= ToInt(row[col])) return g;
             }
-            return "E";
+            return "e";
         }
 
         ApiReply BattleResult(ApiRequest r, bool special)
@@ -206,18 +206,19 @@ namespace GameServerStandIn
             a["is_new_max_score"] = score > max ? 1 : 0;
             a["max_score"] = Math.Max(max, score);
             s.MaxScore[id] = Math.Max(max, score);
-            a["grade"] = special ? (giveUp ? "E" : "S") : Grade(score, row);
+            a["grade"] = special ? (giveUp ? "e" : "s") : Grade(score, row);
             a["finish_flg"] = 1;
             if (special && s.Special != null)
             {
                 int before = ToInt(s.Special["current_hp"]);
-                int after = Math.Max(0, before - score);
+                int after = Math.Min(ToInt(s.Special["max_hp"]), before + score);
                 a["before_current_hp"] = before;
                 a["after_current_hp"] = after;
                 s.Special["current_hp"] = after;
                 s.Special["battle_count"] = ToInt(s.Special["battle_count"]) + 1;
-                a["finish_flg"] = after == 0 || giveUp ? 1 : 0;
-                if (after == 0 || giveUp) s.Special = null;
+                bool satisfied = after >= ToInt(s.Special["max_hp"]);
+                a["finish_flg"] = satisfied || giveUp ? 1 : 0;
+                if (satisfied || giveUp) s.Special = null;
             }
             a["before_encount_gauge"] = s.Gauge;
             if (!special && !giveUp && s.Special == null)
@@ -263,7 +264,7 @@ namespace GameServerStandIn
             s.Special = new JsonObject
             {
                 ["customer_param_id"] = customerParamId, ["time_limit"] = timeLimit.ToString("yyyy-MM-dd HH:mm:ss"),
-                ["battle_count"] = 0, ["current_hp"] = hp, ["max_hp"] = hp,
+                ["battle_count"] = 0, ["current_hp"] = 0, ["max_hp"] = hp,
             };
             s.FirstEncount = true;
         }
@@ -275,7 +276,7 @@ namespace GameServerStandIn
             var result = new JsonObject();
             var deck = u.Table("user_deck").FirstOrDefault(d => ToInt(d["deck_no"]) == u.MainDeckNo);
             if (deck == null) return result;
-            int gain = GRADES.Length - Array.IndexOf(GRADES, row.ContainsKey("score_grade_ss") ? Grade(score, row) : "S");
+            int gain = GRADES.Length - Array.IndexOf(GRADES, row.ContainsKey("score_grade_ss") ? Grade(score, row) : "s");
             var ranks = Masters.Rows("m_chara_trust_rank");
             for (int i = 1; i <= 5; i++)
             {

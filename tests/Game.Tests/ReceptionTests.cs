@@ -201,7 +201,7 @@ public class ReceptionTests
 			Assert.True(RunUntil(() => field.GetValue(panel) != null, 600), "no result read");
 			// Given up: no score, the lowest grade, no trust gained, the special-customer gauge kept.
 			var result = (ReceptionResultData)field.GetValue(panel);
-			Assert.Equal("E", result.topInfo.grade);
+			Assert.Equal("e", result.topInfo.grade);
 			Assert.Null(result.charaTrustInfo);
 			Assert.Equal(result.beforeEncountGauge, result.afterEncountGauge);
 			Engine.Run(600);
@@ -227,8 +227,9 @@ public class ReceptionTests
 		var script = StartTests.ToHome.Concat(new[] { "screen",
 			"click Scene_ugui/modalMgr/trModal/ReceptionBattleBreakDataCheckModal/restartBreakDataBtn", "frames 1200" }).Concat(TimingGame()).ToList();
 		// The result's exp (the 5 stamina spent) reaches rank 2: the server pushes the rank-up with it.
+		// The result skipped: its grade (S or better: the S badge, its animation's end by `call`), gold, rank.
 		script.AddRange(new[] { "screen", "click Scene_ugui/modalMgr/trSysModal/UserRankUpModal/nextButton", "frames 120",
-			"click " + ResultCommon + "skipButton", "frames 120", "screen", "quit" });
+			"click " + ResultCommon + "skipButton", "frames 120", "call " + ResultCommon + "objGradeUpperS FinishAnimation", "frames 120", "screen", "quit" });
 		string output = PlayerRun.PlayIn(Engine.PersistentDataPath, server.Url, script.ToArray());
 		Assert.Contains("タイミングゲームの中断情報があります。", output);
 		Assert.Contains("/battle/start/check", output);
@@ -237,6 +238,11 @@ public class ReceptionTests
 		string result = PlayerRun.After(output, "screen");
 		Assert.Contains("ReceptionResultTopPanel", result);
 		Assert.Matches("txtScore \"[1-9][0-9,]*\"", result);
+		Assert.Contains("objGradeUpperS", result);
+		Assert.DoesNotContain("objGradeUnderA", result);
+		Assert.Matches("txtGetGold \"＋[1-9][0-9,]*\"", result);
+		Assert.Contains("txtUserRank \"2\"", result);
+		Assert.DoesNotContain("skipButton", result);
 		Assert.True(server.Reception(user).MaxScore[1] > 0);
 	}
 
@@ -367,7 +373,10 @@ public class ReceptionTests
 			if (group == 2) script.AddRange(new[] { "call " + memory + "stageChangeMgr OnFinishAnimation", "click " + memory + "stageChangeMgr/btnAdvance" });
 			script.AddRange(new[] { "frames 5", "sleep 800", "frames 5", "sleep 700", "frames 300", "call " + memory + "animReady FinishAnimation" });
 			for (int tap = 0; tap < 3; tap++) script.AddRange(new[] { "frames 30", "call " + memory + "objCocktailBtnsParent/GMOrderButton(Clone) onClickButton" });
-			script.AddRange(new[] { "frames 5", "sleep 1100", "frames 30", "call " + memory + "resultFail FinishFailAnimation", "frames 30" });
+			script.AddRange(new[] { "frames 5", "sleep 1100", "frames 30" });
+			// Groups 1 and 3 are served (their result runs on the real clock), 2 and 4 fail (their result's end event).
+			if (group % 2 == 1) script.AddRange(new[] { "call " + memory + "resultFail FinishFailAnimation", "frames 30" });
+			else for (int i = 0; i < 8; i++) script.AddRange(new[] { "sleep 700", "frames 10" });
 		}
 		script.AddRange(new[] { "call " + memory + "animResultFinish FinishAnimation", "frames 600", "screen" });
 		script.AddRange(ResultToSpecialModal);
@@ -381,8 +390,10 @@ public class ReceptionTests
 		Assert.Contains("txtCustomerComment \"まだまだ飲み足りないな。\"", played);
 		Assert.Contains("ReceptionResultCharaTrustAnimationView", played);
 		Assert.Contains("txtTrustExp \"+6\"", played);
-		Assert.Matches("txtHp \"[0-9]+/3000000\"", PlayerRun.After(output, "click " + SpecialButton));
-		Assert.DoesNotContain("txtHp \"3000000/3000000\"", PlayerRun.After(output, "click " + SpecialButton));
+		// The satisfaction, from 0, grew by the score: on the result and on the room's special customer.
+		int score = server.Reception(user).MaxScore[1001];
+		Assert.Contains($"txtSatisfactinCurrent \"{score:#,0}\"", played);
+		Assert.Contains($"txtHp \"{score}/3000000\"", PlayerRun.After(output, "click " + SpecialButton));
 		Assert.Contains("/battle/giveup/index", output);
 		string gaveUp = PlayerRun.After(output, "screen");
 		Assert.DoesNotContain("ReceptionSpecialCustomerModal", gaveUp);
