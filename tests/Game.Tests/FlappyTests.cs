@@ -48,7 +48,7 @@ public class FlappyTests
 			return false;
 		}, 6000), "no result");
 		// Time up (60 s) ended it: coins taken, hit at least once, invincible a while; the score
-		// sent with battle/result/special wears the special customer's HP down.
+		// sent with battle/result/special raises the special customer's satisfaction from 0.
 		Assert.True(ctx.timer <= 0);
 		Assert.True(ctx.score > 0);
 		Assert.True(ctx.playerHP < int.MaxValue);
@@ -57,7 +57,7 @@ public class FlappyTests
 		var reception = server.Reception(user);
 		Assert.Equal(1, reception.BattleCount[1003]);
 		Assert.Equal(ctx.score, reception.MaxScore[1003]);
-		Assert.Equal(3000000 - ctx.score, (int)reception.Special["current_hp"]);
+		Assert.Equal(ctx.score, (int)reception.Special["current_hp"]);
 	}
 
 	// The player touching something (the controller's spawn wiring, at the player's place).
