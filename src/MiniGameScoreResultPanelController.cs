@@ -17,7 +17,7 @@ public class MiniGameScoreResultPanelController : PanelController
 
 	protected override void ViewActionInstantiate()
 	{
-		UtilComponent.SetLabel(txtScore, GetOption<MiniGameScoreResultPanelDisplayOption>().score.ToString());
+		UtilComponent.SetLabel(txtScore, GetOption<MiniGameScoreResultPanelDisplayOption>().score);
 		base.ViewActionInstantiate();
 	}
 

@@ -174,7 +174,7 @@ namespace GameServerStandIn
             return reply;
         }
 
-        // The grade whose threshold the score reaches (SS first); a special customer's is from its HP.
+        // The grade whose threshold the score reaches (ss first).
         public static string Grade(int score, Dictionary<string, JsonNode> row)
         {
             foreach (string g in GRADES)
