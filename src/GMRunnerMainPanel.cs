@@ -64,10 +64,12 @@ public class GMRunnerMainPanel : MiniGameBasePanelController
 
     protected override void PauseStart()
     {
+        runnerContext.gameStatus.isStop = true;
     }
 
     protected override void PauseRelease()
     {
+        runnerContext.gameStatus.isStop = false;
     }
 
     protected override void GiveUp()

@@ -235,7 +235,6 @@ public class GMSolitaireMainPanel : MiniGameBasePanelController {
 				Destroy(difficultyPosition);
 				BinusStargeSetup();
 			}else{
-				// When no chest was opened, this is the only path to the result screen.
 				AppMgrs.scene.Next(new MiniGameScoreResultPanelDisplayOption(mainContext.Score));
 			}
 		}
@@ -282,7 +281,7 @@ public class GMSolitaireMainPanel : MiniGameBasePanelController {
 			i.GetComponent<GMSolitaireTrump>().GetTargetObject.GetComponent<GMSolitaireTargetAction>().StopAction();
 		}
 		cardMgr.GetSTFieldInstance.AllOpen();
-		// When no chest was opened, this only stops play; scene change happens elsewhere.
+		// An opened chest leads to one bonus stage; otherwise the game goes to the result screen.
 		if(mainContext.IsTreasureChestOpen){
 			if(!mainContext.IsBonusStagePlay){
 				uiMgr.IsRestoreTime = true;
@@ -292,6 +291,8 @@ public class GMSolitaireMainPanel : MiniGameBasePanelController {
 			}else{
 				AppMgrs.scene.Next(new MiniGameScoreResultPanelDisplayOption(mainContext.Score));
 			}
+		}else{
+			AppMgrs.scene.Next(new MiniGameScoreResultPanelDisplayOption(mainContext.Score));
 		}
 	}
 

@@ -51,6 +51,7 @@ public class GMZigZagGameMain : MiniGameBasePanelController {
 	private GameObject					objBarrage;
 
 	override protected void PauseStart() {
+		zigzagContext.isPause = true;
 	}
 
 	override protected void PauseRelease(){

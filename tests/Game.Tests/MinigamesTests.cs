@@ -1,7 +1,7 @@
 // Mini-games (issue 9): Puzzle shoot, Sort, Match puzzle (the Player's drags), Solitaire (taps),
 // Runner (swipes) and ZigZag played from the program's start (Home, then a banner's transition);
 // the puzzle-shoot stream (feed, push, erase, chain, combo, level, skills, stages, save), the
-// Solitaire deck by difficulty and the ZigZag loop path.
+// Solitaire deck by difficulty and time-up, the ZigZag loop path and the pause of ZigZag and the Runner.
 using System.Collections.Generic;
 using System.Linq;
 using StandIn;
@@ -272,6 +272,21 @@ public class MinigamesTests
 		Assert.True(int.Parse(Result(output)) >= int.Parse(Text(played, "score")));
 	}
 
+	// From Home: Novice, the bottom row tapped and no chest opened; the time bar runs out (about
+	// 183 s) and the game goes to the result with its score, then Home.
+	[Fact]
+	public void SolitaireTimeUpWithNoChestGoesToTheResult()
+	{
+		var lines = FromHome(9104);
+		lines.AddRange(new[] { "frames 120", "click " + Page + "GMSolitaireMainPanel/window/GMSolitaireStartWindow(Clone)/btnNovice", "frames 120" });
+		foreach (int i in Enumerable.Range(0, 10))
+			lines.AddRange(new[] { "tap " + (int)(375 + 66.7f * (-5.4f + 1.2f * i)) + " " + (int)(667 + 66.7f * -1.8f), "frames 8" });
+		lines.AddRange(new[] { "screen", "frames 11500", "screen" });
+		lines.AddRange(ToHome());
+		string output = PlayerRun.Play(lines.ToArray());
+		Assert.Equal(Text(LastScreenWith(output, "run"), "score"), Result(output));
+	}
+
 	// From Home: the 4 s countdown (real time), then swipes left and right move the runner between
 	// lanes while coins, barrels and hurdles come down them; hits cost 10, coins give 100. The time
 	// gauge empties after 125 s of play, everything stops and the result shows the score, then Home.
@@ -331,6 +346,58 @@ public class MinigamesTests
 			Engine.Run(10);
 			Press(panel + "menu/GMZigZagTimeUp(Clone)/btnFinish");
 			Assert.Equal(ctx.score.ToString(), ResultThenHome());
+		}
+	}
+
+	// From Home: ZigZag on Easy, then the runner, each paused as the app going to the background
+	// does: for 300 frames the clock, the score and what moves on the course hold still. Resumed
+	// from the modal, each plays on to its result.
+	[Fact]
+	public void ZigZagAndRunnerHoldStillWhilePausedAndPlayOnWhenResumed()
+	{
+		if (OwnProcess.Elsewhere(GetType())) return;
+		const string resume = "Scene_ugui/modalMgr/trModal/MiniGamePauseModal/normal/btnResume";
+		using (FromTheStartTo(9105))
+		{
+			const string panel = Page + "GMZigZagMainPanel/";
+			Press(panel + "menu/GMZigZagLevelSelect(Clone)/btnEasy");
+			Engine.Run(3);
+			Press(panel + "tapPanel");
+			Engine.Run(20);
+			var ctx = Object.FindObjectOfType<GMZigZagGameMain>().zigzagContext;
+			// The course scrolls under the runner: its place is where it stands on a cube.
+			var runner = Object.FindObjectOfType<GMZigZagLocomotionPlayer>().transform;
+			var cube = Object.FindObjectOfType<GMZigZagCube>().transform;
+			var held = new { ctx.timer, ctx.score, place = runner.position - cube.position };
+			Engine.ApplicationPause(true);
+			Engine.Run(300);
+			Assert.Equal(held, new { ctx.timer, ctx.score, place = runner.position - cube.position });
+			ReceptionTests.Click(Engine.FindByPath(resume));
+			Engine.Run(20);
+			Assert.True(ctx.timer < held.timer && runner.position - cube.position != held.place);
+			StepUntil(() => ctx.timer <= 0, 4000);
+			Engine.Run(10);
+			Press(panel + "menu/GMZigZagTimeUp(Clone)/btnFinish");
+			Assert.Equal(ctx.score.ToString(), ResultThenHome());
+
+			Object.FindObjectOfType<AppMonoManager>().Transition(9107);
+			Engine.Run(120);
+			System.Threading.Thread.Sleep(4100);
+			Engine.Run(300);
+			var labels = Engine.FindByPath(Page + "GMRunnerMainPanel").GetComponentsInChildren<Text>().Where(t => t.name == "score" || t.name == "distance").ToList();
+			var road = Object.FindObjectOfType<GMRunnerRoad>().transform;
+			var moving = Object.FindObjectsOfType<MonoBehaviour>().Where(m => m is GMRunnerItem || m is GMRunnerObstacleItem || m is GMRunnerFever).Select(m => m.transform).Append(road).ToList();
+			System.Func<string> shown = () => string.Join(" ", labels.Select(t => t.text).Concat(moving.Select(t => t.position.x + "," + t.position.y + "," + t.position.z)));
+			string before = shown();
+			var roadAt = road.position;
+			Engine.ApplicationPause(true);
+			Engine.Run(300);
+			Assert.Equal(before, shown());
+			ReceptionTests.Click(Engine.FindByPath(resume));
+			Engine.Run(20);
+			Assert.NotEqual(roadAt, road.position);
+			StepUntil(() => Engine.FindByPath(Page + "MiniGameScoreResultPanel") != null, 9000);
+			Assert.Equal(labels.First(t => t.name == "score").text, ResultThenHome());
 		}
 	}
 
