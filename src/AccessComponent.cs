@@ -89,8 +89,8 @@ public class AccessComponent : ContentsBehaviour
             {
                 // With isForce, the current keeper is pushed to the front so it resumes after dl,
                 // which then takes over.
-                if (!stackKeeper.Contains(dl))
-					stackKeeper.AddFirst(accessKeeper);
+                stackKeeper.Remove(dl);
+				stackKeeper.AddFirst(accessKeeper);
             }
             else
             {
