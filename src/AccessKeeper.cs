@@ -113,8 +113,8 @@ public class AccessKeeper : IAccessProgress
     public Access GetNextAccess()
     {
         // When only doingAccess remains and watingList is empty, IsDoing is true and First is
-        // null, so this line would throw.
-        if (!this.IsDoing())
+        // null, so there is nothing to take from the list.
+        if (!this.IsDoing() || this.watingList.Count == 0)
             return null;
 
         // 現在のアクセスとして格納し、リストから外す
