@@ -647,9 +647,14 @@ public class AdvActorCharaDataView : BaseDataView
     {
         if (ballon != null)
         {
-            ballon.HideBalloon(speed, delegate
+            BallonMotion hidingBallon = ballon;
+            hidingBallon.HideBalloon(speed, delegate
             {
-                UtilComponent.DestroyObj(ballon);
+                UtilComponent.DestroyObj(hidingBallon);
+                if (ballon == hidingBallon)
+                {
+                    ballon = null;
+                }
             });
         }
         // cb runs straight away and does not wait for the hide tween.
