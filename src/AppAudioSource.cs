@@ -115,11 +115,12 @@ public class AppAudioSource : AppAudioSourceBase
 
 	IEnumerator WaitPlayAudioFinish ( float time )
 	{
+		Action finishCallback = callback;
 		yield return new WaitForSeconds( time );
 
-		if ( callback != null )
+		if ( finishCallback != null )
 		{
-			callback();
+			finishCallback();
 		}
 	}
 
