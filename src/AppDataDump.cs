@@ -20,7 +20,11 @@ public class AppDataDump
 
 	public static object GetObject(AppData data)
 	{
-		if (data.isMap)
+		if (data == null || data.isNull)
+		{
+			return null;
+		}
+		else if (data.isMap)
 		{
 			// Keys are kept as they are; only values are converted, depth first.
 			IDictionary<object, object> result = new Dictionary<object, object>();
@@ -41,10 +45,6 @@ public class AppDataDump
 				}
 			}
 			return result;
-		}
-		else if (data == null || data.isNull)
-		{
-			return null;
 		}
 		else
 		{
