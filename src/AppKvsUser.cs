@@ -348,7 +348,9 @@ public sealed class AppKvsUser : AppKvsBase
         string strPanelNo = panelNo.ToString();
         // Stores the data under the panel number as a string, for example a panel whose enum value
         // is 3 is stored under "3".
-        SetValue(KEY.GM_TEMPORARY_SAVE_DATA, saveData, strPanelNo);
+        AppData objData = GetAppData(KEY.GM_TEMPORARY_SAVE_DATA);
+        objData[strPanelNo] = saveData;
+        SetValue(KEY.GM_TEMPORARY_SAVE_DATA, objData);
     }
 
     /// <summary>
@@ -358,11 +360,12 @@ public sealed class AppKvsUser : AppKvsBase
     {
         AppData objData = GetAppData(KEY.GM_TEMPORARY_SAVE_DATA);
 
-        // Lookup here uses the integer panel number, while saving uses its string form.
-        if (objData.ContainsKey((int)panelId))
+        // Lookup here uses the string form of the panel number, the same as saving.
+        string strPanelNo = ((int)panelId).ToString();
+        if (objData.ContainsKey(strPanelNo))
         {
-            objData[(int)panelId] = TreeData.Map;
-            SetMiniGameTemporarySaveData(panelId, objData);
+            objData[strPanelNo] = TreeData.Map;
+            SetValue(KEY.GM_TEMPORARY_SAVE_DATA, objData);
         }
     }
 
@@ -384,7 +387,8 @@ public sealed class AppKvsUser : AppKvsBase
     {
         AppData objData = GetAppData(KEY.GM_TEMPORARY_SAVE_DATA);
 
-        return (objData != null);
+        string strPanelNo = ((int)panelId).ToString();
+        return (objData.ContainsKey(strPanelNo) && objData[strPanelNo].Count > 0);
     }
 
     /// <summary>
@@ -395,9 +399,10 @@ public sealed class AppKvsUser : AppKvsBase
     {
         AppData objData = GetAppData(KEY.GM_TEMPORARY_SAVE_DATA);
 
-        if (objData.ContainsKey((int)panelId))
+        string strPanelNo = ((int)panelId).ToString();
+        if (objData.ContainsKey(strPanelNo))
         {
-            return objData[(int)panelId];
+            return objData[strPanelNo];
         }
         return null;
     }
