@@ -81,11 +81,12 @@ public class AppStackManager
         var readBadgeList       = new Dictionary<string, Dictionary<string, List<float>>> ();
         for ( var i = 0; i < this.badgeReadList.Count; i++ ) {
             var userBadgeData   = this.badgeReadList [ i ];
-            // Grouped as table, then unique column, then a list of IDs. The column entry is made
-            // only when its table is first seen, so a second column name for the same table throws
-            // on lookup.
+            // Grouped as table, then unique column, then a list of IDs. Each column entry is made
+            // when it is first seen for its table.
             if ( !readBadgeList.ContainsKey ( userBadgeData.tableName ) ) {
                 readBadgeList.Add ( userBadgeData.tableName, new Dictionary<string, List<float>> () );
+            }
+            if ( !readBadgeList[ userBadgeData.tableName ].ContainsKey ( userBadgeData.uniqueColumnName ) ) {
                 readBadgeList[ userBadgeData.tableName ].Add ( userBadgeData.uniqueColumnName, new List<float> () );
             }
             // IDs are sent as floats; very large IDs can lose precision.
