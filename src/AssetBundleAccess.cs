@@ -77,8 +77,12 @@ public class AssetBundleAccess : ResourceAccess {
 
 		// ファイルから読み込むか非同期での読み込み
         byte[] fileBytes = AppMgrs.file.LocalFileRead(this.localPath, this.fileName, false, () => { });
-        // When the file read returns null, the doing flag stays true.
+        // When the file read returns null, the doing flag is cleared and the give-up callback runs.
         if (fileBytes == null) {
+            this.isReadFileBackgroundDoing = false;
+            if (this.giveupCallback != null) {
+                this.giveupCallback(this);
+            }
             return;
         }
 
@@ -130,9 +134,11 @@ public class AssetBundleAccess : ResourceAccess {
 			if (this.accessSuccess != null) {
 				this.accessSuccess(this, bundle);
 				// Waits one frame after the callback before Unload(false), so loaded assets stay
-				// usable. The bundle is unloaded only when a callback exists.
+				// usable. The bundle is unloaded only when a callback exists and it is not cached.
 				yield return null;
-				bundle.Unload(false);
+				if (!this.isMemoryCache) {
+					bundle.Unload(false);
+				}
 			}
 			this.isReadFileBackgroundDoing = false;
             yield break;
@@ -143,7 +149,9 @@ public class AssetBundleAccess : ResourceAccess {
 			//	マネージャに通知を投げて1フレーム返しておいてからUnload
 			yield return null;
 
-			bundle.Unload(false);
+			if (!this.isMemoryCache) {
+				bundle.Unload(false);
+			}
 		}
 		this.isReadFileBackgroundDoing = false;
 	}
