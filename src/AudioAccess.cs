@@ -88,9 +88,12 @@ public class AudioAccess : ResourceAccess
                     this.accessSuccess(this, this.resultData);
                 }
                 // The temp file is deleted only after the clip has been built and the callback has
-                // run; deleting it earlier could break a streaming clip that still reads from it.
-                w.Dispose();
-                System.IO.File.Delete(tempPath);
+                // run; a streaming clip keeps reading from it while cached, so it is kept then.
+                if (!this.isStreaming)
+                {
+                    w.Dispose();
+                    System.IO.File.Delete(tempPath);
+                }
             });
         }
     }
