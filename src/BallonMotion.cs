@@ -206,6 +206,7 @@ public class BallonMotion : PrefabBehaviour
 
 	public void FadeOut(System.Action callback = null)
 	{
+		this.fadeSequence.Kill();
 		this.fadeSequence = DOTween.Sequence()
 			.OnStart(() =>
 			{
@@ -216,9 +217,10 @@ public class BallonMotion : PrefabBehaviour
 			.Append(ResultCanvasGroup.DOFade(MinAlpha, 0.5f).SetEase(Ease.InSine))
 			.OnComplete(() =>
 			{
-				// Only the last looping sequence is killed here. The free-standing loops (trouble
-				// spinners, shakes, note tweens) keep running after the fade completes.
+				// The last looping sequence and the free-standing loops (trouble spinners, shakes,
+				// note tweens) are killed once the fade completes.
 				this.sequence.Kill();
+				killLooseTweens();
 				this.fadeSequence.Kill();
 				if (callback != null)
 				{
@@ -252,15 +254,15 @@ public class BallonMotion : PrefabBehaviour
 	[ContextMenu("Execute Motion")]
 	public void ExecuteMotion()
 	{
-		// Only the last sequence stored by an icon method is killed. Loose tweens started directly
-		// on transforms (rotations, shakes, note scale/jump) stay alive and stack each time this
-		// runs.
+		// The last sequence stored by an icon method is killed, together with the loose tweens
+		// started directly on transforms (rotations, shakes, note scale/jump).
 		this.sequence.Kill();
+		killLooseTweens();
 
 		initActiveAll(false);
 
-		// The fade-in replaces fadeSequence, so a FadeOut still in progress loses its reference.
-		// Its OnComplete then kills this new fade.
+		// A FadeOut still in progress is killed before the fade-in replaces fadeSequence.
+		this.fadeSequence.Kill();
 		this.fadeSequence = DOTween.Sequence()
 		.OnStart(() =>
 		{
@@ -365,6 +367,17 @@ public class BallonMotion : PrefabBehaviour
 			iconAngry();
 			iconHeart();
 		}
+	}
+
+	private void killLooseTweens()
+	{
+		foreach (var trouble in this.troubles)
+		{
+			trouble.transform.DOKill();
+		}
+		this.tipsRoot.transform.DOKill();
+		this.angryRoot.transform.DOKill();
+		this.note.transform.DOKill();
 	}
 
 	void iconTrouble()
