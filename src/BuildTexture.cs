@@ -19,9 +19,10 @@ public static class BuildTexture {
 	/// <param name="sig">標準偏差</param>
 	/// <param name="isCache">生成結果をキャッシュするか</param>
 	public static Texture2D CreateWhiteBlurTexture( Texture2D tex, float sig, bool isCache = true ) {
-		if ( isCache && _textureCache.ContainsKey( tex ) ) {
+		if ( isCache && _textureCache.ContainsKey( tex ) && _cacheSigma.ContainsKey( tex ) && _cacheSigma[ tex ] == sig ) {
 			return _textureCache[ tex ];
 		}
+		float cacheSig = sig;
 		int texX = tex.width;
 		int texY = tex.height;
 		// The kernel covers ±ceil(3σ) pixels: sig 1.5 gives 3*1.5 = 4.5, ceil 5, so kernelSize 11
@@ -82,16 +83,19 @@ public static class BuildTexture {
 		ret.SetPixels( retPixels );
 		ret.Apply();
 		if ( isCache ) {
-			_textureCache.Add( tex, ret );
+			_textureCache[ tex ] = ret;
+			_cacheSigma[ tex ] = cacheSig;
 		}
 		return ret;
 	}
 	private static Dictionary<Texture2D, Texture2D> _textureCache = new Dictionary<Texture2D, Texture2D>();
+	private static Dictionary<Texture2D, float> _cacheSigma = new Dictionary<Texture2D, float>();
 	
 	/// <summary>
 	/// Empties the cache only; the generated textures are not destroyed here.
 	/// </summary>
 	public static void Release () {
 		_textureCache.Clear();
+		_cacheSigma.Clear();
 	}
 }
