@@ -67,13 +67,14 @@ public class ButtonComponent : ContentsBehaviour, IPointerClickHandler, IPointer
 	// ボタン初期化
 	public void BtnInit(BtnOption btnOpt, Trigger trigger = Trigger.OnClick) {
 		this.btnOpt = btnOpt;
+		this.trigger = trigger;
 		// A null option stores nothing, so the earlier action stays in place.
 		if (this.btnOpt == null)
 			return;
 		if (!string.IsNullOrEmpty (btnOpt.name))
 			SetLabel (txtName, btnOpt.name);
 		seId = btnOpt.seId;
-		// The trigger argument is not stored by any BtnInit overload.
+		// The trigger argument is stored by every BtnInit overload.
 		action = () => btnOpt.Done();
 	}
 
@@ -81,11 +82,13 @@ public class ButtonComponent : ContentsBehaviour, IPointerClickHandler, IPointer
 	{
 		this.val = val;
 		this.objectAction = objectAction;
+		this.trigger = trigger;
 	}
 
 	public void BtnInit(Action action, Trigger trigger = Trigger.OnClick)
 	{
 		this.action = action;
+		this.trigger = trigger;
 	}
 
 	// ボタン押下時の処理
