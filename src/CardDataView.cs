@@ -338,7 +338,7 @@ public class CardDataView : BaseDataView
 		UtilComponent.SetLabel(txtBitterValue, $"{userCardData.GetAttributeValue(DEFINE_APP.COMMON.ATTRIBUTE.BITTER):#,0}");
 		UtilComponent.SetLabel(txtFreshValue, $"{userCardData.GetAttributeValue(DEFINE_APP.COMMON.ATTRIBUTE.FRESH):#,0}");
 		UtilComponent.SetLabel(txtBoardOpenRate, $"{userCardData.releasedPanelCount}/{userCardData.totalGrowPanelsCount}");
-		UtilComponent.SetLabel(txtOverLimitCount, userCardData.maxLevel);
+		UtilComponent.SetLabel(txtOverLimitCount, userCardData.overlimitCount);
 		UtilComponent.SetLabel(txtTrainingSkillLevel, string.Format(FORMAT_TRAINING_SKILL_LEVEL, userCardData.actionSkillLv.ToString()));
 		string arg = userCardData.leftExp.ToString();
 		if (flag)
