@@ -206,9 +206,10 @@ public class CardGalleryPanelController : PanelController
                         completeNum++;
                     }
                 }
-                // count is 0 whenever the sub filter is SERIES, so this divides by zero; a float
-                // division gives no exception.
-                int result = (int)((((float)completeNum / (float)count) * 100f));
+                // count is 0 whenever the sub filter is SERIES, so the total number of series is
+                // used as the base of the percentage.
+                int seriesNum = Cache.mst.cardSeries.Count;
+                int result = seriesNum == 0 ? 0 : (int)((((float)completeNum / (float)seriesNum) * 100f));
 
                 UtilComponent.SetLabel( txtUserCardsCount, result.ToString() );
                 UtilComponent.SetLabel( txtMasterCardsCount, FORMAT_PERCENT );
