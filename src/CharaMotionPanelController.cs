@@ -52,18 +52,23 @@ public class CharaMotionPanelController : PanelController
         UserCharaData userCharaData = this.GetOption<CharaMotionPanelDisplayOption>().userCharaData;
 
         userAvatarData = null;
-        // Searches every room for the first avatar with charaId 3; the break only leaves the inner
-        // loop, so a later room's match overwrites an earlier one.
+        // Searches every room for the first avatar of the selected character; the break only leaves
+        // the inner loop, so a later room's match overwrites an earlier one. A character in no room
+        // is shown in its own costume.
         foreach (var roomNo in Cache.user.room.avatar)
         {
             foreach (AvatarData avatarData in roomNo.Value)
             {
-                if (avatarData.charaId == 3)
+                if (avatarData.charaId == userCharaData.charaId)
                 {
                     userAvatarData = avatarData;
                     break;
                 }
             }
+        }
+        if (userAvatarData == null)
+        {
+            userAvatarData = new AvatarData(0, userCharaData);
         }
 
         // The avatar model is created in the CreateAvatar callback once the costume resources are
