@@ -73,13 +73,19 @@ public class CocktailRoadPanelDataView : CocktailRoadPanelDataViewBase
         this.userCardData = userCardData;
         this.panelIndex = panelIndex;
 
-        SetPanelStatus(isReleased);
-        SetStoneReleaseStatus();
+        if (this.panelData != null)
+        {
+            SetPanelStatus(isReleased);
+            SetStoneReleaseStatus();
 
-        SetPanelImage();
-        SetPanelEffectText();
-        SetPanelStatusObjects();
-        SetPanelColor();
+            if (this.panelData.panelEffectData != null)
+            {
+                SetPanelImage();
+                SetPanelEffectText();
+            }
+            SetPanelStatusObjects();
+            SetPanelColor();
+        }
         //そもそもpanelDataがnullかpanelEffectDataの値がnullならボタン押下禁止
         if (this.panelData == null || this.panelData.panelEffectData == null)
         {
