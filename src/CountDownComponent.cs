@@ -84,20 +84,21 @@ public class CountDownComponent : ContentsBehaviour {
     private void SetCountDownText()
     {
         var timeSpan = AppDateTime.LimitTime(endDateTime);
+        var hours = (int)timeSpan.TotalHours;
         // Hour branch: 1h05m30s shows "01:05:30" with a "{0:D2}:{1:D2}:{2:D2}" format, or
         // "あと01:05" with the default.
-        if(timeSpan.Hours >= 1)
+        if(hours >= 1)
         {
             if(!string.IsNullOrEmpty(this.formatHHMMSS)){
-                UtilComponent.SetLabel(txtCountdown,String.Format(this.formatHHMMSS, timeSpan.Hours, timeSpan.Minutes, timeSpan.Seconds)) ;
+                UtilComponent.SetLabel(txtCountdown,String.Format(this.formatHHMMSS, hours, timeSpan.Minutes, timeSpan.Seconds)) ;
             }
             else if(!string.IsNullOrEmpty(this.formatHHMM))
             {
-                UtilComponent.SetLabel(txtCountdown,String.Format(this.formatHHMM, timeSpan.Hours, timeSpan.Minutes)) ;
+                UtilComponent.SetLabel(txtCountdown,String.Format(this.formatHHMM, hours, timeSpan.Minutes)) ;
             }
             else
             {
-                UtilComponent.SetLabel(txtCountdown,String.Format(this.formatDefault, timeSpan.Hours, timeSpan.Minutes)) ;
+                UtilComponent.SetLabel(txtCountdown,String.Format(this.formatDefault, hours, timeSpan.Minutes)) ;
             }
         }
         else if(timeSpan.Minutes >= 1)
