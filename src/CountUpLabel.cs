@@ -47,7 +47,7 @@ public class CountUpLabel : ContentsBehaviour
 		// Linear interpolation, e.g. 0 to 100 at per 0.25 shows 25, truncated toward zero.
 		int now_in_time = (int)(startValue * (1.0f - per) + endValue * per);
 		DisplayValue (now_in_time);
-		// The final frame always shows endValue exactly, and the end callback is cleared after it
+		// The final frame always shows endValue exactly, and the end callback is cleared before it
 		// runs so it fires only once.
 		if (now > time) {
 			now = time;
@@ -69,8 +69,9 @@ public class CountUpLabel : ContentsBehaviour
 		DisplayValue (endValue);
 		isActive = false;
 		if (actionEnd != null) {
-			actionEnd ();
+			System.Action action = actionEnd;
 			actionEnd = null;
+			action ();
 		}
 	}
 }
