@@ -74,7 +74,7 @@ public class CriCpkAccess : ResourceAccess
         AppMgrs.fileCri.BindCpk(fileName
             , () => { cb(true); }
             , () => { cb(false); }
-            , CriFileManager.BIND_TYPE.TEMP
+            , this.bindType
         );
     }
 }
