@@ -109,7 +109,7 @@ public class CurtainModalController : ModalController
         yield return null;
 
         // 再生終了まで待機
-        while (criMovie.player.frameInfo.frameNo < criMovie.player.movieInfo.totalFrames - 10)
+        while (criMovie.player.frameInfo == null || criMovie.player.frameInfo.frameNo < criMovie.player.movieInfo.totalFrames - 10)
         {
             yield return null;
         }
