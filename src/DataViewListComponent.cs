@@ -150,8 +150,8 @@ public class DataViewListComponent : ContentsBehaviour {
 			break;
 		case axis.VERTICAL:
 			pos.x = padding.left + freeIdx * cellSize.x + freeIdx * spacing.x + cellSize.x * 0.5f;
-			// Unlike the horizontal case, y grows positive here.
-			pos.y = padding.top + limitIdx * cellSize.y + limitIdx * spacing.y + cellSize.y * 0.5f;
+			// As in the horizontal case, y grows downward (negative) here.
+			pos.y = -padding.top - limitIdx * cellSize.y - limitIdx * spacing.y - cellSize.y * 0.5f;
 			break;
 		}
 		return pos;
