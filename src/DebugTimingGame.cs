@@ -437,7 +437,7 @@ public class DebugTimingGame : PanelController , UnityEngine.EventSystems.IPoint
         if (playPatternArray != null) { 
             for (int i = 0; i < playPatternArray.Count; i++)
             {
-                playPatternArray[i].gameObject.SetActive(true);
+                playPatternArray[i].gameObject.SetActive(false);
                 UtilComponent.SetActive(playPatternArray[i].objRange, false);
                 UtilComponent.SetActive(playPatternArray[i].objTarget, false);
             }
