@@ -59,8 +59,8 @@ public class FabricTwitterLoginManager : MonoBehaviour
 	// ログインする処理
 	public void LogIn(Action<bool> callback = null)
 	{
-		// The callback is stored even when a session exists, but it only runs after a login
-		// attempt finishes.
+		// The callback is stored; when a session already exists it runs at once, otherwise it
+		// runs after a login attempt finishes.
 		this.callback = callback;
 
 		// アカウントにログインしていなければ
@@ -70,6 +70,12 @@ public class FabricTwitterLoginManager : MonoBehaviour
 			/// ログインする
 			Twitter.LogIn(this.LoginComplete, this.LoginFailure);
 
+		}
+		else if (this.callback != null)
+		{
+			Action<bool> cb = this.callback;
+			this.callback = null;
+			cb(true);
 		}
 	}
 
