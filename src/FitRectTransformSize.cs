@@ -36,15 +36,15 @@ public class FitRectTransformSize : MonoBehaviour {
 		Vector2 size = AppMgrs.screen.manualSize;
 		GameObject go = gameObject;
 		Canvas canvas = null;
-		// The loop stops before testing the root object, so a Canvas there is never used and the
-		// screen size stays; one on this object or any non-root ancestor wins.
-		while(canvas == null && go != null && go.transform.parent != null) {
+		// The loop tests this object and each ancestor up to the root; the first Canvas found
+		// wins, otherwise the screen size stays.
+		while(canvas == null && go != null) {
 			canvas = go.GetComponent<Canvas>();
 			if(canvas != null) {
 				size = canvas.GetComponent<RectTransform>().sizeDelta;
 				break;
 			}
-			go = go.transform.parent.gameObject; 
+			go = go.transform.parent != null ? go.transform.parent.gameObject : null; 
 		}
 		FitSize(fitType, size);
 	}
