@@ -46,6 +46,7 @@ public class GMCutInImage : Graphic
 		if(vlen == 0f)
 		{
 			lstVert = makeDefaultList();
+			SetVerticesDirty();
 			return;
 		}
 
