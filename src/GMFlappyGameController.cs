@@ -170,6 +170,7 @@ public class GMFlappyGameController : ReceptionGameBasePanelController, MiniGame
         //ゲームをとめる
         gmContext.isPause = true;
         // Pausing switches to STAY before saving, so the saved step is the STAY value.
+        lastStatus = gameStatus;
         gameStatus = GAME_STATUS.STAY;
         MiniGameStorage.DataSave(this);
     }
@@ -179,14 +180,14 @@ public class GMFlappyGameController : ReceptionGameBasePanelController, MiniGame
     /// </summary>
     protected override void PauseRelease()
     {
-        // Values are restored from the save when one exists; after that, play always resumes.
+        // Values are restored from the save when one exists; after that, the state before the pause resumes.
         if (MiniGameStorage.IsExistTemporarySaveData(this))
         {
             MiniGameStorage.DataLoad(this);
         }
         //ゲーム再開
         gmContext.isPause = false;
-        gameStatus = GAME_STATUS.PLAY;
+        gameStatus = lastStatus;
     }
 
     /// <summary>
