@@ -64,7 +64,7 @@ public class GMFlappyPlayer : MonoBehaviour
         }
 
         // This runs after the state step every frame, so outside INVINSIBLE the speed colour
-        // replaces the colour the step set.
+        // replaces the RGB the step set, keeping its alpha.
         UpdatePlayerColorAsSpeed();
     }
 
@@ -117,7 +117,9 @@ public class GMFlappyPlayer : MonoBehaviour
         {
             Color[] colorList = new Color[]{ Color.white, Color.yellow, Color.green, Color.cyan };
             // speedLevel must be between 0 and 3, otherwise this index throws.
-            GetComponent<SpriteRenderer>().color = colorList[context.speedLevel];
+            Color speedColor = colorList[context.speedLevel];
+            speedColor.a = GetComponent<SpriteRenderer>().color.a;
+            GetComponent<SpriteRenderer>().color = speedColor;
         }
     }
 
