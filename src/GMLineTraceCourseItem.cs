@@ -79,10 +79,10 @@ public class GMLineTraceCourseHairpin : GMLineTraceCourseItem
 {
 	protected override bool IsOnCourseLocal( Vector2 pos, float course_width, out float dist )
 	{
-		// Left of x = 0, only the two open ends count, at (0,0) and (0,160).
+		// Left of x = 0, only the two open ends count, at (0,0) and (0,-160).
 		if ( pos.x < 0.0f ) {
 			float Dist1 = Vector2.Distance(Vector2.zero, pos);
-			float Dist2 = Vector2.Distance(new Vector2(0.0f, 160.0f), pos);
+			float Dist2 = Vector2.Distance(new Vector2(0.0f, -160.0f), pos);
 			dist = ( Dist1 < Dist2 ) ? Dist1 : Dist2;
 		} else if ( pos.x < 80.0f ) {
 			// From x = 0 to 80 the course is two horizontal lines, at y = 0 and y = -160.
@@ -108,10 +108,10 @@ public class GMLineTraceCourseHalfCircle : GMLineTraceCourseItem
 {
 	protected override bool IsOnCourseLocal( Vector2 pos, float course_width, out float dist )
 	{
-		// Left of x = 0, only the endpoints (0,0) and (0,160) are checked.
+		// Left of x = 0, only the endpoints (0,0) and (0,-160) are checked.
 		if ( pos.x < 0.0f ) {
 			float Dist1 = Vector2.Distance(Vector2.zero, pos);
-			float Dist2 = Vector2.Distance(new Vector2(0.0f, 160.0f), pos);
+			float Dist2 = Vector2.Distance(new Vector2(0.0f, -160.0f), pos);
 			dist = ( Dist1 < Dist2 ) ? Dist1 : Dist2;
 		} else {
 			// From x = 0 on, the course is a half circle of radius 80 centred at (0,-80), from
