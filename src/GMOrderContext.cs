@@ -474,8 +474,8 @@ public class GMOrderContext : GameCommonContext {	// ゲーム共通データ
     // メモリ時間の延長
     public void ExtendMemoryTime( float value )
     {
-        // Adds twice the current value plus the scaled part: 2000 with value 0.5 becomes 5000.
-        cfMemoryTime += cfMemoryTime + cfMemoryTime * value;
+        // Adds the scaled part: 2000 with value 0.5 becomes 3000.
+        cfMemoryTime += cfMemoryTime * value;
     }
 
     // カード能力値に基づくスコア加算
@@ -635,11 +635,12 @@ public class GMOrderContext : GameCommonContext {	// ゲーム共通データ
 		listOrder.Clear();
 	}
 	/// <summary>
-	/// Sets only the controller; orderController and all settings stay at their defaults until
+	/// Sets only the controllers; all settings stay at their defaults until
 	/// RestoreGame fills them.
 	/// </summary>
 	public GMOrderContext(GMOrderMain ctrl, ReceptionGameBasePanelController controller)
 	{
 		this.controller = controller;
+		this.orderController = ctrl;
 	}
 }
