@@ -248,13 +248,13 @@ public class GMOrderHeavyDranker : MonoBehaviour {
 		context.createHDOrder( currentOrder );
 
 		// 1つだけ問題を出す
+		timeShow = new TimeCount();
 		step = STEP.SHOW_WAIT;
 	}
 
 	// 問題を出してから待つ時間
 	private void stepShowWait() {
-		// timeShow is never reset in the shown code, so after the first timeStep every later
-		// balloon follows one frame later.
+		// timeShow is restarted each time a balloon is shown, so balloons are spaced by timeStep.
 		if( timeShow.Now < timeStep ) {
 			return;
 		}
