@@ -23,6 +23,7 @@ public class GMPassiveSkillCutIn : MonoBehaviour
     /// <param name="finishSkillShow">スキルカットイン終了時のコールバックメソッド</param>
     public void Initialize(string skillText, Action finishSkillShow) {
         this.finishSkillShow = finishSkillShow;
+        txtSkillMessage.text = skillText;
         // Movement starts as soon as the panel is initialized.
         MoveObject();
     }
