@@ -8,6 +8,7 @@ using UnityEngine;
 public class GMPuzzleCatmullRomTrack : GMPuzzleTrack
 {
 	private Points[] points;
+	private bool lookahead = false;
 
 	public GMPuzzleCatmullRomTrack( GMPuzzleTrack.Goal callback ):base( callback )
 	{
@@ -61,7 +62,7 @@ public class GMPuzzleCatmullRomTrack : GMPuzzleTrack
 		{
 			i = points.Length-1;
 			progress = 0;
-			GoalTrack();
+			if( !lookahead ){ GoalTrack(); }
 		}
 
 		Vector3	ret = points[i].getPos( progress );
@@ -73,7 +74,9 @@ public class GMPuzzleCatmullRomTrack : GMPuzzleTrack
 	{
 		Vector3 pos		= getPos( progress );
 		// The direction of travel is approximated with a point one unit further along the track.
+		lookahead = true;
 		Vector3 pos_fwd	= getPos( progress + 1.0f );
+		lookahead = false;
 
 		stream = ( pos_fwd - pos ).normalized;
 		return pos;
