@@ -95,6 +95,7 @@ public class GMPuzzleMain : MiniGameBasePanelController, MiniGameStorage.IMiniGa
 	LinkedList<old_MstCardSkillData> skillQueue = new LinkedList<old_MstCardSkillData>();
 
 	private int preLevel;
+	private GameObject		objTrack;
 
 	/// <summary>
 	/// Entering WAIT before saving stops Update from advancing the game while the data is written.
@@ -137,7 +138,12 @@ public class GMPuzzleMain : MiniGameBasePanelController, MiniGameStorage.IMiniGa
 			int n = UnityEngine.Random.Range(0, context.cfBonusStageMapId.Length);
 			prefab_track = prefabStages[context.cfBonusStageMapId[n]];
 		}
+		if(objTrack != null)
+		{
+			Destroy(objTrack);
+		}
 		GameObject obj = prefabInstantiate(objStage, prefab_track);
+		objTrack = obj;
 		GMPuzzleCatmullRomTrack track = new GMPuzzleCatmullRomTrack(new GMPuzzleTrack.Goal(GoalTrack));
 		obj.GetComponent<GMPuzzleTrackSetup>().SetupTrack(track);
 		context.SetTrack(track);
@@ -644,10 +650,10 @@ public class GMPuzzleMain : MiniGameBasePanelController, MiniGameStorage.IMiniGa
 			break;
 
 		case SAVEPOINT.GAME_OVER:
-			step = STEP.GAMEOVER;
+			step = (nowModal != null) ? STEP.WAIT : STEP.GAMEOVER;
 			break;
 		case SAVEPOINT.GAME_CLEAR:
-			step = STEP.GAMECLEAR;
+			step = (nowModal != null) ? STEP.WAIT : STEP.GAMECLEAR;
 			break;
 		}
 
