@@ -777,7 +777,7 @@ public class GMPzTouchContext : GameCommonContext
         GMPzTouchUnit u = getBoard (x: x, y: y);
         if (u == null) return;    //ユニットなし
         if (u.attrib != attrib) return;   //属性が違う
-        if (u.isErase)
+        if (u.isErase || u.isMoving)
         {
             //消えるフラグが立っている.。
             return;
@@ -1135,9 +1135,12 @@ public class GMPzTouchContext : GameCommonContext
         for (int i = 0; i < max; i++)
         {
             int fruitId = UnityEngine.Random.Range (0, maxId - i);
+            int[] picked = new int[i];
+            Array.Copy (fruitIds, picked, i);
+            Array.Sort (picked);
             for (int j = 0; j < i; j++)
             {
-                if (fruitId >= fruitIds [j])
+                if (fruitId >= picked [j])
                 {
                     fruitId++;
                 }
