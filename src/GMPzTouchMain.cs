@@ -161,6 +161,7 @@ public class GMPzTouchMain : ReceptionGameBasePanelController, ReceptionGameStor
         PoolDeleteParticles();
 
         step = STEP.OPENING;
+        isComeBack = false;
 
         context.selectedCustomer.SetMiniGameId(2503);
 
@@ -221,7 +222,10 @@ public class GMPzTouchMain : ReceptionGameBasePanelController, ReceptionGameStor
             remainingTime = 0;
             // Only a negative remainder forces TIMEUP, so the display holds at 0 for its last
             // second.
-            this.step = STEP.TIMEUP;
+            if (this.step == STEP.PLAYING)
+            {
+                this.step = STEP.TIMEUP;
+            }
             return;
         }
 
