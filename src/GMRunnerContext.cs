@@ -237,8 +237,8 @@ public class GMRunnerContext
         }
 
         /// <summary>
-        /// FeaverLevel stops at the last prefab index. It rises only on frames where the integer
-        /// distance is a multiple of 300, so it can rise several frames in a row.
+        /// FeaverLevel stops at the last prefab index. It rises by one each time the integer
+        /// distance reaches a further multiple of 300.
         /// </summary>
         public void ChangeFieldAction(GameObject[] enlivenPrefabList)
         {
@@ -247,7 +247,7 @@ public class GMRunnerContext
                 return;
             }
             
-            if((int)distance % DISTANCE_COUNT == 0)
+            if((int)distance / DISTANCE_COUNT > FeaverLevel)
                 FeaverLevel++;
         }
 
