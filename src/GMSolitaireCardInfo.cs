@@ -26,8 +26,8 @@ public class GMsolitaireCardInfo
     {
         for (int j = 0; j < 5; j++)
         {
-            // On the easiest difficulty (NOVICE) the suit at index 0 is left out, leaving 40 cards
-            // instead of 53 (the Joker loop below adds one card).
+            // On the easiest difficulty (NOVICE) the suit at index 0 is left out, leaving 41 cards
+            // instead of 54 (the Joker loop below adds two cards).
             if (context != null &&
                 context.getDifficultyData.difficulty == GMSolitaireConstant.GameDifficulty.NOVICE &&
                 j == 0)
@@ -40,9 +40,8 @@ public class GMsolitaireCardInfo
                 {
                     GMSolitaireCard cardInfo = new GMSolitaireCard();
                     cardInfo.GetGMSTPlayingCardsInstance.suit = (GMSolitaireCard.Suit)j;
-                    // j2 += 1 also advances the loop counter, so the loop body runs only once and
-                    // adds a single Joker image "j1".
-                    cardInfo.GetGMSTPlayingCardsInstance.image = "j" + (j2 += 1);
+                    // Joker images are numbered from 1, giving "j1" and "j2".
+                    cardInfo.GetGMSTPlayingCardsInstance.image = "j" + (j2 + 1);
                     cardInfoList.Add(cardInfo);
                 }
                 continue;

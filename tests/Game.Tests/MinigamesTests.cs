@@ -241,10 +241,10 @@ public class MinigamesTests
 		Assert.True(int.Parse(Result(output)) >= int.Parse(Text(end, "score")));
 	}
 
-	// From Home: Medium, each row tapped twice and then the deck (at its top card) until it is out;
-	// a top-row card is cleared and its chest flies to its slot (an iTween the chest repeats each
-	// frame), so the run goes on to the bonus stage; its five dealt cards tapped in turn score as on
-	// the main field (a fitting one goes onto the open card), and its end shows the score on the result panel.
+	// From Home: Medium, each row (the top one first) tapped twice, then the deck (at its top card)
+	// until it is out; a top-row card is cleared and its chest flies to its slot (an iTween the chest
+	// repeats each frame), so the run goes on to the bonus stage; its five dealt cards tapped in turn
+	// score as on the main field (a fitting one goes onto the open card), and its end shows the score on the result panel.
 	[Fact]
 	public void SolitaireChestOpenedLeadsToTheBonusStageWhenTheDeckIsOut()
 	{
@@ -252,7 +252,7 @@ public class MinigamesTests
 		var lines = FromHome(9104);
 		lines.AddRange(new[] { "frames 120", "click " + P + "window/GMSolitaireStartWindow(Clone)/btnMedium", "frames 120" });
 		var rows = new[] { -1.8f, -0.6f, 0.6f, 1.8f }.Zip(new[] { Enumerable.Range(0, 10).Select(i => -5.4f + 1.2f * i), Enumerable.Range(0, 9).Select(i => -4.8f + 1.2f * i),
-			new[] { -4.2f, -3.0f, -0.6f, 0.6f, 3.0f, 4.2f }, new[] { -3.6f, 0f, 3.6f } }, (y, xs) => xs.Select(x => "tap " + (int)(375 + 66.7f * x) + " " + (int)(667 + 66.7f * y)));
+			new[] { -4.2f, -3.0f, -0.6f, 0.6f, 3.0f, 4.2f }, new[] { -3.6f, 0f, 3.6f } }, (y, xs) => xs.Select(x => "tap " + (int)(375 + 66.7f * x) + " " + (int)(667 + 66.7f * y))).Reverse();
 		for (int round = 0; round < 30; round++) {
 			foreach (var tap in rows.SelectMany(r => r).Concat(rows.SelectMany(r => r)))
 				lines.AddRange(new[] { tap, "frames 3" });
@@ -574,11 +574,11 @@ public class MinigamesTests
 		var cards = new GMsolitaireCardInfo();
 		ctx.getDifficultyData.difficulty = GMSolitaireConstant.GameDifficulty.NOVICE;
 		cards.CreateAllCardInfo(ctx);
-		Assert.Equal(40, cards.getCardInfoListCount);
+		Assert.Equal(41, cards.getCardInfoListCount);
 		var full = new GMsolitaireCardInfo();
 		ctx.getDifficultyData.difficulty = GMSolitaireConstant.GameDifficulty.MEDIUM;
 		full.CreateAllCardInfo(ctx);
-		Assert.Equal(53, full.getCardInfoListCount);
+		Assert.Equal(54, full.getCardInfoListCount);
 	}
 
 	[Fact]
