@@ -66,10 +66,14 @@ public class GMSolitaireCardMgr {
 		// next call.
 		choiceCard.Clear();
 
+		if( target == null && openDeckPos.transform.childCount > 0 ){
+			target = openDeckPos.transform.GetChild(openDeckPos.transform.childCount - 1).gameObject;
+		}
+
 		foreach (Transform child in openDeckPos.transform)
 		{
-			// With a target given, only that child of the open pile is compared. Otherwise every
-			// card on the pile is checked.
+			// With a target given, only that child of the open pile is compared. Otherwise only
+			// the top (last) card on the pile is checked.
 			if( target != null && target != child.gameObject){
 				continue;
 			}
