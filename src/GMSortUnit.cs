@@ -165,7 +165,7 @@ public class GMSortUnit : MonoBehaviour {
         float height = dir.y;
         dir.y = 0;
         Vector3 distVec = dir / t;
-        float offsetHeight = height - this.transform.position.y;
+        float offsetHeight = height;
         // Vertical speed from v = (h + g·t²/2) / t. With g 9.81, t 1 and h 0, v ≈ 4.9.
         float speedY = (offsetHeight + (-Physics.gravity.y * t * t / 2)) / t;
         distVec.y = speedY;
