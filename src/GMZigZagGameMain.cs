@@ -292,9 +292,8 @@ public class GMZigZagGameMain : MiniGameBasePanelController {
 
 	// リプレイボタン押した
 	public void TapReplayButton() {
-		// This goes straight to REPLAY; the course and player are rebuilt in StepReplayStart only
-		// after OnFinish.
-		gameStatus = GAMESTATUS.REPLAY;
+		// This goes to REPLAY_START, so the course and player are rebuilt in StepReplayStart.
+		gameStatus = GAMESTATUS.REPLAY_START;
 	}
 
 	// 終了ボタン
