@@ -267,7 +267,7 @@ public class GMZigZagLocomotionPlayer : MonoBehaviour {
 
 	void motionRun() {
 		Animator animator = GetComponent<Animator> ();
-		animator.SetBool(CONST_MOTION_STAND, true);
+		animator.SetBool(CONST_MOTION_STAND, false);
 
 		speed = zigzagContext.totalSpeed;
 	}
@@ -321,7 +321,7 @@ public class GMZigZagLocomotionPlayer : MonoBehaviour {
 			if (log != null && log is GMZigZagPlayLog.StartLog) {
 				GMZigZagPlayLog.StartLog startLog = (GMZigZagPlayLog.StartLog)log;
 				if (startLog.blockId == lastBlockId) {
-					Vector3 distance = startLog.localpos - posBlock;
+					Vector3 distance = posBlock - startLog.localpos;
 					Quaternion rot = transform.rotation;
 					rot.SetLookRotation(startLog.dir, Vector3.up);
 					transform.rotation = rot;
