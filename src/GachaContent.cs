@@ -411,10 +411,10 @@ public class GachaContent : PrefabBehaviour
         // 単発ガチャ
         UtilComponent.SetLabel(txtExecCountSingleGacha, freeText);
         // ゴールド
-        if (singleGachaShopInfo.mstGachaShopData.consumeCount > 0)
+        if (singleGachaShopInfo != null && singleGachaShopInfo.mstGachaShopData.consumeCount > 0)
         {
-            // This dereferences singleGachaShopInfo, so a gold draw needs at least one gold shop
-            // that is normal or available-exclusive.
+            // The cost is shown only when a gold shop that is normal or available-exclusive was
+            // selected.
             UtilComponent.SetLabel(txtConsumeCountSingleGacha, string.Format("{0:#,##0}G", singleGachaShopInfo.mstGachaShopData.consumeCount));
 
         }
@@ -423,7 +423,7 @@ public class GachaContent : PrefabBehaviour
             UtilComponent.SetLabel(txtConsumeCountSingleGacha, string.Empty);
         }
         // 販売テキスト
-        UtilComponent.SetLabel(txtSalesSingleGacha, singleGachaShopInfo.mstGachaShopData.salesText);
+        UtilComponent.SetLabel(txtSalesSingleGacha, singleGachaShopInfo != null ? singleGachaShopInfo.mstGachaShopData.salesText : string.Empty);
 
         // ガチャ実行アイテム画像
         UtilComponent.SetSpriteAtlasUV(sprItemIconSingle, DEFINE_APP.FILE.GetItemAtlasSpriteName((int)DEFINE_APP.ITEM_TYPE.GAME_COIN));
