@@ -81,7 +81,7 @@ public class GachaCutInCardComponent : ContentsBehaviour {
 		// レア立ち絵か
 		isStandAnimation = (Cache.mst.card[itemId].rarityId < 4);
 		// SSR以上はスチル表示
-		isStillAnimation = (Cache.mst.card[itemId].rarityId <= 5 && ( !( Cache.mst.card[itemId].rarityId < 4) ));
+		isStillAnimation = ( !( Cache.mst.card[itemId].rarityId < 4) );
 		// SSRか
 		isSSRAnimation = (Cache.mst.card[itemId].rarityId == 4);
 		UtilComponent.SetActive(objStand ,isStandAnimation);
