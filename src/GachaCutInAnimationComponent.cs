@@ -26,8 +26,8 @@ public class GachaCutInAnimationComponent : PrefabBehaviour
         UtilComponent.SetActive(this.cutInCardName, false);
         int characterId = unitData.itemId;
         this.phaseComponent = phaseComponent;
-        // These objects are set active exactly when the order is platinum.
-        UtilComponent.SetActive(this.particleArrayDontWorkInPlatinumOrder, unitData.gachaAnimationData.isPlatinumOrder);
+        // These objects are set active exactly when the order is not platinum.
+        UtilComponent.SetActive(this.particleArrayDontWorkInPlatinumOrder, !unitData.gachaAnimationData.isPlatinumOrder);
         this.cutInCard.Init(this, unitData);
         this.cutInCardName.Init(characterId, iconId);
         this.cutInCard.AnimationStart();
