@@ -104,7 +104,7 @@ public class GachaPhase03Component: GachaPhaseComponentBase
 		new int[]{0,2,0},
 		new int[]{0,3,0},
 		new int[]{0,4,0},
-		new int[]{0,2,3},
+		new int[]{2,3,0},
 		new int[]{3,3,0},
 		new int[]{4,3,0},
 		new int[]{2,4,2},
@@ -133,6 +133,7 @@ public class GachaPhase03Component: GachaPhaseComponentBase
 		}
 
 		this.InitBackground();
+		this.InitGlassList();
 
 		for (int i = 0;	i < glassArray.Length; i++)
 		{
