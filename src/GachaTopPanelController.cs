@@ -259,9 +259,9 @@ public class GachaTopPanelController : PanelController
             rt = null;
         }
 
-        // Re-reads the id at the stored index. If the list got shorter, this index can fall
-        // outside gachaIdList.
-        if (selectedIndex != -1)
+        // Re-reads the id at the stored index. If the list got shorter and the index falls
+        // outside gachaIdList, it is skipped.
+        if (selectedIndex != -1 && selectedIndex < gachaIdList.Count)
         {
             SetGachaButton(selectedIndex);
         }
