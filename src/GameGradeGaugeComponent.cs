@@ -178,9 +178,11 @@ public class GameGradeGaugeComponent : MonoBehaviour
 		{
 			return;
 		}
-		// At a full gauge, SetSSGradeGauge may take over the callback and leave the gauge moving.
+		// At a full gauge, SetSSGradeGauge may take over the callback.
 		if (num >= 1f && SetSSGradeGauge(score, finishCallback))
 		{
+			timerRate = 0f;
+			isGaugeMoving = false;
 			return;
 		}
 		finishCallback();
