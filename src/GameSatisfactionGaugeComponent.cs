@@ -55,6 +55,12 @@ public class GameSatisfactionGaugeComponent : MonoBehaviour
 			gaugeMoveTweener = null;
 		});
 		imgSatisfactionGauge.transform.localScale = Vector3.one;
+		if (rate < 1f)
+		{
+			imgSatisfactionGauge.gameObject.SetActive(true);
+			imgMaxGauge.gameObject.SetActive(false);
+			imgMax.gameObject.SetActive(false);
+		}
 		gaugeRate = rate;
 	}
 
