@@ -79,10 +79,13 @@ public class GaugeComponent : ContentsBehaviour
 			}
 			counter++;
 		}
-		else if (callback != null && isEnable)
+		else if (isEnable)
 		{
 			isEnable = false;
-			callback();
+			if (callback != null)
+			{
+				callback();
+			}
 		}
 	}
 }
