@@ -34,7 +34,7 @@ public class GestureCusom : MonoBehaviour
     // 各ディテクターの設定値（ユニットサイズ倍率）.
     public int   dragMinDragDistance     = 15;
     /// <summary>
-    /// These values are multiplied by the screen unit size in Setting, which runs only in Awake.
+    /// These values, except swipeMaxDirectionChange, are multiplied by the screen unit size in Setting, which runs only in Awake.
     /// Changing them later has no effect until Setting is called again.
     /// </summary>
     public float tapMultiTapPosSpacing   = 20f;
@@ -131,7 +131,7 @@ public class GestureCusom : MonoBehaviour
         swipeDetector.minDistance = pixel * swipeMinDistance;
 
         // 有効な移動角度.
-        swipeDetector.maxDirectionChange = pixel * swipeMaxDirectionChange;
+        swipeDetector.maxDirectionChange = swipeMaxDirectionChange;
     }
 
     /// <summary>
