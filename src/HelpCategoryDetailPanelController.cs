@@ -51,7 +51,7 @@ public class HelpCategoryDetailPanelController : PanelController
 
         int helpId = this.GetOption<HelpCategoryDetailPanelDisplayOption>().helpId;
         //IDからデータ取得
-        if (!Cache.mst.helpCategory.ContainsKey(helpId)) return;
+        if (!Cache.mst.helpCategory.ContainsKey(helpId)) { ViewInstantiated(); return; }
         MstHelpCategoryData helpData = Cache.mst.helpCategory[helpId];
         //descorderで並び直し
         List<MstHelpData> helpDetailList = (List<MstHelpData>)Cache.mst.helpDataList[helpId];
