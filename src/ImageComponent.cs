@@ -329,7 +329,12 @@ public class ImageComponent : ContentsBehaviour
 		{
 			if ( targetSpRenderer.sprite != null )
 			{
+				Texture2D spriteTexture = targetSpRenderer.sprite.texture;
 				DestroyImmediate( targetSpRenderer.sprite , destoryEmmidiate );
+				if ( spriteTexture != null )
+				{
+					DestroyImmediate( spriteTexture , destoryEmmidiate );
+				}
 			}
 		}
 		else if ( objRenderer != null )
@@ -374,23 +379,23 @@ public class ImageComponent : ContentsBehaviour
 		case KEEP_ASPECT.WIDTH:
 			targetTexture.rectTransform.pivot = new Vector2 ( 0f, 1f );
 			float height = defaultTextureWidth * ( targetTexture.rectTransform.sizeDelta.y / targetTexture.rectTransform.sizeDelta.x );
-			targetTexture.rectTransform.rect.Set( -defaultTextureWidth * 0.5f , -defaultTextureHeight * 0.5f , defaultTextureWidth , height );
+			targetTexture.rectTransform.sizeDelta = new Vector2( defaultTextureWidth , height );
 			break;
 		case KEEP_ASPECT.HEIGHT:
 			targetTexture.rectTransform.pivot = new Vector2 ( 0f, 1f );
 			float width = defaultTextureHeight * ( targetTexture.rectTransform.sizeDelta.x / targetTexture.rectTransform.sizeDelta.y );
-			targetTexture.rectTransform.rect.Set( -defaultTextureWidth * 0.5f , -defaultTextureHeight * 0.5f , width , defaultTextureHeight );
+			targetTexture.rectTransform.sizeDelta = new Vector2( width , defaultTextureHeight );
 			break;
 		case KEEP_ASPECT.BOTH:
 			if ( widthBase > imageWidthBase )
 			{
 				float height2 = defaultTextureWidth * ( targetTexture.rectTransform.sizeDelta.y / targetTexture.rectTransform.sizeDelta.x );
-				targetTexture.rectTransform.rect.Set( -defaultTextureWidth * 0.5f , -height2 * 0.5f , defaultTextureWidth , height2 );
+				targetTexture.rectTransform.sizeDelta = new Vector2( defaultTextureWidth , height2 );
 			}
 			else if ( widthBase < imageWidthBase )
 			{
 				float width2 = defaultTextureHeight * ( targetTexture.rectTransform.sizeDelta.x / targetTexture.rectTransform.sizeDelta.y );
-				targetTexture.rectTransform.rect.Set( -width2 * 0.5f , -defaultTextureHeight , width2 , defaultTextureHeight );
+				targetTexture.rectTransform.sizeDelta = new Vector2( width2 , defaultTextureHeight );
 			}
 			break;
 		}
@@ -407,7 +412,10 @@ public class ImageComponent : ContentsBehaviour
 		{
 			imgAccess.AccessCancel( true );
 		}
-		DestoryTexture();
+		if ( !isTexture2DCash )
+		{
+			DestoryTexture();
+		}
 	}
 
 	/// <summary>
