@@ -35,11 +35,13 @@ namespace Lanbeno {
       {
         AppMgrs.felloPush.CancelLocalNotification(noticeIdArray[i].ToString());
       }
+#if UNITY_EDITOR || UNITY_ANDROID
       LocalNotificationAndroid localNotification = new LocalNotificationAndroid();
       for (int i = 0; i < noticeIdArray.Length; i++)
       {
         localNotification.CancelLocalNotification(noticeIdArray[i]);
       }
+#endif
 #endif
     }
   }
