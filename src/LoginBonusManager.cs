@@ -117,6 +117,10 @@ public class LoginBonusManager
 		foreach(AppData data in this.appData )
 		{
 			UserLoginBonusData loginBonusData = new UserLoginBonusData(data);
+			if (loginBonusData.mstLoginBonusData == null)
+			{
+				continue;
+			}
 
 			loginBonusDataList.Add(loginBonusData);
 
