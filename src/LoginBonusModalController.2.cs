@@ -168,12 +168,15 @@ public class LoginBonusModalController : ModalController
 			}
 		}
 
-		// After this wait the popup reads targetDataView, so a target slot is expected by this
+		// After this wait the popup reads targetDataView when a target slot exists at this
 		// point.
 		yield return new WaitForSeconds(2.5f);
 
-		popupItemInfoView.Init(targetDataView.mstloginBonusItemData.itemInfo, false);
-		UtilComponent.SetActive(popupItemInfoView.gameObject, true);
+		if (targetDataView != null)
+		{
+			popupItemInfoView.Init(targetDataView.mstloginBonusItemData.itemInfo, false);
+			UtilComponent.SetActive(popupItemInfoView.gameObject, true);
+		}
 
 
 		if (popupAnimator != null)
