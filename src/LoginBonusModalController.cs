@@ -162,7 +162,7 @@ public class LoginBonusModalControllerLegacy : ModalController
 		);
 		dataView.ViewWillAppear();
 		dataView.gameObject.SetActive(true);
-		dataView.InitLoginData(login);
+		dataView.InitLoginData(login, isActive);
 		
 		return dataView;
 	}
