@@ -165,10 +165,12 @@ public class MaintenanceTopPanelController : PanelController
 
             MaintenanceTopPanelDisplayOption opt = GetOption<MaintenanceTopPanelDisplayOption>();
             CharaInfo info = new CharaInfo(opt.maintenanceCharaID, opt.maintenanceCharaActorID, opt.maintenanceCharaActorPoseID);
-            // The info from the display option is checked but never chosen; only the random voice
-            // chara can replace 501.
+            // The info from the display option is chosen first when its data is present; otherwise
+            // the random voice chara can replace 501.
             if (CheckCharaData(info))
             {
+                charaInfo = info;
+                return;
             }
 
             info = new CharaInfo(Cache.user.GetRandomVoiceCharaID());
