@@ -333,7 +333,7 @@ public class MasterDataPack : DataPack
 			{
 				if (a.priority == b.priority)
 				{
-					return a.openDate > b.openDate ? 1 : -1;
+					return a.openDate == b.openDate ? 0 : (a.openDate > b.openDate ? 1 : -1);
 				}
 				else
 				{
