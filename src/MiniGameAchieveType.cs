@@ -21,6 +21,7 @@ public class MiniGameAchieveType : PrefabBehaviour
 		CLEAR_S,
 	}
 
+    [SerializeField]
     ACHIEVE_TYPE achieveType;
     [SerializeField]
     public ButtonComponent btnComponent;
