@@ -42,6 +42,7 @@ public class MissionTopModalController : ModalController
     DateTime nextResetDateOfWeek = DateTime.MinValue;
     MISSION.PERIOD_TYPE currentPeriodType = MISSION.PERIOD_TYPE.DAILY;
     Dictionary<MISSION.PERIOD_TYPE, string> periodMessage = new Dictionary<MISSION.PERIOD_TYPE, string>();
+    GameObject periodMessageObj = null;
 
     protected override void ViewActionPrep()
     {
@@ -88,14 +89,15 @@ public class MissionTopModalController : ModalController
         // Tab indices are zero-based while period types start at 1, so DAILY maps to tab 0.
         tabChange.ChangeTab((int)type - 1);
 
+        if (periodMessageObj != null) { Destroy(periodMessageObj); periodMessageObj = null; }
         if (periodMessage.ContainsKey(type))
         {
             // Messageは、ScrollViewだと表示領域を変えてしまうことになる。
             UtilComponent.SetLabel(txtMessage, periodMessage[type]);
-            // Each call adds a new copy of the period message to the scroll content, so the
+            // Each call replaces the previous copy of the period message in the scroll content, so the
             // message moves with the list instead of shrinking the view.
-            var obj = Instantiate(txtMessage.gameObject, scrollViewContentParent);
-            UtilComponent.SetActive(obj, true);
+            periodMessageObj = Instantiate(txtMessage.gameObject, scrollViewContentParent);
+            UtilComponent.SetActive(periodMessageObj, true);
         }
     }
 
