@@ -115,11 +115,6 @@ public class ModalController : PrefabBehaviour
 			// fontSize must be an int and is_ignore_android_callback must be a bool.
 			txtMessage.fontSize = (int)modalDispOpt.option["fontSize"];
 		}
-		// ボイス
-		if ( modalDispOpt.option.ContainsKey("voice_name") )
-		{
-			AppMgrs.audio.PlayVoice((string)modalDispOpt.option["voice_name"] , null , Cache.CACHE_TYPE.PANEL);
-		}
 		// メッセージ色
 		if ( modalDispOpt.option.ContainsKey("message_color") )
 		{
