@@ -18,10 +18,10 @@ public class MoveCircle : GameAnimationBaseComponent
 	private void MoveObj()
 	{
 		float d = 0f;
-		// Sin gives x and Cos gives y, so angle 0 puts the object straight above the origin at (0,
-		// radius). z is always 1.
-		float x = Mathf.Sin(d) * radius;
-		float y = Mathf.Cos(d) * radius;
+		// Sin gives x and Cos gives y, so angle 0 puts the object straight above basePos, radius
+		// away. z is always 1.
+		float x = Mathf.Sin(d) * radius + basePos.localPosition.x;
+		float y = Mathf.Cos(d) * radius + basePos.localPosition.y;
 		base.gameObject.transform.localPosition = new Vector3(x, y, 1f);
 	}
 }
