@@ -40,8 +40,8 @@ public class MoveTriangle : GameAnimationBaseComponent
 		// object sits on the target point.
 		if (base.transform.localPosition == positionArray[currentPosIndex + 1])
 		{
-			// The index wraps to 0 once it reaches the last slot of positionArray.
-			currentPosIndex = ((currentPosIndex < positionArray.Length - 1) ? (currentPosIndex + 1) : 0);
+			// The index wraps to 0 once the last leg of positionArray has been completed.
+			currentPosIndex = ((currentPosIndex < positionArray.Length - 2) ? (currentPosIndex + 1) : 0);
 		}
 		float num = 0f;
 		if (num > 0.9f)
