@@ -106,8 +106,7 @@ public class MstBattleCustomerParamData : MstBaseData
         scoreGradeA = (int)param["score_grade_a"];
         scoreGradeS = (int)param["score_grade_s"];
         scoreGradeSS = (int)param["score_grade_ss"];
-        // The whole column becomes a single element without splitting, unlike the special table,
-        // which splits on commas.
-        rewardIconName = new string[]{(string)param["reward_icon_name"]};
+        // The column is split on commas, as in the special table.
+        rewardIconName = ((string)param["reward_icon_name"]).Split(',');
     }
 }
