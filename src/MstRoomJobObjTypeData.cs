@@ -73,7 +73,7 @@ public class MstRoomJobObjTypeData : MstBaseData
 			if ( Path.GetExtension(imagePath).Equals(".png") == false )
 			{
 				// 拡張子をPNGに変更している部分
-				imagePath += ".png";
+				imagePath = Path.ChangeExtension( imagePath, ".png" );
 			}
 		}
 
