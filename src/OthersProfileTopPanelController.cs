@@ -29,8 +29,16 @@ public class OthersProfileTopPanelController : PanelController
         visitButton.BtnInit(() => Visit());
 
         profileDataView.Init(profileData);
-        // Only the first card view is filled, with the leader card.
+        // The first card view is filled with the leader card (slot 1), the rest with slots 2 on.
         cardDataViewList[0].Init(profileData.userLeaderCard);
+        for (int i = 1; i < cardDataViewList.Length; i++)
+        {
+            UserCardData slotCard;
+            if (userDeckSlotHash != null && userDeckSlotHash.TryGetValue(i + 1, out slotCard))
+            {
+                cardDataViewList[i].Init(slotCard);
+            }
+        }
 
         base.ViewActionInstantiate();
 	}
