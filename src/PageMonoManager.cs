@@ -365,6 +365,7 @@ public class PageMonoManager : ContentsBehaviour
     {
         // ÂàùÊúü„Éë„Éç„É´(1¬ÆÁõÆ)
         {
+            PageInfo oldPageInfo = currentPageInfo;
             PageController newPageCtrl = null;
             PageController oldPageCtrl = null;
             if (newPage)
@@ -381,6 +382,7 @@ public class PageMonoManager : ContentsBehaviour
                 currentPageInfo = new PageInfo(newPageCtrl, nextPanelCtrl);
                 if (newPageCtrl == null)
                 {
+                    currentPageInfo = oldPageInfo;
                     yield break;
                 }
             }
@@ -425,6 +427,7 @@ public class PageMonoManager : ContentsBehaviour
                 // Only a newly loaded page is destroyed. On the same page, the panels already
                 // added to the list stay there.
                 UtilComponent.DestroyObj(newPageCtrl);
+                currentPageInfo = oldPageInfo;
                 yield break;
             }
 
