@@ -104,7 +104,7 @@ public class PivotRepositionWithScale : ContentsBehaviour
             if (scale.y != 1f) {
                 // Shifts by how far the pivot moves as the sprite shrinks. For height 2, scale 0.5
                 // and pivot ratio 0.5, that is -(2-1)*0.5 = -0.5.
-                isplayPos.y = -( (this.height - (this.height * scale.y) ) * (this.spriteRenderer.sprite.pivot.y / this.height) );
+                isplayPos.y = -( (this.height - (this.height * scale.y) ) * (this.spriteRenderer.sprite.pivot.y / this.spriteRenderer.sprite.rect.height) );
             }
             break;
         }
