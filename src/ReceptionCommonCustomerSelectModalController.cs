@@ -320,7 +320,10 @@ public class ReceptionCommonCustomerSelectModalController : ModalController
         ActivateParentSelectedDifficulty();
 
         // 強制選択
-        OnSelectCustomer(customerDataViewDict[selectedDifficulty][0]);
+        if (customerDataViewDict[selectedDifficulty].Count > 0)
+            OnSelectCustomer(customerDataViewDict[selectedDifficulty][0]);
+        else
+            selectedCustomerDataView = null;
         SetText();
         SetCornerColor();
 
