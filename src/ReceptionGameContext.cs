@@ -108,12 +108,12 @@ public class ReceptionGameContext : GameCommonContext
 		// Draws one pattern index per turn and redraws whenever a draw equals an earlier one.
 		for (int i = 0; i < maxTurn; i++)
 		{
-			int num = Random.Range(0, array.Length - 1);
+			int num = Random.Range(0, array.Length);
 			for (int j = 0; j < list2.Count; j++)
 			{
 				if (num == list2[j])
 				{
-					num = Random.Range(0, array.Length - 1);
+					num = Random.Range(0, array.Length);
 					j--;
 				}
 			}
