@@ -219,6 +219,7 @@ public class ReceptionGamePattern : MonoBehaviour
     {
         this.objTutorialTargetInstruction.SetActive(false);
         this.objTutorialRangeInstruction.SetActive(false);
+        this.objTutorialTapInstruction.SetActive(false);
     }
 
     public void ShowTutorialRangeInstruction()
@@ -239,5 +240,6 @@ public class ReceptionGamePattern : MonoBehaviour
     {
         this.objTutorialRangeInstruction.SetActive(false);
         this.objTutorialTargetInstruction.SetActive(false);
+        this.objTutorialTapInstruction.SetActive(true);
     }
 }
