@@ -466,6 +466,8 @@ public class ReceptionResultAnimationBase : PrefabBehaviour
             Destroy(animation);
         }
 
+        if (currentStep != STEP.USER_EXP) return;
+
         UtilComponent.SetLabel(txtUserRank, topInfo.beforeUserRank + currentOverflowUserRank, false);
 
         var userExpRate = 0.0f;
