@@ -84,6 +84,7 @@ public class ReceptionResultAnimationItemView : ItemInfoView {
     public IEnumerator StartAnimation() {
         // Delays the pop-in by the item's index times animationDelayTime.
         yield return new WaitForSeconds(animationDelayTime * myIndex);
+        if (isAlreadyAnimationEnd) yield break;
         twnScaleTo.Play();
         PlayParticle();
         AppMgrs.audio.PlaySe("se_gm_result_item");
