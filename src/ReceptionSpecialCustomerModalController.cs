@@ -124,7 +124,7 @@ public class ReceptionSpecialCustomerModalController : ModalController
             TimeSpan timeSpan = AppDateTime.LimitTime(Cache.user.room.reception.customer.leaveTime);
 
             // Under one minute the time shows in red. For example, 45 seconds left shows 00:45.
-            if (timeSpan.Minutes < 1)
+            if (timeSpan.TotalMinutes < 1)
             {
                 string text = "<color=#e9453c>{0:D2}:{1:D2}</color>";
                 UtilComponent.SetLabel(txtLeaveTime, string.Format(text, timeSpan.Minutes, timeSpan.Seconds));
