@@ -411,13 +411,13 @@
 			// The menu is cleared first so EndSelectMode does not close a menu that is already
 			// closing.
 			this.contentMenu = null;
-			// EndSelectMode clears onCancelSelectAvatar, so cancelling here leaves nothing for the
-			// check below to call.
+			// EndSelectMode clears onCancelSelectAvatar, so it is kept in a local first.
+			var onCancel = this.onCancelSelectAvatar;
 			EndSelectMode();
 
-			if ( this.onCancelSelectAvatar != null )
+			if ( onCancel != null )
 			{
-				this.onCancelSelectAvatar();
+				onCancel();
 			}
 
 			return true;
