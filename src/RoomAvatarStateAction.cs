@@ -153,6 +153,7 @@ public class RoomAvatarStateAction : RoomAvatarStateBase
 
 		if (!isSuccess)
 		{
+			actionPoint = null;
 			// Navigation is finished before going to WAIT so the avatar does not try to walk back
 			// to the same point.
 			if (avatar.navigation.isExecute)
