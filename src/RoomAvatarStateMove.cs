@@ -154,7 +154,12 @@ public class RoomAvatarStateMove : RoomAvatarStateBase
 
 		if (grid != null)
 		{
-			targetGrid = latestGrid = grid;
+			targetGrid = grid;
+			// An avatar already standing on the target has reached it without a step.
+			if (IsEqualsGrid(grid, avatar.activeGrid))
+			{
+				latestGrid = grid;
+			}
 		}
 
 		return targetGrid != null;
