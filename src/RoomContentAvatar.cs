@@ -394,7 +394,7 @@ public class RoomContentAvatar : RoomContentBase
 			if (balloonTimer > balloonLifeTime)
 			{
 				// Non-immediate stop: the indicator goes back to the pool only after its hide
-				// animation calls HiddenBalloon.
+				// animation ends.
 				StopBalloon(false);
 			}
 		}
@@ -658,7 +658,16 @@ public class RoomContentAvatar : RoomContentBase
 			}
 			else
 			{
-				balloonIndicator.Hide(HiddenBalloon);
+				RoomBalloonIndicator hidingIndicator = balloonIndicator;
+				balloonIndicator.Hide(delegate
+				{
+					hidingIndicator.SetActive(false);
+					context.balloonIndicatorPool.Restore(hidingIndicator);
+					if (balloonIndicator == hidingIndicator)
+					{
+						balloonIndicator = null;
+					}
+				});
 			}
 		}
 		// Reset even without an indicator, so a timer never outlives its balloon.
