@@ -260,9 +260,9 @@ public class RoomContentBase : PrefabBehaviour
 			Vector2 b2 = new Vector2(b.cell.x, b.cell.z);
 			float num2 = Vector2.Distance(a2, a3);
 			float num3 = Vector2.Distance(a2, b2);
-			// The comparer never returns 1 and is not symmetric, so the order of points at equal
-			// distance depends on how List.Sort proceeds.
-			return (!(num2 < num3)) ? 0 : (-1);
+			// List.Sort is not stable, so the order of points at equal distance depends on how
+			// List.Sort proceeds.
+			return num2.CompareTo(num3);
 		});
 	}
 }
