@@ -85,6 +85,10 @@ public class RoomContentChaser : ContentsBehaviour
 
 	private void Update()
 	{
+		if (context == null || target == null)
+		{
+			return;
+		}
 		// While the target is outside the frame the view moves at a fixed speed of adjustVelocity
 		// per frame, aimed from the frame centre toward the target.
 		if (IsOutBounds())
