@@ -154,6 +154,12 @@ public class RoomContentCreateCollider : ContentsBehaviour {
     private IEnumerator CreateCollider(global::RoomContentCreateCollider.Task task) {
         // 生成対象のレンダラー
         SpriteRenderer renderer = task.targetRenderer;
+        if (!task.isValid) {
+            yield return null;
+            isRuntime = false;
+            Next();
+            yield break;
+        }
         // 生成対象のスプライト
         Sprite sprite = renderer.sprite;
         string spriteName = sprite.name;
@@ -183,6 +189,11 @@ public class RoomContentCreateCollider : ContentsBehaviour {
         yield return null;
         // 見直して作成する
         renderer = task.targetRenderer;
+        if (renderer == null) {
+            isRuntime = false;
+            Next();
+            yield break;
+        }
         // The target's sprite is taken off while the collider is added so that GetOrAddComponent,
         // if it adds a new collider, does not trace the sprite itself; the cached paths are
         // applied instead.
