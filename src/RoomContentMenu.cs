@@ -97,9 +97,9 @@ public class RoomContentMenu : PrefabBehaviour {
 	/// <param name="items">ボタン情報</param>
 	/// <param name="menuTitle">メニューに表示する名前</param>
 	public void Open(List<RoomContentMenuItem> items, string menuTitle, bool isMarquee = true) {
-		// itemList stays null when items is empty, so the SetButtonSe call just below and the
-		// other item methods would then read a null list.
-		itemList = null;
+		// itemList starts as an empty list, so the SetButtonSe call just below and the
+		// other item methods can read it even when items is empty.
+		itemList = new List<RoomContentMenuButton>();
 		gameObject.name = "ContentMenu";
 		SetTitleText(menuTitle, isMarquee);
 		//ボタンの表示順を並び替え
