@@ -216,7 +216,7 @@ public class RoomContext
 
     public Transform canvasDynamic
     {
-        get { return _canvasStatic; }
+        get { return _canvasDynamic; }
     }
 
     public Transform canvasRegular
