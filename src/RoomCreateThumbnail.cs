@@ -67,7 +67,7 @@ public class RoomCreateThumbnail : ContentsBehaviour
 
         RenderTexture.active = renderCamera.targetTexture;
         Texture2D texture = new Texture2D((int)this.renderBounds.size.x, (int)this.renderBounds.size.y, TextureFormat.RGB24, false);
-        Rect rect = new Rect(this.renderBounds.center.x, this.renderBounds.center.y, Screen.width, Screen.height);
+        Rect rect = new Rect(this.renderBounds.center.x, this.renderBounds.center.y, this.renderBounds.size.x, this.renderBounds.size.y);
 
         texture.ReadPixels(rect, 0, 0);
         texture.Apply();
