@@ -1119,6 +1119,7 @@ public partial class RoomFurnitureBase : RoomContentBase {
 			}
 			lineRenderer.SetVertexCount( pos.Count );
 			lineRenderer.SetPositions( pos.ToArray() );
+			lineRenderer.enabled = isEnabled;
 		} else {
 			// Later calls only toggle the existing line.
 			lineRenderer.enabled = isEnabled;
