@@ -79,6 +79,10 @@ public class RoomFurnitureInputModule : RoomInputModuleBase,
 	{
         base.OnPointerUp(pointerEvent);
 
+        if (this.inputState == INPUT_STATE.DOWN) {
+            this.inputState = INPUT_STATE.NONE;
+        }
+
         this.furniture.OnTouchEnd();
 	}
 
