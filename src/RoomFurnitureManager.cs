@@ -208,9 +208,12 @@ public class RoomFurnitureManager : ContentsBehaviour
             case DEFINE_APP.ROOM.CONTENT_TYPE.PLANE_WALL: this.context.planeManager.Entry(itemData, selecter); break;
             case DEFINE_APP.ROOM.CONTENT_TYPE.ROOM_BACKGROUND: this.context.background.Entry(itemData, selecter); break;
             default:
-                // CreateItem may return null when there is no prefab path, and that would throw
-                // here.
+                // CreateItem may return null when there is no prefab path, and then nothing is
+                // entered.
                 RoomFurnitureBase furniture = this.CreateItem(itemData);
+                if (furniture == null) {
+                    break;
+                }
                 furniture.Load();
                 furniture.OnEntry(selecter);
                 break;
