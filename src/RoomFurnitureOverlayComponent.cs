@@ -113,6 +113,7 @@ public class RoomFurnitureOverlayComponent : RoomFurnitureComponentBase
 		// instant show is opaque.
 		if (duration <= 0.0f)
 		{
+			target.DOKill ();
 			tempColor.a = 1.0f;
 			target.color = tempColor;
 			UtilComponent.SetActive (target.gameObject, isActive);
