@@ -152,7 +152,7 @@ public class RoomOffsetBehavior : ContentsBehaviour
         }
 
         // Zoom率に1%オフセットを掛けて固定表示すると、キャンセル時に位置がずれる現象を防止する.
-        context.isChangedRoomScale = RoomUtility.FloatEquals(context.roomScale, beforeScale, 0.01f);
+        context.isChangedRoomScale = !RoomUtility.FloatEquals(context.roomScale, beforeScale, 0.01f);
 
         ////////////////////////////////////////////////////////
         // ROOMスクロールの記録を残す
