@@ -18,7 +18,7 @@ public class RoomPhysics2DRaycaster : PhysicsRaycaster
         : base()
     {
         // Runs in the constructor, before Unity applies serialized values, so maxDetectCount here
-        // is normally its default and the buffer holds one hit.
+        // is normally its default; Raycast resizes the buffer to the serialized count.
         this.maxDetectCount = Mathf.Max(1, this.maxDetectCount);
         this.hits = new RaycastHit2D[this.maxDetectCount];
     }
@@ -35,6 +35,10 @@ public class RoomPhysics2DRaycaster : PhysicsRaycaster
         Ray ray = this.eventCamera.ScreenPointToRay(eventData.position);
         // The ray length spans the camera's clip range.
         float dist = this.eventCamera.farClipPlane - this.eventCamera.nearClipPlane;
+        if (this.hits.Length != Mathf.Max(1, this.maxDetectCount))
+        {
+            this.hits = new RaycastHit2D[Mathf.Max(1, this.maxDetectCount)];
+        }
         int hitCnt = Physics2D.RaycastNonAlloc(
             ray.origin,
             ray.direction,
