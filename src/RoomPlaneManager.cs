@@ -93,18 +93,18 @@ public class RoomPlaneManager : ContentsBehaviour
 				if(this.planeFloor.isChanged)
 				{
 					this.planeFloor.CreatePlane();
-					this.planeFloor.CreateEdge(this.edgeMaterial, this.edgeInfoHash);
 				}
+				if(this.planeFloor.itemData != null) this.planeFloor.CreateEdge(this.edgeMaterial, this.edgeInfoHash);
 				if(this.planeLWall.isChanged)
 				{
 					this.planeLWall.CreatePlane();
-					this.planeLWall.CreateEdge(this.edgeMaterial, this.edgeInfoHash);
 				}
+				if(this.planeLWall.itemData != null) this.planeLWall.CreateEdge(this.edgeMaterial, this.edgeInfoHash);
 				if(this.planeRWall.isChanged)
 				{
 					this.planeRWall.CreatePlane();
-					this.planeRWall.CreateEdge(this.edgeMaterial, this.edgeInfoHash);
 				}
+				if(this.planeRWall.itemData != null) this.planeRWall.CreateEdge(this.edgeMaterial, this.edgeInfoHash);
 				this.ExecuteCallBack(onEnded);
 			}, 
 			this.context.isLaunched
