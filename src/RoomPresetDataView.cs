@@ -175,6 +175,7 @@ public class RoomPresetDataView : BaseDataView
         // preset.
         isNameEdit = false;
         UtilComponent.SetActive(objSelect, false);
+        UtilComponent.SetActive(objLock, false);
         UtilComponent.SetActive(objUnregisteredThumbnail, false);
         UtilComponent.SetActive(imgThumbnail, false);
         UtilComponent.SetActive(objEmptyThumbnail, false);
