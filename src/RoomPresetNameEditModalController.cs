@@ -36,8 +36,9 @@ public class RoomPresetNameEditModalController : ModalController
 		// 決定ボタン
 		this.btnDone.BtnInit(() =>
 		{
-			// editName is set only by OnEditEnded, so it stays null if input never ended before
-			// Done was pressed.
+			// Take the current input text so the name is current even if editing never ended
+			// before Done was pressed.
+			this.editName = this.inputField.text;
 			if(this.displayOption.onNameEditEnded != null)
 				this.displayOption.onNameEditEnded(this.editName);
 
