@@ -44,7 +44,7 @@ public class RoomResourcesCache
 			cacheData.isCurrent = false;
 			// With isOwner true the old value is kept; with false every entry loses its owner
 			// mark.
-			cacheData.isOwner = (this.isOwner == false) ? cacheData.isOwner : false;
+			cacheData.isOwner = (this.isOwner == true) ? cacheData.isOwner : false;
 		}
 	}
 
