@@ -165,6 +165,7 @@ public class RoomSalesModalAvatar : PrefabBehaviour {
 		// The ended handler only runs if an entry is still in progress, so the position is snapped
 		// back without switching to the waiting animation.
 		if (isEntryOrExit) {
+			UtilComponent.SetActive(this.avatar, true);
 			this.OnEntryEnded(true);
 		}
 	}
