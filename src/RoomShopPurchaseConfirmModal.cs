@@ -125,7 +125,7 @@ public class RoomShopPurchaseConfirmModal : ModalController
 		UtilComponent.SetLabel (txtBeforeUserMoney, displayTextMoney);
 
 		// 残り金額 ※消費税はすでに算出値に含まれている
-		int afterUserMoney = Cache.user.param.money - shopItemData.GetPresentItemPrice (modalInfo.saleData);
+		int afterUserMoney = Cache.user.param.money - shopItemData.GetPresentItemPrice (modalInfo.saleData) * modalInfo.itemCount;
 		displayTextMoney = ITEM.GetDisplayCount (DEFINE_APP.ITEM_TYPE.GAME_COIN, afterUserMoney, DEFINE_APP.ITEM_DISPLAY_TYPE.QTY_UNIT);
 		UtilComponent.SetLabel (txtAfterUserMoney, displayTextMoney);
 
