@@ -144,8 +144,8 @@ public class RoomStorageItemModal : RoomItemModalBase
             new Dictionary<int, List<UserRoomItemData>>());
         result[item.mstItem.category_id].Add(0, new List<UserRoomItemData>());
       }
-      // Every item is added to its category's [0] list and also to its own sub-category list, so
-      // one item shows under both.
+      // Every item is added to its category's [0] list and, when its sub-category is not 0, also to
+      // its own sub-category list, so one item shows under both.
       result[item.mstItem.category_id][0].Add(item);
 
       if (!result[item.mstItem.category_id]
@@ -155,7 +155,8 @@ public class RoomStorageItemModal : RoomItemModalBase
           .Add(item.mstItem.sub_category_id, new List<UserRoomItemData>());
       }
 
-      result[item.mstItem.category_id][item.mstItem.sub_category_id].Add(item);
+      if (item.mstItem.sub_category_id != 0)
+        result[item.mstItem.category_id][item.mstItem.sub_category_id].Add(item);
     }
     return result;
   }
