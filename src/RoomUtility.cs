@@ -48,9 +48,9 @@ public static class RoomUtility {
     }
 
     public static bool FloatEquals(float a, float b, float threshold) {
-        // Returns true when the difference is larger than threshold, so callers get true for
-        // values that differ.
-        return Mathf.Abs(a - b) > threshold;
+        // Returns true when the difference is within threshold, so callers get true for
+        // values that are equal or nearly equal.
+        return Mathf.Abs(a - b) <= threshold;
     }
 
     /// <summary>
