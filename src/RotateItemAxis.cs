@@ -76,9 +76,10 @@ public class RotateItemAxis : MonoBehaviour {
 					// Snaps to exactly endAngle so the last frame's overshoot is not visible.
 					this.transform.localEulerAngles= new Vector3(endAngle*axis.x,endAngle*axis.y,endAngle*axis.z);
 					if (CallBack!=null) {
-						CallBack();
-						// Cleared after one call, so the callback fires once per SetCalBack.
+						System.Action cb = CallBack;
+						// Cleared before the call, so the callback fires once per SetCalBack.
 						CallBack=null;
+						cb();
 					}
 				}
 			}
