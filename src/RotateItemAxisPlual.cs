@@ -81,8 +81,9 @@ public class RotateItemAxisPlual : MonoBehaviour {
 					SetAngle ( new Vector3(endAngle*axis.x,endAngle*axis.y,endAngle*axis.z));
 
 					if (CallBack!=null) {
-						CallBack();
+						System.Action cb = CallBack;
 						CallBack=null;
+						cb();
 					}
 				}
 			}
