@@ -219,12 +219,21 @@ public class AppSqlite
     // opened before the transaction starts. Each Query call sees the DB already open and leaves it
     // open. If the caller did not have it open, it is closed only after COMMIT.
     Query("BEGIN TRANSACTION;");
-    bool result = BulkInsertCore(tableName, appData, columnList, isDelFlgDataDelete, 0, pkList, ref sqlValues, ref columnName);
-    // Flushes whatever is left below bulkUnitCnt. For example, 250 rows go out as 100, 100 and
-    // then these last 50. It runs only if every earlier chunk succeeded.
-    result = result && BulkInsertRunQuery(true, tableName, columnName, sqlValues, result);
-    // If an insert throws, the exception leaves before this COMMIT runs, and the transaction stays
-    // open on the connection.
+    // If an insert throws, the transaction is rolled back before the exception leaves.
+    bool result;
+    try {
+      result = BulkInsertCore(tableName, appData, columnList, isDelFlgDataDelete, 0, pkList, ref sqlValues, ref columnName);
+      // Flushes whatever is left below bulkUnitCnt. For example, 250 rows go out as 100, 100 and
+      // then these last 50. It runs only if every earlier chunk succeeded.
+      result = result && BulkInsertRunQuery(true, tableName, columnName, sqlValues, result);
+    } catch {
+      try {
+        Query("ROLLBACK TRANSACTION;");
+      } finally {
+        if (!isOpeningDB) CloseDB(false);
+      }
+      throw;
+    }
     Query("COMMIT TRANSACTION;");
     if (!isOpeningDB) CloseDB(false);
     return result;
@@ -361,14 +370,17 @@ public class AppSqlite
       if (!isOpeningDB) OpenDB();
       string sql = "PRAGMA table_info('" + tableName + "');";
       SQLiteQuery ou = CreateOuery(sql);
+      SortedDictionary<int, string> pkByPos = new SortedDictionary<int, string>();
       while (ou.Step()) {
         columnNameList.Add(ou.GetString("name"));
-        // The pk value in table_info is the column's position within the primary key. Comparing it
-        // with 1 keeps only the first column of a composite key.
-        if (ou.GetInteger("pk") == 1) {
-          pkColumnNameList.Add(ou.GetString("name"));
+        // The pk value in table_info is the column's position within the primary key. Every key
+        // column is kept, ordered by that position.
+        int pkPos = ou.GetInteger("pk");
+        if (pkPos > 0) {
+          pkByPos[pkPos] = ou.GetString("name");
         }
       }
+      pkColumnNameList.AddRange(pkByPos.Values);
       ou.Release();
       if (!isOpeningDB) CloseDB(false);
 
