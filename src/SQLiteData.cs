@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 
 ////////////////////////////////////////////////
 /// <summary>
@@ -203,7 +204,8 @@ public class SQLiteData : AppData {
     /// </summary>
     protected override int Int {
         get{
-            // Numeric conversions parse the raw stored text with the current culture and skip
+            // Numeric conversions parse the raw stored text (integers with the current culture,
+            // floating-point values with the invariant culture) and skip
             // DbDataUtil.Decode. A non-string value throws on the cast, and bad text throws
             // FormatException.
             return int.Parse((string)pair_dict);
@@ -224,7 +226,7 @@ public class SQLiteData : AppData {
     /// </summary>
     protected override float Float {
         get{
-            return float.Parse((string)pair_dict);
+            return float.Parse((string)pair_dict, CultureInfo.InvariantCulture);
         }
     }
 
@@ -233,7 +235,7 @@ public class SQLiteData : AppData {
     /// </summary>
     protected override double Double {
         get{
-            return double.Parse((string)pair_dict);
+            return double.Parse((string)pair_dict, CultureInfo.InvariantCulture);
         }
     }
     /// <summary>
