@@ -84,7 +84,14 @@ public class ScreenTouchManager : ContentsBehaviour
 
 		Vector2 currentPos = GetCurrentPosition(index, isMouse);
 
-		screenTouch.UpdatePosition(currentPos);
+		while(screenTouchList.ContainsKey(index))
+		{
+			currentPos = GetCurrentPosition(index, isMouse);
+
+			screenTouch.UpdatePosition(currentPos);
+
+			yield return null;
+		}
 
 		RemoveScreenTouch(index);
 
