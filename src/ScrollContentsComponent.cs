@@ -44,7 +44,7 @@ public class ScrollContentsComponent : MonoBehaviour, IEndDragHandler, IDragHand
 
 	protected virtual void Update()
 	{
-		if (!isInit) SetStartPostion();
+		if (!isInit && endDataViewAction != null) SetStartPostion();
 		UpdateScrollCenter();
 	}
 
@@ -101,8 +101,7 @@ public class ScrollContentsComponent : MonoBehaviour, IEndDragHandler, IDragHand
 	private void SetStartPostion()
 	{
 		// Moves the content so that the chosen item sits at the content's origin. It runs on the
-		// first Update, so InitScrollCenter must be called before then, or endDataViewAction is
-		// null.
+		// first Update after InitScrollCenter has set endDataViewAction.
 		var centerPos = transformDataList[centerDataIdx].transform.localPosition+content.transform.localPosition;
 		content.transform.localPosition -= centerPos;
 		endDataViewAction(centerDataIdx);
@@ -192,7 +191,7 @@ public class ScrollContentsComponent : MonoBehaviour, IEndDragHandler, IDragHand
 			if (Mathf.Abs(moveDifference.x) < cell_space_horizon / 2)	return -(int)Mathf.Sign(moveDifference.x);
 			// Beyond half a cell, the count is the remaining distance in cells, rounded up. For
 			// example, a -500 px drag with 220-px cells gives ceil(390 / 220) = 2.
-			moveCount = -(int)Mathf.Sign(moveDifference.x) * Mathf.CeilToInt(Mathf.Abs((-moveDifference.x-Mathf.Sign(moveDifference.x)*(cell_space_horizon/2)) / cell_space_horizon));
+			moveCount = -(int)Mathf.Sign(moveDifference.x) * Mathf.CeilToInt(Mathf.Abs((-moveDifference.x+Mathf.Sign(moveDifference.x)*(cell_space_horizon/2)) / cell_space_horizon));
 		}
 		else if (arrangement == arrangementEnum.VERTICAL)
 		{
@@ -229,7 +228,7 @@ public class ScrollContentsComponent : MonoBehaviour, IEndDragHandler, IDragHand
 		}
 
 		//徐々に中心に持っていく
-		content.transform.localPosition -= (Vector3)(preCenterTransPos / (velocity * Time.deltaTime));
+		content.transform.localPosition -= (Vector3)(preCenterTransPos.normalized * velocity * Time.deltaTime);
 		leftDistance = distance;
 
 	}
