@@ -60,7 +60,7 @@ public class ScrollObject : ContentsBehaviour {
 					v.x += bgSize * backGrounds.Length;
 					ResetPosition(tr);
 				}
-				else if (moveSpeed < 0 && v.x > bgSize) {
+				else if (moveSpeed < 0 && v.x > bgSize * (backGrounds.Length - 1)) {
 					v.x -= bgSize * backGrounds.Length;
 					ResetPosition(tr);
 				}
