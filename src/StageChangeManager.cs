@@ -141,8 +141,9 @@ public class StageChangeManager : MonoBehaviour {
 	/// Ignores taps until the move animation has finished.
 	/// </summary>
 	public void OnAdvance() {
-		if ( isFinish && this.callbackFinishCountDown != null ) {
-			this.callbackFinishCountDown();
+		if ( isFinish ) {
+			isFinish = false;
+			this.ShowCountDown();
 		}
 	}
 }

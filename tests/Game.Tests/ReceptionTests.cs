@@ -391,12 +391,12 @@ public class ReceptionTests
 
 		SpecialComes(user, 1001, DateTime.Now.AddDays(1));
 		Assert.True(RunUntil(() => Find<GMOrderMain>() != null, 3000), "no order memory");
-		RunUntil(() => { EndCutIns(); ClickIfThere(memory + "stageChangeMgr/btnAdvance"); return false; }, 600);
-		var script = StartTests.ToHome.Concat(Resume).Concat(new[] { "click " + memory + "stageChangeMgr/btnAdvance", "frames 300",
+		RunUntil(() => { EndCutIns(); ClickIfThere(memory + "stageChangeMgr/btnAdvance"); System.Threading.Thread.Sleep(10); return false; }, 600);
+		var script = StartTests.ToHome.Concat(Resume).Concat(new[] { "click " + memory + "stageChangeMgr/btnAdvance", "sleep 3100", "frames 300",
 			"call " + memory + "objBase/right(Clone) FinishSkillCutInAnimation", "frames 300", "call " + memory + "objBase/left(Clone) FinishSkillCutInAnimation" }).ToList();
 		for (int group = 0; group < 4; group++)
 		{
-			if (group == 2) script.AddRange(new[] { "call " + memory + "stageChangeMgr OnFinishAnimation", "click " + memory + "stageChangeMgr/btnAdvance" });
+			if (group == 2) script.AddRange(new[] { "call " + memory + "stageChangeMgr OnFinishAnimation", "click " + memory + "stageChangeMgr/btnAdvance", "frames 5", "sleep 3100" });
 			script.AddRange(new[] { "frames 5", "sleep 800", "frames 5", "sleep 700", "frames 300", "call " + memory + "animReady FinishAnimation" });
 			for (int tap = 0; tap < 3; tap++) script.AddRange(new[] { "frames 30", "call " + memory + "objCocktailBtnsParent/GMOrderButton(Clone) onClickButton" });
 			script.AddRange(new[] { "frames 5", "sleep 1100", "frames 30" });
