@@ -9,7 +9,7 @@ using UnityEngine.UI;
 /// </summary>
 public class StoryBackgroundAction : MonoBehaviour
 {
-    GameObject actionTarget;
+    [SerializeField] GameObject actionTarget;
     Image targetImage;
 
     enum Fade
@@ -23,6 +23,8 @@ public class StoryBackgroundAction : MonoBehaviour
     public void ChangeBackground(string changeImage)
     {
         gameObject.SetActive(true);
+
+        if (actionTarget == null) actionTarget = gameObject;
 
         targetImage = actionTarget.GetComponent<Image>();
 
