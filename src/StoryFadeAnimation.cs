@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 
 using UnityEngine;
 using UnityEngine.Events;
@@ -93,14 +94,14 @@ public class StoryFadeAnimation : MonoBehaviour
 
         alphaCount = ( alphaCount  < 1 ) ? alphaCount += 0.025f : 1;
 
-        if ( charaSprite.color.a >= 1 )
+        if ( ( charaSprite!=null ? charaSprite.color.a : charaImage.color.a ) < 1 )
         {
             costomInvoke (() => { 
 
                 if(charaSprite!=null){
                     charaSprite.color = new Color(charaSprite.color.r, charaSprite.color.g, charaSprite.color.b, alphaCount);
                 }else{
-                    charaImage.color = new Color( charaSprite.color.r, charaSprite.color.g, charaSprite.color.b, alphaCount);
+                    charaImage.color = new Color( charaImage.color.r, charaImage.color.g, charaImage.color.b, alphaCount);
                 }
 
                 FadeIn();
@@ -123,16 +124,16 @@ public class StoryFadeAnimation : MonoBehaviour
         
         alphaCount = charaSprite!=null ? charaSprite.color.a : charaImage.color.a;
         
-        alphaCount = ( alphaCount  < 1 ) ? alphaCount -= 0.025f : 1;//-1ずれているので注意
+        alphaCount = ( alphaCount  > 0 ) ? alphaCount -= 0.025f : 0;//-1ずれているので注意
 
-        if ( charaSprite.color.a <= 0 )
+        if ( ( charaSprite!=null ? charaSprite.color.a : charaImage.color.a ) > 0 )
         {
             costomInvoke (() => { 
                 
                 if(charaSprite!=null){
                     charaSprite.color = new Color(charaSprite.color.r, charaSprite.color.g, charaSprite.color.b, alphaCount);
                 }else{
-                    charaImage.color = new Color( charaSprite.color.r, charaSprite.color.g, charaSprite.color.b, alphaCount);    
+                    charaImage.color = new Color( charaImage.color.r, charaImage.color.g, charaImage.color.b, alphaCount);    
                 }
 
                 FadeOut();
@@ -151,11 +152,17 @@ public class StoryFadeAnimation : MonoBehaviour
     #region "カスタムInvoke"
 
     /// <summary>
-    /// Invoke finds the method by name on this component, so call must name a method of this class.
+    /// Runs call after the given delay; the coroutine ends when this component is destroyed.
     /// </summary>
     void costomInvoke(Action call, float time)
     {
-        Invoke(call.Method.Name, time);
+        StartCoroutine(DelayCall(call, time));
+    }
+
+    IEnumerator DelayCall(Action call, float time)
+    {
+        yield return new WaitForSeconds(time);
+        call();
     }
 
     #endregion
