@@ -86,7 +86,7 @@ public class TakeOverInfoComponent: PrefabBehaviour {
     {
         SetCaution(DEFINE_APP.TAKE_OVER.INPUT_TYPE.PASS, inputPassword, txtCautionPassword, imgCautionPassword);
         //パスワードの再入力が有効な時は、パスワードの文字が変わった時に再入力側もチェックする
-        if (isRePassword)
+        if (inputReEnterPassword != null && !string.IsNullOrEmpty(inputReEnterPassword.text))
         {
             SetCaution(DEFINE_APP.TAKE_OVER.INPUT_TYPE.REPASS, inputReEnterPassword, txtCautionReEnter, imgCautionReEnter);
         }
