@@ -106,12 +106,17 @@ public class ThreadMonoManager : MonoBehaviour {
 				// afterwards.
 				if (j.isDoing) {
 					// Start
+					System.Exception err = null;
 					try{
 						j.Start ();
-						j.End ();
 					}catch(System.Exception e){
 						Debug.LogError(e.Message);
-						j.End(e);
+						err = e;
+					}
+					try{
+						j.End (err);
+					}catch(System.Exception e){
+						Debug.LogError(e.Message);
 					}
 					// End
 					lock (myLock) {
