@@ -33,10 +33,10 @@ public class TraceItem : MonoBehaviour {
 			targetPrePos = target.position;
 		}
 		if ( interval >= checkInterval ) {
+			now += interval;
 			interval = 0f;
 
 			// ターゲットオブジェクトの座標を保持
-			now += Time.deltaTime;
 			tracePositions.AddLast( new TraceItemFactor( now, target.position, target.localScale ) );
 
 			// Always true after AddLast; at most one stored sample is applied and removed per
