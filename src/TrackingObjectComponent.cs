@@ -12,9 +12,9 @@ public class TrackingObjectComponent : PrefabBehaviour {
 		// Acts only when the shared state changes, not each frame it stays the same.
 		if(beforeState != mySetting.moveState) {
 			beforeState = mySetting.moveState;
-			if(mySetting.Equals(MoveListOption.MoveState.LEFT)) {
+			if(mySetting.moveState == MoveListOption.MoveState.LEFT) {
 				// A delay of 0.5 s per index makes higher entries start later.
-				if(mySetting.moveIdx - mySetting.moveNearCount < idx && idx < mySetting.moveIdx - mySetting.moveNearCount) {
+				if(mySetting.moveIdx - mySetting.moveNearCount < idx && idx < mySetting.moveIdx + mySetting.moveNearCount) {
 					twposition.delay = 0.5f * idx;
 				}
 			}
@@ -27,5 +27,6 @@ public class TrackingObjectComponent : PrefabBehaviour {
 	}
 
 	public void Init(MoveListOption moveListOpt) {
+		mySetting = moveListOpt;
 	}
 }
