@@ -146,9 +146,9 @@ public class TransitionComponent : MonoBehaviour {
 	/// <param name="isOpen">If set to <c>true</c> Openのとき</param>
 	public void ForceSet(bool isOpen)
 	{
-		float a = isOpen ? 1.0f : 0.0f;
+		float a = isOpen ? 255.0f : 0.0f;
 		status = isOpen ? Status.OPENED : Status.CLOSED;
-        // This passes alpha on a 0 to 1 scale while Tweening passes 0 to 255; both go through the
+        // This passes alpha on the same 0 to 255 scale as Tweening; both go through the
         // same ConvertColor call.
         UtilComponent.SetSpriteAtlasUVColor(sprite, Util.ConvertColor(30, 30, 30, a));
 		this.gameObject.SetActive(isOpen);
