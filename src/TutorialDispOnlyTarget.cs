@@ -113,6 +113,7 @@ public class TutorialDispOnlyTarget : PrefabBehaviour {
 			tCanvas = target.AddComponent<Canvas>();
 		}
 		// One above this panel's canvas so the target shows over the cover.
+		tCanvas.overrideSorting = true;
 		tCanvas.sortingOrder = myCanvas.sortingOrder +1;
 		if (tCanvas != null) {
 			bool act = tCanvas.gameObject.activeSelf;
