@@ -213,8 +213,11 @@ public class TutorialViewer : PrefabBehaviour
         btnExplain.SetEnabled(false);
         // The explain button stays disabled for the first 1.5 seconds (see WaitTapScreen), so a
         // tap carried over from the previous step cannot skip this one.
+        if (waitTapScreenCoroutine != null)
+            StopCoroutine(waitTapScreenCoroutine);
+        waitTapScreenCoroutine = null;
         if (isTapScreen)
-            StartCoroutine(WaitTapScreen());
+            waitTapScreenCoroutine = StartCoroutine(WaitTapScreen());
         tweenExplain.SetActive(isExplain, () => {
             if (!isTapScreen) objExplain.SetActive(isExplain);
         });
@@ -343,6 +346,8 @@ public class TutorialViewer : PrefabBehaviour
 
     [SerializeField]
     private GameObject objTapScreen;
+
+    private Coroutine waitTapScreenCoroutine;
 
     public IEnumerator WaitTapScreen()
     {
