@@ -43,7 +43,7 @@ public class TweenColorTo : Tweener
         graphic.color = from;
 
         // Tweens a ratio from 0 to 1 and leaves the colour mixing to SetColor.
-        iTween.ValueTo(tweenObject, iTween.Hash("from", 0F, "to", 1F, "time", time, "delay", delay, "easetype", easeType, "onupdate", "SetColor", "onupdatetarget", gameObject, "oncomplete", onFinishedCallback, "oncompletetarget", callbackTargetObject, "ignoretimescale", isIgnoreTimeScale));
+        iTween.ValueTo(tweenObject, iTween.Hash("from", 0F, "to", 1F, "time", time, "delay", delay, "easetype", easeType, "onupdate", "SetColor", "onupdatetarget", gameObject, "oncomplete", onFinishedCallback, "oncompletetarget", callbackTargetObject != null ? callbackTargetObject : gameObject, "ignoretimescale", isIgnoreTimeScale));
     }
 
     /// <summary>
