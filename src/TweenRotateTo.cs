@@ -27,7 +27,7 @@ public class TweenRotateTo : Tweener
         }
 
         var hushArray = new List<object>();
-        hushArray.Add("to");
+        hushArray.Add("rotation");
         hushArray.Add(to);
         hushArray.Add("islocal");
         hushArray.Add(isLocal);
