@@ -62,8 +62,8 @@ public class UserCardData : IUserBadgeData
 
 				// 各ブロックの所属デッキ番号配列を設定
 				string deckNoStr			= (string)cardParam[ "deck_no" ];
-				// An empty deck_no string splits into one empty token, and int.Parse throws on it.
-				string[] split				= deckNoStr.Split( ',' );
+				// An empty deck_no string yields no tokens, so the card belongs to no deck.
+				string[] split				= deckNoStr.Split( new char[]{ ',' }, StringSplitOptions.RemoveEmptyEntries );
 				deckNo						= new int[split.Length];
 				for( int i = 0; i < split.Length; i++ )
 				{
