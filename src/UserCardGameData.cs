@@ -74,7 +74,7 @@ public class UserCardGameData
 		timesEffectValueForSelfAttribute = 0f;
 		timesEffectValueForAllAttribute = 0f;
 		// The card's own attribute always matches, so every card starts with the 0.5 bonus. Later
-		// calls with another attribute keep the existing value.
+		// calls with another attribute reset the bonus to 0.
 		SetSameAttributeBonus(userCardData.mstCardData.attribute);
 	}
 
@@ -88,6 +88,10 @@ public class UserCardGameData
 		if (customerAttribute == userCardData.mstCardData.attribute)
 		{
 			sameAttributeBonusValue = 0.5f;
+		}
+		else
+		{
+			sameAttributeBonusValue = 0f;
 		}
 	}
 
