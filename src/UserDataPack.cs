@@ -1898,8 +1898,9 @@ public class UserDataPack : DataPack
         var list  = new List<UserCharaRadioData>();
         var bList = new List<IUserBadgeData>();
 
-        // Only the per-character table is cleared; the id table keeps entries from earlier loads.
+        // Both the per-character table and the id table are rebuilt on every load.
         charaRadio.Clear();
+        charaRadioPK.Clear();
 
         foreach (AppData data in appData)
         {
