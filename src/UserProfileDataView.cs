@@ -183,9 +183,9 @@ public class UserProfileDataView : BaseDataView
 
 		SetActiveFollowIcon(isFollow);
 
-		// Also updates the cached room profile when it belongs to another user, so the room view
+		// Also updates the cached room profile when it belongs to the displayed user, so the room view
 		// matches the follow state set here; the local user's own room profile is left alone.
-		if ((Cache.user.room.profile != null) && (Cache.user.room.profile.userId != Cache.user.param.userId))
+		if ((Cache.user.room.profile != null) && (Cache.user.room.profile.userId != Cache.user.param.userId) && (Cache.user.room.profile.userId == this.profile.userId))
 		{
 			// ユーザ再生成で、フォロワーがいるユーザ選択時モーダルを使用した場合、フォロー状態が同期されないため、対応
 			Cache.user.room.profile.ChangeFollow(isFollow);
