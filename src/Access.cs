@@ -423,8 +423,12 @@ public abstract class Access
 
         isReadFileBackgroundDoing = true;
         var bytes = AppMgrs.file.LocalFileRead(localPath, fileName, false, () => { });
-        // If the read fails, isReadFileBackgroundDoing stays true.
-        if (bytes == null) return;
+        // If the read fails, isReadFileBackgroundDoing is cleared.
+        if (bytes == null)
+        {
+            isReadFileBackgroundDoing = false;
+            return;
+        }
         GetBytes(bytes, (byte[] _bytes) =>
                        {
 			result = _bytes;
