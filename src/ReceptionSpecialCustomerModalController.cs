@@ -129,17 +129,17 @@ public class ReceptionSpecialCustomerModalController : ModalController
                 string text = "<color=#e9453c>{0:D2}:{1:D2}</color>";
                 UtilComponent.SetLabel(txtLeaveTime, string.Format(text, timeSpan.Minutes, timeSpan.Seconds));
             }
-            else if (timeSpan.Hours < 1)
+            else if (timeSpan.TotalHours < 1)
             {
                 string text = "<color=#5dd2fc>{0:D2}:{1:D2}</color>";
                 UtilComponent.SetLabel(txtLeaveTime, string.Format(text, timeSpan.Minutes, timeSpan.Seconds));
             }
             else
             {
-                // From one hour up it adds the hour field. TimeSpan.Hours drops whole days, so 1
-                // day 2 hours shows 02:00:00.
+                // From one hour up it adds the hour field, whole days counted in, so 1 day 2 hours
+                // shows 26:00:00.
                 string text = "<color=#5dd2fc>{0:D2}:{1:D2}:{2:D2}</color>";
-                UtilComponent.SetLabel(txtLeaveTime, string.Format(text, timeSpan.Hours, timeSpan.Minutes, timeSpan.Seconds));
+                UtilComponent.SetLabel(txtLeaveTime, string.Format(text, (int)timeSpan.TotalHours, timeSpan.Minutes, timeSpan.Seconds));
             }
         }
     }
