@@ -52,6 +52,7 @@ public class GMRunnerMainPanel : MiniGameBasePanelController
     
     private GMRunnerCrossing crossing;
     private AvatarModelRoot crossingAvatar;
+    private int crossingCount;
 
     private GMRunnerContext runnerContext;
 
@@ -169,11 +170,10 @@ public class GMRunnerMainPanel : MiniGameBasePanelController
             runnerContext.item.isItemCreate = false;
             ItemCreate();
         }
-        // Distance is truncated to int, so this holds on every frame whose distance falls in a
-        // span like 100.0 to 100.99, and again at 0 before any distance accrues; CrossingCreate
-        // only moves the one crossing, so repeats reset its position.
-        if((int)runnerContext.gameStatus.distance % 100 == 0)
+        // A crossing comes once each time the distance reaches a further multiple of 100.
+        if((int)runnerContext.gameStatus.distance / 100 > crossingCount)
         {
+            crossingCount++;
             CrossingCreate();
         }
         this.feverCreate();
