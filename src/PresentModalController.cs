@@ -534,9 +534,8 @@ public class PresentModalController : ModalController
 
         foreach( KeyValuePair<CategoryType,List<PresentData>> pair in presentDataList )
         {
-            // Newest first; the comparer never returns 0, so items with equal dates may come out
-            // in either order.
-            pair.Value.Sort((a, b) => { return a.createdDate > b.createdDate ? -1 : 1; });
+            // Newest first; items with equal dates may come out in either order.
+            pair.Value.Sort((a, b) => { return a.createdDate == b.createdDate ? 0 : (a.createdDate > b.createdDate ? -1 : 1); });
         }
 
         // Clamps the kept page index against the new list length without changing it otherwise.
