@@ -200,7 +200,10 @@ public class RoomShopItemModal : RoomItemModalBase
 				dic [mstShopItemData.mstItem.category_id].Add (mstShopItemData.mstItem.sub_category_id, new List<MstRoomShopItemData> ());
 			}
 
-			dic [mstShopItemData.mstItem.category_id] [mstShopItemData.mstItem.sub_category_id].Add (mstShopItemData);
+			if (mstShopItemData.mstItem.sub_category_id != 0)
+			{
+				dic [mstShopItemData.mstItem.category_id] [mstShopItemData.mstItem.sub_category_id].Add (mstShopItemData);
+			}
 		}
 			
 		return dic;
