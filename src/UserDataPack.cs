@@ -2584,7 +2584,9 @@ public class UserDataPack : DataPack
                 if (storageItem[categoryId][subCategoryId].ContainsKey(roomItemList[i].room_item_id) == false) {
                     storageItem[categoryId][subCategoryId].Add(roomItemList[i].room_item_id, new List<UserRoomItemData>());
                 }
-                storageItem[categoryId][subCategoryId][roomItemList[i].room_item_id].Add(roomItemList[i]);
+                if (subCategoryId != 0) {
+                    storageItem[categoryId][subCategoryId][roomItemList[i].room_item_id].Add(roomItemList[i]);
+                }
             }
 
         }
