@@ -439,6 +439,7 @@ public partial class RoomFurnitureBase : RoomContentBase {
 			return;
 		Color color = target.color;
 		if( duration <= 0.0f ) {
+			target.DOKill();
 			color.a      = 1.0f;
 			target.color = color;
 			UtilComponent.SetActive( target.gameObject , isActive );
