@@ -65,6 +65,7 @@ public class TrackingListComponent : PrefabBehaviour {
 			// Each child is shown right after loading, before its idx is set.
 			instanceObj.ViewWillAppear(null);
 			instanceObj.idx = i;
+			instanceObj.Init(listMoveingOpt);
 			listMoveingOpt.trackingObjChildren.Add(instanceObj);
 		}
 
