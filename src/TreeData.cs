@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 
 ////////////////////////////////////////////////
 /// <summary>
@@ -333,7 +334,7 @@ public class TreeData : AppData {
     /// </summary>
     protected override float Float {
         get {
-            return (this.mNode is string) ? float.Parse((string)this.mNode) :
+            return (this.mNode is string) ? float.Parse((string)this.mNode, CultureInfo.InvariantCulture) :
                    (this.mNode == null)   ? -1f : (float)this.mNode;
 
         }
@@ -344,7 +345,7 @@ public class TreeData : AppData {
     /// </summary>
     protected override double Double {
         get {
-            return (this.mNode is string) ? double.Parse((string)this.mNode) :
+            return (this.mNode is string) ? double.Parse((string)this.mNode, CultureInfo.InvariantCulture) :
                    (this.mNode == null)   ? -1d : (double)this.mNode;
         }
     }
