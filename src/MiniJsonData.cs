@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using MiniJSON;
 
 ////////////////////////////////////////////////
@@ -241,8 +242,8 @@ public class MiniJsonData : AppData {
 
         if(null == val) { return ret_val; }
         // val Is a value with a specific format?
-        string temp = (val is string) ? (string)val : val.ToString();
-        if (double.TryParse(temp, out ret_val))
+        string temp = (val is string) ? (string)val : Convert.ToString(val, CultureInfo.InvariantCulture);
+        if (double.TryParse(temp, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out ret_val))
         {
             return ret_val;
         }
