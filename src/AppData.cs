@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 
 // ==============================================
 /// <summary>
@@ -143,7 +144,7 @@ public abstract class AppData : CollectionBase
     {
 
         // Checks go through the value's string form, so "12.5" fails IsInt but passes IsFloat.
-        // Parsing follows the current culture.
+        // IsInt parses with the current culture, IsFloat with the invariant culture.
         if (IsNullOrEmpty(key)) { return false; }
         string check_val = (string)this[key];
         int out_num;
@@ -161,7 +162,7 @@ public abstract class AppData : CollectionBase
         if (IsNullOrEmpty(key)) { return false; }
         string check_val = (string)this[key];
         float out_float;
-        return float.TryParse(check_val, out out_float);
+        return float.TryParse(check_val, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out out_float);
     }
 
     /// <summary>
