@@ -329,7 +329,7 @@ public static class MST_CONFIG
 		string str = GetValue(key);
 		// Same as GetInt: failure yields 0 rather than -1.
 		float data = -1;
-		float.TryParse(str, out data);
+		float.TryParse(str, System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out data);
 		return data;
 	}
 	/// <summary>string型のmstを取ってくる.</summary>
