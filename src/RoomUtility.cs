@@ -41,7 +41,7 @@ public static class RoomUtility {
         // -1 is the result for null and for unparsable text, so a parsed -1 cannot be told apart
         // from a failure.
         float result = -1;
-        if (target != null && !float.TryParse(target.ToString(), out result)) {
+        if (target != null && !float.TryParse(Convert.ToString(target, System.Globalization.CultureInfo.InvariantCulture), System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out result)) {
             result = -1;
         }
         return result;
