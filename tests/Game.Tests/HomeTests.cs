@@ -32,6 +32,14 @@ public class HomeTests
 		info.OnReEnterPasswordValueChanged();
 		Assert.True(info.isPassword);
 		Assert.False(info.isRePassword);
+		// The re-entry typed first: the password typed after it checks the match again.
+		info.inputReEnterPassword.text = "word5678";
+		info.OnReEnterPasswordValueChanged();
+		Assert.False(info.isRePassword);
+		info.inputPassword.text = "word5678";
+		info.OnPasswordValueChanged();
+		Assert.True(info.isPassword);
+		Assert.True(info.isRePassword);
 	}
 
 	[Fact]
@@ -330,6 +338,35 @@ public class HomeTests
 		Assert.Contains("/user/param/get_other_profile", output);
 		string profile = screens[2].Substring(screens[2].IndexOf("OthersProfileTopPanel", StringComparison.Ordinal));
 		Assert.Contains("txtName \"カード100101\"", profile);
+	}
+
+	// A second install on the same server finds the first user by its id: its profile shows its
+	// whole deck, the leader and the four cards after it.
+	[Fact]
+	public void AnotherUsersProfileShowsItsWholeDeck()
+	{
+		const string Search = "Scene_ugui/modalMgr/trModal/UserSearchModal/";
+		using (var game = new GameServer(Path.Combine(AppContext.BaseDirectory, "Resources")))
+		{
+			game.Start();
+			PlayerRun.PlayWith(game.Url, new System.Collections.Generic.List<string>(StartTests.ToHome) { "quit" }.ToArray());
+			var commands = new System.Collections.Generic.List<string>(StartTests.ToHome) {
+				"frames 300", "click Scene_ugui/modalMgr/trModal/LoginBonusModal/btnGetItemModal", "frames 30",
+				"click Scene_ugui/modalMgr/trModal/LoginBonusModal/btnLoginBonusModal", "frames 300",
+				"click Scene_ugui/headerParent/Header(Clone)/headerSimple/menuButton", "frames 200",
+				"click Scene_ugui/modalMgr/trMenuModal/MenuModal/btnFollower", "frames 400",
+				"click Scene_ugui/pageMgr/pageParent/CommonPage_HOME/main2DCamera/FollowTopPanel/btnSearch", "frames 200",
+				"call " + Search + "inputSearchGameID set_text 100000001", "click " + Search + "btnSearch", "frames 200",
+				"click " + Search + "searchResultParent/UserSearchDataView/btnProfile", "frames 400", "screen", "quit",
+			};
+			string output = PlayerRun.PlayWith(game.Url, commands.ToArray());
+			string profile = PlayerRun.After(output, "screen");
+			profile = profile.Substring(profile.IndexOf("OthersProfileTopPanel", StringComparison.Ordinal));
+			// The starter deck's slots 2 to 5, each in its own view.
+			string[] deck = { "100201", "100301", "100102", "100202" };
+			for (int i = 0; i < deck.Length; i++)
+				Assert.Matches("card" + (i + 2) + "\n([^\n]*\n){0,10} *txtName \"カード" + deck[i] + "\"", profile);
+		}
 	}
 
 	// Menu → profile: the second plate, a bar name and a comment are saved; the favourite card is
