@@ -72,11 +72,11 @@ public class CharaTrustGaugeComponent : ContentsBehaviour
 			SetAddTrustRankPoint(0);
 			if (sprNowTrustExpGauge != null)
 			{
-				((Component)sprNowTrustExpGauge).transform.localScale = new Vector3(nowGaugeInfo.expRatio, ((Component)sprNowTrustExpGauge).transform.localScale.y);
+				sprNowTrustExpGauge.transform.localScale = new Vector3(nowGaugeInfo.expRatio, sprNowTrustExpGauge.transform.localScale.y);
 			}
 			if (sprAfterTrustExpGauge != null)
 			{
-				((Component)sprAfterTrustExpGauge).transform.localScale = new Vector3(nowGaugeInfo.expRatio, ((Component)sprAfterTrustExpGauge).transform.localScale.y);
+				sprAfterTrustExpGauge.transform.localScale = new Vector3(nowGaugeInfo.expRatio, sprAfterTrustExpGauge.transform.localScale.y);
 			}
 			DisplayRank(this.userCharaData.trustRank);
 			UtilComponent.SetLabel(txtTrustRankNext, $"{nowGaugeInfo.remainingExp:#,0}");
@@ -105,7 +105,7 @@ public class CharaTrustGaugeComponent : ContentsBehaviour
 			}
 			if (sprAfterTrustExpGauge != null)
 			{
-				((Component)sprAfterTrustExpGauge).transform.localScale = new Vector3(afterGaugeInfo.expRatio, ((Component)sprAfterTrustExpGauge).transform.localScale.y);
+				sprAfterTrustExpGauge.transform.localScale = new Vector3(afterGaugeInfo.expRatio, sprAfterTrustExpGauge.transform.localScale.y);
 			}
 			DisplayRank(afterGaugeInfo.afterTrustRank, flag);
 			UtilComponent.SetLabel(txtTrustRankNext, $"{afterGaugeInfo.remainingExp:#,0}");
@@ -156,7 +156,7 @@ public class CharaTrustGaugeComponent : ContentsBehaviour
 		afterGaugeInfo = this.userCharaData.GetTrustRankGaugeInfo(0);
 		isPlaying = true;
 		this.callback = callback;
-		((Component)sprAfterTrustExpGauge).transform.localScale = new Vector3(0f, ((Component)sprAfterTrustExpGauge).transform.localScale.y);
+		sprAfterTrustExpGauge.transform.localScale = new Vector3(0f, sprAfterTrustExpGauge.transform.localScale.y);
 	}
 
 	private void UpdateTrustRank()
@@ -168,7 +168,7 @@ public class CharaTrustGaugeComponent : ContentsBehaviour
 			animationTmpRank++;
 			animationTmpRate = 0f;
 			animationTmpRateBack = 0f;
-			((Component)sprNowTrustExpGauge).transform.localScale = new Vector3(0f, ((Component)sprNowTrustExpGauge).transform.localScale.y);
+			sprNowTrustExpGauge.transform.localScale = new Vector3(0f, sprNowTrustExpGauge.transform.localScale.y);
 		}
 		animationTmpRateBack += num;
 		// While ranks remain to climb, each full bar plays a sound, steps the rank and shows
@@ -180,11 +180,11 @@ public class CharaTrustGaugeComponent : ContentsBehaviour
 				AppMgrs.audio.PlaySe("se_trust", null, Cache.CACHE_TYPE.PANEL);
 				animationTmpRank++;
 				animationTmpRateBack = 0f;
-				((Component)sprNowTrustExpGauge).transform.localScale = new Vector3(0f, ((Component)sprNowTrustExpGauge).transform.localScale.y);
+				sprNowTrustExpGauge.transform.localScale = new Vector3(0f, sprNowTrustExpGauge.transform.localScale.y);
 				DisplayRank(animationTmpRank, isYellowHeart: true);
 				imgHeartColorTimer = 0f;
 			}
-			((Component)sprAfterTrustExpGauge).transform.localScale = new Vector3(animationTmpRateBack, ((Component)sprNowTrustExpGauge).transform.localScale.y);
+			sprAfterTrustExpGauge.transform.localScale = new Vector3(animationTmpRateBack, sprNowTrustExpGauge.transform.localScale.y);
 		}
 		else
 		{
@@ -192,7 +192,7 @@ public class CharaTrustGaugeComponent : ContentsBehaviour
 			{
 				animationTmpRateBack = afterGaugeInfo.expRatio;
 			}
-			((Component)sprAfterTrustExpGauge).transform.localScale = new Vector3(animationTmpRateBack, ((Component)sprNowTrustExpGauge).transform.localScale.y);
+			sprAfterTrustExpGauge.transform.localScale = new Vector3(animationTmpRateBack, sprNowTrustExpGauge.transform.localScale.y);
 		}
 		// The yellow digits revert to normal 0.3 seconds after the last rank-up.
 		imgHeartColorTimer += Time.deltaTime;
@@ -209,7 +209,7 @@ public class CharaTrustGaugeComponent : ContentsBehaviour
 		{
 			animationTmpRate = 1f;
 			animationTmpRank = userCharaData.trustMaxRank;
-			((Component)sprNowTrustExpGauge).transform.localScale = new Vector3(animationTmpRate, ((Component)sprNowTrustExpGauge).transform.localScale.y);
+			sprNowTrustExpGauge.transform.localScale = new Vector3(animationTmpRate, sprNowTrustExpGauge.transform.localScale.y);
 		}
 		// Finishing re-runs Init with the new data to reset the displayed state before firing the
 		// callback.
@@ -217,7 +217,7 @@ public class CharaTrustGaugeComponent : ContentsBehaviour
 		{
 			Init(userCharaData);
 			isPlaying = false;
-			((Component)sprNowTrustExpGauge).transform.localScale = new Vector3(afterGaugeInfo.expRatio, 1f, 1f);
+			sprNowTrustExpGauge.transform.localScale = new Vector3(afterGaugeInfo.expRatio, 1f, 1f);
 			if (callback != null)
 			{
 				callback();
