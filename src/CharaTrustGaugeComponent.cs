@@ -121,26 +121,26 @@ public class CharaTrustGaugeComponent : ContentsBehaviour
 			rank = userCharaData.trustMaxRank;
 		}
 		string format = (!isYellowHeart) ? "trust_gauge_rank_{0}" : "trust_gauge_rank_up_{0}";
-		bool num = rank >= 100;
+		bool hasHundreds = rank >= 100;
 		// Digits are split by hand: rank 125 gives 1, 2 and 5; the hundreds and tens sprites are
 		// hidden below 100 and 10.
-		int num2 = rank / 100;
-		if (num)
+		int hundreds = rank / 100;
+		if (hasHundreds)
 		{
-			UtilComponent.SetSpriteAtlasUV(sprRankUnitHandred, string.Format(format, num2));
+			UtilComponent.SetSpriteAtlasUV(sprRankUnitHandred, string.Format(format, hundreds));
 		}
-		bool num3 = rank >= 10;
-		int num4 = (rank - num2 * 100) / 10;
-		if (num3)
+		bool hasTens = rank >= 10;
+		int tens = (rank - hundreds * 100) / 10;
+		if (hasTens)
 		{
-			UtilComponent.SetSpriteAtlasUV(sprRankUnitTen, string.Format(format, num4));
+			UtilComponent.SetSpriteAtlasUV(sprRankUnitTen, string.Format(format, tens));
 		}
-		int num5 = rank - (num2 * 100 + num4 * 10);
-		UtilComponent.SetSpriteAtlasUV(sprRankUnitOne, string.Format(format, num5));
+		int ones = rank - (hundreds * 100 + tens * 10);
+		UtilComponent.SetSpriteAtlasUV(sprRankUnitOne, string.Format(format, ones));
 		UtilComponent.SetActive(objRankUpHeartYellow, isYellowHeart);
 		UtilComponent.SetActive(objNormalHeartPink, !isYellowHeart);
-		UtilComponent.SetActive(sprRankUnitHandred, num);
-		UtilComponent.SetActive(sprRankUnitTen, num3);
+		UtilComponent.SetActive(sprRankUnitHandred, hasHundreds);
+		UtilComponent.SetActive(sprRankUnitTen, hasTens);
 		UtilComponent.SetActive(sprRankUnitOne, isActive: true);
 	}
 
