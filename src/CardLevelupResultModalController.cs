@@ -57,16 +57,16 @@ public class CardLevelupResultModalController : ModalController {
 	protected override void ViewActionInstantiate() {
 		closeBtn.BtnInit( new BtnOption(string.Empty, DEFINE_APP.SE_ID.CANCEL, OnCloseButton), ButtonComponent.Trigger.OnClick );
 
-		CardLevelupResultModalDisplayOption liveSelectResultModalDisplayOption = GetOption<CardLevelupResultModalDisplayOption>();
-		userCardData = liveSelectResultModalDisplayOption.userCardData;
-		before = liveSelectResultModalDisplayOption.before;
+		CardLevelupResultModalDisplayOption displayOption = GetOption<CardLevelupResultModalDisplayOption>();
+		userCardData = displayOption.userCardData;
+		before = displayOption.before;
 		// After values are read from the card when the modal opens, so the caller must apply the
 		// level-up first or before and after will match.
-		after = liveSelectResultModalDisplayOption.userCardData.level;
+		after = displayOption.userCardData.level;
 
-		red = liveSelectResultModalDisplayOption.red;
-		blue = liveSelectResultModalDisplayOption.blue;
-		yellow = liveSelectResultModalDisplayOption.yellow;
+		red = displayOption.red;
+		blue = displayOption.blue;
+		yellow = displayOption.yellow;
 
 		// Red, blue and yellow map to the SWEET, BITTER and FRESH attributes in that order.
 		afterRedVal = userCardData.GetAttributeValue(DEFINE_APP.COMMON.ATTRIBUTE.SWEET);

@@ -109,13 +109,13 @@ public class UserCardGameData
 	{
 		int totalValue = userCardData.totalValue;
 		int attributeValue = userCardData.GetAttributeValue((DEFINE_APP.COMMON.ATTRIBUTE)userCardData.mstCardData.attribute);
-		int num = (int)((float)attributeValue * timesEffectValueForSelfAttribute);
-		int num2 = (int)((float)userCardData.GetAttributeValue(DEFINE_APP.COMMON.ATTRIBUTE.SWEET) * timesEffectValueForAllAttribute);
-		int num3 = (int)((float)userCardData.GetAttributeValue(DEFINE_APP.COMMON.ATTRIBUTE.BITTER) * timesEffectValueForAllAttribute);
-		int num4 = (int)((float)userCardData.GetAttributeValue(DEFINE_APP.COMMON.ATTRIBUTE.FRESH) * timesEffectValueForAllAttribute);
-		int num5 = num + num2 + num3 + num4;
-		int num6 = (int)((float)attributeValue * sameAttributeBonusValue);
-		return totalValue + num5 + num6;
+		int selfAttrBonus = (int)((float)attributeValue * timesEffectValueForSelfAttribute);
+		int sweetBonus = (int)((float)userCardData.GetAttributeValue(DEFINE_APP.COMMON.ATTRIBUTE.SWEET) * timesEffectValueForAllAttribute);
+		int bitterBonus = (int)((float)userCardData.GetAttributeValue(DEFINE_APP.COMMON.ATTRIBUTE.BITTER) * timesEffectValueForAllAttribute);
+		int freshBonus = (int)((float)userCardData.GetAttributeValue(DEFINE_APP.COMMON.ATTRIBUTE.FRESH) * timesEffectValueForAllAttribute);
+		int effectBonus = selfAttrBonus + sweetBonus + bitterBonus + freshBonus;
+		int sameAttrBonus = (int)((float)attributeValue * sameAttributeBonusValue);
+		return totalValue + effectBonus + sameAttrBonus;
 	}
 
 	public int GetScoreValueBySkillEffect(float value)
