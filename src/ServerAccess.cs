@@ -806,12 +806,12 @@ public class ServerAccess : Access {
     /// <param name="appData"></param>
     /// <param name="tag"></param>
     static void LogDump(AppData appData, string tag = null) {
-        int depth = (appData as AppData).Depth;
+        int depth = appData.Depth;
         // Nested data deeper than 5 is not logged, which bounds the recursion.
         if (depth > 5) {
 			return;
         }
-        System.Collections.Generic.List<object> hoge = (appData as AppData).keys;
+        System.Collections.Generic.List<object> hoge = appData.keys;
         if (hoge == null) {
 			return;
         }
@@ -824,7 +824,7 @@ public class ServerAccess : Access {
             }
             t = t + _key.ToString();
             if (appData[_key] is AppData) {
-                LogDump((AppData)appData[_key], t);
+                LogDump(appData[_key], t);
             } else {
                 AppDebug.Log(t, "Develop");
             }
