@@ -811,11 +811,11 @@ public class ServerAccess : Access {
         if (depth > 5) {
 			return;
         }
-        System.Collections.Generic.List<object> hoge = appData.keys;
-        if (hoge == null) {
+        System.Collections.Generic.List<object> keys = appData.keys;
+        if (keys == null) {
 			return;
         }
-        foreach (object _key in hoge) {
+        foreach (object _key in keys) {
             string t = string.Empty;
             int cnt = 0;
             while (cnt < depth) {

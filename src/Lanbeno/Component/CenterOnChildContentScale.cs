@@ -26,17 +26,17 @@ namespace Lanbeno.Component {
     }
     public void CenterChangeScale(Vector2 pos, RectTransform targetTran)
     {
-      var hoge = 150f; // 画面中央からの距離に応じて150の間拡縮が変わるようにする
+      var scaleRange = 150f; // 画面中央からの距離に応じて150の間拡縮が変わるようにする
       var maxScale = 1.3f;
       var scale = 1f;
       var alpha = 0.3f;
       var absPosX = Mathf.Abs (pos.x);
-      if (absPosX < hoge) {
+      if (absPosX < scaleRange) {
         // Items within 150 units scale linearly from 1.3 to 1 and fade from alpha 1 to 0.3; items
         // farther out stay at 1 and 0.3. For example, at 75 units the scale is 1.15 and alpha
         // 0.65.
-        scale = maxScale - ((maxScale - 1f) * absPosX / hoge);  // 画面中央からの距離の近さに応じて大きくする
-        alpha = 1f - 0.7f * absPosX / hoge;
+        scale = maxScale - ((maxScale - 1f) * absPosX / scaleRange);  // 画面中央からの距離の近さに応じて大きくする
+        alpha = 1f - 0.7f * absPosX / scaleRange;
       }
       targetTran.localScale = scale*Vector3.one;
       targetTran.gameObject.GetComponent<RawImage>().color = new Color(1f, 1f, 1f, alpha);
