@@ -103,22 +103,22 @@ public class ReceptionGameContext : GameCommonContext
 	public List<ReceptionGamePattern> GetPlayPatternList(ReceptionGamePattern[][] allPatternArrayList)
 	{
 		List<ReceptionGamePattern> list = new List<ReceptionGamePattern>();
-		ReceptionGamePattern[] array = allPatternArrayList[(int)base.receptionContext.selectedCustomer.difficultyId - 1];
-		List<int> list2 = new List<int>();
+		ReceptionGamePattern[] pool = allPatternArrayList[(int)base.receptionContext.selectedCustomer.difficultyId - 1];
+		List<int> drawn = new List<int>();
 		// Draws one pattern index per turn and redraws whenever a draw equals an earlier one.
 		for (int i = 0; i < maxTurn; i++)
 		{
-			int num = Random.Range(0, array.Length);
-			for (int j = 0; j < list2.Count; j++)
+			int index = Random.Range(0, pool.Length);
+			for (int j = 0; j < drawn.Count; j++)
 			{
-				if (num == list2[j])
+				if (index == drawn[j])
 				{
-					num = Random.Range(0, array.Length);
+					index = Random.Range(0, pool.Length);
 					j--;
 				}
 			}
-			list2.Add(num);
-			list.Add(array[num]);
+			drawn.Add(index);
+			list.Add(pool[index]);
 		}
 		return list;
 	}

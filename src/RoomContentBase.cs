@@ -255,14 +255,14 @@ public class RoomContentBase : PrefabBehaviour
 	{
 		actionPoints.Sort(delegate(RoomActionPoint a, RoomActionPoint b)
 		{
-			Vector2 a2 = new Vector2(target.x, target.z);
-			Vector2 a3 = new Vector2(a.cell.x, a.cell.z);
-			Vector2 b2 = new Vector2(b.cell.x, b.cell.z);
-			float num2 = Vector2.Distance(a2, a3);
-			float num3 = Vector2.Distance(a2, b2);
+			Vector2 targetPos = new Vector2(target.x, target.z);
+			Vector2 posA = new Vector2(a.cell.x, a.cell.z);
+			Vector2 posB = new Vector2(b.cell.x, b.cell.z);
+			float distA = Vector2.Distance(targetPos, posA);
+			float distB = Vector2.Distance(targetPos, posB);
 			// List.Sort is not stable, so the order of points at equal distance depends on how
 			// List.Sort proceeds.
-			return num2.CompareTo(num3);
+			return distA.CompareTo(distB);
 		});
 	}
 }
