@@ -354,15 +354,15 @@ public class CardDataView : BaseDataView
 				arrayLimitOverImage[k].color = DEFINE_APP.COLOR.white;
 			}
 		}
-		string text = "-";
-		string text2 = "-";
+		string skillName = "-";
+		string skillDescription = "-";
 		if (userCardData.leaderCardSkill != null)
 		{
-			text = userCardData.leaderCardSkill.skillName;
-			text2 = userCardData.leaderCardSkill.skillDescription;
+			skillName = userCardData.leaderCardSkill.skillName;
+			skillDescription = userCardData.leaderCardSkill.skillDescription;
 		}
-		UtilComponent.SetLabel(txtLeaderSkillName, text);
-		UtilComponent.SetLabel(txtLeaderSkillDescription, text2);
+		UtilComponent.SetLabel(txtLeaderSkillName, skillName);
+		UtilComponent.SetLabel(txtLeaderSkillDescription, skillDescription);
 		UtilComponent.SetLabel(txtCardFlavor, userCardData.comment);
 	}
 
@@ -410,12 +410,12 @@ public class CardDataView : BaseDataView
 		case RARITY_DISPLAY.TEXT:
 		{
 			UtilComponent.SetLabel(txtCardRarity, mstCardData.rarityId);
-			GameObject gameObject = Object.Instantiate(Resources.Load("Prefabs/Parts/Card/RarityStar")) as GameObject;
-			SpriteAtlasUV component = gameObject.GetComponent<SpriteAtlasUV>();
-			UtilComponent.SetSpriteAtlasUV(component, text);
-			gameObject.transform.SetParent(rarityParent);
-			gameObject.transform.localScale = Vector3.one;
-			gameObject.transform.localPosition = Vector3.zero;
+			GameObject star = Object.Instantiate(Resources.Load("Prefabs/Parts/Card/RarityStar")) as GameObject;
+			SpriteAtlasUV starSprite = star.GetComponent<SpriteAtlasUV>();
+			UtilComponent.SetSpriteAtlasUV(starSprite, text);
+			star.transform.SetParent(rarityParent);
+			star.transform.localScale = Vector3.one;
+			star.transform.localPosition = Vector3.zero;
 			break;
 		}
 		case RARITY_DISPLAY.SPRITE:
@@ -426,12 +426,12 @@ public class CardDataView : BaseDataView
 			}
 			for (int i = 0; i < mstCardData.rarityId; i++)
 			{
-				GameObject gameObject2 = Object.Instantiate(Resources.Load("Prefabs/Parts/Card/RarityStar")) as GameObject;
-				SpriteAtlasUV component2 = gameObject2.GetComponent<SpriteAtlasUV>();
-				UtilComponent.SetSpriteAtlasUV(component2, text);
-				gameObject2.transform.SetParent(rarityParent);
-				gameObject2.transform.localScale = Vector3.one;
-				gameObject2.transform.localPosition = Vector3.zero;
+				GameObject star = Object.Instantiate(Resources.Load("Prefabs/Parts/Card/RarityStar")) as GameObject;
+				SpriteAtlasUV starSprite = star.GetComponent<SpriteAtlasUV>();
+				UtilComponent.SetSpriteAtlasUV(starSprite, text);
+				star.transform.SetParent(rarityParent);
+				star.transform.localScale = Vector3.one;
+				star.transform.localPosition = Vector3.zero;
 			}
 			break;
 		}

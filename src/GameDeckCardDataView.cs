@@ -63,11 +63,11 @@ public class GameDeckCardDataView : CardDataView
     private void AdjustCardImgPosX(bool isTarget)
     {
         // Example: width 200 gives 92 and 100, so the shift is (50 − 46) / 2 = 2 to the left.
-        float num = cardImageView.GetComponent<RectTransform>().sizeDelta.x * localScaleRateNonActive;
-        float num2 = cardImageView.GetComponent<RectTransform>().sizeDelta.x * localScaleRateActive;
+        float widthInactive = cardImageView.GetComponent<RectTransform>().sizeDelta.x * localScaleRateNonActive;
+        float widthActive = cardImageView.GetComponent<RectTransform>().sizeDelta.x * localScaleRateActive;
         if (isTarget)
         {
-            cardImageView.transform.localPosition -= new Vector3((num2 / 2f - num / 2f) / 2f, 0f, 0f);
+            cardImageView.transform.localPosition -= new Vector3((widthActive / 2f - widthInactive / 2f) / 2f, 0f, 0f);
         }
     }
 }

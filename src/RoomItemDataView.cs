@@ -224,14 +224,14 @@ public class RoomItemDataView : BaseDataView
 			}
 			// Rare items get a fixed limited-time notice; other items clear the label so a reused
 			// card shows nothing.
-			string text = (!this.mstItemData.is_rare) ? string.Empty : "期間限定アイテムです";
-			UtilComponent.SetLabel(this.txtRareItem, text);
+			string rareItemText = (!this.mstItemData.is_rare) ? string.Empty : "期間限定アイテムです";
+			UtilComponent.SetLabel(this.txtRareItem, rareItemText);
 			UtilComponent.SetLabel(this.txtItemName, this.mstItemData.name);
 			UtilComponent.SetLabel(this.txtItemNameBulkPurchase, this.mstItemData.name);
 			UtilComponent.SetLabel(this.txtDescription, this.mstItemData.description);
 			// contentType is used as a direct index into CONTENT_PLACE_NAMES and must be in range.
-			string text2 = DEFINE_APP.ROOM.CONTENT_PLACE_NAMES[this.mstItemData.contentType];
-			UtilComponent.SetLabel(this.txtContentType, text2);
+			string placeName = DEFINE_APP.ROOM.CONTENT_PLACE_NAMES[this.mstItemData.contentType];
+			UtilComponent.SetLabel(this.txtContentType, placeName);
 			string itemSizeText = DEFINE_APP.ROOM.GetItemSizeText(this.mstItemData.contentType, this.mstItemData.width, this.mstItemData.depth, this.mstItemData.height);
 			// An empty size text shows "-" so the label never appears blank.
 			if (string.IsNullOrEmpty(itemSizeText))
@@ -249,8 +249,8 @@ public class RoomItemDataView : BaseDataView
 			{
 				itemCount = Cache.user.room.itemCount[this.mstItemData.room_item_id];
 			}
-			string text3 = string.Format(this.FORMAT_OWNED_COUNT, itemCount, this.mstItemData.max_count);
-			UtilComponent.SetLabel(this.txtOwnedCount, text3);
+			string ownedCountText = string.Format(this.FORMAT_OWNED_COUNT, itemCount, this.mstItemData.max_count);
+			UtilComponent.SetLabel(this.txtOwnedCount, ownedCountText);
 		}
 		protected virtual void OnItemSelectButton()
 		{
