@@ -218,7 +218,7 @@ public class GMSolitaireBonus : GMSolitaireMonoBehaviourBase {
 
     }
     //当てているカードを削除する
-    public void IsACardAvailable(GameObject card)
+    public void OnCardPlayed(GameObject card)
     {
         cardMgr.CardRemove(card);
         this.openDeckCard = card;

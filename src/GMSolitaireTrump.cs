@@ -268,7 +268,7 @@ public class GMSolitaireTrump : MonoBehaviour
         }
         if (main.getMainContext.GameStatus == GMSolitaireConstant.Game.BONUS)
         {
-            bonusGame.GetComponent<GMSolitaireBonus>().IsACardAvailable(target);
+            bonusGame.GetComponent<GMSolitaireBonus>().OnCardPlayed(target);
         }
     }
 
