@@ -102,8 +102,7 @@ public class RoomGridFloor : RoomGridBase
         {
             for (int i = this.linkContents.Count - 1; i >= 0; i--)
             {
-                bool flag = RoomUtility.IsFurniture(this.linkContents[i]);
-                if (flag)
+                if (RoomUtility.IsFurniture(this.linkContents[i]))
                 {
                     return this.linkContents[i];
                 }
@@ -121,8 +120,7 @@ public class RoomGridFloor : RoomGridBase
         {
             for (int i = 0; i < this.linkContents.Count; i++)
             {
-                bool flag = RoomUtility.IsFurniture(this.linkContents[i]);
-                if (flag)
+                if (RoomUtility.IsFurniture(this.linkContents[i]))
                 {
                     return this.linkContents[i];
                 }
@@ -196,8 +194,7 @@ public class RoomGridFloor : RoomGridBase
         RoomContentBase result = null;
         for (int i = 0; i < this.linkContents.Count; i++)
         {
-            bool flag = this.linkContents[i].cell.y == height;
-            if (flag)
+            if (this.linkContents[i].cell.y == height)
             {
                 result = this.linkContents[i];
                 break;
@@ -214,75 +211,67 @@ public class RoomGridFloor : RoomGridBase
     public int GetProperHeight(int from, int height, ref RoomContentBase ref_under)
     {
         ref_under = null;
-        bool flag = this.linkContents.Count <= 0;
         int result;
-        if (flag)
+        if (this.linkContents.Count <= 0)
         {
             result = 0;
         }
         else
         {
-            RoomContentBase roomContentBase = null;
+            RoomContentBase lowest = null;
             int i;
             for (i = 0; i < this.linkContents.Count; i++)
             {
-                bool flag2 = RoomUtility.IsFurnitureFloor(this.linkContents[i]);
-                if (flag2)
+                if (RoomUtility.IsFurnitureFloor(this.linkContents[i]))
                 {
-                    roomContentBase = this.linkContents[i];
+                    lowest = this.linkContents[i];
                     break;
                 }
             }
             // The item fits on the floor below the first floor furniture when it is no taller than
             // the gap up to that furniture's base.
-            bool flag3 = roomContentBase == null || height <= roomContentBase.cell.y;
-            if (flag3)
+            if (lowest == null || height <= lowest.cell.y)
             {
                 result = 0;
             }
             else
             {
-                RoomContentBase roomContentBase2 = roomContentBase;
-                RoomContentBase roomContentBase3 = roomContentBase;
-                bool flag4 = false;
+                RoomContentBase under = lowest;
+                RoomContentBase upper = lowest;
+                bool foundGap = false;
                 // Walks consecutive pairs of floor furniture, looking for a gap between the top of
                 // the lower one and the base of the next that is at least as tall as the item.
                 // Pairs whose upper piece starts below from are skipped.
-                for (; i < this.linkContents.Count && !flag4; i++)
+                for (; i < this.linkContents.Count && !foundGap; i++)
                 {
-                    bool flag5 = RoomUtility.IsFurnitureFloor(this.linkContents[i]);
-                    if (flag5)
+                    if (RoomUtility.IsFurnitureFloor(this.linkContents[i]))
                     {
-                        roomContentBase2 = roomContentBase3;
-                        roomContentBase3 = this.linkContents[i];
-                        bool flag6 = roomContentBase3.cell.y < from;
-                        if (flag6)
+                        under = upper;
+                        upper = this.linkContents[i];
+                        if (upper.cell.y < from)
                         {
                             continue;
                         }
-                        int num = roomContentBase3.cell.y - roomContentBase2.topHeight;
-                        flag4 = (num >= height);
+                        int gap = upper.cell.y - under.topHeight;
+                        foundGap = (gap >= height);
                     }
                 }
                 // When no gap is found, the item goes on top of the whole stack.
-                bool flag7 = !flag4;
-                if (flag7)
+                if (!foundGap)
                 {
-                    roomContentBase2 = this.topContent;
+                    under = this.topContent;
                 }
-                bool flag8 = roomContentBase2 != null;
-                if (flag8)
+                if (under != null)
                 {
                     // Rejects a spot where the item would reach above the room's height limit; the
                     // result then becomes -1.
-                    bool flag9 = roomContentBase2.topHeight + height > this.context.roomSize.height;
-                    if (flag9)
+                    if (under.topHeight + height > this.context.roomSize.height)
                     {
-                        roomContentBase2 = null;
+                        under = null;
                     }
-                    ref_under = roomContentBase2;
+                    ref_under = under;
                 }
-                result = ((!(roomContentBase2 != null)) ? -1 : roomContentBase2.topHeight);
+                result = ((!(under != null)) ? -1 : under.topHeight);
             }
         }
         return result;
@@ -318,28 +307,24 @@ public class RoomGridFloor : RoomGridBase
 
     public bool IsAvatar(RoomContentBase ignore)
     {
-        bool flag = this.linkContents.Count == 0;
-        bool result;
-        if (flag)
+        if (this.linkContents.Count == 0)
         {
-            result = false;
+            return false;
         }
         else
         {
-            bool flag2 = false;
+            bool hasStandingAvatar = false;
             for (int i = 0; i < this.linkContents.Count; i++)
             {
-                bool flag3 = RoomUtility.IsAvatar(this.linkContents[i]) && !object.ReferenceEquals(this.linkContents[i], ignore);
-                if (flag3)
+                if (RoomUtility.IsAvatar(this.linkContents[i]) && !object.ReferenceEquals(this.linkContents[i], ignore))
                 {
                     // Only avatars that are standing still count, so a tile with a walking avatar
                     // is not treated as occupied.
-                    flag2 |= !(this.linkContents[i] as RoomContentAvatar).isStateMove;
+                    hasStandingAvatar |= !(this.linkContents[i] as RoomContentAvatar).isStateMove;
                 }
             }
-            result = flag2;
+            return hasStandingAvatar;
         }
-        return result;
     }
 
     /// <summary>
@@ -348,26 +333,22 @@ public class RoomGridFloor : RoomGridBase
     /// </summary>
     public override bool IsEmpty()
     {
-        bool flag = this.linkContents.Count == 0;
-        bool result;
-        if (flag)
+        if (this.linkContents.Count == 0)
         {
-            result = true;
+            return true;
         }
         else
         {
-            bool flag2 = true;
+            bool allFlat = true;
             for (int i = 0; i < this.linkContents.Count; i++)
             {
-                bool flag3 = RoomUtility.IsFurnitureFloor(this.linkContents[i]);
-                if (flag3)
+                if (RoomUtility.IsFurnitureFloor(this.linkContents[i]))
                 {
-                    flag2 &= (this.linkContents[i].size.height <= 0);
+                    allFlat &= (this.linkContents[i].size.height <= 0);
                 }
             }
-            result = flag2;
+            return allFlat;
         }
-        return result;
     }
 
     public override void AttachContent(RoomContentBase target)
@@ -400,8 +381,7 @@ public class RoomGridFloor : RoomGridBase
     /// </summary>
     private void UpdateHeight(RoomContentBase addContent)
     {
-        bool flag = RoomUtility.IsFurnitureFloor(addContent);
-        if (flag)
+        if (RoomUtility.IsFurnitureFloor(addContent))
         {
             RoomContentBase roomContentBase = this.topContent;
             this.size.height = ((!(roomContentBase != null)) ? 0 : roomContentBase.topHeight);
