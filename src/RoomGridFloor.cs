@@ -160,12 +160,12 @@ public class RoomGridFloor : RoomGridBase
         Vector3 localPosition = base.transform.localPosition;
         // Isometric projection: each step in x moves half a tile right and up, and each step in z
         // moves half a tile left and up.
-        localPosition.x = -vector.x * (float)this.cell.z + vector.x * (float)this.cell.x;
-        localPosition.y = vector.y * (float)this.cell.z + vector.y * (float)this.cell.x;
+        localPosition.x = -vector.x * this.cell.z + vector.x * this.cell.x;
+        localPosition.y = vector.y * this.cell.z + vector.y * this.cell.x;
         RoomSize roomSize = this.context.roomSize;
         // Shifts the diamond sideways so it stays centred when depth and width differ; when they
         // are equal the shift is zero.
-        localPosition.x = localPosition.x + ((float)roomSize.depth * 0.5f * this.imageSize.x - (float)roomSize.width * 0.5f * this.imageSize.x) * 0.5f;
+        localPosition.x = localPosition.x + (roomSize.depth * 0.5f * this.imageSize.x - roomSize.width * 0.5f * this.imageSize.x) * 0.5f;
         localPosition.y -= (this.context.floorSize - 1f) * (this.imageSize.y * 0.5f);
         base.transform.localPosition = localPosition;
         this.drawOrder = 100;
