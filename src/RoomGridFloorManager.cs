@@ -116,8 +116,7 @@ public class RoomGridFloorManager : ContentsBehaviour
 			RoomFurnitureBase selectItem = this.context.furnitureManager.selectItem;
 			// In clipping mode the tile states are applied as they stand, unless floor furniture
 			// is being moved.
-			bool flag = this.context.sideMenu.isClippingMode && (!RoomUtility.IsFurnitureFloor(selectItem) || !selectItem.isMoving);
-			if (flag)
+			if (this.context.sideMenu.isClippingMode && (!RoomUtility.IsFurnitureFloor(selectItem) || !selectItem.isMoving))
 			{
 				this.ApplyGrid();
 			}
@@ -125,15 +124,13 @@ public class RoomGridFloorManager : ContentsBehaviour
 			{
 				// At floor level, or while a border item is selected, every tile is shown. At a
 				// raised focus, only tiles that can hold the item at that exact height are shown.
-				bool flag2 = this.focusHeight == 0 || RoomUtility.IsFurnitureBorder(selectItem);
-				if (flag2)
+				if (this.focusHeight == 0 || RoomUtility.IsFurnitureBorder(selectItem))
 				{
 					this.SetActiveGridAll(true);
 				}
 				else
 				{
-					bool flag3 = this.focusHeight >= 1;
-					if (flag3)
+					if (this.focusHeight >= 1)
 					{
 						this.ShowGridUpside(selectItem);
 					}
@@ -156,24 +153,21 @@ public class RoomGridFloorManager : ContentsBehaviour
 
 	private void ShowGridUpside(RoomContentBase selectItem)
 	{
-		bool flag = selectItem == null;
-		if (!flag)
+		if (selectItem != null)
 		{
-			RoomContentBase obj = null;
+			RoomContentBase under = null;
 			for (int i = 0; i < this.context.roomSize.depth; i++)
 			{
 				for (int j = 0; j < this.context.roomSize.width; j++)
 				{
 					RoomGridFloor roomGridFloor = this.gridMap[i, j];
 					// Tiles lower than the focus height cannot hold anything at that height.
-					bool flag2 = roomGridFloor.size.height < this.focusHeight;
-					if (!flag2)
+					if (roomGridFloor.size.height >= this.focusHeight)
 					{
-						int properHeight = roomGridFloor.GetProperHeight(this.focusHeight, selectItem.size.height, ref obj);
+						int properHeight = roomGridFloor.GetProperHeight(this.focusHeight, selectItem.size.height, ref under);
 						// A tile is highlighted only when the supporting furniture accepts riders
 						// and the item would rest exactly at the focus height.
-						bool flag3 = !RoomUtility.IsRidePartner(obj) || properHeight != this.focusHeight;
-						if (!flag3)
+						if (RoomUtility.IsRidePartner(under) && properHeight == this.focusHeight)
 						{
 							roomGridFloor.SetForeground(selectItem);
 						}
@@ -191,8 +185,7 @@ public class RoomGridFloorManager : ContentsBehaviour
 	private void ApplyGrid()
 	{
 		RoomFurnitureBase selectItem = this.context.furnitureManager.selectItem;
-		bool flag = RoomUtility.IsFurnitureFloor(selectItem);
-		if (flag)
+		if (RoomUtility.IsFurnitureFloor(selectItem))
 		{
 			selectItem.OnUpdateFloorGrid();
 		}
@@ -209,8 +202,7 @@ public class RoomGridFloorManager : ContentsBehaviour
 	private void IgnoreGridAtBorderItem()
 	{
 		RoomContentBase selectItem = this.context.furnitureManager.selectItem;
-		bool flag = !RoomUtility.IsFurnitureBorder(selectItem);
-		if (!flag)
+		if (RoomUtility.IsFurnitureBorder(selectItem))
 		{
 			int width = selectItem.size.width;
 			// The ranges stop width cells short of the depth and the width, so tiles in that outer
@@ -232,8 +224,7 @@ public class RoomGridFloorManager : ContentsBehaviour
 	/// </summary>
 	public void SetHeight(int height)
 	{
-		bool flag = this.focusHeight != height;
-		if (flag)
+		if (this.focusHeight != height)
 		{
 			this.focusHeight = height;
 			this.SetActiveGridAll(false);
@@ -251,9 +242,8 @@ public class RoomGridFloorManager : ContentsBehaviour
 
 	public RoomGridFloor GetGrid(int z, int x)
 	{
-		bool flag = !this.IsInsideOfRoomFloor(z, x);
 		RoomGridFloor result;
-		if (flag)
+		if (!this.IsInsideOfRoomFloor(z, x))
 		{
 			result = null;
 		}
@@ -272,15 +262,13 @@ public class RoomGridFloorManager : ContentsBehaviour
 		{
 			for (int j = 0; j < this.context.roomSize.width; j++)
 			{
-				bool flag = this.gridMap[i, j].IsEmpty();
-				if (flag)
+				if (this.gridMap[i, j].IsEmpty())
 				{
 					this.tempGridList.Add(this.gridMap[i, j]);
 				}
 			}
 		}
-		bool flag2 = this.tempGridList.Count > 0;
-		if (flag2)
+		if (this.tempGridList.Count > 0)
 		{
 			int index = UnityEngine.Random.Range(0, this.tempGridList.Count);
 			result = this.tempGridList[index];
@@ -290,34 +278,31 @@ public class RoomGridFloorManager : ContentsBehaviour
 
 	public RoomGridFloor GetEmptyGrid(List<RoomGridFloor> ignoreGrids)
 	{
-		bool flag = ignoreGrids == null || ignoreGrids.Count <= 0;
 		RoomGridFloor result;
-		if (flag)
+		if (ignoreGrids == null || ignoreGrids.Count <= 0)
 		{
 			result = this.GetEmptyGrid();
 		}
 		else
 		{
-			RoomGridFloor result2 = null;
+			RoomGridFloor picked = null;
 			this.tempGridList.Clear();
 			for (int i = 0; i < this.context.roomSize.depth; i++)
 			{
 				for (int j = 0; j < this.context.roomSize.width; j++)
 				{
-					bool flag2 = this.gridMap[i, j].IsEmpty() && !ignoreGrids.Contains(this.gridMap[i, j]);
-					if (flag2)
+					if (this.gridMap[i, j].IsEmpty() && !ignoreGrids.Contains(this.gridMap[i, j]))
 					{
 						this.tempGridList.Add(this.gridMap[i, j]);
 					}
 				}
 			}
-			bool flag3 = this.tempGridList.Count > 0;
-			if (flag3)
+			if (this.tempGridList.Count > 0)
 			{
 				int index = UnityEngine.Random.Range(0, this.tempGridList.Count);
-				result2 = this.tempGridList[index];
+				picked = this.tempGridList[index];
 			}
-			result = result2;
+			result = picked;
 		}
 		return result;
 	}
@@ -327,26 +312,24 @@ public class RoomGridFloorManager : ContentsBehaviour
 		RoomGridFloor result = null;
 		// The window is at least 2 cells and at most the room size. With a depth of 10 and a range
 		// of 4, rows 3 through 6 are used.
-		int num = Mathf.Clamp(rangeFromCenter, 2, this.context.roomSize.depth);
-		int num2 = Mathf.Clamp(rangeFromCenter, 2, this.context.roomSize.width);
-		int num3 = (this.context.roomSize.depth - num) / 2;
-		int num4 = this.context.roomSize.depth - num3 - 1;
-		int num5 = (this.context.roomSize.width - num2) / 2;
-		int num6 = this.context.roomSize.width - num5 - 1;
+		int rows = Mathf.Clamp(rangeFromCenter, 2, this.context.roomSize.depth);
+		int cols = Mathf.Clamp(rangeFromCenter, 2, this.context.roomSize.width);
+		int rowFirst = (this.context.roomSize.depth - rows) / 2;
+		int rowLast = this.context.roomSize.depth - rowFirst - 1;
+		int colFirst = (this.context.roomSize.width - cols) / 2;
+		int colLast = this.context.roomSize.width - colFirst - 1;
 		this.tempGridList.Clear();
 		for (int i = 0; i < this.context.roomSize.depth; i++)
 		{
 			for (int j = 0; j < this.context.roomSize.width; j++)
 			{
-				bool flag = this.gridMap[i, j].IsEmpty() && i >= num3 && i <= num4 && j >= num5 && j <= num6;
-				if (flag)
+				if (this.gridMap[i, j].IsEmpty() && i >= rowFirst && i <= rowLast && j >= colFirst && j <= colLast)
 				{
 					this.tempGridList.Add(this.gridMap[i, j]);
 				}
 			}
 		}
-		bool flag2 = this.tempGridList.Count > 0;
-		if (flag2)
+		if (this.tempGridList.Count > 0)
 		{
 			int index = UnityEngine.Random.Range(0, this.tempGridList.Count);
 			result = this.tempGridList[index];
@@ -356,98 +339,92 @@ public class RoomGridFloorManager : ContentsBehaviour
 
 	public RoomGridFloor GetNearGrid(Vector2 pos, bool isIgnoreOutside)
 	{
-		bool flag = isIgnoreOutside && !this.IsInsideOfRoomFloor(pos);
 		RoomGridFloor result;
-		if (flag)
+		if (isIgnoreOutside && !this.IsInsideOfRoomFloor(pos))
 		{
 			result = null;
 		}
 		else
 		{
-			RoomGridFloor result2 = null;
+			RoomGridFloor nearest = null;
 			// float.MaxValue, so the first tile checked always becomes the first candidate.
-			float num = 3.40282347E+38f;
+			float minDistance = 3.40282347E+38f;
 			for (int i = 0; i < this.context.roomSize.depth; i++)
 			{
 				for (int j = 0; j < this.context.roomSize.width; j++)
 				{
 					RoomGridFloor roomGridFloor = this.gridMap[i, j];
-					float num2 = Vector2.Distance(pos, roomGridFloor.GetCenter());
-					bool flag2 = num2 < num;
-					if (flag2)
+					float distance = Vector2.Distance(pos, roomGridFloor.GetCenter());
+					if (distance < minDistance)
 					{
-						num = num2;
-						result2 = roomGridFloor;
+						minDistance = distance;
+						nearest = roomGridFloor;
 					}
 				}
 			}
-			result = result2;
+			result = nearest;
 		}
 		return result;
 	}
 
 	public RoomGridFloor GetNearGridOfBorder(Vector2 pos, bool isIgnoreOutside)
 	{
-		bool flag = isIgnoreOutside && !this.IsInsideOfRoomFloor(pos);
 		RoomGridFloor result;
-		if (flag)
+		if (isIgnoreOutside && !this.IsInsideOfRoomFloor(pos))
 		{
 			result = null;
 		}
 		else
 		{
-			RoomGridFloor result2 = null;
-			float num = 3.40282347E+38f;
-			int num2 = this.context.roomSize.depth - 1;
-			int num3 = this.context.roomSize.width - 1;
+			RoomGridFloor nearest = null;
+			float minDistance = 3.40282347E+38f;
+			int lastZ = this.context.roomSize.depth - 1;
+			int lastX = this.context.roomSize.width - 1;
 			this.tempGridList.Clear();
 			for (int i = 0; i < this.context.roomSize.depth; i++)
 			{
-				this.tempGridList.Add(this.gridMap[i, num3]);
+				this.tempGridList.Add(this.gridMap[i, lastX]);
 			}
 			for (int j = 0; j < this.context.roomSize.width; j++)
 			{
-				this.tempGridList.Add(this.gridMap[num2, j]);
+				this.tempGridList.Add(this.gridMap[lastZ, j]);
 			}
-			Vector2 zero = Vector2.zero;
+			Vector2 center = Vector2.zero;
 			// Only horizontal distance is compared. The candidates are the back-right column (x =
 			// width-1) and the back-left row (z = depth-1).
 			pos.y = 0f;
 			for (int k = 0; k < this.tempGridList.Count; k++)
 			{
-				zero.x = this.tempGridList[k].GetCenter().x;
-				float num4 = Vector2.Distance(pos, zero);
-				bool flag2 = num4 < num;
-				if (flag2)
+				center.x = this.tempGridList[k].GetCenter().x;
+				float distance = Vector2.Distance(pos, center);
+				if (distance < minDistance)
 				{
-					num = num4;
-					result2 = this.tempGridList[k];
+					minDistance = distance;
+					nearest = this.tempGridList[k];
 				}
 			}
-			result = result2;
+			result = nearest;
 		}
 		return result;
 	}
 
 	public RoomGridFloor GetNearEmptyGrid(Vector2 pos, bool isIgnoreOutside)
 	{
-		bool flag = isIgnoreOutside && !this.IsInsideOfRoomFloor(pos);
 		RoomGridFloor result;
-		if (flag)
+		if (isIgnoreOutside && !this.IsInsideOfRoomFloor(pos))
 		{
 			result = null;
 		}
 		else
 		{
-			RoomGridFloor result2 = null;
-			float num = 3.40282347E+38f;
+			RoomGridFloor nearest = null;
+			float minDistance = 3.40282347E+38f;
 			this.tempGridList.Clear();
 			for (int i = 0; i < this.context.roomSize.depth; i++)
 			{
 				for (int j = 0; j < this.context.roomSize.width; j++)
 				{
-					bool flag2 = this.gridMap[i, j].IsEmpty();
-					if (flag2)
+					if (this.gridMap[i, j].IsEmpty())
 					{
 						this.tempGridList.Add(this.gridMap[i, j]);
 					}
@@ -455,15 +432,14 @@ public class RoomGridFloorManager : ContentsBehaviour
 			}
 			for (int k = 0; k < this.tempGridList.Count; k++)
 			{
-				float num2 = Vector2.Distance(pos, this.tempGridList[k].GetCenter());
-				bool flag3 = num2 < num;
-				if (flag3)
+				float distance = Vector2.Distance(pos, this.tempGridList[k].GetCenter());
+				if (distance < minDistance)
 				{
-					num = num2;
-					result2 = this.tempGridList[k];
+					minDistance = distance;
+					nearest = this.tempGridList[k];
 				}
 			}
-			result = result2;
+			result = nearest;
 		}
 		return result;
 	}
@@ -495,15 +471,15 @@ public class RoomGridFloorManager : ContentsBehaviour
 	public List<RoomGridFloor> Deployment(RoomRect rect)
 	{
 		this.tempGridList.Clear();
-		int num = this.context.roomSize.depth - 1;
-		int num2 = this.context.roomSize.width - 1;
-		int num3 = (rect.left >= 0) ? rect.left : 0;
-		int num4 = (rect.right <= num2) ? rect.right : num2;
-		int num5 = (rect.top <= num) ? rect.top : num;
-		int num6 = (rect.bottom >= 0) ? rect.bottom : 0;
-		for (int i = num6; i <= num5; i++)
+		int lastZ = this.context.roomSize.depth - 1;
+		int lastX = this.context.roomSize.width - 1;
+		int left = (rect.left >= 0) ? rect.left : 0;
+		int right = (rect.right <= lastX) ? rect.right : lastX;
+		int top = (rect.top <= lastZ) ? rect.top : lastZ;
+		int bottom = (rect.bottom >= 0) ? rect.bottom : 0;
+		for (int i = bottom; i <= top; i++)
 		{
-			for (int j = num3; j <= num4; j++)
+			for (int j = left; j <= right; j++)
 			{
 				this.tempGridList.Add(this.gridMap[i, j]);
 			}
@@ -519,18 +495,17 @@ public class RoomGridFloorManager : ContentsBehaviour
 	{
 		int outRangeDepth = this.GetOutRangeDepth(rect);
 		int outRangeWidth = this.GetOutRangeWidth(rect);
-		int num = this.context.roomSize.depth - 1;
-		int num2 = this.context.roomSize.width - 1;
-		int z = Mathf.Clamp(center.cell.z - outRangeDepth, 0, num);
-		int x = Mathf.Clamp(center.cell.x - outRangeWidth, 0, num2);
+		int lastZ = this.context.roomSize.depth - 1;
+		int lastX = this.context.roomSize.width - 1;
+		int z = Mathf.Clamp(center.cell.z - outRangeDepth, 0, lastZ);
+		int x = Mathf.Clamp(center.cell.x - outRangeWidth, 0, lastX);
 		return this.gridMap[z, x];
 	}
 
 	private int GetOutRangeDepth(RoomRect rect)
 	{
-		bool flag = rect.top >= this.context.roomSize.depth;
 		int result;
-		if (flag)
+		if (rect.top >= this.context.roomSize.depth)
 		{
 			// Overshoot past the far edge is positive. Overshoot past the near edge keeps the
 			// negative bottom value, so subtracting it moves the centre forward.
@@ -538,8 +513,7 @@ public class RoomGridFloorManager : ContentsBehaviour
 		}
 		else
 		{
-			bool flag2 = rect.bottom < 0;
-			if (flag2)
+			if (rect.bottom < 0)
 			{
 				result = rect.bottom;
 			}
@@ -553,16 +527,14 @@ public class RoomGridFloorManager : ContentsBehaviour
 
 	private int GetOutRangeWidth(RoomRect rect)
 	{
-		bool flag = rect.left < 0;
 		int result;
-		if (flag)
+		if (rect.left < 0)
 		{
 			result = rect.left;
 		}
 		else
 		{
-			bool flag2 = rect.right >= this.context.roomSize.width;
-			if (flag2)
+			if (rect.right >= this.context.roomSize.width)
 			{
 				result = rect.right - this.context.roomSize.width + 1;
 			}
@@ -581,9 +553,9 @@ public class RoomGridFloorManager : ContentsBehaviour
 
 	public bool IsInsideOfRoomFloor(int z, int x)
 	{
-		bool flag = true;
-		flag &= (z >= 0 && z < this.context.roomSize.depth);
-		return flag & x >= 0 && x < this.context.roomSize.width;
+		bool isInside = true;
+		isInside &= (z >= 0 && z < this.context.roomSize.depth);
+		return isInside & x >= 0 && x < this.context.roomSize.width;
 	}
 
 	/// <summary>
@@ -612,14 +584,12 @@ public class RoomGridFloorManager : ContentsBehaviour
 		// Deployment returns the shared list, so all branches are collected before the recursion
 		// below reuses that list.
 		List<RoomGridFloor> list = this.Deployment(node.rect);
-		bool flag = list != null;
-		if (flag)
+		if (list != null)
 		{
 			for (int i = 0; i < list.Count; i++)
 			{
 				RoomFurnitureBase roomFurnitureBase = list[i].GetContent(node.topHeight) as RoomFurnitureBase;
-				bool flag2 = roomFurnitureBase != null && roomFurnitureBase.isEnabledRelation;
-				if (flag2)
+				if (roomFurnitureBase != null && roomFurnitureBase.isEnabledRelation)
 				{
 					ref_relationNode.AddBranch(roomFurnitureBase);
 				}
@@ -640,41 +610,35 @@ public class RoomGridFloorManager : ContentsBehaviour
 	{
 		List<RoomGridBase> gridsFromRect = content.GetGridsFromRect(false);
 		int result = 0;
-		RoomContentBase roomContentBase = null;
-		bool flag = RoomUtility.IsRideSelf(content);
-		if (flag)
+		RoomContentBase under = null;
+		if (RoomUtility.IsRideSelf(content))
 		{
 			for (int i = 0; i < gridsFromRect.Count; i++)
 			{
 				RoomGridFloor roomGridFloor = gridsFromRect[i] as RoomGridFloor;
-				bool flag2 = roomGridFloor == null;
-				if (!flag2)
+				if (roomGridFloor != null)
 				{
-					int properHeight = roomGridFloor.GetProperHeight(0, content.size.height, ref roomContentBase);
-					bool flag3 = true;
+					int properHeight = roomGridFloor.GetProperHeight(0, content.size.height, ref under);
+					bool canRest = true;
 					// Resting on furniture is allowed only when that furniture accepts riders and
 					// fully contains the item's rect. Border items skip both checks.
-					bool flag4 = properHeight >= 1 && roomContentBase != null;
-					if (flag4)
+					if (properHeight >= 1 && under != null)
 					{
-						flag3 &= RoomUtility.IsRidePartner(roomContentBase);
-						flag3 &= RoomUtility.IsContainRect(content.rect, roomContentBase.rect);
-						flag3 |= RoomUtility.IsFurnitureBorder(content);
+						canRest &= RoomUtility.IsRidePartner(under);
+						canRest &= RoomUtility.IsContainRect(content.rect, under.rect);
+						canRest |= RoomUtility.IsFurnitureBorder(content);
 					}
-					bool flag5 = !flag3;
-					if (flag5)
+					if (!canRest)
 					{
 						properHeight = -1;
 					}
 					// The item rests on the highest support under any of its tiles, and one -1
 					// tile rejects the whole placement.
-					bool flag6 = properHeight > result;
-					if (flag6)
+					if (properHeight > result)
 					{
 						result = properHeight;
 					}
-					bool flag7 = properHeight < 0;
-					if (flag7)
+					if (properHeight < 0)
 					{
 						result = properHeight;
 						break;
@@ -684,32 +648,29 @@ public class RoomGridFloorManager : ContentsBehaviour
 		}
 		else
 		{
-			bool flag8 = true;
+			bool canSitOnFloor = true;
 			for (int j = 0; j < gridsFromRect.Count; j++)
 			{
-				RoomGridFloor roomGridFloor2 = gridsFromRect[j] as RoomGridFloor;
-				bool flag9 = roomGridFloor2 == null;
-				if (!flag9)
+				RoomGridFloor roomGridFloor = gridsFromRect[j] as RoomGridFloor;
+				if (roomGridFloor != null)
 				{
-					RoomContentBase lowContent = roomGridFloor2.lowContent;
-					bool flag10 = lowContent == null;
-					if (!flag10)
+					RoomContentBase lowContent = roomGridFloor.lowContent;
+					if (lowContent != null)
 					{
 						// An item that cannot ride must sit on the floor. Flat items of height 0
 						// need every furniture piece under them to reach at least height 1.
-						bool flag11 = content.size.height == 0;
-						if (flag11)
+						if (content.size.height == 0)
 						{
-							flag8 &= (lowContent.topHeight >= 1);
+							canSitOnFloor &= (lowContent.topHeight >= 1);
 						}
 						else
 						{
-							flag8 &= (roomGridFloor2.GetProperHeight(0, content.size.height, ref roomContentBase) == 0);
+							canSitOnFloor &= (roomGridFloor.GetProperHeight(0, content.size.height, ref under) == 0);
 						}
 					}
 				}
 			}
-			result = (flag8 ? 0 : -1);
+			result = (canSitOnFloor ? 0 : -1);
 		}
 		return result;
 	}
@@ -721,8 +682,7 @@ public class RoomGridFloorManager : ContentsBehaviour
 	public void Attach(RoomContentBase content)
 	{
 		List<RoomGridFloor> list = this.Deployment(content.rect);
-		bool flag = list != null;
-		if (flag)
+		if (list != null)
 		{
 			for (int i = 0; i < list.Count; i++)
 			{
@@ -738,8 +698,7 @@ public class RoomGridFloorManager : ContentsBehaviour
 	public void Detach(RoomContentBase content)
 	{
 		List<RoomGridFloor> list = this.Deployment(content.rect);
-		bool flag = list != null;
-		if (flag)
+		if (list != null)
 		{
 			for (int i = 0; i < list.Count; i++)
 			{
@@ -753,15 +712,13 @@ public class RoomGridFloorManager : ContentsBehaviour
 
 	private void AddActionPoint(RoomContentBase content)
 	{
-		bool isExistActionPoint = content.entity.isExistActionPoint;
-		if (isExistActionPoint)
+		if (content.entity.isExistActionPoint)
 		{
 			RoomActionPoint roomActionPoint = null;
 			for (int i = 0; i < content.entity.actionPoints.Count; i++)
 			{
 				roomActionPoint = content.entity.actionPoints[i];
-				bool flag = this.IsInsideOfRoomFloor(roomActionPoint.cell);
-				if (flag)
+				if (this.IsInsideOfRoomFloor(roomActionPoint.cell))
 				{
 					this.gridMap[roomActionPoint.cell.z, roomActionPoint.cell.x].AddActionPoint(roomActionPoint);
 				}
@@ -771,15 +728,13 @@ public class RoomGridFloorManager : ContentsBehaviour
 
 	private void RemoveActionPoint(RoomContentBase content)
 	{
-		bool isExistActionPoint = content.entity.isExistActionPoint;
-		if (isExistActionPoint)
+		if (content.entity.isExistActionPoint)
 		{
 			RoomActionPoint roomActionPoint = null;
 			for (int i = 0; i < content.entity.actionPoints.Count; i++)
 			{
 				roomActionPoint = content.entity.actionPoints[i];
-				bool flag = this.IsInsideOfRoomFloor(roomActionPoint.cell);
-				if (flag)
+				if (this.IsInsideOfRoomFloor(roomActionPoint.cell))
 				{
 					this.gridMap[roomActionPoint.cell.z, roomActionPoint.cell.x].RemoveActionPoint(roomActionPoint);
 				}
@@ -794,8 +749,7 @@ public class RoomGridFloorManager : ContentsBehaviour
 		{
 			for (int j = 0; j < this.context.roomSize.width; j++)
 			{
-				bool flag = !this.gridMap[i, j].IsEmpty();
-				if (flag)
+				if (!this.gridMap[i, j].IsEmpty())
 				{
 					this.useGridCount++;
 				}
@@ -817,8 +771,7 @@ public class RoomGridFloorManager : ContentsBehaviour
 		else
 		{
 			RoomGridFloor roomGridFloor = this.SearchNearestFloor(start, end);
-			bool flag = roomGridFloor.index != start.index;
-			if (flag)
+			if (roomGridFloor.index != start.index)
 			{
 				// The nearest-floor search leaves minStep values behind, so the nodes must be
 				// reset before the route search.
@@ -856,18 +809,15 @@ public class RoomGridFloorManager : ContentsBehaviour
 		floor.node.minStep = step;
 		floor.node.isPass = true;
 		step++;
-		bool flag = floor.node.distance < 0f;
-		if (flag)
+		if (floor.node.distance < 0f)
 		{
 			floor.node.distance = Vector2.Distance(end.GetCenter(), floor.GetCenter());
 		}
-		bool flag2 = floor.node.distance < nearest.node.distance;
-		if (flag2)
+		if (floor.node.distance < nearest.node.distance)
 		{
 			nearest = floor;
 		}
-		bool flag3 = floor.index == end.index;
-		if (flag3)
+		if (floor.index == end.index)
 		{
 			nearest = floor;
 		}
@@ -875,23 +825,19 @@ public class RoomGridFloorManager : ContentsBehaviour
 		{
 			// Stops expanding once the path is already as long as the best known path to the
 			// target.
-			bool flag4 = step < end.node.minStep;
-			if (flag4)
+			if (step < end.node.minStep)
 			{
 				for (int i = 0; i < floor.nextFloor.Length; i++)
 				{
 					RoomGridFloor roomGridFloor = floor.nextFloor[i];
-					bool flag5 = roomGridFloor == null;
-					if (!flag5)
+					if (roomGridFloor != null)
 					{
-						bool flag6 = roomGridFloor.node.isPass || step >= roomGridFloor.node.minStep || !roomGridFloor.IsEmpty();
-						if (!flag6)
+						if (!roomGridFloor.node.isPass && step < roomGridFloor.node.minStep && roomGridFloor.IsEmpty())
 						{
-							RoomGridFloor roomGridFloor2 = this.SearchNearestFloor(roomGridFloor, end, nearest, step);
-							bool flag7 = roomGridFloor2.node.distance < nearest.node.distance;
-							if (flag7)
+							RoomGridFloor branchNearest = this.SearchNearestFloor(roomGridFloor, end, nearest, step);
+							if (branchNearest.node.distance < nearest.node.distance)
 							{
-								nearest = roomGridFloor2;
+								nearest = branchNearest;
 							}
 						}
 					}
@@ -919,25 +865,20 @@ public class RoomGridFloorManager : ContentsBehaviour
 		}
 		else
 		{
-			bool flag = step < end.node.minStep;
-			if (flag)
+			if (step < end.node.minStep)
 			{
 				for (int i = 0; i < floor.nextFloor.Length; i++)
 				{
 					RoomGridFloor roomGridFloor = floor.nextFloor[i];
-					bool flag2 = roomGridFloor == null;
-					if (!flag2)
+					if (roomGridFloor != null)
 					{
-						bool flag3 = roomGridFloor.node.isPass || step >= roomGridFloor.node.minStep || !roomGridFloor.IsEmpty();
-						if (!flag3)
+						if (!roomGridFloor.node.isPass && step < roomGridFloor.node.minStep && roomGridFloor.IsEmpty())
 						{
-							Stack<RoomGridFloor> stack2 = this.SearchRoute(roomGridFloor, start, end, step);
-							bool flag4 = stack2 != null;
-							if (flag4)
+							Stack<RoomGridFloor> subRoute = this.SearchRoute(roomGridFloor, start, end, step);
+							if (subRoute != null)
 							{
-								stack = stack2;
-								bool flag5 = floor.index != start.index;
-								if (flag5)
+								stack = subRoute;
+								if (floor.index != start.index)
 								{
 									stack.Push(floor);
 								}
@@ -959,9 +900,8 @@ public class RoomGridFloorManager : ContentsBehaviour
 	{
 		Stack<RoomGridFloor> stack = null;
 		RoomGridFloor roomGridFloor = null;
-		bool flag = start == null || end == null;
 		Stack<RoomGridFloor> result;
-		if (flag)
+		if (start == null || end == null)
 		{
 			result = stack;
 		}
@@ -969,8 +909,7 @@ public class RoomGridFloorManager : ContentsBehaviour
 		{
 			stack = new Stack<RoomGridFloor>();
 			stack.Push(end);
-			bool flag2 = end.cell.x > start.cell.x;
-			if (flag2)
+			if (end.cell.x > start.cell.x)
 			{
 				roomGridFloor = end.left;
 				while (roomGridFloor.cell.x > start.cell.x)
@@ -981,8 +920,7 @@ public class RoomGridFloorManager : ContentsBehaviour
 			}
 			else
 			{
-				bool flag3 = end.cell.x < start.cell.x;
-				if (flag3)
+				if (end.cell.x < start.cell.x)
 				{
 					roomGridFloor = end.right;
 					while (roomGridFloor.cell.x < start.cell.x)
@@ -992,13 +930,11 @@ public class RoomGridFloorManager : ContentsBehaviour
 					}
 				}
 			}
-			bool flag4 = roomGridFloor != null && roomGridFloor.index != start.index;
-			if (flag4)
+			if (roomGridFloor != null && roomGridFloor.index != start.index)
 			{
 				stack.Push(roomGridFloor);
 			}
-			bool flag5 = end.cell.z > start.cell.z;
-			if (flag5)
+			if (end.cell.z > start.cell.z)
 			{
 				// Continues the z walk from the corner tile reached by the x walk, or from the end
 				// when x did not change.
@@ -1011,8 +947,7 @@ public class RoomGridFloorManager : ContentsBehaviour
 			}
 			else
 			{
-				bool flag6 = end.cell.z < start.cell.z;
-				if (flag6)
+				if (end.cell.z < start.cell.z)
 				{
 					roomGridFloor = ((roomGridFloor != null) ? roomGridFloor.up : end.up);
 					while (roomGridFloor.cell.z < start.cell.z)
@@ -1034,30 +969,22 @@ public class RoomGridFloorManager : ContentsBehaviour
 	public string DumpHeightMap()
 	{
 		string text = string.Empty;
-		string str = text;
 		string value = "-".PadLeft(127, '-');
-		text = str + value + "\n";
+		text = text + value + "\n";
 		for (int i = this.context.roomSize.depth - 1; i >= 0; i--)
 		{
-			string str2 = text;
 			value = "|";
-			text = str2 + value;
+			text = text + value;
 			for (int j = 0; j < this.context.roomSize.width; j++)
 			{
 				int height = this.gridMap[i, j].size.height;
-				bool flag = height > 0;
-				if (flag)
+				if (height > 0)
 				{
-					string str3 = text;
-					string value2 = " ";
-					string str4 = height.ToString();
-					string value3 = " |";
-					text = str3 + value2 + str4 + value3;
+					text = text + " " + height.ToString() + " |";
 				}
 				else
 				{
-					bool flag2 = this.gridMap[i, j].actionPoints.Count > 0;
-					if (flag2)
+					if (this.gridMap[i, j].actionPoints.Count > 0)
 					{
 						text += " a |";
 					}
@@ -1067,9 +994,8 @@ public class RoomGridFloorManager : ContentsBehaviour
 					}
 				}
 			}
-			string str5 = text;
 			value = "\n" + "-".PadLeft(127, '-') + "\n";
-			text = str5 + value;
+			text = text + value;
 		}
 		return text;
 	}
