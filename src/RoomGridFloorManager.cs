@@ -228,7 +228,7 @@ public class RoomGridFloorManager : ContentsBehaviour
 		{
 			this.focusHeight = height;
 			this.SetActiveGridAll(false);
-			base.transform.SetLocalPositionY((float)this.focusHeight * this.context.gridUnit.height);
+			base.transform.SetLocalPositionY(this.focusHeight * this.context.gridUnit.height);
 		}
 	}
 
