@@ -411,7 +411,7 @@ public class AppSqlite
     if (pkColumnNameList.Count - 1 > level) {
       string columnValue = (string)row[pkColumnNameList[level]];
       if (!parent.ContainsKey(columnValue)) {
-        parent[columnValue] = (AppData)TreeData.Map;
+        parent[columnValue] = TreeData.Map;
       }
       return this.setQueryRow((TreeData)(object)parent[columnValue], pkColumnNameList, (level + 1), row);
     }
@@ -442,7 +442,7 @@ public class AppSqlite
 
         columnNameList.ForEach(
           delegate (string columnName) {
-            dictData[columnName] = (AppData)(TreeData)qr.GetString(columnName);
+            dictData[columnName] = (TreeData)qr.GetString(columnName);
           }
         );
 
@@ -458,19 +458,19 @@ public class AppSqlite
           string pkColumnName = pkColumnNameList [i];
           string columnValue = (string)dictData [pkColumnName];
           if (!returnDataCurrent.ContainsKey (columnValue)) {
-            returnDataCurrent [columnValue] = (AppData)TreeData.Map;
+            returnDataCurrent [columnValue] = TreeData.Map;
           }
           returnDataCurrent = (TreeData)(object)returnDataCurrent [columnValue];
         }
         string pkColumnNameLast = pkColumnNameList [pkColumnNameList.Count - 1];
         string columnValueLast = (string)dictData [pkColumnNameLast];
-        returnDataCurrent [columnValueLast] = (AppData)dictData;
+        returnDataCurrent [columnValueLast] = dictData;
       }
       qr.Release();
       if (!isOpeningDB) CloseDB(false);
       
       AppData returnData2 = null;
-      returnData2 = (isList) ? (AppData)returnData : (AppData)dictData;
+      returnData2 = (isList) ? returnData : dictData;
       
       return returnData2;
     } catch (Exception e) {
