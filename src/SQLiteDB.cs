@@ -469,10 +469,7 @@ public class AppSqlite
       qr.Release();
       if (!isOpeningDB) CloseDB(false);
       
-      AppData returnData2 = null;
-      returnData2 = (isList) ? returnData : dictData;
-      
-      return returnData2;
+      return (isList) ? returnData : dictData;
     } catch (Exception e) {
       // This is a forced close, even if the caller had the DB open.
       CloseDB();
