@@ -108,7 +108,7 @@ public class RoomShopItemDataView : RoomItemDataView {
         }
 
         // 買い物かごの量
-        if (context.shopModalInfo.itemCount >= 30) {
+        if (context.shopModalInfo.itemCount >= DEFINE_APP.ROOM.MAX_ITEM_BUY_AND_SELL) {
             return DEFINE_APP.ROOM.ITEM_PURCHASE_LIMIT_TYPE.MAX_BULK;
         }
 
@@ -187,7 +187,7 @@ public class RoomShopItemDataView : RoomItemDataView {
         blockItemLimit = mstShopItemData.max_count <= boughtCount;
 
         // 一括購入の上限に達していないか
-        bool blockBulkMaxCount = context.shopModalInfo.itemCount >= 30;
+        bool blockBulkMaxCount = context.shopModalInfo.itemCount >= DEFINE_APP.ROOM.MAX_ITEM_BUY_AND_SELL;
         return !blockStorageSpace && enoughMoney && !blockItemLimit && !blockBulkMaxCount;
     }
 

@@ -327,7 +327,7 @@ public class RoomShopItemModal : RoomItemModalBase
 	{
 		// Purchase is enabled only with at least one item selected and a total count of 30 or
 		// fewer.
-		bool isActive = !(modalInfo.selectedItemDic.Count == 0 || modalInfo.itemCount > 30);
+		bool isActive = !(modalInfo.selectedItemDic.Count == 0 || modalInfo.itemCount > DEFINE_APP.ROOM.MAX_ITEM_BUY_AND_SELL);
 		btnBulkPurchase.SetEnabled (isActive);
 	}
 

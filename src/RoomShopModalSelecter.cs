@@ -911,7 +911,7 @@ public class RoomStorageItemDataView : RoomItemDataView
 	private DEFINE_APP.ROOM.ITEM_PURCHASE_LIMIT_TYPE CheckLimitType()
 	{
 		/// 売却選択が30個に達したら
-		if (context.storageModalInfo.itemCount >= 30) {
+		if (context.storageModalInfo.itemCount >= DEFINE_APP.ROOM.MAX_ITEM_BUY_AND_SELL) {
 			return DEFINE_APP.ROOM.ITEM_PURCHASE_LIMIT_TYPE.MAX_SALE;
 		}
 
@@ -978,7 +978,7 @@ public class RoomStorageItemDataView : RoomItemDataView
 		active = (allCount <= selectCount);
 
 		// 売却選択数の上限
-		bool isMaxStorage = (context.storageModalInfo.itemCount >= 30);
+		bool isMaxStorage = (context.storageModalInfo.itemCount >= DEFINE_APP.ROOM.MAX_ITEM_BUY_AND_SELL);
 
 		/// 所持数か売却上限に達したら非活性
 		return (!active && !isMaxStorage);

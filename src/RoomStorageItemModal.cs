@@ -272,7 +272,7 @@ public class RoomStorageItemModal : RoomItemModalBase
     // Sell is disabled with nothing selected or with more than 30 items counted.
     var isEnabled =
         modalInfo.saleFurnitureDic.Count <= 0
-        || modalInfo.itemCount > 30
+        || modalInfo.itemCount > DEFINE_APP.ROOM.MAX_ITEM_BUY_AND_SELL
         ? false : true;
 
     btnSell.SetEnabled(isEnabled);

@@ -29,11 +29,11 @@ public class RoomSumDataView : PrefabBehaviour
 	{
 		UtilComponent.SetLabel (txtPriceSum, modalInfo.priceSum.ToString("N0"));
 
-		string itemCount = modalInfo.itemCount.ToString () + " / " + 30.ToString ();
+		string itemCount = modalInfo.itemCount.ToString () + " / " + DEFINE_APP.ROOM.MAX_ITEM_BUY_AND_SELL.ToString ();
 		UtilComponent.SetLabel (txtItemCount, itemCount);
 
 		// Red marks a count over 30; exactly 30 is still shown as allowed.
-		if(modalInfo.itemCount > 30)
+		if(modalInfo.itemCount > DEFINE_APP.ROOM.MAX_ITEM_BUY_AND_SELL)
 		{
 			UtilComponent.SetLabelColor (txtItemCount, Color.red);
 		}
@@ -47,10 +47,10 @@ public class RoomSumDataView : PrefabBehaviour
 	{
 		UtilComponent.SetLabel (txtPriceSum, modalInfo.priceSum.ToString("N0"));
 
-		string itemCount = modalInfo.itemCount.ToString () + " / " + 30.ToString ();
+		string itemCount = modalInfo.itemCount.ToString () + " / " + DEFINE_APP.ROOM.MAX_ITEM_BUY_AND_SELL.ToString ();
 		UtilComponent.SetLabel (txtItemCount, itemCount);
 
-		if(modalInfo.itemCount > 30)
+		if(modalInfo.itemCount > DEFINE_APP.ROOM.MAX_ITEM_BUY_AND_SELL)
 		{
 			UtilComponent.SetLabelColor (txtItemCount, Color.red);
 		}
