@@ -481,7 +481,7 @@ public class AdvActorCharaDataView : BaseDataView
     /// The GameObject is destroyed only after the fade-out finishes. MemoryReset then runs inside
     /// the same callback.
     /// </summary>
-    private void AddActorDestroy(float speed = 0.2f)
+    private void AddActorDestroy(float speed = HIDE_SPEED_DEFAULT)
     {
         AddActorHide(speed);
         sequenceActorFade.AppendCallback(delegate
@@ -492,7 +492,7 @@ public class AdvActorCharaDataView : BaseDataView
         });
     }
 
-    private void AddActorHide(float speed = 0.2f)
+    private void AddActorHide(float speed = HIDE_SPEED_DEFAULT)
     {
         sequenceActorFade.AppendCallback(delegate
         {
@@ -523,10 +523,10 @@ public class AdvActorCharaDataView : BaseDataView
     public void ActorHide(Action cb = null)
     {
         InitSequenceActorFade(cb);
-        AddActorHide(0.2f);
+        AddActorHide(HIDE_SPEED_DEFAULT);
     }
 
-    public void ActorDestroy(Action cb = null, float speed = 0.2f)
+    public void ActorDestroy(Action cb = null, float speed = HIDE_SPEED_DEFAULT)
     {
         InitSequenceActorFade(cb);
         AddActorDestroy(speed);
@@ -535,7 +535,7 @@ public class AdvActorCharaDataView : BaseDataView
     private void ActorChange(Action cb = null)
     {
         InitSequenceActorFade();
-        AddActorHide(0.2f);
+        AddActorHide(HIDE_SPEED_DEFAULT);
         sequenceActorFade.AppendCallback(delegate
         {
             SetUpActorImage(cb);
@@ -550,7 +550,7 @@ public class AdvActorCharaDataView : BaseDataView
 
     public void CommandHide(MstEpisodeSceneData mstScene, Action cb)
     {
-        float speed = mstScene.GetSpeed(0.2f);
+        float speed = mstScene.GetSpeed(HIDE_SPEED_DEFAULT);
         // The move and the fade-out run at the same time and use the same speed.
         if (mstScene.toPos != mstScene.fromPos)
         {
