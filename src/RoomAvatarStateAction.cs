@@ -172,7 +172,7 @@ public class RoomAvatarStateAction : RoomAvatarStateBase
 	{
 		MstCharaVoiceData mstCharaVoiceData = null;
 		// Default duration of 4 seconds, which ShowSerif may overwrite by reference.
-		float serifDuration = 4f;
+		float serifDuration = DEFINE_APP.ROOM.SERIF_DISPLAY_MIN_TIME;
 		avatar.ShowSerif(ref mstCharaVoiceData, ref serifDuration, false);
 		if (mstCharaVoiceData == null)
 		{

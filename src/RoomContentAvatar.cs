@@ -168,7 +168,7 @@ public class RoomContentAvatar : RoomContentBase
 			float avatarScale = avatarData.mstChara.avatarScale;
 			// Worked number: an avatarScale of 1.5 gives a height of 360; the balloon indicator is
 			// placed using this height.
-			float result = 240f * avatarScale;
+			float result = DEFINE_APP.AVATAR.AVATAR_DISPLAY_HEIGHT * avatarScale;
 			return result;
 		}
 	}
@@ -562,7 +562,7 @@ public class RoomContentAvatar : RoomContentBase
 		{
 			serif.actionType = actionType;
 			MstCharaVoiceData ref_mstCharaVoice = null;
-			float ref_serifTime = 4f;
+			float ref_serifTime = DEFINE_APP.ROOM.SERIF_DISPLAY_MIN_TIME;
 			ShowSerif(ref ref_mstCharaVoice, ref ref_serifTime, isOverwrite);
 		}
 	}
@@ -600,7 +600,7 @@ public class RoomContentAvatar : RoomContentBase
 			float cueLength = (float)AppMgrs.audio.sourceVoice.GetCueLength(mstCharaVoiceData.fileName) / 1000f;
 			// Worked number: a 6200 ms cue gives max(4, 6.2) + 0.5 = 6.7 s shown; any cue under 4
 			// s shows for 4.5 s.
-			float num = (ref_serifTime = Mathf.Max(4f, cueLength) + 0.5f);
+			float num = (ref_serifTime = Mathf.Max(DEFINE_APP.ROOM.SERIF_DISPLAY_MIN_TIME, cueLength) + 0.5f);
 			serifIndicator.Set(this, mstCharaVoiceData, num);
 			ref_mstCharaVoice = mstCharaVoiceData;
 		}
