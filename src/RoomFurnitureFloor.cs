@@ -243,7 +243,7 @@ public class RoomFurnitureFloor : RoomFurnitureFloorBase
 		isLift &= (cell.y - relation.y) > 0;
 		if (isLift)
 		{
-			pos.y += 20f;
+			pos.y += DEFINE_APP.ROOM.FURNITURE_RIDE_UP;
 		}
 
 		transform.localPosition = pos;

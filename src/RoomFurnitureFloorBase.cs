@@ -342,7 +342,7 @@ public class RoomFurnitureFloorBase : RoomFurnitureBase, IActionWithAvatar {
                         case DEFINE_APP.ROOM.DIRECTION_TYPE.ROTATE:
                             // Each direction step is a quarter turn: direction 1 is 90 degrees, 2
                             // is 180.
-                            var directionAngle = (float)direction * 90;
+                            var directionAngle = (float)direction * DEFINE_APP.ROOM.GRID_ROTATE_UNIT;
                             point = RoomUtility.OffsetRotate(this.cell, point, RoomUtility.ToRadian(directionAngle));
                             break;
                         }

@@ -197,7 +197,7 @@ public static class RoomUtility {
         Vector2 center = new Vector2(rotateOrigin.x, rotateOrigin.z);
         Vector2 topLeft = new Vector2(ref_result.left, ref_result.top);
         Vector2 bottomRight = new Vector2(ref_result.right, ref_result.bottom);
-        float rad = ToRadian(rotateDirection * 90);
+        float rad = ToRadian(rotateDirection * DEFINE_APP.ROOM.GRID_ROTATE_UNIT);
         topLeft = OffsetRotate(center, topLeft, rad);
         bottomRight = OffsetRotate(center, bottomRight, rad);
         // Corners are reassigned as rotated, so after a quarter turn left may exceed right;
