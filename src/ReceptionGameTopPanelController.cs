@@ -368,7 +368,7 @@ public class ReceptionGameTopPanelController : ReceptionGameBasePanelController,
 		}
 		
 		// 空の枠を作る
-		for (int i = 0; i < 5 - this.userDeckCardDataList.Count; i++) 
+		for (int i = 0; i < DEFINE_APP.CARD.DECK_CARD_MAX - this.userDeckCardDataList.Count; i++) 
 		{
 			// サムネの生成
 			var obj = this.prefabInstantiate (this.objdeckCardsParent, this.objDeckCardDataView, 1);

@@ -140,7 +140,7 @@ public class ReceptionSelectStaminaModalController : ModalController {
         }
 
         // デッキのカードが5枚未満なら確認
-        if (this.context.deck.cardList.Count < 5) {
+        if (this.context.deck.cardList.Count < DEFINE_APP.CARD.DECK_CARD_MAX) {
             this.HideModal();
 
             var opt = new ModalDisplayOption("Prefabs/Modal/Common/TwoBtnModal");

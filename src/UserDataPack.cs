@@ -450,7 +450,7 @@ public class UserDataPack : DataPack
 
             // Only deck numbers 1 to 5 are kept; others are dropped silently. A repeated deck
             // number throws on Add.
-            if( work.deckNo >= 1 && work.deckNo <= 5 )
+            if( work.deckNo >= 1 && work.deckNo <= DEFINE_APP.CARD.DECK_MAX )
             {
                 this.userDeck.Add ( work.deckNo, work ) ;
             }
