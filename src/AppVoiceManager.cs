@@ -989,17 +989,17 @@ public class AppVoiceManager
                     }
 
                     // 指定されたアクション
-                    if (card.rarityId.Equals(5) && card.rarityId.Equals(voiceRarityId))
+                    if (card.rarityId.Equals((int)DEFINE_APP.CARD.RARITY.UR) && card.rarityId.Equals(voiceRarityId))
                     {
                         //ボイスを加工
                         this.Add(voice, ref fileNameList, ref availableVoice);
                     }
-                    else if (card.rarityId.Equals(4) && card.rarityId.Equals(voiceRarityId))
+                    else if (card.rarityId.Equals((int)DEFINE_APP.CARD.RARITY.SSR) && card.rarityId.Equals(voiceRarityId))
                     {
                         //ボイスを加工
                         this.Add(voice, ref fileNameList, ref availableVoice);
                     }
-                    else if (!card.rarityId.Equals(5) && !card.rarityId.Equals(4) && card.rarityId < 4 && card.rarityId.Equals(voiceRarityId))
+                    else if (!card.rarityId.Equals((int)DEFINE_APP.CARD.RARITY.UR) && !card.rarityId.Equals((int)DEFINE_APP.CARD.RARITY.SSR) && card.rarityId < (int)DEFINE_APP.CARD.RARITY.SSR && card.rarityId.Equals(voiceRarityId))
                     {
                         //ボイスを加工
                         this.Add(voice, ref fileNameList, ref availableVoice);

@@ -88,14 +88,14 @@ public class GachaAnimationPanelController : PanelController
 
             // Rarity below 4 loads the stand picture and 4 or above the still. Exactly 5 also adds
             // both voice-text images.
-            if (Cache.mst.card[cardId].rarityId < 4)
+            if (Cache.mst.card[cardId].rarityId < (int)DEFINE_APP.CARD.RARITY.SSR)
             {
                 preDownLoad.AddImage(GameImageView.GetCardImageName(DEFINE_APP.FILE.IMAGE_TYPE.CARD_STAND, Cache.mst.card[cardId]));
             }
             else
             {
                 preDownLoad.AddImage(GameImageView.GetCardImageName(DEFINE_APP.FILE.IMAGE_TYPE.CARD_STILL, Cache.mst.card[cardId]));
-                if (Cache.mst.card[cardId].rarityId == 5)
+                if (Cache.mst.card[cardId].rarityId == (int)DEFINE_APP.CARD.RARITY.UR)
                 {
                     preDownLoad.AddImage(DEFINE_APP.FILE.IMAGE_TYPE.CARD_VOICETEXT, Cache.mst.card[cardId].cardId);
                     preDownLoad.AddImage(DEFINE_APP.FILE.IMAGE_TYPE.CARD_VOICETEXT_SUB, Cache.mst.card[cardId].cardId);

@@ -79,11 +79,11 @@ public class GachaCutInCardComponent : ContentsBehaviour {
 		var itemId = unitData.itemId;
 		mstCard = Cache.mst.card[itemId];
 		// レア立ち絵か
-		isStandAnimation = (Cache.mst.card[itemId].rarityId < 4);
+		isStandAnimation = (Cache.mst.card[itemId].rarityId < (int)DEFINE_APP.CARD.RARITY.SSR);
 		// SSR以上はスチル表示
-		isStillAnimation = ( !( Cache.mst.card[itemId].rarityId < 4) );
+		isStillAnimation = ( !( Cache.mst.card[itemId].rarityId < (int)DEFINE_APP.CARD.RARITY.SSR) );
 		// SSRか
-		isSSRAnimation = (Cache.mst.card[itemId].rarityId == 4);
+		isSSRAnimation = (Cache.mst.card[itemId].rarityId == (int)DEFINE_APP.CARD.RARITY.SSR);
 		UtilComponent.SetActive(objStand ,isStandAnimation);
 		UtilComponent.SetActive(objStill, !isStandAnimation);
 		
@@ -287,7 +287,7 @@ public class GachaCutInCardComponent : ContentsBehaviour {
 	public void ParticleLensFlareSidePlay() {
 		// Lens flare and voice-text particles play only for rarity 5 and above. The Stop methods
 		// have no rarity check, so they can be called for any card.
-		if(mstCard.rarityId >= 5 && particleLensFlareSide != null) {
+		if(mstCard.rarityId >= (int)DEFINE_APP.CARD.RARITY.UR && particleLensFlareSide != null) {
 			particleLensFlareSide.Play();
 		}
 	}
@@ -300,7 +300,7 @@ public class GachaCutInCardComponent : ContentsBehaviour {
 	}
 
 	public void ParticleVoiceTextPlay() {
-		if(mstCard.rarityId >= 5 && particleVoiceText != null) {
+		if(mstCard.rarityId >= (int)DEFINE_APP.CARD.RARITY.UR && particleVoiceText != null) {
 			particleVoiceText.Play();
 		}
 	}
