@@ -498,7 +498,7 @@ public class DebugTimingGame : PanelController , UnityEngine.EventSystems.IPoint
         gmContext.score+= value;
 
         // Score divided by 10000 gives the grade rate; a score of 5000 gives 0.5.
-        float rate =  ((float)gmContext.score / 10000);
+        float rate =  ((float)gmContext.score / ReceptionGameContext.MAX_SCORE);
         SetGradeGaugeValue(rate);
     }
 
