@@ -25,7 +25,7 @@ namespace GameServerStandIn
 
     public sealed class ApiReply
     {
-        public int Status = 200;
+        public int Status = GameServer.STATUS_OK;
         public string Message = "";
         public JsonObject Action = new JsonObject();
         // What the game pops up after the call (common.notice: rank up, released episodes, rewards...).
