@@ -38,7 +38,7 @@ public class AvatarEmotionAndReactionModal : ModalController {
 	{
 		// The cast assumes this modal is always opened with a RoomModalDisplayOptionBase; its
 		// context feeds the input module.
-		RoomModalDisplayOptionBase displayOpt = (RoomModalDisplayOptionBase)this.GetOption<RoomModalDisplayOptionBase>();
+		RoomModalDisplayOptionBase displayOpt = this.GetOption<RoomModalDisplayOptionBase>();
 
 		this.closeButton.BtnInit( () =>
 		{

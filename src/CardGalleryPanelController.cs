@@ -209,7 +209,7 @@ public class CardGalleryPanelController : PanelController
                 // count is 0 whenever the sub filter is SERIES, so the total number of series is
                 // used as the base of the percentage.
                 int seriesNum = Cache.mst.cardSeries.Count;
-                int result = seriesNum == 0 ? 0 : (int)((((float)completeNum / (float)seriesNum) * 100f));
+                int result = seriesNum == 0 ? 0 : (int)((float)completeNum / seriesNum * 100f);
 
                 UtilComponent.SetLabel( txtUserCardsCount, result.ToString() );
                 UtilComponent.SetLabel( txtMasterCardsCount, FORMAT_PERCENT );

@@ -450,7 +450,7 @@ public class GMOrderContext : GameCommonContext {	// ゲーム共通データ
 	public int GetBonus()
 	{
 		// Remaining answer time in seconds; with 10000 ms allowed and 4000 ms used this gives 6.0.
-		float secTime = (float)((float)(cfAnswerTime - this.PlayTime) / 1000f);
+		float secTime = (float)(cfAnswerTime - this.PlayTime) / 1000f;
 		float timeBonusPoint = GameCalculationFormula.OrderMemory.GetLeftTimeBonus( secTime , cfTimeBonusBasePoint );
 		// A negative bonus after overtime is raised to zero so the turn bonus is never reduced.
 		if (timeBonusPoint < 0f) timeBonusPoint = 0f;

@@ -1081,7 +1081,7 @@ public class GMOrderMain : ReceptionGameBasePanelController, ReceptionGameStorag
 		if (this.orderContext == null)
 		{
 			// The restored context also supplies the reception context for this panel.
-			this.orderContext = new GMOrderContext(this, (ReceptionGameBasePanelController)this);
+			this.orderContext = new GMOrderContext(this, this);
 			bool isComeBack = this.orderContext.RestoreGame(loadData);
 			context = this.orderContext.receptionContext;
 			this.isComeBack = isComeBack;

@@ -100,7 +100,7 @@ public class MiniGameSkillManager
             // object more than once.
             foreach (TreeData sri in data.Value as TreeData)
             {
-                skill.SetBreakDataCombo((int)(AppData)sri);
+                skill.SetBreakDataCombo((int)sri);
                 comboSkillList.Add(skill);
             }
         }
@@ -112,7 +112,7 @@ public class MiniGameSkillManager
 
             foreach (TreeData sri in data.Value as TreeData)
             {
-                skill.SetBreakDataTimer((float)(AppData)sri);
+                skill.SetBreakDataTimer((float)sri);
                 timeSkillList.Add(skill);
             }
         }

@@ -419,7 +419,7 @@ public class RoomContext
         // Does nothing in a visited room, because story is null there.
         if (story != null)
         {
-            int chara_episode_id = (int) story.chara_episode_id;
+            int chara_episode_id = story.chara_episode_id;
 
             if (Cache.mst.storyCharaEpisode.ContainsKey(chara_episode_id))
             {
