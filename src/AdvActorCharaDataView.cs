@@ -584,7 +584,7 @@ public class AdvActorCharaDataView : BaseDataView
     public Tween ScaleAnimation(bool isForward = true, Action call = null)
     {
         float endValue = isForward ? 1.07f : 1f;
-        return ScaleTarget.transform.DOScale(endValue, 0.35f).OnComplete((TweenCallback)delegate
+        return ScaleTarget.transform.DOScale(endValue, 0.35f).OnComplete(delegate
         {
             if (call != null)
             {
@@ -598,7 +598,7 @@ public class AdvActorCharaDataView : BaseDataView
         // When skipping, the duration is 0, so the tween finishes at once and cb still fires.
         float duration = advMenuBtn.isSkip ? 0f : mstScene.GetSpeed(0.35f);
         float endValue = isActive ? mstScene.GetParamScale(1.05f) : 1f;
-        base.transform.DOScale(endValue, duration).OnComplete((TweenCallback)delegate
+        base.transform.DOScale(endValue, duration).OnComplete(delegate
         {
             if (cb != null)
             {
@@ -616,7 +616,7 @@ public class AdvActorCharaDataView : BaseDataView
 
     private void MoveAnimation(int toPossitionType, float speed, Action cb = null)
     {
-        base.transform.DOLocalMoveX(CharaPosition(toPossitionType), speed).OnComplete((TweenCallback)delegate
+        base.transform.DOLocalMoveX(CharaPosition(toPossitionType), speed).OnComplete(delegate
         {
             if (cb != null)
             {

@@ -70,10 +70,10 @@ public class CacheTmp
 			// A cached object of another type yields null instead of throwing, and the entry stays
 			// in the cache.
 			if(result is T == false)
-				return null as T;
+				return null;
 			return result as T;
 		}
-		return null as T;
+		return null;
 	}
 
 	public bool ContainsPreLoadAssetBundle(string fileName)

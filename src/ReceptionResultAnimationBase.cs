@@ -224,7 +224,7 @@ public class ReceptionResultAnimationBase : PrefabBehaviour
 
     protected virtual void StartScore()
     {
-        AppMgrs.audio.PlaySe("se_gm_result_score", (Action)null, Cache.CACHE_TYPE.PANEL);
+        AppMgrs.audio.PlaySe("se_gm_result_score", null, Cache.CACHE_TYPE.PANEL);
         NextStep();
     }
 

@@ -342,8 +342,7 @@ public class TutorialManager
 			//矢印を表示しないなら
 			else
 			{
-				// The cast selects the overload that takes an Action.
-				TutorialViewer.instance.MoveMaskObject(target, (System.Action)null, true);
+				TutorialViewer.instance.MoveMaskObject(target, null, true);
 			}
 		}
 	}
