@@ -211,8 +211,8 @@ public class GMRunnerMainPanel : MiniGameBasePanelController
         // crossingPositionArray needs two entries.
         int no = UnityEngine.Random.Range(0, 2);
         crossing.transform.parent = crossingPositionArray[no];
-        crossing.transform.transform.localPosition = Vector3.zero;
-        crossingAvatar.SetDirectionNaturally((DEFINE_APP.AVATAR.DIRECTION)(no == 0 ? DEFINE_APP.AVATAR.DIRECTION.RIGHT_FRONT : DEFINE_APP.AVATAR.DIRECTION.LEFT_FRONT));
+        crossing.transform.localPosition = Vector3.zero;
+        crossingAvatar.SetDirectionNaturally(no == 0 ? DEFINE_APP.AVATAR.DIRECTION.RIGHT_FRONT : DEFINE_APP.AVATAR.DIRECTION.LEFT_FRONT);
         crossing.transform.localScale = new Vector3(0.003f, 0.003f, 0.003f);
         crossing.isPlay = true;
     }
