@@ -142,8 +142,7 @@ public class MiniJsonData : AppData {
             List<object> tmp_list = (List<object>)this.pair_dict;
             // An out-of-range index returns null rather than throwing.
             if (idx < 0 || idx >= tmp_list.Count) { return null; }
-            object val = (object)tmp_list[idx];
-            return new MiniJsonData (val);
+            return new MiniJsonData (tmp_list[idx]);
         }
         set{}
     }

@@ -193,8 +193,7 @@ public class SQLiteData : AppData {
             object[] tmp_list = (object[])this.pair_dict;
             // An out-of-range index returns null rather than throwing.
             if (idx<0 || idx>=tmp_list.Length) { return null; }
-            object val = (object)tmp_list[idx];
-            return new SQLiteData (val);
+            return new SQLiteData (tmp_list[idx]);
         }
         set{}
     }
