@@ -19,16 +19,14 @@ public class GMZigZagRandomInfo : GMZigZagGameInfo {
     /// is not recorded here.
     /// </summary>
     public bool GetIfRoadKindSquare () {
-        var result = Random.Range ( 0, 3 ) == 0 ? true : false;
-        return result;
+        return Random.Range ( 0, 3 ) == 0;
     }
 
     /// <summary>
     /// True one time in 5, and likewise not recorded here.
     /// </summary>
     public bool GetIfRoadKindSpecial () {
-        var result = Random.Range ( 0, 5 ) == 0 ? true : false;
-        return result;
+        return Random.Range ( 0, 5 ) == 0;
     }
 
     public int GetCreateCubesCount (GMZigZagReplayInfo replayInfo) {

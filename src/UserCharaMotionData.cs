@@ -53,8 +53,7 @@ public class UserCharaMotionData : IUserUnlockInfo, IUserBadgeData
         get
         {
             // Open when the server holds a user row, or when the master has no release condition.
-            var result = (charaMotionUniqueId != 0 || String.IsNullOrEmpty(mstCharaMotionData.releaseCondition));
-            return result;
+            return charaMotionUniqueId != 0 || String.IsNullOrEmpty(mstCharaMotionData.releaseCondition);
         }
     }
 

@@ -58,8 +58,7 @@ public class UserCharaRadioData : IUserUnlockInfo, IUserBadgeData
         get
         {
             // mstCharaRadioData can return null here, which would throw on releaseCondition.
-            var result = (id != 0 || String.IsNullOrEmpty(mstCharaRadioData.releaseCondition));
-            return result;
+            return id != 0 || String.IsNullOrEmpty(mstCharaRadioData.releaseCondition);
         }
     }
 

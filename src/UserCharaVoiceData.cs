@@ -73,8 +73,7 @@ public class UserCharaVoiceData : IUserUnlockInfo, IUserBadgeData
         get
         {
             // Open when the server holds a user row, or when the master has no release condition.
-            var result = (charaVoiceUniqueId != 0 || String.IsNullOrEmpty(mstCharaVoiceData.releaseCondition));
-            return result;
+            return charaVoiceUniqueId != 0 || String.IsNullOrEmpty(mstCharaVoiceData.releaseCondition);
         }
     }
 
