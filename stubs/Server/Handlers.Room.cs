@@ -254,8 +254,7 @@ namespace GameServerStandIn
 
         JsonObject Profile(UserState u)
         {
-            var p = u.ToUserParam(Masters);
-            return p;
+            return u.ToUserParam(Masters);
         }
 
         // follow: nobody is followed on this server; random: every other user, newest first.

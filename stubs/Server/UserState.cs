@@ -38,7 +38,7 @@ namespace GameServerStandIn
 
         public JsonArray TableJson(string name)
         {
-            return new JsonArray(Table(name).Select(r => (JsonNode)r.DeepClone()).ToArray());
+            return new JsonArray(Table(name).Select(r => r.DeepClone()).ToArray());
         }
 
         public static UserState Create(int id, string uuid, MasterStore masters, int tutorialStep, DateTime now)
