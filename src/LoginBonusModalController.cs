@@ -1,309 +1,233 @@
 using UnityEngine;
-using UnityEngine.UI;
 using System.Collections;
 using System.Collections.Generic;
-using static DEFINE_APP;
 
-public class LoginBonusModalControllerLegacy : ModalController
+/// <summary>
+/// Shows one login bonus grid, animates today's reward and voice, then waits for taps to continue.
+/// </summary>
+public class LoginBonusModalController : ModalController
 {
-	public enum STATE
+	UserLoginBonusData userData;
+
+	[HeaderAttribute("ログインボーナス変数")]
+	[SerializeField]
+	private Animator popupAnimator;
+	[SerializeField]
+	private ItemInfoView popupItemInfoView;
+	[SerializeField]
+	private ButtonComponent btnGetItemModal;
+	[SerializeField]
+	private ButtonComponent btnLoginBonusModal;
+
+	[SerializeField]
+	private GameImageView bgImage;
+
+	public System.Action<ModalDisplayOption> callBack;
+
+	[SerializeField]
+	private Transform[] trDataViewParents;
+	[SerializeField]
+	private GameObject objOriginal;
+
+	[SerializeField]
+	private GameObject objTapScreenModal;
+	[SerializeField]
+	private GameObject objTapScreenItem;
+
+	private LoginBonusItemDataView targetDataView;
+
+	[SerializeField]
+	private Transform parentCharaActor;
+
+	private AdvActorCharaDataView actorChara;
+
+	public override void Awake()
 	{
-		APPEAR,
-		STUMPING,
-		POP_ICON,
-		ALL_END,
-		CLOSING,
-	}
-
-	LoginBonusItemDataView targetDataView;
-	MstLoginBonusItemData targetData;
-	public IDictionary<int, MstLoginBonusItemData> loginBonusItemData;
-
-	// アイコン
-	public Transform itemRoot;
-	public Transform charaRoot;
-	public UnityEngine.UI.Text charaText;
-	public GameObject tapScreen;
-	public LoginBonusItemDataView popupItemDataView;
-	public LoginBonusItemDataView lastItemDataView;
-	public Animator popupAnimator;
-	public Animator getTextAnimator;
-	public const string keyBoolActive = "isActive";
-	
-	public Text lblAtention;
-	
-	// キャラクター
-	public Image charaImage;
-	public GameImageView gameImageView;
-	
-	private bool isShowPickUpItem;
-	public int maxDisplayCount = 25;
-	
-	public STATE state = STATE.APPEAR;
-
-	public LoginBonusDisplayOptionLegacy loginBonusDispOpt{
-		get{
-			return prefabDispOpt as LoginBonusDisplayOptionLegacy;
-		}
-	}
-	
-	protected override void ViewActionPrep()
-	{
-		state = STATE.APPEAR;
-		
-		if(tapScreen)
+		if (btnGetItemModal != null)
 		{
-			tapScreen.SetActive(false);
+			btnGetItemModal.BtnInit(OnPopupClose);
+			// Both buttons start disabled and are only enabled at the end of the animation.
+			btnGetItemModal.enabled = false;
 		}
-		popupAnimator.gameObject.SetActive(false);
-		
-		loginBonusItemData = Cache.mst.mstLoginBonusItem[loginBonusDispOpt.loginBonusId];
-		// The display cap is overwritten with the master entry count, so the inspector value of 25
-		// is not used once this runs.
-		maxDisplayCount = loginBonusItemData.Count;
-		
+
+		if (btnLoginBonusModal != null)
+		{
+			btnLoginBonusModal.BtnInit(OnItem);
+			btnLoginBonusModal.enabled = false;
+		}
+
+		base.Awake();
+
+		// Back input is ignored so the sequence can't be skipped.
+		SetIgnoreOnBackCallback(true);
+	}
+
+
+	override protected void ViewActionPrep()
+	{
+		var opt = this.GetOption<LoginBonusDisplayOption>();
+		userData = opt.userData;
+		callBack = opt.callBack;
+
 		ViewPreped();
 	}
-	//--------------------------------------
 	
-	//更新処理
-	protected override void ViewActionWillAppear()
+	override protected void ViewActionInstantiate()
 	{
-		base.ViewActionWillAppear();
-		
-		InitLoginBonus(loginBonusItemData);
-	}
-	
-	
-	//引数はCacheから持って来ている
-	private void InitLoginBonus(IDictionary<int, MstLoginBonusItemData> mstLoginBonus)
-	{
-		var cnt = loginBonusDispOpt.loginBonusCount;
-		
-		targetDataView = null;
-		targetData = null;
-		MstLoginBonusItemData nextMstLoginBonusItemData = null;
-
-		// Counting starts at 1 so it lines up with loginBonusCount. For example, a count of 3
-		// makes the third entry the target and the fourth entry the next reward.
-		int cntNone = 1;
-		foreach(var login in mstLoginBonus)
+		if (bgImage != null)
 		{
-			var loginBonusItemData = login.Value;
-			
-			// Only the first maxDisplayCount entries get a view, but the target and next reward
-			// are still tracked past the cap.
-			if(cntNone <= maxDisplayCount )
-			{
-				// Entries before the current count are passed as already claimed.
-				LoginBonusItemDataView one = MakeLoginBonusItemOne(loginBonusItemData, (cntNone < cnt));
-				if(cntNone == cnt)
-				{
-					targetDataView = one;						
-				}
-			}
-
-			if(cntNone == cnt)
-			{
-				targetData = loginBonusItemData;							
-			}
-
-			if(cntNone == cnt + 1)
-			{
-				nextMstLoginBonusItemData = loginBonusItemData;
-			}
-			cntNone++;
+			bgImage.LoadImageName(userData.mstLoginBonusData.bgImagePath);
 		}
-		
-		// tapScreen is dereferenced here without the null check used elsewhere in this method.
-		tapScreen.SetActive(false);
-		
-		// If the count is past the end of the calendar, nothing is revealed and the screen goes
-		// straight to its final tap state.
-		if(targetData == null)
+
+		CreateGridItem();
+
+		UtilComponent.SetActive(this.objTapScreenModal, false);
+		UtilComponent.SetActive(this.objTapScreenItem, false);
+
+		if (this.parentCharaActor != null)
 		{
-			state = STATE.ALL_END;
-			if(tapScreen)
-			{
-				//タップスクリーンのコンポーネント開始チェック
-				tapScreen.SetActive(true);
-			}
-			return;
-		}
-		
-		MakeCharactor(targetData, nextMstLoginBonusItemData);
-
-		//終わっても再度ログインボーナスを取りに行って、無かったときはこっち
-		if (loginBonusDispOpt.isReceived)
-		{//2回目以降のログインボーナス
-			// A bonus that was already received shows the message but skips the reveal animation.
-			state = STATE.ALL_END;
-			
-			if(tapScreen)
-			{
-				//タップスクリーンのコンポーネント開始チェック
-				tapScreen.SetActive(true);
-			}
-			return;
+			this.actorChara = PrefabBehaviour.Load<AdvActorCharaDataView>("Prefabs/Parts/Story/AdvActorCharaDataView", this.parentCharaActor);
+			// With a character, base instantiate waits until the character has loaded.
+			this.actorChara.InitChara(userData.mstCharaData, base.ViewActionInstantiate);
 		}
 		else
 		{
-			popupItemDataView.InitLoginData(targetData, false);
-			
-			StartCoroutine(StartAnimation());
+			base.ViewActionInstantiate();
 		}
+		
 	}
 
-	#region アイコンを作る関数
-	LoginBonusItemDataView MakeLoginBonusItemOne(MstLoginBonusItemData login, bool isActive)
+	protected override void ViewActionWillAppear()
 	{
-		LoginBonusItemDataView dataView = PrefabBehaviour.Load<LoginBonusItemDataView>(
-			"Prefabs/Parts/LoginBonus/LoginBonusItemDataView", itemRoot
-		);
-		dataView.ViewWillAppear();
-		dataView.gameObject.SetActive(true);
-		dataView.InitLoginData(login, isActive);
-		
-		return dataView;
-	}
-	#endregion
+		StartCoroutine(this.StartAnimation());
+		base.ViewActionWillAppear();
 
-	#region キャラクター生成サウンド
-	void MakeCharactor(MstLoginBonusItemData loginData, MstLoginBonusItemData nextLoginData)
+	}
+
+	void CreateGridItem()
 	{
-		// The image always uses the first key of the character master, so this key collection must
-		// not be empty.
-		var charaIds = new List<int>(Cache.mst.chara.Keys);
-		gameImageView.LoadImage(
-			DEFINE_APP.FILE.IMAGE_TYPE.CHARA_STAND,
-			charaIds[0]
-		);
-		
-		//ジェムだったら「50個」的な文字列を作る				
-		DEFINE_APP.ITEM_TYPE itemType = (DEFINE_APP.ITEM_TYPE)loginData.itemInfo.itemType;
-		
-		if(charaText)
+		// Slots are numbered from 1; slots missing from the master go under the last parent as
+		// empty slots.
+		for (int i = 1; i <= userData.mstLoginBonusData.gridTotalCount; i++)
 		{
-			string tx = ITEM.GetItemName(itemType, loginData.itemInfo.itemId);
-			
-			switch(itemType)
+			MstLoginBonusItemData itemData = null;
+			Transform parent = trDataViewParents[trDataViewParents.Length - 1];
+			if (userData.mstLoginBonusItemDataDic.ContainsKey(i))
 			{
-				case ITEM_TYPE.PAID_COIN:
-				case ITEM_TYPE.FREE_PAID_COIN:
-				case ITEM_TYPE.GAME_COIN:
-				case ITEM_TYPE.GACHA_PT:
-					//特定アイテムの場合
-					tx+= loginData.GetFormatItemName();
-					break;
-					
-				case ITEM_TYPE.CARD://キャラクター
-					break;
+				itemData = userData.mstLoginBonusItemDataDic [i];
+				parent = trDataViewParents [itemData.gridLineNo];
 			}
-			
-			string nextName = string.Empty;
-			if(nextLoginData != null)
+
+			var item = PrefabBehaviour.Load<LoginBonusItemDataView>(objOriginal, parent);
+
+			// 上限数外はNULL扱い
+			if (itemData == null || i > userData.gridMaxCount)
 			{
-				DEFINE_APP.ITEM_TYPE nextItemType = (DEFINE_APP.ITEM_TYPE)nextLoginData.itemInfo.itemType;
-				nextName = ITEM.GetItemName(nextItemType, nextLoginData.itemInfo.itemId);
-				switch(nextItemType)
-				{
-					case ITEM_TYPE.PAID_COIN:
-					case ITEM_TYPE.FREE_PAID_COIN:
-					case ITEM_TYPE.GAME_COIN:
-					case ITEM_TYPE.GACHA_PT:
-				//特定アイテムの場合
-						nextName += nextLoginData.GetFormatItemName();
-						break;
+				item.InitVacantData();
+			}
+			else
+			{
+				// 受取済みかまたは当日の受取分かどうか判別
+				bool isReceived = false;
+				if (userData.bonusNoDic.ContainsKey (itemData.no) || itemData.no == userData.targetNo) {
+					// 受け取りの演出用
+					if (userData.targetNo == itemData.no) {
+						targetDataView = item;
+						targetDataView.InitLoginData (itemData, false);
+						continue;
+					}
+					isReceived = true;
 				}
+
+				item.InitLoginData (itemData, isReceived);
 			}
-			
-			// Concatenates today's reward name with the next reward name. For example, a coin
-			// reward appends its formatted name, and the next reward's name follows.
-			var str = string.Format("{0}{1}",tx, nextName);
-			
-			charaText.text = str;
 		}
-
-		AppMgrs.audio.PlayVoice(
-			"v_login_bonus_{0:D3}_{1:D2}"
-		);
 	}
-	#endregion
 
-//-------------------------------------
-
-	#region アニメーション処理
 	IEnumerator StartAnimation()
 	{
-		state = STATE.STUMPING;
-		
-		AppDebug.Log("ログインボーナス取得アニメの開始", "Todo");
-		
-		if(targetDataView != null)
+		if (targetDataView != null)
 		{
-			// With a target view present, the stamp phase waits 2 seconds in total instead of 1.
-			yield return new WaitForSeconds(1.0f);
-		}
-		yield return new WaitForSeconds(1.0f);
+			
+			yield return new WaitForSeconds(1.3f);
+			
+			targetDataView.StartGetIconAnim();
 
-		state = STATE.POP_ICON;
-		popupItemDataView.InitLoginData(targetData, false);
-		popupAnimator.gameObject.SetActive(true);
-		
-		yield return new WaitForSeconds(1.0f);
-		
-		yield return new WaitForSeconds(1.5f);
-		
+			string cueName = GetVoiceCuname();
+
+			if (!string.IsNullOrEmpty(cueName))
+			{
+				if (actorChara != null)
+				{
+					actorChara.PlayVoice(cueName);
+				}
+				else
+				{
+					AppMgrs.audio.PlayVoice(cueName, null, Cache.CACHE_TYPE.PANEL);
+				}
+			}
+		}
+
+		// After this wait the popup reads targetDataView when a target slot exists at this
+		// point.
+		yield return new WaitForSeconds(2.5f);
+
+		if (targetDataView != null)
+		{
+			popupItemInfoView.Init(targetDataView.mstloginBonusItemData.itemInfo, false);
+			UtilComponent.SetActive(popupItemInfoView.gameObject, true);
+		}
+
+
+		if (popupAnimator != null)
+		{
+			popupAnimator.SetInteger("ModalFlg", 1);
+		}
+
+		yield return new WaitForSeconds(0.1f);
+
+		UtilComponent.SetActive(this.objTapScreenItem, true);
+		this.btnGetItemModal.enabled = true;
+
+		// The second button is enabled a frame later than the first.
 		yield return null;
-		
-		// The base appear step is deferred until the popup sequence has finished.
-		base.ViewActionWillAppear();
-	}
-	#endregion
 
-	#region ボタンイベント
-	public void OnPushedDone()
+		this.btnLoginBonusModal.enabled = true;
+
+		base.ViewActionWillAppear ();
+	}
+
+	string GetVoiceCuname()
 	{
-		// Done is ignored until OnPushClose has run, so the modal cannot be dismissed mid-popup.
-		if (!isShowPickUpItem)
+		if (userData.mstLoginBonusData.category == DEFINE_APP.LOGIN_BONUS.CATEGORY.MAIN)
 		{
-			return;
+			// Main bonuses choose voice 01 or 02, because the upper bound of Random.Range is
+			// excluded for ints; e.g. character 5 gives "v_login_bonus_005_02".
+			return string.Format("v_login_bonus_{0:D3}_{1:D2}", this.userData.charaID, Random.Range(1, 3));
 		}
-		// The modal is hidden before endCallback runs, so the callback sees this modal already
-		// closing.
-		modalDispOpt.HideModal();
-		
-		if(loginBonusDispOpt.endCallback != null)
+		else
 		{
-			loginBonusDispOpt.endCallback();
+			return userData.mstLoginBonusData.voiceCueName;
 		}
 	}
 
-	public void OnPushClose()
+	void OnPopupClose()
 	{
-		isShowPickUpItem = true;
-		
-		state = STATE.ALL_END;
-		tapScreen.SetActive(true);
-		popupItemDataView.gameObject.SetActive(false);
-	}
-	#endregion
-}
+		if (popupAnimator != null)
+		{
+			popupAnimator.SetInteger("ModalFlg", 2);
+		}
 
-//外周系
-public class LoginBonusDisplayOptionLegacy : ModalDisplayOption
-{
-	public int loginBonusCount;
-	public int loginBonusId;
-	
-	public bool isReceived;
-	
-	public System.Action endCallback;
-	
-	/// <summary>
-	/// The second base argument is fixed to true for every login bonus modal.
-	/// </summary>
-	public LoginBonusDisplayOptionLegacy(string prefabPath)   : base(prefabPath, true)
+		UtilComponent.SetActive(this.objTapScreenModal, true);
+	}
+
+	// メインキャラ画像をタップ時
+	void OnItem()
 	{
+		if (this.callBack != null)
+		{
+			this.callBack(this.modalDispOpt);
+			this.callBack = null;
+		}
 	}
 }
