@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine: AssetBundle from memory (a bundle is read as text: one asset path a line,
 // optionally "<TAB>TypeName", and "name: <bundle name>" for the name the bundle was built with), placeholder
-// assets (a ScriptableObject takes its values from <path>.asset, see Parts/Room2.cs), async requests, and Caching.
+// assets (a ScriptableObject takes its values from <path>.asset, see Core/Resources.Asset.cs), async requests, and Caching.
 using System;
 using System.Collections.Generic;
 using System.IO;
