@@ -137,6 +137,26 @@ public class CardsTests
 		Assert.DoesNotContain("システムエラー", output);
 	}
 
+	// アカネ's card taken out of the room's deck: the motion panels of アオイ (in the room) and of
+	// アカネ (in no room) load each one's own avatar.
+	[Fact]
+	public void AMotionPanelShowsTheChosenCharactersOwnAvatar()
+	{
+		const string motion = "click " + CardPage + "CharaDetailPanel/btnMotionPanel";
+		string output = Play(new[] {
+			"click Scene_ugui/footerParent/Footer(Clone)/cardButton", "frames 600", "click " + CardPage + "CardTopPanel/btnDeckList", "frames 600",
+			"click " + CardPage + "DeckListPanel/slot3", "frames 600", "click " + CardPage + "CardListPanel/list/parentList/CardListDataView_0000000002/selectBtn", "frames 600",
+		}.Concat(ToCharaDetail).Concat(new[] {
+			motion, "frames 900", "screen", Back, "frames 600", Back, "frames 600",
+			"click " + CardPage + "CharaListPanel/trDataViewParent/CharaListDataView#2/BtnSelect", "frames 600", motion, "frames 900", "screen",
+		}).ToArray());
+		string[] panels = output.Split(new[] { "> " + motion }, StringSplitOptions.None);
+		Assert.Contains("avatar/001_001.unity3d", panels[1].Substring(0, panels[1].IndexOf("> screen", StringComparison.Ordinal)));
+		Assert.Contains("avatar/003_001.unity3d", panels[2].Substring(0, panels[2].IndexOf("> screen", StringComparison.Ordinal)));
+		Assert.Contains("CharaMotionPanel", PlayerRun.After(output, "screen"));
+		Assert.DoesNotContain("システムエラー", output);
+	}
+
 	static readonly string[] GoldTenDraw = {
 		"click Scene_ugui/footerParent/Footer(Clone)/gachaButton", "frames 1500",
 		"click " + GachaPage + "GachaTopPanel/content/GachaContent_2/successionGachaButton", "frames 600",
@@ -239,6 +259,7 @@ public class CardsTests
 		Assert.Contains("btnCardIllustTypeEvolved", card);
 		Assert.DoesNotContain("btnCardIllustTypeDefault", card);
 		Assert.Contains("txtBoardOpenRate \"5/6\"", card);
+		Assert.Contains("txtOverLimitCount \"0\"", card);
 		Assert.Contains("card_100101_2_icon", output.Substring(output.LastIndexOf("/card/illust/change/index", StringComparison.Ordinal)));
 	}
 
