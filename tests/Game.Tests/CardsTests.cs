@@ -1,4 +1,4 @@
-// Cards, characters, gacha, items and shop (issue 5), the deck list (issue 15): the jobs from the program's start (card list,
+// Cards, characters, gacha, items and shop, the deck list: the jobs from the program's start (card list,
 // characters, gacha draws, the item list and a ticket's link to the gacha, a card awakened on its
 // cocktail road and its illustration switched, the purchase path), card sort and filter, level-up
 // cost, and the purchase refused when the store answers unpaid.

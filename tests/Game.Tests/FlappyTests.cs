@@ -1,4 +1,4 @@
-// Flappy (issue 9): a reception game (its controller is built on the reception game's base), reached
+// Flappy: a reception game (its controller is built on the reception game's base), reached
 // as the code reaches one: a customer whose minigame_id is 200022 (special customer 1003), served
 // from the room through the helper, the deck and the stamina choice. The game runs from the
 // program's start in a process of its own (the test steers by the player's position), to its end

@@ -1,4 +1,4 @@
-// Home and the menus (issue 4): from the start, the login bonus and the whole present box received;
+// Home and the menus: from the start, the login bonus and the whole present box received;
 // the game's rules for the server's badge counts and the account-transfer input.
 using System;
 using System.IO;

@@ -1,4 +1,4 @@
-// Mini-games (issue 9): Puzzle shoot, Sort, Match puzzle (the Player's drags), Solitaire (taps),
+// Mini-games: Puzzle shoot, Sort, Match puzzle (the Player's drags), Solitaire (taps),
 // Runner (swipes) and ZigZag played from the program's start (Home, then a banner's transition);
 // the puzzle-shoot stream (feed, push, erase, chain, combo, level, skills, stages, save), the
 // Solitaire deck by difficulty and time-up, the ZigZag loop path and the pause of ZigZag and the Runner.

@@ -1,11 +1,11 @@
-// The reception (issue 8): each of its three games played from the program's start to the result
+// The reception: each of its three games played from the program's start to the result
 // (paused and given up) and the result panel's reading of the server's reply; games left in
 // progress resumed from Home in the Player and played to their results (the timing game for a
 // common customer; order memory and PzTouch, the special customer's games, with the trust panel,
 // the special customer given up or leaving); the timing game's score formulas, order memory's
-// miss count. Customers are served from the room through the deck step (issue 14): the deck and
+// miss count. Customers are served from the room through the deck step: the deck and
 // the stamina choice in the Player, the gauge filled by results and the special customer's
-// appearance (issue 16), a special customer leaving while its deck is chosen.
+// appearance, a special customer leaving while its deck is chosen.
 using System;
 using System.Collections.Generic;
 using System.IO;

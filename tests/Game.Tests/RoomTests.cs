@@ -1,10 +1,10 @@
-// The room (issue 7): entering the own bar room from Home's footer (floor, walls, background,
+// The room: entering the own bar room from Home's footer (floor, walls, background,
 // furniture and staff avatars), putting furniture away, buying furniture into the room or the
 // storage and selling it, visiting another player's bar and ordering there, moving and turning
 // furniture, putting it away at once, the storage's sort and sub-category, a new floor and a bulk
 // purchase, presets renamed and loaded with an item missing, staff hearts, job objects, the room
 // extension, a full storage, order coins and history, the radio, and the furniture footprint
-// across rotations; an item's info (issue 16) from the room, the shop and storage, the furniture
+// across rotations; an item's info from the room, the shop and storage, the furniture
 // skills, the day's sales on the next day's first entry, and a lock kept by the server. A room
 // content is named after its user_room_item_id and room_item_id.
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// The room (issue 16): the tutorial's room steps, from Home's guide through the room to its end, and
+// The room: the tutorial's room steps, from Home's guide through the room to its end, and
 // a radio programme played to its end.
 using System;
 using System.Collections.Generic;

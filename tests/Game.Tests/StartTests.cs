@@ -1,4 +1,4 @@
-// The start (issue 2) and login to Home (issue 3), run as the program runs: the Player with a
+// The start and login to Home, run as the program runs: the Player with a
 // script of a player's commands, from a new install.
 using System;
 using System.Diagnostics;

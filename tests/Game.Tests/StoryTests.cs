@@ -1,4 +1,4 @@
-// Story (issue 6): the scene script the server sends and how the viewer's classes read and step
+// Story: the scene script the server sends and how the viewer's classes read and step
 // through it, the typewriter, and the read status and releases kept by the server.
 using System;
 using System.Collections.Generic;
