@@ -120,10 +120,8 @@ public class ReceptionTests
 	}
 
 	// From Home or a result, the room as a player reaches it (the login bonus closed, the result's
-	// skip and OK, the follow request declined), then a customer served from there: the side menu's
-	// customer (the first of the list named) or, with no list, the special customer's button; the
-	// first helper; the deck panel.
-	internal static void ToDeck(string list)
+	// skip and OK, the follow request declined).
+	internal static void ToRoom()
 	{
 		Assert.True(RunUntil(() =>
 		{
@@ -136,6 +134,13 @@ public class ReceptionTests
 			return Find<RoomPanelController>() != null;
 		}, 6000), "no room" + Dump());
 		Engine.Run(600);
+	}
+
+	// The room, then a customer served from there: the side menu's customer (the first of the list
+	// named) or, with no list, the special customer's button; the first helper; the deck panel.
+	internal static void ToDeck(string list)
+	{
+		ToRoom();
 		var steps = list == null ? new[] { SpecialButton, Modals + "ReceptionSpecialCustomerModal/selectCustomerButton" }
 			: new[] { Room + "mainFreeCamera/RoomPanel/sideMenu/btnObjCommonCustomer", Modals + "ReceptionCommonCustomerSelectModal/" + list + "Button", Modals + "ReceptionCommonCustomerSelectModal/confirmButton" };
 		ClickInTurn(steps.Concat(new[] { Modals + "ReceptionSupportSelectModal/trParent/ReceptionSupportDataView/selectBtn" }).ToArray());
@@ -348,6 +353,26 @@ public class ReceptionTests
 		ClickInTurn(new[] { Modals + "OneBtnModal/btnClose" });
 		Assert.True(RunUntil(() => Find<ReceptionDeckSelectPanelController>() == null && Find<RoomPanelController>() != null, 600), "not back in the room");
 		Assert.Null(server.Reception(user).Battle);
+	}
+
+	// The special customer's modal, opened from the room's button, shows the time left: an hour and
+	// 59 s in blue as hours, minutes and seconds; then, for the next customer, a day and two hours as 26 hours.
+	[Fact]
+	public void TheSpecialCustomersModalShowsTheLeaveTimeInHours()
+	{
+		if (OwnProcess.Elsewhere(GetType())) return;
+		server = StartAndLogin();
+		var user = server.Users.Values.First();
+		foreach (var (left, shown) in new[] { (new TimeSpan(1, 0, 59), "01:00"), (new TimeSpan(1, 2, 0, 59), "26:00") })
+		{
+			server.SpecialArrives(user, 1001, DateTime.Now.Add(left));
+			ToRoom();
+			ClickInTurn(new[] { SpecialButton });
+			Engine.Run(120);
+			Assert.Matches("^<color=#5dd2fc>" + shown + ":[0-5][0-9]</color>$", Engine.FindByPath(Modals + "ReceptionSpecialCustomerModal/txtLeaveTime").GetComponent<UnityEngine.UI.Text>().text);
+			ClickInTurn(new[] { Modals + "ReceptionSpecialCustomerModal/afterReceptionButton", "Scene_ugui/footerParent/Footer(Clone)/homeButton" });
+			Assert.True(RunUntil(() => Find<HomeTopPanelController>() != null, 600), "no Home");
+		}
 	}
 
 	// A special customer of m_battle_customer_param_special comes in and is served from the room.
