@@ -314,23 +314,32 @@ public class HomeTests
 		}
 	}
 
-	// Menu → follow list → search: an unknown id gets the game's message; a helper's id finds it, it
-	// is followed and its profile opens with its leader card.
-	[Fact]
-	public void AHelperIsFoundByItsIdFollowedAndItsProfileOpened()
+	const string Search = "Scene_ugui/modalMgr/trModal/UserSearchModal/";
+
+	// From a new install to Home, the login bonus received, then Menu → follow list → search.
+	static System.Collections.Generic.List<string> ToUserSearch()
 	{
-		const string Search = "Scene_ugui/modalMgr/trModal/UserSearchModal/";
-		var commands = new System.Collections.Generic.List<string>(StartTests.ToHome) {
+		return new System.Collections.Generic.List<string>(StartTests.ToHome) {
 			"frames 300", "click Scene_ugui/modalMgr/trModal/LoginBonusModal/btnGetItemModal", "frames 30",
 			"click Scene_ugui/modalMgr/trModal/LoginBonusModal/btnLoginBonusModal", "frames 300",
 			"click Scene_ugui/headerParent/Header(Clone)/headerSimple/menuButton", "frames 200",
 			"click Scene_ugui/modalMgr/trMenuModal/MenuModal/btnFollower", "frames 400",
 			"click Scene_ugui/pageMgr/pageParent/CommonPage_HOME/main2DCamera/FollowTopPanel/btnSearch", "frames 200",
+		};
+	}
+
+	// Menu → follow list → search: an unknown id gets the game's message; a helper's id finds it, it
+	// is followed and its profile opens with its leader card.
+	[Fact]
+	public void AHelperIsFoundByItsIdFollowedAndItsProfileOpened()
+	{
+		var commands = ToUserSearch();
+		commands.AddRange(new[] {
 			"call " + Search + "inputSearchGameID set_text 123", "click " + Search + "btnSearch", "frames 200", "screen",
 			"call " + Search + "inputSearchGameID set_text 1000101", "click " + Search + "btnSearch", "frames 200",
 			"click " + Search + "searchResultParent/UserSearchDataView/btnFollow", "frames 200",
 			"click " + Search + "searchResultParent/UserSearchDataView/btnProfile", "frames 400", "screen", "quit",
-		};
+		});
 		string output = PlayerRun.Play(commands.ToArray());
 		string[] screens = output.Split(new[] { "> screen" }, StringSplitOptions.None);
 		Assert.Contains("txtMessage \"存在しないIDです\"", screens[1]);
@@ -345,20 +354,15 @@ public class HomeTests
 	[Fact]
 	public void AnotherUsersProfileShowsItsWholeDeck()
 	{
-		const string Search = "Scene_ugui/modalMgr/trModal/UserSearchModal/";
 		using (var game = new GameServer(Path.Combine(AppContext.BaseDirectory, "Resources")))
 		{
 			game.Start();
 			PlayerRun.PlayWith(game.Url, new System.Collections.Generic.List<string>(StartTests.ToHome) { "quit" }.ToArray());
-			var commands = new System.Collections.Generic.List<string>(StartTests.ToHome) {
-				"frames 300", "click Scene_ugui/modalMgr/trModal/LoginBonusModal/btnGetItemModal", "frames 30",
-				"click Scene_ugui/modalMgr/trModal/LoginBonusModal/btnLoginBonusModal", "frames 300",
-				"click Scene_ugui/headerParent/Header(Clone)/headerSimple/menuButton", "frames 200",
-				"click Scene_ugui/modalMgr/trMenuModal/MenuModal/btnFollower", "frames 400",
-				"click Scene_ugui/pageMgr/pageParent/CommonPage_HOME/main2DCamera/FollowTopPanel/btnSearch", "frames 200",
+			var commands = ToUserSearch();
+			commands.AddRange(new[] {
 				"call " + Search + "inputSearchGameID set_text 100000001", "click " + Search + "btnSearch", "frames 200",
 				"click " + Search + "searchResultParent/UserSearchDataView/btnProfile", "frames 400", "screen", "quit",
-			};
+			});
 			string output = PlayerRun.PlayWith(game.Url, commands.ToArray());
 			string profile = PlayerRun.After(output, "screen");
 			profile = profile.Substring(profile.IndexOf("OthersProfileTopPanel", StringComparison.Ordinal));
