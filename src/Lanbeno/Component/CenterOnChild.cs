@@ -114,9 +114,9 @@ namespace Lanbeno.Component {
       if (isExpandScrollArea) {
         if (layoutGroup != null) {
           var bottom_tmp = size.y * centerAnchor.y;
-          var right_tmp = size.x * centerAnchor.x;
+          var right_tmp = size.x * (1f - centerAnchor.x);
           var top_tmp = size.y * (1f - centerAnchor.y);
-          var left_tmp = size.x * (1f - centerAnchor.x);
+          var left_tmp = size.x * centerAnchor.x;
           layoutGroup.padding.left = (int)left_tmp;
           layoutGroup.padding.right = (int)right_tmp;
           layoutGroup.padding.top = (int)top_tmp;
@@ -125,8 +125,8 @@ namespace Lanbeno.Component {
       }
       centerPosition = UtilComponent.MakeRectTransform("centerPos", content.parent);
       // Offset of the centre point from the middle of the view. Anchor (0.25, 0.5) on an 800-wide
-      // view gives x = 200.
-      var x = (0.5f - centerAnchor.x) * size.x;
+      // view gives x = -200.
+      var x = (centerAnchor.x - 0.5f) * size.x;
       var y = (centerAnchor.y - 0.5f) * size.y;
       centerPosition.anchoredPosition = new Vector2(x, y);
       // Uses the same anchors as content so its anchoredPosition can be compared with child
