@@ -72,9 +72,7 @@ public class StoryAdventurePanelController : PanelController {
 		        break;
 	        
 	        case EPISODE.TYPE.EVENT:
-		        // Event episodes call the same start endpoint as character episodes but send
-		        // event_episode_id.
-		        apiName = "episode/chara/start/index";
+		        apiName = "episode/event/start/index";
 		        parameters.Add("event_episode_id", storyData.episodeId);
 		        break;
 	        }

@@ -26,10 +26,7 @@ namespace GameServerStandIn
         void RegisterStoryHandlers()
         {
             Handlers["episode/start/index"] = r => EpisodeStart(r, MainEpisode, ToInt(r.Action["main_episode_id"] ?? r.Action["story_id"]));
-            // The client starts event episodes through the character endpoint with event_episode_id.
-            Handlers["episode/chara/start/index"] = r => r.Action["event_episode_id"] != null
-                ? EpisodeStart(r, EventEpisode, ToInt(r.Action["event_episode_id"]))
-                : EpisodeStart(r, CharaEpisode, ToInt(r.Action["chara_episode_id"]));
+            Handlers["episode/chara/start/index"] = r => EpisodeStart(r, CharaEpisode, ToInt(r.Action["chara_episode_id"]));
             Handlers["episode/event/start/index"] = r => EpisodeStart(r, EventEpisode, ToInt(r.Action["event_episode_id"]));
             Handlers["episode/result/index"] = r => EpisodeResult(r, MainEpisode, ToInt(r.Action["main_episode_id"] ?? r.Action["story_id"]));
             Handlers["episode/chara/result/index"] = r => EpisodeResult(r, CharaEpisode, ToInt(r.Action["chara_episode_id"]));
