@@ -87,6 +87,8 @@ public class StoryTests
 		};
 		string output = PlayerRun.Play(commands.ToArray());
 		string[] screens = output.Split(new[] { "> screen" }, StringSplitOptions.None);
+		// The event episode starts through the event's own start endpoint.
+		Assert.Contains("/episode/event/start/index", screens[0]);
 		Assert.Contains("txtMessage \"第2話\\n星祭りのあとが解放されました。\"", screens[1]);
 		string[] entry = screens[2].Split(new[] { "UnlockInfoEpisodeDataView_" }, StringSplitOptions.None);
 		Assert.Contains("lblTitle \"星祭りイベント\"", screens[2]);
