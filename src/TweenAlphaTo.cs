@@ -38,7 +38,7 @@ public class TweenAlphaTo : Tweener
     {
         base.Play();
 
-        if (graphic == null)
+        if (tweenObject == null || graphic == null)
         {
             return;
         }

@@ -34,7 +34,7 @@ public class TweenColorTo : Tweener
     {
         base.Play();
 
-        if (graphic == null)
+        if (tweenObject == null || graphic == null)
         {
             return;
         }

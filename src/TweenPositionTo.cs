@@ -15,6 +15,10 @@ public class TweenPositionTo : Tweener
     public override void Play()
     {
         base.Play();
+        if (tweenObject == null)
+        {
+            return;
+        }
 
         // Snaps to the start position before the tween begins. isLocal picks local or world space
         // both here and in iTween.

@@ -16,6 +16,10 @@ public class TweenRotateAdd : Tweener
     public override void Play()
     {
         base.Play();
+        if (tweenObject == null)
+        {
+            return;
+        }
 
         var hushArray = new List<object>();
         hushArray.Add("amount");

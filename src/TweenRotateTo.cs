@@ -14,6 +14,10 @@ public class TweenRotateTo : Tweener
     public override void Play()
     {
         base.Play();
+        if (tweenObject == null)
+        {
+            return;
+        }
 
         // Snaps to the start angles before the tween. isLocal picks local or world euler angles
         // here and in iTween.

@@ -12,6 +12,10 @@ public class TweenScaleTo : Tweener
     public override void Play()
     {
         base.Play();
+        if (tweenObject == null)
+        {
+            return;
+        }
         // Scale is always local, which is why the debug info passes false for isLocal.
         this.tweenObject.transform.localScale = this.from;
 

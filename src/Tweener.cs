@@ -42,8 +42,8 @@ public class Tweener : ContentsBehaviour
     /// </summary>
     public virtual void Play()
     {
-        // Subclasses call this first. It returns only from itself, so each subclass still runs its
-        // own code afterwards.
+        // Subclasses call this first. It returns only from itself, so each subclass checks
+        // tweenObject again before using it.
         if (tweenObject == null)
         {
             return;
