@@ -942,7 +942,7 @@ public class AppVoiceManager
         , bool isCheckUserData = true)
     {
         // ボイスを取得
-        GetAvailable(charaIds, playType, ref fileNameList, ref availableVoice);
+        GetAvailable(charaIds, playType, ref fileNameList, ref availableVoice, isCheckUserData);
     }
 
     /// <summary>
