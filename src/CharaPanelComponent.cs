@@ -187,17 +187,12 @@ public class CharaPanelComponent : PrefabBehaviour
 			}
 			InitAnimation(prepInfo);
 			isShowed = true;
-			// cb goes to the tween group here and can also run again below when the stand fades,
-			// so it may fire twice.
+			// cb goes to the tween group, which runs it once every tween has finished.
 			doTweenGroup.SetActive(true, cb, 0f);
 			if (info.isCharaStand && imgCharaStand != null && !prepInfo.isCharaStand)
 			{
 				UtilComponent.SetGraphicAlpha(imgCharaStand.targetTexture, 0f);
 				imgCharaStand.targetTexture.DoAlpha(1f, 0.5f);
-				if (cb != null)
-				{
-					cb();
-				}
 				if (info.isShadow && !prepInfo.isShadow)
 				{
 					UtilComponent.SetGraphicAlpha(imgStandShadow.targetTexture, 0f);
