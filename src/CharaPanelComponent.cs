@@ -226,10 +226,6 @@ public class CharaPanelComponent : PrefabBehaviour
 			if (info.isCharaStand && imgCharaStand != null && !nextInfo.isCharaStand)
 			{
 				imgCharaStand.targetTexture.DoAlpha(0f, 0.5f);
-				if (cb != null)
-				{
-					cb();
-				}
 				if (info.isShadow && !nextInfo.isShadow)
 				{
 					imgStandShadow.targetTexture.DoAlpha(0f, 0.5f);
