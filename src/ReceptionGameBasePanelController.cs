@@ -347,9 +347,8 @@ public abstract class ReceptionGameBasePanelController : PanelController
         if (isComeBack)
         {
             // On comeback the server is not contacted; the card data and voice preload come from
-            // the cache, and ViewPreped is called here as well.
+            // the cache, and the voice preload calls ViewPreped.
             SetCardRelatedInfo();
-            ViewPreped();
         }
         else
         {
