@@ -566,10 +566,14 @@ public abstract class ReceptionGameBasePanelController : PanelController
             {
                 var userCardDataList = userCardGameDataList[i].userCardData;
                 // The skill boosts every card, support included, whose attribute matches
-                // skillTarget.
+                // skillTarget; a time extension is for the game, so it is applied once.
                 if (mstLeaderSkillData.skillTarget == userCardDataList.mstCardData.attribute)
                 {
                     SetSkillEffectValue(i, mstLeaderSkillData);
+                    if (mstLeaderSkillData.skillType == 3)
+                    {
+                        break;
+                    }
                 }
             }
             leaderSkillCardGameDataList.RemoveAt(0);
