@@ -1024,6 +1024,9 @@ public class AppVoiceManager
         List<string> tempList = new List<string>();
         Dictionary<int, List<UserCharaVoiceData>> tempAvailableVoice = new Dictionary<int, List<UserCharaVoiceData>>();
         Dictionary<int, List<UserCharaVoiceData>> newVoice = new Dictionary<int, List<UserCharaVoiceData>>();
+        // リストを先に空で格納しておく
+        tempAvailableVoice.Add(charaId, new List<UserCharaVoiceData>());
+        newVoice.Add(charaId, new List<UserCharaVoiceData>());
         // A null play type makes GetAvailable take voices of every play type.
         this.GetAvailable(new int[] { charaId }, null, ref tempList, ref tempAvailableVoice, isCheckUserData);
 
