@@ -137,6 +137,39 @@ public class CardsTests
 		Assert.DoesNotContain("システムエラー", output);
 	}
 
+	// With no detail lines in the voice master (the characters keep their profile voices), a
+	// character's voice panel opens on an empty list.
+	[Fact]
+	public void ACharacterWithNoDetailVoicesOpensAnEmptyVoiceList()
+	{
+		string data = Path.Combine(Path.GetTempPath(), "cards-voice-" + Guid.NewGuid().ToString("N").Substring(0, 8));
+		string from = Path.Combine(AppContext.BaseDirectory, "Resources", "DummyData");
+		foreach (string f in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
+		{
+			string to = Path.Combine(data, "DummyData", Path.GetRelativePath(from, f));
+			Directory.CreateDirectory(Path.GetDirectoryName(to));
+			File.Copy(f, to);
+		}
+		string file = Path.Combine(data, "DummyData", "m_chara_voice.json");
+		var voices = JsonNode.Parse(File.ReadAllText(file));
+		var rows = (JsonArray)voices["rows"];
+		foreach (var row in rows.Where(r => (string)r[2] == "chara_detail").ToList()) rows.Remove(row);
+		File.WriteAllText(file, voices.ToJsonString());
+		string output;
+		using (var game = new GameServer(data))
+		{
+			game.Start();
+			output = PlayerRun.PlayWith(game.Url, StartTests.ToHome.Concat(new[] {
+				"click " + Modal + "LoginBonusModal/btnGetItemModal", "frames 400", "click " + Modal + "LoginBonusModal/btnLoginBonusModal", "frames 300",
+			}).Concat(ToCharaDetail).Concat(new[] { "click " + CardPage + "CharaDetailPanel/btnVoicePanel", "frames 600", "screen", "quit" }).ToArray());
+		}
+		Directory.Delete(data, true);
+		string panel = PlayerRun.After(output, "screen");
+		Assert.Contains("CharaVoicePanel", panel);
+		Assert.DoesNotContain("UnlockInfoDataView", panel);
+		Assert.DoesNotContain("KeyNotFoundException", output);
+	}
+
 	// アカネ's card taken out of the room's deck: the motion panels of アオイ (in the room) and of
 	// アカネ (in no room) load each one's own avatar.
 	[Fact]
