@@ -6,7 +6,7 @@ using static DEFINE_APP;
 public class DEFINE_MESSAGE
 {
     // 年月日の表記はこれで
-    public const string DATE_FORMAT = "yyyy年MM月dd日hh時mm分";
+    public const string DATE_FORMAT = "yyyy年MM月dd日HH時mm分";
 
     //==================================
     // カクテル道
@@ -469,7 +469,7 @@ public class DEFINE_MESSAGE
         public const string VISIT_FROM_ORDER_HISTORY = "このユーザーの BAR を視察しますか？";
         /// <summary>
         /// Used as a DateTime format string, not with string.Format; the literal Japanese prefix
-        /// passes through unchanged, and HH gives 24-hour time unlike the hh in DATE_FORMAT.
+        /// passes through unchanged, and HH gives 24-hour time.
         /// </summary>
         public const string ORDER_HISTORY_DATE_FORMAT = "注文日 MM/dd HH:mm";
 
