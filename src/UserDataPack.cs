@@ -1240,7 +1240,8 @@ public class UserDataPack : DataPack
         {
             UserCharaProfileData userCharaProfileData = new UserCharaProfileData(data);
 
-            if (Cache.mst.charaVoice.ContainsKey(userCharaProfileData.charaProfileId) == false)
+            if (Cache.mst.charaProfile.ContainsKey(userCharaProfileData.charaId) == false ||
+                Cache.mst.charaProfile[userCharaProfileData.charaId].ContainsKey(userCharaProfileData.charaProfileId) == false)
             {
                 AppDebug.LogError("charaProfileId <"+ userCharaProfileData.charaProfileId +"> is nothing.", "Develop");
                 continue;
