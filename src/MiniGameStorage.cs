@@ -119,6 +119,7 @@ public class MiniGameStorage
         foreach(EffectData effectData in controller.skillMgr.currentEffectList)
         {
             TreeData effectSkills = TreeData.Map;
+            effectSkills["skill_id"] = effectData.mstSkillData.skillId;
             // Bools are stored as 1 or 0.
             effectSkills["is_enable"] = effectData.isEnable ? 1 : 0;
             effectSkills["is_now_active"] = effectData.isNowActive ? 1 : 0;
@@ -127,9 +128,9 @@ public class MiniGameStorage
             effectSkills["end_time_now"] = effectData.endTimeNow;
             effectSkills["effect_end_time"] = effectData.effectEndtime;
             effectSkills["effect_type"] = (int)effectData.effectType;
-            // Effects are keyed by skill ID, so a later effect with the same ID replaces an
-            // earlier one.
-            currentSkills[effectData.mstSkillData.skillId.ToString()] = effectSkills;
+            // Effects are keyed by their place in the list, so several effects of one skill are all
+            // kept, in order; the skill ID is stored inside each.
+            currentSkills[currentSkills.Count.ToString()] = effectSkills;
         }
 
         //重複してスキルを抽選していた場合の処理
@@ -140,6 +141,12 @@ public class MiniGameStorage
             checkDuplicationDict[pair.Key.ToString()] = pair.Value ? 1 : 0;
         }
 
+        // The four trees go into the saved data under the keys MiniGameSkillManager.SetBreakData
+        // reads.
+        data["skill_combo_list"] = comboSkills;
+        data["skill_time_list"] = timeSkills;
+        data["current_effect_list"] = currentSkills;
+        data["check_duplication_dict"] = checkDuplicationDict;
         return data;
     }
 }
