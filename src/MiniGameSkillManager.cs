@@ -93,13 +93,19 @@ public class MiniGameSkillManager
         //コンボ発動一覧(ID,CURRENT)
         foreach (KeyValuePair<object, object> data in comboList)
         {
-            old_MstCardSkillData skill = null;
-            skill.Init();
+            int skillId = int.Parse(data.Key.ToString());
 
-            // Each stored entry is added once per child value, so the list can hold the same skill
-            // object more than once.
+            // Each stored value goes to the next of the game's own skills with this ID (the list
+            // the manager was initialised from) not restored yet, so every entry is its own skill
+            // object; a value with no such skill left is dropped.
             foreach (TreeData sri in data.Value as TreeData)
             {
+                old_MstCardSkillData skill = ctrl.skillList.Find(s => s.skillId == skillId && !comboSkillList.Contains(s));
+                if (skill == null)
+                {
+                    break;
+                }
+                skill.Init();
                 skill.SetBreakDataCombo((int)sri);
                 comboSkillList.Add(skill);
             }
@@ -107,11 +113,16 @@ public class MiniGameSkillManager
         //ターン経過発動一覧(ID,CURRENT)
         foreach (KeyValuePair<object, object> data in timeList)
         {
-            old_MstCardSkillData skill = null;
-            skill.Init();
+            int skillId = int.Parse(data.Key.ToString());
 
             foreach (TreeData sri in data.Value as TreeData)
             {
+                old_MstCardSkillData skill = ctrl.skillList.Find(s => s.skillId == skillId && !timeSkillList.Contains(s));
+                if (skill == null)
+                {
+                    break;
+                }
+                skill.Init();
                 skill.SetBreakDataTimer((float)sri);
                 timeSkillList.Add(skill);
             }
@@ -119,9 +130,6 @@ public class MiniGameSkillManager
         //実行中のスキル効果
         foreach (KeyValuePair<object, object> data in effectList)
         {
-            old_MstCardSkillData skill = null;
-            skill.Init();
-
             var mac = (TreeData)data.Value;
             //スキル効果が有効か
             bool isNowEnable = ((int)mac["is_enable"]).Equals(1);
@@ -135,10 +143,13 @@ public class MiniGameSkillManager
             float endTimeNow = (float)mac["end_time_now"];
             //スキル効果の終了閾値
             float effectEndTime = (float)mac["effect_end_time"];
-            // The effect type is stored as an int and cast back to the enum; a type this skill
-            // does not know returns null and is skipped.
+            // The effect type is stored as an int and cast back to the enum. The effect is taken
+            // from the first of the game's skills with the stored ID whose effect of that type is
+            // not restored yet; with no such skill, or a type this skill does not know, it is null
+            // and skipped.
             var enumType = (int)mac["effect_type"];
-            var effect = skill.GetEffectData((old_MstCardSkillData.EFFECT_TYPE)enumType);
+            old_MstCardSkillData skill = ctrl.skillList.Find(s => s.skillId == (int)mac["skill_id"] && !currentEffectList.Contains(s.GetEffectData((old_MstCardSkillData.EFFECT_TYPE)enumType)));
+            var effect = skill?.GetEffectData((old_MstCardSkillData.EFFECT_TYPE)enumType);
             if (effect != null)
             {
                 effect.SetBreakData(isNowEnable, isNowActive, nowExecCount, execFinishValue, endTimeNow, effectEndTime);
