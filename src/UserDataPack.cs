@@ -1301,7 +1301,8 @@ public class UserDataPack : DataPack
         {
             UserCharaMotionData userCharaMotionData = new UserCharaMotionData(data);
 
-            if (Cache.mst.charaVoice.ContainsKey(userCharaMotionData.charaMotionId) == false)
+            if (Cache.mst.charaMotion.ContainsKey(userCharaMotionData.charaId) == false ||
+                Cache.mst.charaMotion[userCharaMotionData.charaId].ContainsKey(userCharaMotionData.charaMotionId) == false)
             {
                 AppDebug.LogError("charaMotionId <"+ userCharaMotionData.charaMotionId +"> is nothing.", "Develop");
                 continue;
