@@ -12,9 +12,11 @@ public class ReceptionGamePageDisplayOption : PageDisplayOption
 
     public ReceptionGamePageDisplayOption(AppData appData)
     {
-        // Assigns the property to itself, so context stays null and appData is unused; isComeback
-        // stays false.
-        this.context = context;
+        // Saved break data, read as the resume from Home reads it: the context carries the
+        // mini-game of its common part, and the page opens as a comeback.
+        this.context = new ReceptionContext();
+        this.context.minigameId = (DEFINE_APP.PANEL_ID)(int)appData["common"]["minigame_id"];
+        this.isComeback = true;
     }
 
     /// <summary>
