@@ -115,11 +115,14 @@ public class GMPzTouchUnitObj : MonoBehaviour
 
     private void stepWait()
     {
+        // A move MoveTo could not start (busy, or no cell to go to) is reported once the unit waits.
+        if (itemUnit.isMoving) itemUnit.FinishMove();
     }
 
     /// <summary>
     /// Only a waiting unit can start a new motion, and only if it is at least 0.5 units from its
-    /// target; otherwise the step stays WAIT and no Finish callback fires.
+    /// target; otherwise the step stays WAIT and no Finish callback fires (stepWait reports a refused
+    /// MoveTo).
     /// </summary>
     private void setStep(STEP s)
     {
@@ -152,7 +155,8 @@ public class GMPzTouchUnitObj : MonoBehaviour
     }
 
     /// <summary>
-    /// Logs when setStep refused the move, because the unit was busy or already on its target cell.
+    /// Logs when setStep refused the move, because the unit was busy or already on its target cell;
+    /// stepWait then reports the move finished.
     /// </summary>
     public void MoveTo()
     {
