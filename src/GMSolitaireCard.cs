@@ -109,7 +109,7 @@ public class GMSolitaireCard  {
         {
             if (obj != null)
             {
-                obj.GetComponent<GMSolitaireCard>().GetParentList.Remove(myInstans);
+                obj.GetComponent<GMSolitaireTrump>().GetCard.GetParentList.Remove(myInstans);
             }
         }
     }
