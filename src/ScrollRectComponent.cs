@@ -47,26 +47,26 @@ public class ScrollRectComponent : ScrollRect {
             return;
         }
 
-        // A visible bar switches to Clamped and a hidden bar to Elastic. Assignment happens only
-        // on change.
+        // A hidden bar (the content fits) switches to Clamped, so the list cannot be dragged, and a
+        // visible bar to Elastic. Assignment happens only on change.
         if (vertical) {
-            if (verticalScrollbar.gameObject.activeSelf) {
+            if (!verticalScrollbar.gameObject.activeSelf) {
                 if (!movementType.Equals(MovementType.Clamped)) {
                     movementType = MovementType.Clamped;
                 }
             }
-            if (!verticalScrollbar.gameObject.activeSelf) {
+            if (verticalScrollbar.gameObject.activeSelf) {
                 if (!movementType.Equals(MovementType.Elastic)) {
                     movementType = MovementType.Elastic;
                 }
             }
         } else if (horizontal) {
-            if (horizontalScrollbar.gameObject.activeSelf) {
+            if (!horizontalScrollbar.gameObject.activeSelf) {
                 if (!movementType.Equals(MovementType.Clamped)) {
                     movementType = MovementType.Clamped;
                 }
             }
-            if (!horizontalScrollbar.gameObject.activeSelf) {
+            if (horizontalScrollbar.gameObject.activeSelf) {
                 if (!movementType.Equals(MovementType.Elastic)) {
                     movementType = MovementType.Elastic;
                 }
