@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.UI;
 
 
 /// <summary>
@@ -15,6 +16,9 @@ public class RoomFurnitureLevelUpIndicator : RoomIndicatorBase {
 
     [SerializeField]
     private GameObject objectElapsed;
+
+    [SerializeField]
+    private Text textTimeLeft;
 
     private RoomFurnitureBase furniture;
 
@@ -86,6 +90,7 @@ public class RoomFurnitureLevelUpIndicator : RoomIndicatorBase {
             {
                 value = "あと "+value;
             }
+            UtilComponent.SetLabel(textTimeLeft, value);
 
             isElapsed = this.itemData.isEvolElapsed;
 
